@@ -1,0 +1,9 @@
+using UnityEngine;
+/// <summary>
+/// An empty component. Attaching it adds no behaviour.
+/// </summary>
+public class MIABEventListener : MonoBehaviour
+{
+    
+
+}
