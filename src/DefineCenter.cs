@@ -86,7 +86,7 @@ public static partial class DefineCenter
 	/// Build target kind; the Puzle_Android_TWMyCard default pairs with the Android platform set in
 	/// MPlatformDefine.
 	/// </summary>
-	public static DefineCenter.eDefineKind sDefineKind = DefineCenter.eDefineKind.Puzle_Android_TWMyCard;
+	public static eDefineKind sDefineKind = eDefineKind.Puzle_Android_TWMyCard;
 
 	public static readonly string sProductName = string.Empty;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class MFriendListUI : MBaseUI
+public partial class MFriendListUI : MBaseUI
 {
     private MItem[] tmpFrame;
     private UIDraggablePanel mDragPanel;
@@ -422,7 +422,7 @@ public class MFriendListUI : MBaseUI
             return;
         }
         else
-            GMsgFriend.Send_SendRegard_Msg((int)Action.Greet, manID);
+            GMsgFriend.Send_SendRegard_Msg((byte)Action.Greet, manID);
     }
     private void AcceptGiftBtnEvent(GameObject iObj)
     {
@@ -437,7 +437,7 @@ public class MFriendListUI : MBaseUI
         // Receiving is allowed only when the friend's greeting bit is set (offset by 50 in
         // GreetFlag) and this player's accept bit in RegardFlag is still clear.
         if (!GMark.Is(GManData.mPlayer.GreetFlag, iIdx + 50)) return;//無法取消
-        GMsgFriend.Send_SendRegard_Msg((int)Action.Accept, manID);
+        GMsgFriend.Send_SendRegard_Msg((byte)Action.Accept, manID);
     }
     public void ChangeSendBtnState(uint iManID)
     {

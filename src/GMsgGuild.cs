@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WelbeTec;
 
 /// <summary>
 /// Static entry points that build guild, guild-building and guild-shop requests and decode the

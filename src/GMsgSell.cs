@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Aperture;
 
 //003 =========================================
 public class GMsgSell {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using CharacterTable_Client;
-using Frameworks;
 
 /// <summary>
 /// Redeem screen for prepaid cards; rows, texts and message all depend on MStoreUI.mCardKind.

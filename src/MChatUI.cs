@@ -576,7 +576,7 @@ public class MChatUI : MonoBehaviour
 		}
 		else if(mNowChannel == eChatChannel.Private && mPrivateTargetName != string.Empty && mManID != 0)
 		{
-			GMsgFriend.Send_AddFriend_Msg(mManID);
+			GMsgFriend.Send_AddFriend_Msg(mManID, 0);
 		}
 	}
 
@@ -631,7 +631,7 @@ public class MChatUI : MonoBehaviour
 			if(mWorldMsgAy[iObj.transform.parent.gameObject.name.ToInt()].HeadPicID == GMHeadPicID) return;
 			if(iObj.GetComponent<UISlicedSprite>("Pic").spriteName == "ChatIcon_0001")
 			{
-				GMsgFriend.Send_AddFriend_Msg(mManID);
+				GMsgFriend.Send_AddFriend_Msg(mManID, 0);
 			}
 			else if(iObj.GetComponent<UISlicedSprite>("Pic").spriteName == "ChatIcon_0002")
 			{
@@ -652,7 +652,7 @@ public class MChatUI : MonoBehaviour
 		{
 			uint mManID = mGuildMsgAy[int.Parse(iObj.transform.parent.gameObject.name)].ManID;
 			if(mManID == 0) return;
-			GMsgFriend.Send_AddFriend_Msg(mManID);
+			GMsgFriend.Send_AddFriend_Msg(mManID, 0);
 		}
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using U3D_Render;
 
 /// <summary>
 /// Drives one camera cutscene at a time: counts down its total length, then runs the follow-up step

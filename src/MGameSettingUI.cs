@@ -1,4 +1,3 @@
-using CollectTypeDef;
 using UnityEngine;
 
 //======================================================

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Enums;
 
 /// <summary>
 /// Guild boss stage list. The static fields are filled elsewhere before BuildList runs; list

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using SimpleJson;
 using P31RestKit;
-using StringKernel;
 
 public class MGuildMainUI : MBaseUI
 {

@@ -292,7 +292,7 @@ public class MGuildMemberUI : MBaseUI
 			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200075), string.Empty);
 			return;
 		}
-		GMsgFriend.Send_AddFriend_Msg((uint)GManData.GuildData.Member[_idx].mManID);
+		GMsgFriend.Send_AddFriend_Msg((uint)GManData.GuildData.Member[_idx].mManID, 0);
 	}
 	void SortEvent()
 	{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Enums;
 
 /// <summary>
 /// Picker that opens a boss stage by paying glory or resources once keys have run out.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Color3Data;
 using UnityEngine;
 
 public class MJewelStoreUI : MBaseUI

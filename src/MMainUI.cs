@@ -2081,7 +2081,7 @@ public class MMainUI : MonoBehaviour
         // Asks for PvP data when the award countdown has reached zero.
         if (TPVPTime.mAwardSec <= 0)
         {
-            GMsgPVP.Send_PVP_Msg(3);
+            GMsgPVP.Send_PVP_Msg(3, 0, false, 0);
         }
 
         // The award request is sent only while the window is open and the button still shows the
@@ -2092,7 +2092,7 @@ public class MMainUI : MonoBehaviour
         }
         else
         {
-            GMsgPVP.Send_PVP_Msg(2, 0, true);
+            GMsgPVP.Send_PVP_Msg(2, 0, true, 0);
             TPVPManager.Self.mUI.ToPVP();
         }
     }
@@ -3737,7 +3737,7 @@ public class MMainUI : MonoBehaviour
 
     public void OpenCrossServerPVPUI()
     {
-        GMsgPVP.Send_CrossServerPVP_Msg(2, 0, true);
+        GMsgPVP.Send_CrossServerPVP_Msg(2, 0, true, 0);
         TCrossServerPVPManager.Self.mUI.ToCrossServerPVP();
     }
 

@@ -35,7 +35,7 @@ public partial class MMainWarUI : MBaseUI
 
 	private GameObject[] mBossPicAy;
 
-	public MMainWarUI.eWarState mNowState;
+	public eWarState mNowState;
 
 	private int mKindIdx;
 
@@ -86,7 +86,7 @@ public partial class MMainWarUI : MBaseUI
 		uIButtonMessage.target = base.gameObject;
 		uIButtonMessage.trigger = UIButtonMessage.Trigger.OnClick;
 		uIButtonMessage.functionName = "MainWarToSecondWar";
-		this.mNowState = MMainWarUI.eWarState.Normal;
+		this.mNowState = eWarState.Normal;
 		this.mTitle = TUITextManager.Self.GetUIText(10010);
 	}
 
@@ -218,19 +218,19 @@ public partial class MMainWarUI : MBaseUI
 		this.mGrid.Reposition();
 		this.mGrid.gameObject.SetActive(false);
 		this.mGrid.gameObject.active = true;
-		if (this.mNowState == MMainWarUI.eWarState.Normal)
+		if (this.mNowState == eWarState.Normal)
 		{
 			yield return MGameSys.DoStartCoroutine(this.NormalWar());
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.Specil)
+		else if (this.mNowState == eWarState.Specil)
 		{
 			yield return MGameSys.DoStartCoroutine(this.LimitedActive());
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.YY)
+		else if (this.mNowState == eWarState.YY)
 		{
 			yield return MGameSys.DoStartCoroutine(this.YYWar());
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.EliteNormal)
+		else if (this.mNowState == eWarState.EliteNormal)
 		{
 			yield return MGameSys.DoStartCoroutine(this.EliteNormalWar());
 		}
@@ -268,21 +268,21 @@ public partial class MMainWarUI : MBaseUI
 	/// </summary>
 	private void ChangeWarKind()
 	{
-		if (this.mNowState == MMainWarUI.eWarState.Normal)
+		if (this.mNowState == eWarState.Normal)
 		{
-			this.mNowState = MMainWarUI.eWarState.EliteNormal;
+			this.mNowState = eWarState.EliteNormal;
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.EliteNormal)
+		else if (this.mNowState == eWarState.EliteNormal)
 		{
-			this.mNowState = MMainWarUI.eWarState.Specil;
+			this.mNowState = eWarState.Specil;
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.Specil)
+		else if (this.mNowState == eWarState.Specil)
 		{
-			this.mNowState = MMainWarUI.eWarState.YY;
+			this.mNowState = eWarState.YY;
 		}
-		else if (this.mNowState == MMainWarUI.eWarState.YY)
+		else if (this.mNowState == eWarState.YY)
 		{
-			this.mNowState = MMainWarUI.eWarState.Normal;
+			this.mNowState = eWarState.Normal;
 		}
 		base.Move(base.gameObject, "Show", new Vector3(724.29f, 0f, 0f));
 		TMainUIManger.Self.mUI.RetrunBack(null, string.Empty);
@@ -514,7 +514,7 @@ public partial class MMainWarUI : MBaseUI
 		if (aKindIDX < 0)
 		{
 			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200017), string.Empty, null);
-			this.mNowState = MMainWarUI.eWarState.Normal;
+			this.mNowState = eWarState.Normal;
 			yield return MGameSys.DoStartCoroutine(this.NormalWar());
 		}
 		else
@@ -687,7 +687,7 @@ public partial class MMainWarUI : MBaseUI
 		if (aKindIDX < 0)
 		{
 			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200177), string.Empty, null);
-			this.mNowState = MMainWarUI.eWarState.Normal;
+			this.mNowState = eWarState.Normal;
 			yield return MGameSys.DoStartCoroutine(this.NormalWar());
 		}
 		else

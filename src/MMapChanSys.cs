@@ -1070,7 +1070,7 @@ public class MMapChanSys : MonoBehaviour
         if (GManData.bRecieveMsg && TMainUIManger.Self != null)
         {
             TMainUIManger.Self.mUI.StopRunMarquee();
-            if (TMainUIManger.sLobbyState == eLobby.Main)
+            if (TMainUIManger.sLobbyState == eLobby.None)
                 TMainUIManger.Self.mUI.MarqueeDoubleSize();
             else
                 TMainUIManger.Self.mUI.MarqueeOriginalSize();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Multiplayer;
 #pragma warning disable 0169 // field is never used.
 #pragma warning disable 0219 // variable assigned but not used.
 #pragma warning disable 0414 // private field assigned but not used.

@@ -3,9 +3,9 @@ public static partial class MPlatformDefine
 	static MPlatformDefine()
 	{
 		// The second assignment always wins, so the platform is always Android.
-		MPlatformDefine.mPlatform = MPlatformDefine.ePlatform.Web;
-		MPlatformDefine.mPlatform = MPlatformDefine.ePlatform.Android;
+		MPlatformDefine.mPlatform = ePlatform.Web;
+		MPlatformDefine.mPlatform = ePlatform.Android;
 	}
 
-	public static MPlatformDefine.ePlatform mPlatform;
+	public static ePlatform mPlatform;
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CollectMessage;
 
 /// <summary>
 /// Account reset screen. OK only acts when the typed text is exactly "RESET".

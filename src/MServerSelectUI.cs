@@ -3,8 +3,6 @@ using System.Collections;
 
 using UnityEngine;
 
-using GCore;
-using Network;
 
 /// <summary>
 /// 選擇伺服

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using ResImage = CallbackDefs.PLoadImage;
-using ResBytesReader = CallbackDefs.PLoadBytes;
 ///////////////////////////////////////////////////////////////////////////////
 public class MSoldierMenuUI : MBaseUI
 {     

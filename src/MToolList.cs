@@ -1746,7 +1746,7 @@ public class MToolList : MBaseUI
 
     void SendEquipMsg()
     {
-        GMsgSoliderItem.Send_ItemEquip_Msg((ushort)mNowSoldierItemIdx, (int)ItemOperationType.eTakeOff, (int)eToolItem.Weapon, 0);
+        GMsgSoliderItem.Send_ItemEquip_Msg((ushort)mNowSoldierItemIdx, (byte)ItemOperationType.eTakeOff, (ushort)eToolItem.Weapon, 0);
     }
 
     /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DataTable;
-using ExitGames.Client.Photon;
 using UnityEngine;
 
 public class MToolUpgradeUI : MBaseUI

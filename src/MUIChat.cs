@@ -1,5 +1,4 @@
 using UnityEngine;
-using Med;
 
 
 #region data struct

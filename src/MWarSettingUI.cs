@@ -1,7 +1,4 @@
 using UnityEngine;
-using Kutelu;
-using Walker.ModelSystem;
-using SLG;
 
 /// <summary>
 /// 战斗设置界面

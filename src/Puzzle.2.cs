@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using Color3;
-using SimpleJSON;
 
 public partial class Puzzle : MonoBehaviour
 {

@@ -28,7 +28,7 @@ public partial class Puzzle : MonoBehaviour
             }
             mState = eState.StageInit;
             mSpeedBtn.SetActive(true);
-            if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
             {
                 // When the current index is below the highest speed the player's VIP and level
                 // allow, the saved choice is restored. Otherwise the current index is kept.
@@ -60,7 +60,7 @@ public partial class Puzzle : MonoBehaviour
                         mState = eState.RoundInit;
                     else
                         mState = eState.StageInit;
-                    if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+                    if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                     {
                         JPChangeElePic();
                     }
@@ -71,7 +71,7 @@ public partial class Puzzle : MonoBehaviour
                 }
             }
             mSpeedBtn.SetActive(true);
-            if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
             {
                 if (mSpeedBtnIdx < GetPvEMaxSpeelInfoIdx())
                     mSpeedBtnIdx = mAllFightSpeed.PvEFightSpeedIdx;
@@ -103,7 +103,7 @@ public partial class Puzzle : MonoBehaviour
             }
             mState = eState.StageInit;
             mSpeedBtn.SetActive(true);
-            if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
             {
                 if (mSpeedBtnIdx < GetPvEMaxSpeelInfoIdx())
                     mSpeedBtnIdx = mAllFightSpeed.PvEFightSpeedIdx;
@@ -135,7 +135,7 @@ public partial class Puzzle : MonoBehaviour
                         mState = eState.RoundInit;
                     else
                         mState = eState.StageInit;
-                    if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+                    if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                     {
                         JPChangeElePic();
                     }
@@ -145,7 +145,7 @@ public partial class Puzzle : MonoBehaviour
                     mState = eState.StageInit;
                 }
             }
-            if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
             {
                 // Index 0 is passed to SetFightSpeed so PvE manual play uses the first speed
                 // entry.
@@ -293,7 +293,7 @@ public partial class Puzzle : MonoBehaviour
                 && aUseEle[(byte)PuzzleConst.ToOrigElement(mElement[i, aR])] != 0)
             {
                 aElementBtn = mEleSprite[mIndexMap[i,aR]];
-                if (DefineCenter.sSLGGame && MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+                if (DefineCenter.sSLGGame && MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 {
                     SLGElementDecRound(aElementBtn.mElement, 1);
                 }
@@ -658,7 +658,7 @@ public partial class Puzzle : MonoBehaviour
     //------SpeedBtn-------
     private void SpeedBtnOnClick(GameObject go)
     {
-        if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+        if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
         {
             PvESpeedBtnOnClick();
         }
@@ -724,7 +724,7 @@ public partial class Puzzle : MonoBehaviour
     private void UpdateSpeedBtn()
     {
         PuzzleConst.sSpeedBtnInfo aTmpSpeedInfo;
-        if (MMapChanSys.Self.mMode == MMapChanSys.eMode.PvE)
+        if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
             aTmpSpeedInfo = PuzzleConst.mPvESpeedInfo[mSpeedBtnIdx];
         else
             aTmpSpeedInfo = PuzzleConst.mPvPSpeedInfo[mSpeedBtnIdx];

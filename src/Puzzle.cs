@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
     
 public partial class Puzzle : MonoBehaviour
 {
@@ -89,7 +88,7 @@ public partial class Puzzle : MonoBehaviour
             // In PvE the timing tables are indexed 0 for manual play and 1 while auto-play is
             // running; every other mode reads index 2, so each PuzzleConst timing array needs at
             // least three entries.
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.ElementDisappearTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.ElementDisappearTime[2];
@@ -100,7 +99,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.ElementDownTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.ElementDownTime[2];
@@ -111,7 +110,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.JumpHitTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.JumpHitTime[2];
@@ -122,7 +121,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.ComboDisappearTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.ComboDisappearTime[2];
@@ -133,7 +132,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.AtkLightTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.AtkLightTime[2];
@@ -148,7 +147,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.BloodMoveTime[Self.mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.BloodMoveTime[2];
@@ -159,7 +158,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.WalkTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.WalkTime[2];
@@ -170,7 +169,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.WalkFov[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.WalkFov[2];
@@ -181,7 +180,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.WalkFovTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.WalkFovTime[2];
@@ -192,7 +191,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.ModFovTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.ModFovTime[2];
@@ -203,7 +202,7 @@ public partial class Puzzle : MonoBehaviour
     {
         get
         {
-            if (MMapChanSys.Self.mMode == eMode.PVE)
+            if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
                 return PuzzleConst.BossFovTime[mPvEAutoPlaying ? 1 : 0];
 
             return PuzzleConst.BossFovTime[2];
@@ -431,7 +430,7 @@ public partial class Puzzle : MonoBehaviour
         UICamera.mIsFixedTimeImmediate = false;
 
         // Weather particles and camera colour are reset only in PvE, where the battle sets them.
-        if (MMapChanSys.Self.mMode == eMode.PVE)
+        if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
         {
             if (TParticleMgr.Self != null)
             {

@@ -622,7 +622,7 @@ public class PuzzleEleBtn : MonoBehaviour
 	private Vector3 GetRowColPos()
 	{
 		Vector3 result;
-		if (MMapChanSys.Self.mMode == eGameMode.PVE)
+		if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
 		{
 			// Rows are placed relative to row 5. In PVE with element change, the board is mirrored
 			// from OrigPos_2 instead of built out from OrigPos.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using U3D_Render;
 
 /// <summary>
 /// Singleton that picks the camera prefab, position and scale for each cutscene type and starts it

@@ -1,5 +1,4 @@
 using System.Collections;
-using CollectTypeDef;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Enums;
 
 /// <summary>
 /// Drives the guild boss countdown: 30 minutes of preparation, then 30 minutes of activity, counted

@@ -1,14 +1,10 @@
 using UnityEngine;
 
-using CSVFile;
 
 using System;
 using System.Collections;
 
-using GCore;
-using Network;
 
-using GameMsg;
 
 /// <summary>
 /// 整體登入管理員

@@ -2,17 +2,6 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// 大廳狀態
-/// </summary>
-public  enum eLobby : byte
-{
-    NONE,
-    Battle,
-    General,
-    Max
-}
-
-/// <summary>
 /// Singleton owner of the main lobby menu UI; Self is null until Init creates it and again after
 /// Free.
 /// </summary>

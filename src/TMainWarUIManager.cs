@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using P31RestKit;
-using Multiplayer;
 #pragma warning disable 0168 // variable declared but not used.
 #pragma warning disable 0219 // variable assigned but not used.
 #pragma warning disable 0414 // private field assigned but not used.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Multiplayer;
 
 public class TPassStageManager {
   public static TPassStageManager Self;

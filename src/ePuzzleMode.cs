@@ -9,5 +9,10 @@ public enum ePuzzleMode
     PvE,        //遊盪武俠
     SiegePvE,   //攻城戰
     PvP,        //戰功戰
-    Boss        //武王戰
+    Boss,       //武王戰
+    Stage,
+    Story,
+    Defend,
+    Normal = PvE,
+    RegularPvE = PvE
 }

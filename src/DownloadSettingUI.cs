@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether the lobby should open the data download page (DownloadSettingUI.xml).
+/// </summary>
+public class DownloadSettingUI
+{
+	public bool NeedOpen;
+}

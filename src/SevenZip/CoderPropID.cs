@@ -1,0 +1,9 @@
+namespace SevenZip
+{
+    /// <summary>
+    /// Names a coder property in ISetCoderProperties.SetCoderProperties.
+    /// </summary>
+    public enum CoderPropID
+    {
+    }
+}

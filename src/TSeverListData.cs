@@ -1,0 +1,7 @@
+/// <summary>
+/// Last server entered (RecentSeverList.xml).
+/// </summary>
+public struct TSeverListData
+{
+	public string RecentIP;
+}

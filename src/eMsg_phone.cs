@@ -1,0 +1,7 @@
+/// <summary>
+/// Sub kinds of eServerMain.phone.
+/// </summary>
+public enum eMsg_phone : byte
+{
+	PhoneShake = 11,
+}
