@@ -97,6 +97,35 @@ public static class Extension
 		iObj.transform.localPosition = iPos;
 	}
 
+	/// <summary>
+	/// The world rotation of the object in degrees.
+	/// </summary>
+	public static Vector3 EulerAngles(this GameObject iObj)
+	{
+		return iObj.transform.eulerAngles;
+	}
+
+	public static void EulerAngles(this GameObject iObj, Vector3 iAngles)
+	{
+		iObj.transform.eulerAngles = iAngles;
+	}
+
+	/// <summary>
+	/// Turns the component's object and all its children on or off.
+	/// </summary>
+	public static void SetActiveRecursively(this Component iObj, bool iActive)
+	{
+		iObj.gameObject.SetActiveRecursively(iActive);
+	}
+
+	/// <summary>
+	/// A copy of the object (GBuild.BuildGameObject).
+	/// </summary>
+	public static GameObject BuildGameObject(this GameObject iObj)
+	{
+		return GBuild.BuildGameObject(iObj);
+	}
+
 	public static void LocalScale(this GameObject iObj, Vector3 iScale)
 	{
 		iObj.transform.localScale = iScale;
@@ -226,6 +255,31 @@ public static class Extension
 	}
 
 	/// <summary>
+	/// The longest start of the text that is at most iBig5Len Big5 bytes long.
+	/// </summary>
+	public static string Copy(this string iStr, int iBig5Len)
+	{
+		int aCount = 0;
+		for (int i = 0; i < iStr.Length; i++)
+		{
+			aCount += GBig5Fun.CharLen(iStr[i]);
+			if (aCount > iBig5Len)
+			{
+				return iStr.Substring(0, i);
+			}
+		}
+		return iStr;
+	}
+
+	/// <summary>
+	/// The text as UTF-8 bytes.
+	/// </summary>
+	public static byte[] ToByteArray(this string iStr)
+	{
+		return Encoding.UTF8.GetBytes(iStr);
+	}
+
+	/// <summary>
 	/// The text cut to at most iLen characters.
 	/// </summary>
 	public static string LimitStrLength(this string iStr, int iLen)
@@ -308,6 +362,14 @@ public static class Extension
 		return (int)iValue;
 	}
 
+	/// <summary>
+	/// The text as a word (0 to 65535); other text throws.
+	/// </summary>
+	public static ushort ToWord(this string iStr)
+	{
+		return Convert.ToUInt16(iStr);
+	}
+
 	public static ulong ToUlong(this string iStr)
 	{
 		return Convert.ToUInt64(iStr);
@@ -322,9 +384,30 @@ public static class Extension
 	{
 		return Convert.ToSingle(iStr, System.Globalization.CultureInfo.InvariantCulture);
 	}
+
+	/// <summary>
+	/// An amount with its thousands grouped (12345 gives "12,345").
+	/// </summary>
+	public static string GetMoneyStr(this int iValue)
+	{
+		return iValue.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
+	}
 	#endregion
 
 	#region 曲線
+	/// <summary>
+	/// The values from the number to iDest over iTime seconds, one a frame (FunMono.Line).
+	/// </summary>
+	public static System.Collections.Generic.IEnumerable<int> Line(this int iSour, int iDest, float iTime)
+	{
+		return FunMono.Line(iSour, iDest, iTime);
+	}
+
+	public static System.Collections.Generic.IEnumerable<Vector3> Line(this Vector3 iSour, Vector3 iDest, float iTime)
+	{
+		return FunMono.Line(iSour, iDest, iTime);
+	}
+
 	/// <summary>
 	/// The point at iRate (0 to 1) on the quadratic Bezier curve from iSour to iDest bent towards
 	/// iCurve.

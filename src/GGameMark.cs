@@ -1,6 +1,15 @@
 using UnityEngine;
 
 /// <summary>
+/// Marks kept on this device (GGameMark), not for the player.
+/// </summary>
+public enum EGameMark
+{
+	/// <summary>The first login cutscene has been played.</summary>
+	FirstCutScene = 0,
+}
+
+/// <summary>
 /// Marks kept on this device across runs (EGameMark), e.g. that the first login cutscene has been
 /// seen. They live in GameMark.xml (EXMLKind.DATA), are read on first use and written by Save, which
 /// the game calls when it ends.

@@ -410,7 +410,7 @@ public class GMsgCommon
 			TConnectManager.Self.Close();
 		}
 		MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200487) + "(" + aReason + ")", TUITextManager.Self.GetUIText(100004), null);
-		if (MMapChanSys.Self.mScene == EScene.Lobby)
+		if (MMapChanSys.Self.mScene == EScene.Lobby || MMapChanSys.Self.mScene == EScene.Game)
 		{
 			MGameSys.DoStartCoroutine(MMapChanSys.Self.ToLogin());
 		}

@@ -913,7 +913,7 @@ public class GMsgGuild
                                     {
                                         if (MMapChanSys.Self.mScene == EScene.Lobby && TGuildMainManager.Self != null)
                                         {
-                                            MInfoBox.Self.ShowMessage(lText, string.Empty, new TOnEvent(TGuildMainManager.Self.mUI.BackEvent));
+                                            MInfoBox.Self.ShowMessage(lText, string.Empty, new TOnEvent(() => TGuildMainManager.Self.mUI.BackEvent()));
                                         }
                                     }
                                     else if (MMapChanSys.Self.mScene == EScene.Lobby)
@@ -1034,7 +1034,7 @@ public class GMsgGuild
                     // The count is stored for whichever member screen is active before the null
                     // check, so that screen's count updates even when no entries are applied.
                     lNumber = iMsg.GetMsgToByte();
-                    if (MGuildMemberUI.mMemberMode == eMemberMode.Normal)
+                    if (MGuildMemberUI.mMemberMode == eMemberMode.Member)
                         MGuildMemberUI.mCount = lNumber;
                     else if (MGuildMemberUI.mMemberMode == eMemberMode.Delete)
                         MDeleteMemberUI.mCount = lNumber;
@@ -1091,7 +1091,7 @@ public class GMsgGuild
                     }
                     else
                     {
-                        if (MGuildMemberUI.mMemberMode == eMemberMode.Normal)
+                        if (MGuildMemberUI.mMemberMode == eMemberMode.Member)
                         {
                             if (TGuildMainManager.Self != null)
                                 TGuildMainManager.Self.mUI.ToGuildMemberUI();
@@ -1299,7 +1299,7 @@ public class GMsgGuild
                                 UnityEngine.Debug.Log("數量不足014-001_21_3");
                                 // The text ID is offset by the donation kind; for example, sKind 2
                                 // uses text 101207.
-                                MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(101205 + MGuildDonateListUI.sKind), TUITextManager.Self.GetUIText(200155), new TOnEvent(TGuildDonateListManager.Self.mUI.ToDonateList));
+                                MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(101205 + (int)MGuildDonateListUI.sKind), TUITextManager.Self.GetUIText(200155), new TOnEvent(TGuildDonateListManager.Self.mUI.ToDonateList));
                             }
                             break;
 

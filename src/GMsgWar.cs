@@ -358,10 +358,10 @@ public class GMsgWar
 	}
 
 	/// <summary>
-	/// 05_002 S->C: byte result (1 = rewarded); [1: byte kind; kind 1: json&lt;TMissonResultSave&gt;,
-	/// kind 2 (siege): json&lt;TPMissonResult&gt;]. The server has already given the reward; the
-	/// player's new totals come with the lobby's player-data request (4, 3), whose answer opens
-	/// the reward screen.
+	/// 05_002 S->C: byte result (1 = rewarded); [1: byte kind; kind 1 (a battle won):
+	/// json&lt;TMissonResultSave&gt;; kind 2 (a siege battle won, or a clear without a battle):
+	/// json&lt;TPMissonResult&gt;]. The server has already given the reward; the player's new totals
+	/// come with the lobby's player-data request (4, 3). The reward screen opens in the lobby.
 	/// </summary>
 	public static void Rec_GetWarBonus_Msg(ref TNetMsg iMsg)
 	{
@@ -392,8 +392,13 @@ public class GMsgWar
 
 		if (MMapChanSys.Self.mScene == EScene.Lobby)
 		{
-			// A clear without a battle: the lobby is already up, so the totals are asked for now.
+			// A clear without a battle: the lobby is already up, so the totals are asked for and
+			// the reward is shown here.
 			GMsgCommon.Send_GetPlayerData_Msg((ushort)ecCGetPlayerData.eStatus, 3, true);
+			if (TMainUIManger.Self != null && TMainUIManger.Self.mUI != null)
+			{
+				MGameSys.DoStartCoroutine(TMainUIManger.Self.mUI.OpenClearRewardUI());
+			}
 		}
 		else
 		{

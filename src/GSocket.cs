@@ -65,8 +65,8 @@ public static class GSocket
 	/// </summary>
 	private static int mLinkID;
 
-	private static bool mIsConnecting;
-	private static bool mIsConnected;
+	private static volatile bool mIsConnecting;
+	private static volatile bool mIsConnected;
 
 	private static object mLock = new object();
 	private static Queue<TNetMsg> mRecQueue = new Queue<TNetMsg>();

@@ -1692,7 +1692,7 @@ public class MChatUI : MonoBehaviour
 		
 		// Unit details open only in the normal lobby map; every other scene or map state ignores
 		// the tap.
-		if(MMapChanSys.Self.mScene != EScene.Lobby || MLobbyMap.sNowMapState != eMap.Normal)
+		if(MMapChanSys.Self.mScene != EScene.Lobby || MLobbyMap.sNowMapState != eMap.Lobby)
 			return;
 
 		if (MLobbyMap.sNowMapState == eMap.Boss || MLobbyMap.sNowMapState == eMap.Guild)

@@ -10,7 +10,7 @@ public class MGuildInfoUI : MBaseUI
     /// Static, so it outlives any instance; set by the guild list before the detail request is
     /// sent, and must be non-null before ToGuildInfo.
     /// </summary>
-    static public TGuildData mGuildInfoData = null;
+    static public TGuildData mGuildInfoData;
 
     public MGuildInfoUI()
     {

@@ -116,14 +116,14 @@ public class MGuildMainUI : MBaseUI
         UIEventListener lHonor = AddComponent<UIEventListener>(this, "Up/Honor");
         lHonor.onClick = MessageEvent;
         MItem lItemHonor = AddComponent<MItem>(lHonor);
-        lItemHonor.mID = (int)eResourceKind.GuildGlory;
+        lItemHonor.mID = (int)eResourceKind.Glory;
         mGuildGlory = GetComponent<UILabel>(lHonor, "Word_1");
         mGuildGlory.text = string.Empty;
 
         UIEventListener lItems = AddComponent<UIEventListener>(this, "Up/Items");
         lItems.onClick = MessageEvent;
         MItem lItemItems = AddComponent<MItem>(lItems);
-        lItemItems.mID = (int)eResourceKind.GuildResource;
+        lItemItems.mID = (int)eResourceKind.Resource;
         mGuildResource = GetComponent<UILabel>(lItems, "Word_1");
         mGuildResource.text = string.Empty;
 

@@ -41,9 +41,9 @@ public class MGuildResourceSelectUI : MonoBehaviour
         vBtn.onClick += CloseInfoBox;
         vBtn.gameObject.GetComponent<BoxCollider>().size = new Vector3(370, 75, 0);
 
-        mTitleText = GetComponent<TextMesh>("Title_Word");
+        mTitleText = this.GetComponent<TextMesh>("Title_Word");
         mTitleText.text = string.Empty;
-        mContentText = GetComponent<TextMesh>("Main_Word");
+        mContentText = this.GetComponent<TextMesh>("Main_Word");
         mContentText.transform.localPosition = new Vector3(1.257265f, 118.2721f, 68.98965f);
 
         this.gameObject.SetActive(false);

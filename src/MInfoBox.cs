@@ -398,7 +398,7 @@ public class MInfoBox : MonoBehaviour
     //===========================================
     //設定說明方塊的按鈕訊息
     //===========================================
-    public void ShowMessage(string iContent, string iTitle, TOnEvent iOkEvent)
+    public void ShowMessage(string iContent, string iTitle = "", TOnEvent iOkEvent = null)
     {
         TInfoBoxData tData = new TInfoBoxData(eBoxType.OnlyBtn, TUITextManager.Self.GetUIText(100001), TUITextManager.Self.GetUIText(100002), iTitle, iContent, iOkEvent, null, true, true, true, string.Empty, null);
         ShowBox(tData);

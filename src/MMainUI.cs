@@ -2428,7 +2428,7 @@ public class MMainUI : MonoBehaviour
     /// Sets the right title button. A null target hides the button. A background kind of 0 or 1
     /// picks the sprite; any other value keeps the current one.
     /// </summary>
-    public void SetRightBtn(GameObject iTarget, string iFunName, string iTitle, int iRightBgKind/*iRightBgKind = 0 => 深色; iRightBgKind = 1 => 淺色*/)
+    public void SetRightBtn(GameObject iTarget, string iFunName, string iTitle, int iRightBgKind = 0/*iRightBgKind = 0 => 深色; iRightBgKind = 1 => 淺色*/)
     {
         mRightBtnBg.gameObject.SetActive(true);
         mRightBtn.GetComponent<UISprite>("New").gameObject.SetActive(false);
@@ -3875,8 +3875,8 @@ public class MMainUI : MonoBehaviour
         }
         yield return StartCoroutine(MLobbyMap.Self.ChangeMap(eMap.Guild));
 
-        FindChild("MainUi_Up").gameObject.SetActive(false);
-        FindChild("MainUi_Down").gameObject.SetActive(false);
+        this.FindChild("MainUi_Up").gameObject.SetActive(false);
+        this.FindChild("MainUi_Down").gameObject.SetActive(false);
         TMainUIManger.sLobbyState = eLobby.None;
     }
 
@@ -3888,8 +3888,8 @@ public class MMainUI : MonoBehaviour
             StartCoroutine(TCameraColorMgr.Self.IEEnabled3DCamera());
         }
 
-        FindChild("MainUi_Up").gameObject.SetActive(true);
-        FindChild("MainUi_Down").gameObject.SetActive(true);
+        this.FindChild("MainUi_Up").gameObject.SetActive(true);
+        this.FindChild("MainUi_Down").gameObject.SetActive(true);
         MMapChanSys.Self.mMode = ePuzzleMode.PvE;
         yield return StartCoroutine(MLobbyMap.Self.ChangeMap(eMap.Lobby));
         SwitchAllBtn(true);

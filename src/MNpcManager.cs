@@ -14,9 +14,11 @@ public class MNpcManager : MonoBehaviour
 	public static MNpcManager Self = null;
 
 	/// <summary>
-	/// Set once the lobby screen is up; NPCs built before that stay hidden until Visible(true).
+	/// Whether characters are shown as soon as they are built. Leaving for a battle clears it, so
+	/// the characters rebuilt on the way back stay hidden until the battle's reward screen is over
+	/// (which sets it) or the lobby is shown again.
 	/// </summary>
-	public static bool mIsBulidShow = false;
+	public static bool mIsBulidShow = true;
 	/// <summary>
 	/// Friends on the world boss map, filled by the world boss messages.
 	/// </summary>
@@ -49,6 +51,10 @@ public class MNpcManager : MonoBehaviour
 	List<TPlayerNpcData> mPlayerList = new List<TPlayerNpcData>();
 
 	bool mVisible = true;
+	/// <summary>
+	/// Places the server gave for players whose character is still loading.
+	/// </summary>
+	Dictionary<uint, Vector3> mPendingPos = new Dictionary<uint, Vector3>();
 
 	/// <summary>
 	/// Places of the four other team members around the leader's start point.
@@ -83,6 +89,10 @@ public class MNpcManager : MonoBehaviour
 		}
 		yield return true;
 
+		if (MMapChanSys.Self != null && MMapChanSys.Self.mScene == EScene.ToGame)
+		{
+			mIsBulidShow = false;
+		}
 		Self.ClearAll();
 		GameObject.Destroy(Self.gameObject);
 		Self = null;
@@ -199,7 +209,7 @@ public class MNpcManager : MonoBehaviour
 				continue;
 			}
 			TPlayerData aData;
-			if (!FindPlayerData(aID, out aData))
+			if (!FindGuildMember(aID, out aData) && !FindPlayerData(aID, out aData))
 			{
 				continue;
 			}
@@ -271,7 +281,17 @@ public class MNpcManager : MonoBehaviour
 		{
 			yield break;
 		}
-		TNpcData aNpc = new TNpcData(iPlayer.SoldierID, GetRandomPos(), eSangoAnim.Idle, GetSpawnAngles(), iPlayer.WeaponID, iPlayer.FCard);
+		// A place the server sent while the character was loading is where it appears.
+		Vector3 aPos;
+		if (mPendingPos.TryGetValue(iPlayer.MainID, out aPos))
+		{
+			mPendingPos.Remove(iPlayer.MainID);
+		}
+		else
+		{
+			aPos = GetRandomPos();
+		}
+		TNpcData aNpc = new TNpcData(iPlayer.SoldierID, aPos, eSangoAnim.Idle, GetSpawnAngles(), iPlayer.WeaponID, iPlayer.FCard);
 		TBuildNpcData aData = new TBuildNpcData(2, iPlayer.MainID, iPlayer.Name, aNpc);
 		SangoAvatar aAvatar = null;
 		yield return StartCoroutine(BuildNpc(aData, iResult => aAvatar = iResult));
@@ -279,7 +299,13 @@ public class MNpcManager : MonoBehaviour
 		{
 			yield break;
 		}
-		// A player may have left while the model loaded.
+		// The player may have left while the model loaded.
+		TPlayerData aStill;
+		if (!FindPlayerData(iPlayer.MainID, out aStill) && !mGBossPlayerManID.Contains(iPlayer.MainID))
+		{
+			GameObject.Destroy(aAvatar.gameObject);
+			yield break;
+		}
 		int aOld = FindPlayerIndex(iPlayer.MainID);
 		if (aOld >= 0)
 		{
@@ -317,7 +343,8 @@ public class MNpcManager : MonoBehaviour
 		aObj.AddComponent<Avatar>();
 		SangoAvatar aAvatar = aObj.AddComponent<SangoAvatar>();
 		// FCard players own a flash card and are shown with their particle.
-		yield return StartCoroutine(aAvatar.SetNPCID(iData.NpcData.ID, iData.NpcData.FCard));
+		// A model that fails to build must not stop the other characters (or the lobby opening).
+		yield return StartCoroutine(Guard(aAvatar.SetNPCID(iData.NpcData.ID, iData.NpcData.FCard)));
 		if (aAvatar == null || aAvatar.oRole == null)
 		{
 			if (aObj != null)
@@ -350,6 +377,31 @@ public class MNpcManager : MonoBehaviour
 		}
 		iResult(aAvatar);
 	}
+
+	/// <summary>
+	/// Runs iRoutine, ending it quietly (logged) when it throws.
+	/// </summary>
+	static IEnumerator Guard(IEnumerator iRoutine)
+	{
+		while (true)
+		{
+			object aCurrent;
+			try
+			{
+				if (!iRoutine.MoveNext())
+				{
+					yield break;
+				}
+				aCurrent = iRoutine.Current;
+			}
+			catch (System.Exception e)
+			{
+				Debug.Log(e);
+				yield break;
+			}
+			yield return aCurrent;
+		}
+	}
 	#endregion
 
 	#region players
@@ -374,6 +426,7 @@ public class MNpcManager : MonoBehaviour
 	/// </summary>
 	public void RemovePlayer(uint iMainID)
 	{
+		mPendingPos.Remove(iMainID);
 		int aIdx = FindPlayerIndex(iMainID);
 		if (aIdx >= 0)
 		{
@@ -387,7 +440,12 @@ public class MNpcManager : MonoBehaviour
 	public void MovePlayer(uint iMainID, Vector3 iPoint, byte iFloor)
 	{
 		int aIdx = FindPlayerIndex(iMainID);
-		if (aIdx < 0 || mPlayerList[aIdx].RoleMove == null)
+		if (aIdx < 0)
+		{
+			mPendingPos[iMainID] = iPoint;
+			return;
+		}
+		if (mPlayerList[aIdx].RoleMove == null)
 		{
 			return;
 		}
@@ -448,6 +506,26 @@ public class MNpcManager : MonoBehaviour
 	static bool IsShowTeamMember()
 	{
 		return TGameSettingManager.Self == null || TGameSettingManager.Self.isShowTeamMember();
+	}
+
+	/// <summary>
+	/// A guild member as a character: the leader soldier and weapon of the guild's member list.
+	/// </summary>
+	static bool FindGuildMember(uint iMainID, out TPlayerData oData)
+	{
+		TMemberType[] aMemberAy = GManData.GuildData.Member;
+		for (int i = 0; aMemberAy != null && i < aMemberAy.Length; i++)
+		{
+			if (aMemberAy[i].mManID != 0 && (uint)aMemberAy[i].mManID == iMainID)
+			{
+				TFMonsterData aLeader = aMemberAy[i].mMData;
+				ushort aWeapon = (aLeader.EDataAy != null && aLeader.EDataAy.Length > 0) ? aLeader.EDataAy[0].ID : (ushort)0;
+				oData = new TPlayerData(iMainID, aMemberAy[i].mName, (ushort)aLeader.ID, aWeapon, GMark.Is(aLeader.Mark, 1), 0);
+				return true;
+			}
+		}
+		oData = new TPlayerData();
+		return false;
 	}
 
 	static bool FindPlayerData(uint iMainID, out TPlayerData oData)
@@ -630,6 +708,7 @@ public class MNpcManager : MonoBehaviour
 	void ClearAll()
 	{
 		StopAllCoroutines();
+		mPendingPos.Clear();
 		if (mSelfPlayer.RoleAvatar != null)
 		{
 			GameObject.Destroy(mSelfPlayer.RoleAvatar.gameObject);

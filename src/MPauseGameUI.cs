@@ -143,7 +143,7 @@ public class MPauseGameUI : MBaseUI
 		TextMesh component4;
 		// In war mode the names come from the current war's record. Otherwise they come from the
 		// push-map record keyed by the player's NPID.
-		if (MMapChanSys.Self.mMode == MMapChanSys.EMode.kWar)
+		if (MMapChanSys.Self.mMode == ePuzzleMode.PvE)
 		{
 			int nowWarID = TFileWar.sNowWarID;
 			TFileWarC tFileWarC = TFileWar.Self.mWar.FindData(nowWarID);

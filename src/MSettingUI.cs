@@ -37,10 +37,10 @@ public class MSettingUI : MBaseUI
 	/// </summary>
 	public void Init()
 	{
-		this.LocalPostion(this.FindChild("Frame/Skill").gameObject, new Vector3(27.62056f, -314f, 156.3515f));
-		this.LocalPostion(this.FindChild("Frame/BackBtn").gameObject, new Vector3(213.7886f, -506f, 156.3515f));
-		this.LocalScale(this.GetComponent<UISlicedSprite>("Frame/InfoFrame").gameObject, new Vector3(502.1766f, 350.0f, 1.0f));
-		this.LocalScale(this.GetComponent<UISlicedSprite>("Frame/WoodFrame").gameObject, new Vector3(556.2f, 535.0f, 1.0f));
+		this.FindChild("Frame/Skill").gameObject.LocalPostion(new Vector3(27.62056f, -314f, 156.3515f));
+		this.FindChild("Frame/BackBtn").gameObject.LocalPostion(new Vector3(213.7886f, -506f, 156.3515f));
+		this.GetComponent<UISlicedSprite>("Frame/InfoFrame").gameObject.LocalScale(new Vector3(502.1766f, 350.0f, 1.0f));
+		this.GetComponent<UISlicedSprite>("Frame/WoodFrame").gameObject.LocalScale(new Vector3(556.2f, 535.0f, 1.0f));
 
 		// The back button is the confirm button here, so its press offset is turned off.
 		this.GetComponent<UIButtonOffset>("Frame/BackBtn").enabled = false;
@@ -48,8 +48,8 @@ public class MSettingUI : MBaseUI
 		GameObject lWeatherObj = GBuild.BuildGameObject(this.FindChild("Frame/BGM").gameObject);
 		lWeatherObj.transform.parent = this.FindChild("Frame");
 		lWeatherObj.name = "Weather";
-		this.LocalPostion(lWeatherObj, new Vector3(27.62033f, -394.0f, 156.3517f));
-		this.LocalScale(lWeatherObj, Vector3.one);
+		lWeatherObj.LocalPostion(new Vector3(27.62033f, -394.0f, 156.3517f));
+		lWeatherObj.LocalScale(Vector3.one);
 
 		mBtn_MusicOn = InitSwitchBtn("Frame/BGM/OnBtn", "MusicOnEvent", 200425);
 		mBtn_MusicOff = InitSwitchBtn("Frame/BGM/OffBtn", "MusicOffEvent", 200426);
@@ -88,7 +88,7 @@ public class MSettingUI : MBaseUI
 	private UIButtonMessage InitSwitchBtn(string iPath, string iFunctionName, int iTextID)
 	{
 		UIButtonMessage lBtn = this.AddComponent<UIButtonMessage>(iPath);
-		UIButton lUiButton = this.AddComponent<UIButton>(lBtn);
+		UIButton lUiButton = lBtn.AddComponent<UIButton>();
 
 		UIButtonColor lButtonColor = lBtn.GetComponent<UIButtonColor>();
 		lUiButton.tweenTarget = lButtonColor.tweenTarget;
@@ -114,7 +114,7 @@ public class MSettingUI : MBaseUI
 		TextMesh lText = this.GetComponent<TextMesh>(iPath);
 		TDynamicTextManager.Self.AddFont(lText);
 		lText.text = TUITextManager.Self.GetUIText(iTextID);
-		this.LocalPostion(lText.gameObject, new Vector3(-45f, 1f, -156.3764f));
+		lText.gameObject.LocalPostion(new Vector3(-45f, 1f, -156.3764f));
 	}
 
 	public void Free()

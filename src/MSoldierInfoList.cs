@@ -571,7 +571,7 @@ public class MSoldierInfoList : MBaseUI
         TFileMonsterDataC aData = TFileMonster.Self.mMonster.FindData(mItem.ID); //ItemData
         // The first argument names the method the back button calls, so it has to match a method
         // of this class, here SoldierInfoListToSoldierList.
-        TMainUIManger.Self.BackBtn("SoldierInfoListToSoldierList", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "");
+        TMainUIManger.Self.BackBtn("SoldierInfoListToSoldierList", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "", null, "", 0);
     }
 
     IEnumerator FriendHelpShowUI()
@@ -583,7 +583,7 @@ public class MSoldierInfoList : MBaseUI
         }
         Show(gameObject, "MoveToSoldier"); //Public
         TFileMonsterDataC aData = TFileMonster.Self.mMonster.FindData(mItem.ID); //ItemData
-        TMainUIManger.Self.BackBtn("SoldierInfoListToFriendHelp", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "");
+        TMainUIManger.Self.BackBtn("SoldierInfoListToFriendHelp", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "", null, "", 0);
     }
 
     IEnumerator SoldierBookShowUI()
@@ -595,7 +595,7 @@ public class MSoldierInfoList : MBaseUI
         }
         Show(gameObject, "MoveToSoldier"); //Public
         TFileMonsterDataC aData = TFileMonster.Self.mMonster.FindData(mItem.ID); //ItemData
-        TMainUIManger.Self.BackBtn("SoldierInfoListToSoldierBook", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "");
+        TMainUIManger.Self.BackBtn("SoldierInfoListToSoldierBook", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "", null, "", 0);
     }
 
     /// <summary>
@@ -614,7 +614,7 @@ public class MSoldierInfoList : MBaseUI
         }
         Show(gameObject, "MoveToSoldier"); //Public
         TFileMonsterDataC aData = TFileMonster.Self.mMonster.FindData(mItem.ID); //ItemData
-        TMainUIManger.Self.BackBtn("SoldierInfoListToKachaList", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "");
+        TMainUIManger.Self.BackBtn("SoldierInfoListToKachaList", this.gameObject, "", aData.STAR, mItem.EMK, aData.MCN, "", null, "", 0);
     }
 
     /// <summary>
@@ -1411,7 +1411,7 @@ public class MSoldierInfoList : MBaseUI
         TMainUIManger.Self.mUI.mNowUI = this;
         TSoldierInfoListManager.Self.mUI.Show(TSoldierInfoListManager.Self.mUI.gameObject, "MoveToSoldier");
         TMainUIManger.Self.mUI.mGreenBar.gameObject.SetActive(true);
-        TMainUIManger.Self.BackBtn("SoldierInfoListToPointWeb", this.gameObject, "", aMData.STAR, 0, aMData.MCN, "");
+        TMainUIManger.Self.BackBtn("SoldierInfoListToPointWeb", this.gameObject, "", aMData.STAR, 0, aMData.MCN, "", null, "", 0);
     }
 
     void SoldierInfoListToPointWeb()

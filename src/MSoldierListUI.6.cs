@@ -770,7 +770,7 @@ public partial class MSoldierListUI : MBaseUI
 
         TSoldierInfoManager.Self.mObj.SetActive(true);
         MGameSys.DoStartCoroutine(TSoldierInfoManager.Self.mUI.SetSoldierInfo(GManData.mPlayer.ItemAy[aSoldierIcon.mIndex],
-                            mode: MSoldierInfoUI.SoldierInfoMode.FiveButton));
+                            iMode: MSoldierInfoUI.SoldierInfoMode.FiveButton));
         TSoldierInfoManager.Self.mUI.Show();
 
         // With nothing selected, choosing goes to sub-creature selection. Otherwise it goes

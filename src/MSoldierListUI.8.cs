@@ -31,6 +31,7 @@ public partial class MSoldierListUI : MBaseUI
 		LargeSellToSoldierListForSell,
 		SoldierMenuToSoldierList_SoldierSoul,
 		SoldierSoulMixToSoldierList,
+		Origin,
 	};
 	/// <summary>
 	/// Enum of list selected mode.
@@ -46,6 +47,7 @@ public partial class MSoldierListUI : MBaseUI
 		All,
 		Soldier,
 		Exp,
+		None,
 	};
 	/// <summary>
 	/// Enum of list sort mode.

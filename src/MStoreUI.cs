@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 public class MStoreUI : MBaseUI
 {
+    /// <summary>
+    /// Store purchase kinds (06_001) named in the code: 4 buys weapon slots.
+    /// </summary>
+    public enum eItemType { Equipment = 4 }
+
     private GameObject mNumFrame;
     private UILabel mBounsNum;
     //--點選事件-----------
@@ -600,7 +605,7 @@ public class MStoreUI : MBaseUI
             }
             // Google and Unknown return before the point card loop.
             if (CSystem.AndroidCash == eStoreVersion.AndroidGoogle ||
-                CSystem.AndroidCash == eStoreVersion.Unknown)
+                CSystem.AndroidCash == eStoreVersion.AndroidNone)
                 return;
             for (int i = 0; i < mMaxPointKindCount; i++)
             {

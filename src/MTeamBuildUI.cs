@@ -373,7 +373,7 @@ public class MTeamBuildUI : MBaseUI
 				TFileMonsterDataC iMaster = TFileMonster.Self.mMonster.FindData (iData.ID);
 				// Equipment slot 1 adds to health, slot 2 to recovery, and slot 0 to attack under
 				// the equipment's own element, which may differ from the monster's.
-				iHpTotal += Puzzle.CalcStats (iMaster.HP, iMaster.MHP, iMaster.HPM, iData.Lv, iMaster.MLV, iData.Mark, iData.HpBonus);
+				iHpTotal += Puzzle.CalcStats (iMaster.HP, iMaster.MHP, iMaster.HPM, iData.Lv, iMaster.MLV, iData.Mark, iData.HpBonus, 0);
 				if (iData.EquipAy[1] != 0) {
 					TSaveEItem iEData = GManData.mPlayer.EItemAy[iData.EquipAy[1] - 1];
 					TFileEquipDataC iSData = TEquip.Self.mData.FindData(iEData.ID);

@@ -16,7 +16,11 @@ public class MToolListPanelUI : MonoBehaviour
 	public void Init()
 	{
 		// The panel draws in the list's panel.
-		Destroy(GetComponent<UIPanel>());
+		UIPanel aPanel = GetComponent<UIPanel>();
+		if (aPanel != null)
+		{
+			Destroy(aPanel);
+		}
 
 		SetTitle("Word_Coins", TUITextManager.Self.GetUIText(10038));
 		SetTitle("Word_Own", TUITextManager.Self.GetUIText(10040));

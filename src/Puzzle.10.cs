@@ -5,6 +5,17 @@ using UnityEngine;
 
 public partial class Puzzle : MonoBehaviour
 {
+	/// <summary>
+	/// The stat a CalcStats bonus is weighted for (its aBonusType): HP 5, attack 2, recovery 1 per
+	/// bonus point.
+	/// </summary>
+	public enum eStatsType
+	{
+		HP = 0,
+		AT = 1,
+		RE = 2
+	}
+
 	public enum eState
 	{
 		none,
@@ -299,7 +310,7 @@ public partial class Puzzle : MonoBehaviour
 				if (this.mFlickerTime <= 0f)
 				{
 					this.mFlickerTime = (float)PuzzleConst.GetEleFlickerTime();
-					base.StartCoroutine(this.FlickerEle(null));
+					base.StartCoroutine(this.FlickerEle());
 				}
 			}
 			break;
@@ -423,14 +434,14 @@ public partial class Puzzle : MonoBehaviour
 				if (MNewUserGuide.Self.WarStepTmp <= 3)
 				{
 					GMsgWar.mBonusData.WID = 9001;
-					GMsgWar.mBonusData.EXP = 16u;
-					GMsgWar.mBonusData.MN = 0u;
+					GMsgWar.mBonusData.EXP = 16;
+					GMsgWar.mBonusData.MN = 0;
 				}
 				else
 				{
 					GMsgWar.mBonusData.WID = 9002;
-					GMsgWar.mBonusData.EXP = 30u;
-					GMsgWar.mBonusData.MN = 0u;
+					GMsgWar.mBonusData.EXP = 30;
+					GMsgWar.mBonusData.MN = 0;
 				}
 				MNewUserGuide.Self.bShowWhenSecondWarUI = false;
 				MGameSys.DoStartCoroutine(MMapChanSys.Self.ToLobby());
@@ -564,7 +575,7 @@ public partial class Puzzle : MonoBehaviour
 			{
 				// The element sprites are stored row-major, so index = row * MaxCol + col.
 				int eleIdx = j * PuzzleConst.MaxCol + i;
-				this.mEleSprite[eleIdx].JPSetParticleAnim(iAnim, null);
+				this.mEleSprite[eleIdx].JPSetParticleAnim(iAnim);
 			}
 		}
 	}
@@ -727,7 +738,7 @@ public partial class Puzzle : MonoBehaviour
 	{
 		yield return true;
 		GameObject aMainObj = iBundle.Build("BuffIcon", "BuffIcon");
-		yield return MGameSys.Self.StartCoroutine(GAltasManger.PlugBackAlta(aMainObj, null));
+		yield return MGameSys.Self.StartCoroutine(GAltasManger.PlugBackAlta(aMainObj));
 		if (aMainObj == null)
 		{
 			yield break;

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public partial class Puzzle : MonoBehaviour
 {
-	public static int CalcStats(int aBase, int aMax, int aExp, int aCurrentLV, int aMaxLV, byte aMark, byte aBonus, byte aBonusType)
+	public static int CalcStats(int aBase, int aMax, int aExp, int aCurrentLV, int aMaxLV, byte aMark, int aBonus, byte aBonusType)
 	{
 		int aResult = 0;
 		// With fewer than two levels the curve's divisor aMaxLV-1 would be zero or less, so the

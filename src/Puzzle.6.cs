@@ -179,7 +179,7 @@ public partial class Puzzle : MonoBehaviour
 			{
 				aItem = GManData.mPlayer.ItemAy[ aItemIdxAy[i] - 1 ];
 			}
-			mPetBtn[ i ].mOrigIdx = (byte)i;
+			((PuzzlePvPPet)mPetBtn[ i ]).mOrigIdx = (byte)i;
 			yield return StartCoroutine( mPetBtn[ i ].SetNPCID( aItem ) );
 		}
 
@@ -189,7 +189,7 @@ public partial class Puzzle : MonoBehaviour
 				aData = MFriendSelect.sPVPShowData[ MFriendSelect.sFriendSelectedIdx ];
 			for( int i = 0; i < aData.FMonsterAy.Length; i++ )
 			{
-				mHelpPetBtn[ i ].mOrigIdx = (byte)(i + 5);
+				((PuzzlePvPPet)mHelpPetBtn[ i ]).mOrigIdx = (byte)(i + 5);
 				yield return StartCoroutine( mHelpPetBtn[ i ].SetNPCID( aData.FMonsterAy[ i ] ) );
 			}
 		}
@@ -207,7 +207,7 @@ public partial class Puzzle : MonoBehaviour
 				{
 					aItem = GManData.mPlayer.ItemAy[ aItemIdxAy[ i + 5 ] - 1 ];
 				}
-				mHelpPetBtn[ i ].mOrigIdx = (byte)(i + 5);
+				((PuzzlePvPPet)mHelpPetBtn[ i ]).mOrigIdx = (byte)(i + 5);
 				yield return StartCoroutine( mHelpPetBtn[ i ].SetNPCID( aItem ) );
 			}
 		}

@@ -4328,6 +4328,17 @@ public class PuzzleHum : MonoBehaviour
         return this.gameObject.transform.position;
     }
 
+    /// <summary>
+    /// Where an attack light flies for target iIdx: from this fighter to the opponent mEnemy[iIdx],
+    /// at this fighter's depth.
+    /// </summary>
+    protected void GetAtkLightPos(int iIdx, ref Vector3 iSour, ref Vector3 iDest)
+    {
+        iSour = this.mPosition();
+        Vector3 aDest = mEnemy[iIdx].mPosition();
+        iDest = new Vector3(aDest.x, aDest.y, iSour.z);
+    }
+
     public void FileHumLog()
     {
         if(!Puzzle.IsFileLog)

@@ -50,6 +50,10 @@ public class TCardPackage
     {
         yield return true;
         TCardPackageData[] aDataAy = iBundle.XmlToData<TCardPackageData[]>("SangoGemCardPackage");
+        if (aDataAy == null)
+        {
+            aDataAy = new TCardPackageData[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemCardPackage);
         foreach (TCardPackageData aData in aDataAy)
         {

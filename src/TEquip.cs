@@ -73,6 +73,10 @@ public class TEquip
     {
         yield return true;
         TFileEquipDataC[] aDataAy = iBundle.XmlToData<TFileEquipDataC[]>("SangoGemEquip");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileEquipDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemEquip);
         mData = new TSortMgr<TFileEquipDataC>();
         foreach (TFileEquipDataC aRow in aDataAy)

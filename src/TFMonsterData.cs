@@ -4,7 +4,7 @@
 /// </summary>
 public struct TFMonsterData
 {
-    public ushort ID;
+    public int ID;
     public ushort LV;
     public byte Mark;
     public byte Mark2;
@@ -21,7 +21,7 @@ public struct TFMonsterData
     /// </summary>
     public TFMonsterData(int iID, int iLV, int iMark = 0, int iHpBonus = 0, int iAtkBonus = 0, int iRhpBonus = 0, int iEMK = 0, int iFWP = 0, int iMark2 = 0)
     {
-        ID = (ushort)iID;
+        ID = iID;
         LV = (ushort)iLV;
         Mark = (byte)iMark;
         HpBonus = (byte)iHpBonus;
@@ -59,7 +59,7 @@ public struct TFMonsterData
     public static explicit operator TSaveItem(TFMonsterData iData)
     {
         TSaveItem aItem = new TSaveItem(true);
-        aItem.ID = iData.ID;
+        aItem.ID = (ushort)iData.ID;
         aItem.Lv = iData.LV;
         aItem.Mark = iData.Mark;
         aItem.Mark2 = iData.Mark2;

@@ -50,6 +50,10 @@ public class TFacceEmotionStrData
     {
         yield return true;
         TFaceEmotionStr[] aDataAy = iBundle.XmlToData<TFaceEmotionStr[]>("SangoGemFaceEmotionStr");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFaceEmotionStr[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemFaceEmotionStr);
         foreach (TFaceEmotionStr aData in aDataAy)
         {

@@ -30,6 +30,10 @@ public class TFaceTimeData
     {
         yield return true;
         TFaceTime[] aDataAy = iBundle.XmlToData<TFaceTime[]>("SangoGemFaceTime");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFaceTime[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemFaceTime);
         mData = new TSortMgr<TFaceTime>();
         foreach (TFaceTime aData in aDataAy)

@@ -30,6 +30,10 @@ public class TFileBonus
     {
         yield return true;
         TFileBonusPrizeDataC[] aDataAy = iBundle.XmlToData<TFileBonusPrizeDataC[]>("SangoGemBonus");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileBonusPrizeDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemBonus);
         mData = new TSortMgr<TFileBonusPrizeDataC>();
         foreach (TFileBonusPrizeDataC aData in aDataAy)

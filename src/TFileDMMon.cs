@@ -30,6 +30,10 @@ public class TFileDMMon
     {
         yield return true;
         TFileDMMonsterDataC[] aDataAy = iBundle.XmlToData<TFileDMMonsterDataC[]>("SangoGemDMMon");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileDMMonsterDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemDMMon);
         mDMMon = new TSortMgr<TFileDMMonsterDataC>();
         foreach (TFileDMMonsterDataC aData in aDataAy)

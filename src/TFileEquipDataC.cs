@@ -9,7 +9,7 @@ public struct TFileEquipDataC
     public int Kind;            // 1:武器 2:防具 3:道具
     public int AKind;           // 武器種類
     public int Status;          // 次屬性
-    public int StarLv;          // 星等
+    public byte StarLv;         // 星等
     public int AValue;          // 能力值
     public int DEF;             // 防禦
     public string MeshName;     // 右手模型

@@ -56,6 +56,10 @@ public class TFileFormation
     {
         yield return true;
         TFileFormationDataC[] aDataAy = iBundle.XmlToData<TFileFormationDataC[]>("SangoGemFormation");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileFormationDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemFormation);
         mFormation = new TSortMgr<TFileFormationDataC>();
         foreach (TFileFormationDataC aData in aDataAy)

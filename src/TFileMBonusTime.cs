@@ -30,6 +30,10 @@ public class TFileMBonusTime
     {
         yield return true;
         TFileMissonBonusTimeC[] aDataAy = iBundle.XmlToData<TFileMissonBonusTimeC[]>("SangoGemMissonBonusTime");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileMissonBonusTimeC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemMissonBonusTime);
         mData = new TSortMgr<TFileMissonBonusTimeC>();
         foreach (TFileMissonBonusTimeC aData in aDataAy)

@@ -30,6 +30,10 @@ public class TFileMMos
     {
         yield return true;
         TFileMMonDataC[] aDataAy = iBundle.XmlToData<TFileMMonDataC[]>("SangoGemMMon");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileMMonDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemMMon);
         mMMon = new TSortMgr<TFileMMonDataC>();
         foreach (TFileMMonDataC aData in aDataAy)

@@ -44,6 +44,10 @@ public class TFileMonster
     {
         yield return true;
         TFileMonsterDataC[] aDataAy = iBundle.XmlToData<TFileMonsterDataC[]>("SangoGemMonster");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileMonsterDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemMonster);
         mMonster = new TSortMgr<TFileMonsterDataC>();
         foreach (TFileMonsterDataC aData in aDataAy)

@@ -10,7 +10,7 @@ public struct TFileMonsterDataC
     public string BDT;      // 身體種類(前兩碼為體型, 例: SC042)
     public int FCT;         // 臉型
     public ushort WID;      // 武器
-    public int WING;        // 翅膀
+    public ushort WING;     // 翅膀
     public int SEX;         // 性別
     public int EME;         // 屬性
     public int GRP;         // 群組(陣營)

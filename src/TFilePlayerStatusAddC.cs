@@ -7,8 +7,8 @@ public struct TFilePlayerStatusAddC
     public int LV;
     public uint EXP;
     public ushort SLG;
-    public int POG;
-    public int LPG;
-    public int FRG;
+    public ushort POG;
+    public ushort LPG;
+    public ushort FRG;
     public ushort EQG;
 }

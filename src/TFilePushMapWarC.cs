@@ -7,5 +7,5 @@ public struct TFilePushMapWarC
     public int MWarNameID;      // 主戰役名稱(UI文字)
     public int SWarNameID;      // 副戰役名稱(UI文字)
     public ushort Boss;         // 魔王
-    public int CBox;            // 寶箱關卡
+    public byte CBox;           // 寶箱關卡
 }

@@ -30,6 +30,10 @@ public class TFilePushWar
     {
         yield return true;
         TFilePushMapWarC[] aDataAy = iBundle.XmlToData<TFilePushMapWarC[]>("SangoGemPushWar");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFilePushMapWarC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemPushWar);
         mData = new TSortMgr<TFilePushMapWarC>();
         foreach (TFilePushMapWarC aData in aDataAy)

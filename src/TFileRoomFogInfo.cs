@@ -47,6 +47,10 @@ public class TFileRoomFogInfo
     {
         yield return true;
         TRoomFogSetting[] aDataAy = iBundle.XmlToData<TRoomFogSetting[]>("SangoGemRoomFog");
+        if (aDataAy == null)
+        {
+            aDataAy = new TRoomFogSetting[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemRoomFog);
         for (int i = 0; i < aDataAy.Length; i++)
         {

@@ -30,6 +30,10 @@ public class TFileSkill
     {
         yield return true;
         TFileSkillDataC[] aDataAy = iBundle.XmlToData<TFileSkillDataC[]>("SangoGemSkill");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileSkillDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemSkill);
         mSkill = new TSortMgr<TFileSkillDataC>();
         foreach (TFileSkillDataC aData in aDataAy)

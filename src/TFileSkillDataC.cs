@@ -5,12 +5,12 @@
 /// </summary>
 public struct TFileSkillDataC
 {
-    public int ID;
+    public ushort ID;
     public int NameID;          // 名稱(UI文字)
     public int DPTID;           // 說明(UI文字)
     public ushort Effect;       // 效果
     public float Modulus;       // 係數
-    public int RC;              // 持續回合
+    public byte RC;             // 持續回合
     public int SecSkillNum;     // 附帶技能
     public byte FR;             // 冷卻回合
     public byte STG;            // 冷卻回合(SLG)

@@ -52,6 +52,10 @@ public class TFileWar
     {
         yield return true;
         TFileWarDataC[] aDataAy = iBundle.XmlToData<TFileWarDataC[]>("SangoGemWar");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileWarDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemWar);
         mWar = new TSortMgr<TFileWarDataC>();
         SortedDictionary<int, List<KeyValuePair<int, int>>> aKindAy = new SortedDictionary<int, List<KeyValuePair<int, int>>>();

@@ -6,7 +6,7 @@ public class TFileWarDataC : TFileWarC
 {
     public int WKD;             // 戰役種類
     public int WID;             // 主戰役(1起)
-    public int ENG;             // 體力消耗
+    public ushort ENG;          // 體力消耗
     public string WAN;          // 場數
     public int NextWarID;       // 下一關
     public int Boss;            // 魔王

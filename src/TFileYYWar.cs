@@ -38,6 +38,10 @@ public class TFileYYWar
     {
         yield return true;
         TFileYYWarDataC[] aDataAy = iBundle.XmlToData<TFileYYWarDataC[]>("SangoGemYYWar");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileYYWarDataC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemYYWar);
         mWar = new TSortMgr<TFileYYWarDataC>();
         SortedDictionary<int, List<KeyValuePair<int, int>>> aKindAy = new SortedDictionary<int, List<KeyValuePair<int, int>>>();

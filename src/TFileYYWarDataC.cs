@@ -9,12 +9,12 @@ public struct TFileYYWarDataC
     public int MWN;         // 主戰役(1起)
     public int MNAID;       // 主戰役名稱(UI文字)
     public int SNAID;       // 副戰役名稱(UI文字)
-    public int ENG;         // 體力消耗
+    public ushort ENG;      // 體力消耗
     public string WAN;      // 場數
     public int RLM;         // 需要等級
     public int RLMS;        // 需要聲望
     public int VLM;         // 需要VIP
-    public int HMT;         // 每日次數
+    public TFileMMonDataC[] HMT;    // 助陣武將(第5個為魔王)
     public byte PBK;        // 場景
     public int PAK;         // 地圖種類
     public int NMN;         // 需要的材料

@@ -9,6 +9,6 @@ public struct TKeepDataType
     public byte VIP;            // VIP 等級
     public ushort BuyBoxNum;    // 購買的士兵格
     public ushort BuyEBoxNum;   // 購買的裝備格
-    public byte EverMark;       // 一次性的旗標
+    public ulong EverMark;      // 一次性的旗標
     public byte LoginGiftMark;  // 登入禮
 }

@@ -84,7 +84,7 @@ public class TMainUIManger
     }
 
     public void BackBtn(string iFunctionName, GameObject iTargetObj, string iTitle,
-                        string iFunctionName2, GameObject iTargetObj2, string iTitile2, int iRightBgKind)
+                        string iFunctionName2, GameObject iTargetObj2, string iTitile2, int iRightBgKind = 0)
     {
         this.BackBtn(iFunctionName, iTargetObj, iTitle, 0, 0, 0, iFunctionName2, iTargetObj2, iTitile2, iRightBgKind);
     }

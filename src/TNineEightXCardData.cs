@@ -1,9 +1,11 @@
 /// <summary>
-/// A point-card amount and the diamonds it gives in the TW and HK stores (SangoGemNineEightXCard).
+/// A point card (SangoGemNineEightXCard): its points and the diamonds it gives in the TW and HK
+/// stores.
 /// </summary>
 public struct TNineEightXCardData
 {
     public int Index;
+    public int Point;
     public int JewelCountTW;
     public int JewelCountHK;
 }

@@ -38,6 +38,10 @@ public class TPlayerStateAddData
     {
         yield return true;
         TFilePlayerStatusAddC[] aDataAy = iBundle.XmlToData<TFilePlayerStatusAddC[]>("SangoGemPlayerStatusAdd");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFilePlayerStatusAddC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemPlayerStatusAdd);
         mData = new TSortMgr<TFilePlayerStatusAddC>();
         foreach (TFilePlayerStatusAddC aData in aDataAy)

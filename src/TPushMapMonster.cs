@@ -30,6 +30,10 @@ public class TPushMapMonster
     {
         yield return true;
         TFileDPushMapMonsterC[] aDataAy = iBundle.XmlToData<TFileDPushMapMonsterC[]>("SangoGemPushMapMonster");
+        if (aDataAy == null)
+        {
+            aDataAy = new TFileDPushMapMonsterC[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemPushMapMonster);
         mData = new TSortMgr<TFileDPushMapMonsterC>();
         foreach (TFileDPushMapMonsterC aData in aDataAy)

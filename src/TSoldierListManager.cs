@@ -57,6 +57,8 @@ public class TSoldierListManager
 		mObj_2 = iBundle.Build("SoldierSell", "SoldierSell");
 		mUI_2 = mObj_2.AddComponent<MSoldierSellUI>();
 
+		// The panel's own prefab position is kept as its place inside the list.
+		Vector3 aPanelPos = mObj_2.transform.localPosition;
 		mUI.transform.Translate(1000f, 0f, 0f);
 		mObj_2.transform.Translate(1000f, 0f, 0f);
 		yield return MGameSys.Self.StartCoroutine(GAltasManger.PlugBackAlta(aMainObj));
@@ -71,6 +73,8 @@ public class TSoldierListManager
 
 		// The panel keeps its prefab position relative to the list and starts hidden.
 		mObj.AddChild(mObj_2);
+		mObj_2.LocalPostion(aPanelPos);
+		mObj_2.LocalScale(Vector3.one);
 		mUI_2.mOrinPos = mObj_2.transform.localPosition;
 		mUI_2.HidePos = new Vector3(724.29f, mUI_2.mOrinPos.y, mUI_2.mOrinPos.z);
 		mObj_2.SetActive(false);

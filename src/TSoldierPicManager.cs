@@ -137,7 +137,7 @@ public class TSoldierPicManager
 	/// flash; Mark2 holds the awakenings; HpAtkAdd is the sum of the bonus points.
 	/// </summary>
 	public IEnumerator SetMonterPic(GameObject iObj, int ID = 0, bool isLargePic = false, bool isBackGround = false, int Lv = 0,
-		ushort armsID = 0, ushort helmetID = 0, byte FWP = 0, byte EMK = 0, byte Mark = 0, byte Mark2 = 0, int HpAtkAdd = 0)
+		int armsID = 0, int helmetID = 0, byte FWP = 0, byte EMK = 0, byte Mark = 0, byte Mark2 = 0, int HpAtkAdd = 0)
 	{
 		GameObject aFrame = BuildFrame(iObj);
 		if (aFrame == null)
@@ -169,8 +169,8 @@ public class TSoldierPicManager
 		SetDecoration(aFrame, isLargePic, GMark.Is(Mark, 1), Lv, GManData.GetStrengthLv(EMK), HpAtkAdd, Mark, Mark2);
 
 		// Weapons are shown on large pictures only; their atlases may have to be loaded first.
-		yield return MGameSys.DoStartCoroutine(SetWeaponMark(aFrame.GetComponent<UISprite>("Weapon"), isLargePic ? armsID : (ushort)0));
-		yield return MGameSys.DoStartCoroutine(SetWeaponMark(aFrame.GetComponent<UISprite>("Weapon2"), isLargePic ? helmetID : (ushort)0));
+		yield return MGameSys.DoStartCoroutine(SetWeaponMark(aFrame.GetComponent<UISprite>("Weapon"), isLargePic ? armsID : 0));
+		yield return MGameSys.DoStartCoroutine(SetWeaponMark(aFrame.GetComponent<UISprite>("Weapon2"), isLargePic ? helmetID : 0));
 	}
 
 	/// <summary>
@@ -315,7 +315,7 @@ public class TSoldierPicManager
 		}
 	}
 
-	IEnumerator SetWeaponMark(UISprite iSprite, ushort iEquipID)
+	IEnumerator SetWeaponMark(UISprite iSprite, int iEquipID)
 	{
 		if (iEquipID == 0)
 		{

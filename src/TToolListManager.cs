@@ -48,6 +48,7 @@ public class TToolListManager
 		GameObject aPanelObj = iBundle.Build("ToolListPanel", "ToolListPanel");
 		mPanelUI = aPanelObj.AddComponent<MToolListPanelUI>();
 
+		Vector3 aPanelPos = aPanelObj.transform.localPosition;
 		mUI.transform.Translate(1000f, 0f, 0f);
 		aPanelObj.transform.Translate(1000f, 0f, 0f);
 		yield return MGameSys.Self.StartCoroutine(GAltasManger.PlugBackAlta(aMainObj));
@@ -62,6 +63,7 @@ public class TToolListManager
 
 		// The panel follows the list in and out and is only switched on in multi-select mode.
 		mUI.AddChild(aPanelObj);
+		aPanelObj.LocalPostion(aPanelPos);
 		mPanelUI.LocalScale(Vector3.one);
 		mPanelUI.Init();
 		aPanelObj.SetActive(false);

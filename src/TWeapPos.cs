@@ -32,6 +32,10 @@ public class TWeapPos
     {
         yield return true;
         TWeapPosData[] aDataAy = iBundle.XmlToData<TWeapPosData[]>("SangoGemWeapPos");
+        if (aDataAy == null)
+        {
+            aDataAy = new TWeapPosData[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemWeapPos);
         for (int i = 0; i < aDataAy.Length; i++)
         {

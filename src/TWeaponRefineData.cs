@@ -36,7 +36,15 @@ public class TWeaponRefineData
     {
         yield return true;
         TWeaponRefineStatusAdd[] aDataAy = iBundle.XmlToData<TWeaponRefineStatusAdd[]>("SangoGemWeaponRefine");
+        if (aDataAy == null)
+        {
+            aDataAy = new TWeaponRefineStatusAdd[0];
+        }
         TWeaponDecomposeGetData[] aGetAy = iBundle.XmlToData<TWeaponDecomposeGetData[]>("SangoGemWeaponDecompose");
+        if (aGetAy == null)
+        {
+            aGetAy = new TWeaponDecomposeGetData[0];
+        }
         GAssetDLoad.FreeBundle(CBundle.SangoGemWeaponRefine);
 
         mWeaponRefineData = new TSortMgr<TWeaponRefineStatusAdd>();

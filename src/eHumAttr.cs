@@ -176,6 +176,8 @@ public enum eHumAttr
 	ChgEleFreeze=240,
 	PoisonDecHealHp=241,
 	GroupATKBuf=242,
+	MainCharAtk=243,
+	OtherCharAtk=244,
 	/// <summary>
 	/// MaxHumAttr is 255, above every listed value (the highest is 242). It can therefore size
 	/// arrays or bound loops over attribute ids without colliding, and it fits in a byte.

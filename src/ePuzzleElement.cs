@@ -28,6 +28,9 @@ public enum ePuzzleElement : int
     SmallWu = 25,
     SmallOther= 26,
 	BigRand = 27,/*自動（Boost）*/
+    PurpleBright = Rand,
+    DarkHeart = Rand,
+    PlusAtkHeart = BigRand,
     /// <summary>
     /// 0x80 is 128, a single bit above every element (the maximum is 27), so it can be ORed onto an
     /// element without clashing.

@@ -13,5 +13,8 @@ public enum ePuzzleNpcKind
     BDU,
     Evolution,
     Strong,
-    Awake
+    Awake,
+    Enemy,
+    Destroyer,
+    Destiny
 }

@@ -17,12 +17,9 @@ namespace UnityEngine
 
 		public static string dataPath { get { return sDataPath; } }
 		public static string persistentDataPath { get { return sPersistentDataPath; } }
-		// as on Android: the package's assets folder (here the StreamingAssets folder under dataPath, see WWW)
-		public static string streamingAssetsPath { get { return "jar:file://" + sDataPath + "!/assets"; } }
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 
 		public static int targetFrameRate { get; set; } = -1;
 

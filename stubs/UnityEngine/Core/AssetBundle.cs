@@ -48,13 +48,11 @@ namespace UnityEngine
 			return new AssetBundleRequest(Load(name, type));
 		}
 
-		public Object[] LoadAll() { return LoadAll(null); }
-
-		public Object[] LoadAll(Type type)
+		public Object[] LoadAll()
 		{
 			List<Object> aList = new List<Object>();
 			if (mUnloaded) return aList.ToArray();
-			foreach (string aFile in AssetFiles.AllFiles(mFolder, type))
+			foreach (string aFile in AssetFiles.AllFiles(mFolder, null))
 			{
 				Object aObj = LoadFile(aFile);
 				if (aObj != null) aList.Add(aObj);

@@ -7,9 +7,6 @@ namespace UnityEngine
 
 		internal AsyncOperation(bool iDone) { mDone = iDone; }
 
-		public virtual bool isDone { get { return mDone; } }
-		public virtual float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
+		public bool isDone { get { return mDone; } }
 	}
 }

@@ -15,7 +15,5 @@ namespace UnityEngine
 				Engine.OnEnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; } }
 	}
 }

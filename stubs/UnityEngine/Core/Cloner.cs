@@ -7,8 +7,8 @@ using System.Reflection;
 namespace UnityEngine
 {
 	// Instantiate copies the whole hierarchy with its components. A component's fields are copied as Unity
-	// serializes them: for the game's own scripts the public fields and those marked [SerializeField]; for the
-	// engine's and UI kit's own classes every field. Fields marked [NonSerialized], readonly fields and delegates
+	// serializes them: for the game's own scripts the public fields and those marked [SerializeField], of the types
+	// Unity serializes; for the engine's and UI kit's own classes every field. Fields marked [NonSerialized], readonly fields and delegates
 	// keep what the new instance's constructor gives. References into the copied hierarchy point at the copies;
 	// arrays, lists and [Serializable] classes are copied.
 	internal static class Cloner
@@ -50,7 +50,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in aPairs)
 			{
 				Component c = p.Value;
-				if (!c.mDestroyed && !c.mAwoken && c.mGameObject.activeInHierarchy) Engine.ActivateNew(c);
+				if (!c.mDestroyed && !c.mLifeAwoken && c.mGameObject.activeInHierarchy) Engine.ActivateNew(c);
 			}
 			return (Object)aMap[iOriginal];
 		}
@@ -122,13 +122,24 @@ namespace UnityEngine
 					if (IsEngineField(f) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					bool aEngineSide = f.DeclaringType.Assembly == typeof(Object).Assembly;
-					if (!aEngineSide && !f.IsPublic && !HasAttribute(f, "SerializeField")) continue;
+					if (!aEngineSide && ((!f.IsPublic && !HasAttribute(f, "SerializeField")) || !UnitySerializable(f.FieldType, false))) continue;
 					aList.Add(f);
 				}
 			}
 			aFound = aList.ToArray();
 			sFieldCache[iType] = aFound;
 			return aFound;
+		}
+
+		// The field types Unity serializes (a field of another type keeps the new instance's own value).
+		static bool UnitySerializable(Type t, bool iInCollection)
+		{
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			if (t.IsArray) return !iInCollection && t.GetArrayRank() == 1 && UnitySerializable(t.GetElementType(), true);
+			if (t.IsGenericType) return !iInCollection && t.GetGenericTypeDefinition() == typeof(List<>) && UnitySerializable(t.GetGenericArguments()[0], true);
+			if (t.Assembly == typeof(Object).Assembly) return t.IsValueType;
+			if (t.Assembly == typeof(object).Assembly || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
+			return t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static void CopyFields(object iFrom, object iTo, Dictionary<object, object> iMap)

@@ -7,8 +7,8 @@ namespace UnityEngine
 	{
 		internal GameObject mGameObject;
 		// life cycle: Awake has run / Start has run
-		internal bool mAwoken;
-		internal bool mStarted;
+		internal bool mLifeAwoken;
+		internal bool mLifeStarted;
 
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject == null ? null : mGameObject.mTransform; } }
@@ -34,21 +34,12 @@ namespace UnityEngine
 
 		public Component GetComponent(Type iType) { return mGameObject.GetComponent(iType); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(string iType) { return mGameObject.GetComponent(iType); }
 		public Component GetComponentInChildren(Type iType) { return mGameObject.GetComponentInChildren(iType); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInParent(Type iType) { return mGameObject.GetComponentInParent(iType); }
-		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 		public Component[] GetComponents(Type iType) { return mGameObject.GetComponents(iType); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-		public Component[] GetComponentsInChildren(Type iType) { return mGameObject.GetComponentsInChildren(iType, false); }
-		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive) { return mGameObject.GetComponentsInChildren(iType, iIncludeInactive); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool iIncludeInactive) { return mGameObject.GetComponentsInChildren<T>(iIncludeInactive); }
-		public Component[] GetComponentsInParent(Type iType) { return mGameObject.GetComponentsInParent(iType, false); }
-		public Component[] GetComponentsInParent(Type iType, bool iIncludeInactive) { return mGameObject.GetComponentsInParent(iType, iIncludeInactive); }
-		public T[] GetComponentsInParent<T>() { return mGameObject.GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool iIncludeInactive) { return mGameObject.GetComponentsInParent<T>(iIncludeInactive); }
 
 		public void SendMessage(string iMethodName) { mGameObject.SendMessage(iMethodName); }
 		public void SendMessage(string iMethodName, object iValue) { mGameObject.SendMessage(iMethodName, iValue); }
@@ -58,9 +49,5 @@ namespace UnityEngine
 		public void BroadcastMessage(string iMethodName, object iParameter) { mGameObject.BroadcastMessage(iMethodName, iParameter); }
 		public void BroadcastMessage(string iMethodName, SendMessageOptions iOptions) { mGameObject.BroadcastMessage(iMethodName, iOptions); }
 		public void BroadcastMessage(string iMethodName, object iParameter, SendMessageOptions iOptions) { mGameObject.BroadcastMessage(iMethodName, iParameter, iOptions); }
-		public void SendMessageUpwards(string iMethodName) { mGameObject.SendMessageUpwards(iMethodName); }
-		public void SendMessageUpwards(string iMethodName, object iValue) { mGameObject.SendMessageUpwards(iMethodName, iValue); }
-		public void SendMessageUpwards(string iMethodName, SendMessageOptions iOptions) { mGameObject.SendMessageUpwards(iMethodName, iOptions); }
-		public void SendMessageUpwards(string iMethodName, object iValue, SendMessageOptions iOptions) { mGameObject.SendMessageUpwards(iMethodName, iValue, iOptions); }
 	}
 }

@@ -113,21 +113,10 @@ namespace UnityEngine
 			foreach (Coroutine w in aWaiters) Kill(w);
 		}
 
-		internal static void Stop(MonoBehaviour iOwner, IEnumerator iRoutine)
-		{
-			foreach (Coroutine c in sRunning.ToArray())
-				if (c.mOwner == (object)iOwner && c.mRoutine == iRoutine) Kill(c);
-		}
-
 		internal static void Stop(MonoBehaviour iOwner, string iMethodName)
 		{
 			foreach (Coroutine c in sRunning.ToArray())
 				if (c.mOwner == (object)iOwner && c.mMethodName == iMethodName) Kill(c);
-		}
-
-		internal static void Stop(MonoBehaviour iOwner, Coroutine iRoutine)
-		{
-			if (iRoutine != null && iRoutine.mOwner == (object)iOwner) Kill(iRoutine);
 		}
 
 		internal static void StopAll(MonoBehaviour iOwner)

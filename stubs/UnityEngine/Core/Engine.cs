@@ -24,12 +24,11 @@ namespace UnityEngine
 		static readonly Dictionary<Type, LifeMethods> sLifeCache = new Dictionary<Type, LifeMethods>();
 		static readonly Dictionary<string, MethodInfo[]> sMethodCache = new Dictionary<string, MethodInfo[]>();
 		static readonly Dictionary<string, Type> sTypeCache = new Dictionary<string, Type>();
-		static readonly List<KeyValuePair<Object, float>> sDestroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> sDestroyQueue = new List<Object>();
 
 		// ---- roots ----
 		internal static void AddRoot(Transform t) { sRoots.Add(t); }
 		internal static void RemoveRoot(Transform t) { sRoots.Remove(t); }
-		internal static int RootIndex(Transform t) { return sRoots.IndexOf(t); }
 		internal static Transform[] Roots { get { return sRoots.ToArray(); } }
 
 		// ---- reflection ----
@@ -180,10 +179,10 @@ namespace UnityEngine
 			return aGot;
 		}
 
-		internal static IEnumerator CallForRoutine(MonoBehaviour iOwner, string iName, object iValue)
+		internal static IEnumerator CallForRoutine(MonoBehaviour iOwner, string iName)
 		{
 			object aResult;
-			if (!CallByName(iOwner, iName, iValue, iValue != null, out aResult)) return null;
+			if (!CallByName(iOwner, iName, null, false, out aResult)) return null;
 			return aResult as IEnumerator;
 		}
 
@@ -219,13 +218,9 @@ namespace UnityEngine
 				foreach (GameObject aGO in ObjectsInTree(r, iIncludeInactive)) yield return aGO;
 		}
 
+		// The live components of a type on the objects in the scene (active ones only unless iIncludeInactive).
 		internal static IEnumerable<Object> AllObjectsOfType(Type iType, bool iIncludeInactive)
 		{
-			if (iType == typeof(GameObject) || iType == typeof(Object))
-			{
-				foreach (GameObject aGO in AllObjects(iIncludeInactive)) yield return aGO;
-				yield break;
-			}
 			foreach (Transform r in sRoots.ToArray())
 				foreach (Component c in ComponentsInTree(r, iType, iIncludeInactive)) yield return c;
 		}
@@ -240,15 +235,7 @@ namespace UnityEngine
 				string[] aParts = iName.TrimStart('/').Split('/');
 				foreach (Transform r in sRoots.ToArray())
 				{
-					if (r.mDestroyed || !r.mGameObject.mActiveSelf || r.mGameObject.name != aParts[0]) continue;
-					Transform t = r;
-					for (int i = 1; i < aParts.Length && t != null; i++)
-					{
-						Transform aNext = null;
-						foreach (Transform c in t.mChildren)
-							if (!c.mDestroyed && c.mGameObject.mActiveSelf && c.mGameObject.name == aParts[i]) { aNext = c; break; }
-						t = aNext;
-					}
+					Transform t = FindPath(r, aParts, 0);
 					if (t != null) return t.mGameObject;
 				}
 				return null;
@@ -262,6 +249,19 @@ namespace UnityEngine
 				if (t.mGameObject.name == iName) return t.mGameObject;
 				foreach (Transform c in t.mChildren)
 					if (!c.mDestroyed && c.mGameObject.mActiveSelf) aQueue.Enqueue(c);
+			}
+			return null;
+		}
+
+		// The active object under iAt whose names from iAt down are iParts[iIndex..] (trying every same-named child).
+		static Transform FindPath(Transform iAt, string[] iParts, int iIndex)
+		{
+			if (iAt.mDestroyed || !iAt.mGameObject.mActiveSelf || iAt.mGameObject.name != iParts[iIndex]) return null;
+			if (iIndex == iParts.Length - 1) return iAt;
+			foreach (Transform c in iAt.mChildren.ToArray())
+			{
+				Transform t = FindPath(c, iParts, iIndex + 1);
+				if (t != null) return t;
 			}
 			return null;
 		}
@@ -328,9 +328,9 @@ namespace UnityEngine
 		static void Activate(Component c)
 		{
 			LifeMethods l = Life(c.GetType());
-			if (!c.mAwoken)
+			if (!c.mLifeAwoken)
 			{
-				c.mAwoken = true;
+				c.mLifeAwoken = true;
 				Call(c, l.Awake);
 			}
 			if (!c.mDestroyed && IsEnabled(c) && c.mGameObject.activeInHierarchy) Call(c, l.OnEnable);
@@ -341,14 +341,14 @@ namespace UnityEngine
 
 		static void Deactivate(Component c)
 		{
-			if (c.mAwoken && IsEnabled(c)) Call(c, Life(c.GetType()).OnDisable);
+			if (c.mLifeAwoken && IsEnabled(c)) Call(c, Life(c.GetType()).OnDisable);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null) Coroutines.StopAll(mb);
 		}
 
 		internal static void OnEnabledChanged(Behaviour b)
 		{
-			if (b.mDestroyed || !b.mAwoken || b.mGameObject == null || !b.mGameObject.activeInHierarchy) return;
+			if (b.mDestroyed || !b.mLifeAwoken || b.mGameObject == null || !b.mGameObject.activeInHierarchy) return;
 			LifeMethods l = Life(b.GetType());
 			Call(b, b.mEnabled ? l.OnEnable : l.OnDisable);
 		}
@@ -377,10 +377,7 @@ namespace UnityEngine
 		}
 
 		// ---- destruction ----
-		internal static void QueueDestroy(Object iObj, float iDelay)
-		{
-			sDestroyQueue.Add(new KeyValuePair<Object, float>(iObj, Time.time + Math.Max(0f, iDelay)));
-		}
+		internal static void QueueDestroy(Object iObj) { sDestroyQueue.Add(iObj); }
 
 		static AsyncOperation sLevelLoad;
 
@@ -404,10 +401,10 @@ namespace UnityEngine
 		internal static void ProcessDestroyQueue()
 		{
 			if (sDestroyQueue.Count == 0) return;
-			List<KeyValuePair<Object, float>> aDue = sDestroyQueue.FindAll(p => p.Value <= Time.time);
-			sDestroyQueue.RemoveAll(p => p.Value <= Time.time);
-			foreach (KeyValuePair<Object, float> p in aDue)
-				if (Object.IsAlive(p.Key)) DestroyNow(p.Key);
+			Object[] aDue = sDestroyQueue.ToArray();
+			sDestroyQueue.Clear();
+			foreach (Object o in aDue)
+				if (Object.IsAlive(o)) DestroyNow(o);
 		}
 
 		internal static void DestroyNow(Object iObj)
@@ -419,7 +416,7 @@ namespace UnityEngine
 			if (c != null)
 			{
 				if (c.mGameObject.activeInHierarchy) Deactivate(c);
-				if (c.mAwoken) Call(c, Life(c.GetType()).OnDestroy);
+				if (c.mLifeAwoken) Call(c, Life(c.GetType()).OnDestroy);
 				Forget(c);
 				c.mGameObject.mComponents.Remove(c);
 				return;
@@ -430,7 +427,7 @@ namespace UnityEngine
 		static void Forget(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) { Coroutines.StopAll(mb); Invokes.Cancel(mb, null); }
+			if (mb != null) { Coroutines.StopAll(mb); Invokes.Cancel(mb); }
 			c.mDestroyed = true;
 			sDead++;
 		}
@@ -446,7 +443,7 @@ namespace UnityEngine
 							if (!c.mDestroyed && !(c is Transform)) Deactivate(c);
 			foreach (GameObject g in aAll)
 				foreach (Component c in g.mComponents.ToArray())
-					if (!c.mDestroyed && c.mAwoken && !(c is Transform)) Call(c, Life(c.GetType()).OnDestroy);
+					if (!c.mDestroyed && c.mLifeAwoken && !(c is Transform)) Call(c, Life(c.GetType()).OnDestroy);
 			Transform t = iGO.mTransform;
 			if (t.mParent != null) t.mParent.mChildren.Remove(t);
 			else sRoots.Remove(t);
@@ -472,15 +469,15 @@ namespace UnityEngine
 
 		static bool Runs(Component c)
 		{
-			return !c.mDestroyed && c.mStarted && IsEnabled(c) && c.mGameObject.activeInHierarchy;
+			return !c.mDestroyed && c.mLifeStarted && IsEnabled(c) && c.mGameObject.activeInHierarchy;
 		}
 
 		internal static void RunStarts()
 		{
 			foreach (Component c in Snapshot())
 			{
-				if (c.mDestroyed || c.mStarted || !c.mAwoken || !IsEnabled(c) || !c.mGameObject.activeInHierarchy) continue;
-				c.mStarted = true;
+				if (c.mDestroyed || c.mLifeStarted || !c.mLifeAwoken || !IsEnabled(c) || !c.mGameObject.activeInHierarchy) continue;
+				c.mLifeStarted = true;
 				LifeMethods l = Life(c.GetType());
 				if (l.Start == null) continue;
 				object aResult = Call(c, l.Start);
@@ -504,7 +501,7 @@ namespace UnityEngine
 			foreach (Component c in Snapshot())
 			{
 				MethodInfo m = iPick(Life(c.GetType()));
-				if (m != null && !c.mDestroyed && c.mAwoken) Call(c, m, iArgs);
+				if (m != null && !c.mDestroyed && c.mLifeAwoken) Call(c, m, iArgs);
 			}
 		}
 

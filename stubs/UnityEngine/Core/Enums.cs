@@ -1,6 +1,4 @@
-// Stand-in for Unity's small engine enums RuntimePlatform, SendMessageOptions, FilterMode and HideFlags (UnityEngine), for running the game off-engine.
-using System;
-
+// Stand-in for Unity's small engine enums RuntimePlatform, SendMessageOptions and FilterMode (UnityEngine), for running the game off-engine.
 namespace UnityEngine
 {
 	public enum RuntimePlatform
@@ -24,16 +22,5 @@ namespace UnityEngine
 		Point = 0,
 		Bilinear = 1,
 		Trilinear = 2,
-	}
-
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
-		NotEditable = 8,
-		HideAndDontSave = 13,
 	}
 }

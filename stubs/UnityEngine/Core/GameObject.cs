@@ -30,11 +30,6 @@ namespace UnityEngine
 			Engine.AddRoot(mTransform);
 		}
 
-		public GameObject(string iName, params Type[] iComponents) : this(iName)
-		{
-			foreach (Type aType in iComponents) AddComponent(aType);
-		}
-
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return mTransform; } }
 
@@ -103,8 +98,6 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(string iClassName) { return AddComponent(Engine.FindType(iClassName)); }
-
 		internal Component FindOwn(Type iType)
 		{
 			foreach (Component c in mComponents)
@@ -139,12 +132,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string iType)
-		{
-			Type aType = Engine.FindType(iType);
-			return aType == null ? null : GetComponent(aType);
-		}
-
 		public Component GetComponentInChildren(Type iType)
 		{
 			if (iType == null) return null;
@@ -154,19 +141,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-
-		public Component GetComponentInParent(Type iType)
-		{
-			for (Transform t = mTransform; t != null; t = t.mParent)
-			{
-				if (!t.mGameObject.activeInHierarchy) continue;
-				Component c = t.mGameObject.FindOwn(iType);
-				if (c != null) return c;
-			}
-			return MakeForPlaceholder(iType);
-		}
-
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
 		public Component[] GetComponents(Type iType)
 		{
@@ -183,41 +157,12 @@ namespace UnityEngine
 			return aList.ToArray();
 		}
 
-		public Component[] GetComponentsInChildren(Type iType) { return GetComponentsInChildren(iType, false); }
-
-		public Component[] GetComponentsInChildren(Type iType, bool iIncludeInactive)
-		{
-			return new List<Component>(Engine.ComponentsInTree(mTransform, iType, iIncludeInactive)).ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool iIncludeInactive)
 		{
 			List<T> aList = new List<T>();
 			foreach (Component c in Engine.ComponentsInTree(mTransform, typeof(T), iIncludeInactive)) aList.Add((T)(object)c);
-			return aList.ToArray();
-		}
-
-		public Component[] GetComponentsInParent(Type iType) { return GetComponentsInParent(iType, false); }
-
-		public Component[] GetComponentsInParent(Type iType, bool iIncludeInactive)
-		{
-			List<Component> aList = new List<Component>();
-			for (Transform t = mTransform; t != null; t = t.mParent)
-			{
-				if (!iIncludeInactive && !t.mGameObject.activeInHierarchy) continue;
-				aList.AddRange(t.mGameObject.GetComponents(iType));
-			}
-			return aList.ToArray();
-		}
-
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool iIncludeInactive)
-		{
-			List<T> aList = new List<T>();
-			foreach (Component c in GetComponentsInParent(typeof(T), iIncludeInactive)) aList.Add((T)(object)c);
 			return aList.ToArray();
 		}
 
@@ -252,37 +197,7 @@ namespace UnityEngine
 				Debug.LogError("BroadcastMessage " + iMethodName + " has no receiver!");
 		}
 
-		public void SendMessageUpwards(string iMethodName) { SendMessageUpwards(iMethodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string iMethodName, object iValue) { SendMessageUpwards(iMethodName, iValue, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string iMethodName, SendMessageOptions iOptions) { SendMessageUpwards(iMethodName, null, iOptions); }
-
-		public void SendMessageUpwards(string iMethodName, object iValue, SendMessageOptions iOptions)
-		{
-			bool aGot = false;
-			for (Transform t = mTransform; t != null; t = t.mParent)
-				aGot |= Engine.SendToObject(t.mGameObject, iMethodName, iValue);
-			if (!aGot && iOptions == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + iMethodName + " has no receiver!");
-		}
-
 		// ---- finding ----
 		public static GameObject Find(string iName) { return Engine.Find(iName); }
-
-		public static GameObject FindWithTag(string iTag) { return FindGameObjectWithTag(iTag); }
-
-		public static GameObject FindGameObjectWithTag(string iTag)
-		{
-			foreach (GameObject aGO in Engine.AllObjects(false))
-				if (aGO.mTag == iTag) return aGO;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string iTag)
-		{
-			List<GameObject> aList = new List<GameObject>();
-			foreach (GameObject aGO in Engine.AllObjects(false))
-				if (aGO.mTag == iTag) aList.Add(aGO);
-			return aList.ToArray();
-		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's delayed calls (MonoBehaviour.Invoke/InvokeRepeating) (UnityEngine), for running the game off-engine.
+// Stand-in for Unity's delayed calls (MonoBehaviour.Invoke) (UnityEngine), for running the game off-engine.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,37 +10,32 @@ namespace UnityEngine
 			public MonoBehaviour Owner;
 			public string Name;
 			public float Due;
-			public float Repeat;
 			public bool Gone;
 		}
 
 		static readonly List<Entry> sEntries = new List<Entry>();
 
-		internal static void Add(MonoBehaviour iOwner, string iName, float iTime, float iRepeat)
+		internal static void Add(MonoBehaviour iOwner, string iName, float iTime)
 		{
-			sEntries.Add(new Entry { Owner = iOwner, Name = iName, Due = Time.time + iTime, Repeat = iRepeat });
+			sEntries.Add(new Entry { Owner = iOwner, Name = iName, Due = Time.time + iTime });
 		}
 
-		internal static void Cancel(MonoBehaviour iOwner, string iName)
+		// the owner is destroyed
+		internal static void Cancel(MonoBehaviour iOwner)
 		{
 			foreach (Entry e in sEntries)
-				if (e.Owner == (object)iOwner && (iName == null || e.Name == iName)) e.Gone = true;
+				if (e.Owner == (object)iOwner) e.Gone = true;
 			sEntries.RemoveAll(e => e.Gone);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour iOwner, string iName)
-		{
-			return sEntries.Exists(e => !e.Gone && e.Owner == (object)iOwner && (iName == null || e.Name == iName));
-		}
-
+		// the calls that are due, in the order they were asked for
 		internal static void RunDue()
 		{
 			foreach (Entry e in sEntries.ToArray())
 			{
 				if (e.Gone || e.Due > Time.time) continue;
-				if (!Object.IsAlive(e.Owner)) { e.Gone = true; continue; }
-				if (e.Repeat > 0f) e.Due += e.Repeat;
-				else e.Gone = true;
+				e.Gone = true;
+				if (!Object.IsAlive(e.Owner)) continue;
 				object aResult;
 				if (!Engine.CallByName(e.Owner, e.Name, null, false, out aResult))
 					Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Name + " couldn't be called.");

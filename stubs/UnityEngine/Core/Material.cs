@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
+		readonly Dictionary<string, float> mFloats = new Dictionary<string, float>();
 		Shader mShader;
 
 		public Material(Shader shader)
@@ -21,6 +22,7 @@ namespace UnityEngine
 			mShader = source.mShader;
 			foreach (KeyValuePair<string, Color> p in source.mColors) mColors[p.Key] = p.Value;
 			foreach (KeyValuePair<string, Texture> p in source.mTextures) mTextures[p.Key] = p.Value;
+			foreach (KeyValuePair<string, float> p in source.mFloats) mFloats[p.Key] = p.Value;
 		}
 
 		internal override Object CloneAsset() { return new Material(this); }
@@ -33,8 +35,12 @@ namespace UnityEngine
 
 		public Texture mainTexture
 		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
+			get
+			{
+				Texture t;
+				return mTextures.TryGetValue("_MainTex", out t) ? t : null;
+			}
+			set { mTextures["_MainTex"] = value; }
 		}
 
 		public void SetColor(string propertyName, Color color) { mColors[propertyName] = color; }
@@ -45,12 +51,8 @@ namespace UnityEngine
 			return mColors.TryGetValue(propertyName, out c) ? c : Color.white;
 		}
 
-		public void SetTexture(string propertyName, Texture texture) { mTextures[propertyName] = texture; }
+		public void SetFloat(string propertyName, float value) { mFloats[propertyName] = value; }
 
-		public Texture GetTexture(string propertyName)
-		{
-			Texture t;
-			return mTextures.TryGetValue(propertyName, out t) ? t : null;
-		}
+
 	}
 }

@@ -5,18 +5,14 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
-
 		public Coroutine StartCoroutine(IEnumerator iRoutine)
 		{
 			return Coroutines.Start(this, iRoutine, null);
 		}
 
-		public Coroutine StartCoroutine(string iMethodName) { return StartCoroutine(iMethodName, null); }
-
-		public Coroutine StartCoroutine(string iMethodName, object iValue)
+		public Coroutine StartCoroutine(string iMethodName)
 		{
-			IEnumerator aRoutine = Engine.CallForRoutine(this, iMethodName, iValue);
+			IEnumerator aRoutine = Engine.CallForRoutine(this, iMethodName);
 			if (aRoutine == null)
 			{
 				Debug.LogError("Coroutine '" + iMethodName + "' couldn't be started!");
@@ -25,20 +21,9 @@ namespace UnityEngine
 			return Coroutines.Start(this, aRoutine, iMethodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator iRoutine) { return StartCoroutine(iRoutine); }
-
-		public void StopCoroutine(IEnumerator iRoutine) { Coroutines.Stop(this, iRoutine); }
 		public void StopCoroutine(string iMethodName) { Coroutines.Stop(this, iMethodName); }
-		public void StopCoroutine(Coroutine iRoutine) { Coroutines.Stop(this, iRoutine); }
 		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-		public void Invoke(string iMethodName, float iTime) { Invokes.Add(this, iMethodName, iTime, -1f); }
-		public void InvokeRepeating(string iMethodName, float iTime, float iRepeatRate) { Invokes.Add(this, iMethodName, iTime, iRepeatRate); }
-		public void CancelInvoke() { Invokes.Cancel(this, null); }
-		public void CancelInvoke(string iMethodName) { Invokes.Cancel(this, iMethodName); }
-		public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-		public bool IsInvoking(string iMethodName) { return Invokes.IsInvoking(this, iMethodName); }
-
-		public static void print(object iMessage) { Debug.Log(iMessage); }
+		public void Invoke(string iMethodName, float iTime) { Invokes.Add(this, iMethodName, iTime); }
 	}
 }

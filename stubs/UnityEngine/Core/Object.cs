@@ -1,6 +1,5 @@
 // Stand-in for Unity's Object (UnityEngine), for running the game off-engine.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -19,12 +18,8 @@ namespace UnityEngine
 			set { mName = value ?? ""; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		// Instantiate of an asset (not a GameObject or component): a copy of its values.
 		internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
-
-		public int GetInstanceID() { return mInstanceID; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -51,16 +46,14 @@ namespace UnityEngine
 		public static implicit operator bool(Object iObj) { return IsAlive(iObj); }
 
 		// ---- destruction ----
-		public static void Destroy(Object iObj) { Destroy(iObj, 0f); }
-
-		public static void Destroy(Object iObj, float iDelay)
+		// takes effect at the end of the frame
+		public static void Destroy(Object iObj)
 		{
 			if (!IsAlive(iObj)) return;
-			Engine.QueueDestroy(iObj, iDelay);
+			Engine.QueueDestroy(iObj);
 		}
 
-		public static void DestroyObject(Object iObj) { Destroy(iObj, 0f); }
-		public static void DestroyObject(Object iObj, float iDelay) { Destroy(iObj, iDelay); }
+		public static void DestroyObject(Object iObj) { Destroy(iObj); }
 
 		public static void DestroyImmediate(Object iObj) { DestroyImmediate(iObj, false); }
 
@@ -86,35 +79,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object iOriginal, Vector3 iPosition, Quaternion iRotation)
 		{
 			return Cloner.Clone(iOriginal, iPosition, iRotation);
-		}
-
-		public static T Instantiate<T>(T iOriginal) where T : Object
-		{
-			return (T)Cloner.Clone(iOriginal, null, null);
-		}
-
-		// ---- finding ----
-		public static Object FindObjectOfType(Type iType)
-		{
-			foreach (Object aObj in Engine.AllObjectsOfType(iType, false)) return aObj;
-			return null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object[] FindObjectsOfType(Type iType)
-		{
-			return new List<Object>(Engine.AllObjectsOfType(iType, false)).ToArray();
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> aList = new List<T>();
-			foreach (Object aObj in Engine.AllObjectsOfType(typeof(T), false)) aList.Add((T)aObj);
-			return aList.ToArray();
 		}
 	}
 }

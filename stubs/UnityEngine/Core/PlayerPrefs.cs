@@ -29,18 +29,10 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(sFile ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
-			File.WriteAllText(sFile ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Values));
+			string aJson = JsonSerializer.Serialize(Values);
+			Directory.CreateDirectory(Path.GetDirectoryName(sFile));
+			File.WriteAllText(sFile, aJson);
 		}
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
-
-		public static string GetString(string key) { return GetString(key, ""); }
 
 		public static string GetString(string key, string defaultValue)
 		{

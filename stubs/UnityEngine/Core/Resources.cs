@@ -33,10 +33,6 @@ namespace UnityEngine
 			return aFile == null ? null : LoadFile(aFile);
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-		public static Object[] LoadAll(string path) { return LoadAll(path, null); }
-
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> aList = new List<Object>();
@@ -59,11 +55,5 @@ namespace UnityEngine
 
 		// Nothing is held that could be freed: done at once.
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(true); }
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
-			foreach (KeyValuePair<string, Object> p in new List<KeyValuePair<string, Object>>(sLoaded))
-				if ((object)p.Value == assetToUnload) sLoaded.Remove(p.Key);
-		}
 	}
 }

@@ -18,14 +18,5 @@ namespace UnityEngine
 			aTex.name = iName;
 			return aTex;
 		}
-
-		public bool LoadImage(byte[] data)
-		{
-			int w, h;
-			if (!AssetFiles.ImageSize(data, out w, out h)) return false;
-			mWidth = w;
-			mHeight = h;
-			return true;
-		}
 	}
 }

@@ -62,10 +62,6 @@ namespace UnityEngine
 			get { return mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
 			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
@@ -77,24 +73,22 @@ namespace UnityEngine
 			return mParent == null ? q : mParent.TransformPoint(q);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 iPoint)
 		{
 			Vector3 q = mParent == null ? iPoint : mParent.InverseTransformPoint(iPoint);
 			return Divide(Quaternion.Inverse(mLocalRotation) * (q - mLocalPosition), mLocalScale);
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 TransformDirection(Vector3 iDir) { return rotation * iDir; }
-		public Vector3 InverseTransformDirection(Vector3 iDir) { return Quaternion.Inverse(rotation) * iDir; }
 
 		public void Translate(Vector3 iTranslation) { position = position + TransformDirection(iTranslation); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 iEulerAngles) { mLocalRotation = mLocalRotation * Quaternion.Euler(iEulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		// about its own axes
+		public void Rotate(float xAngle, float yAngle, float zAngle)
+		{
+			mLocalRotation = mLocalRotation * Quaternion.Euler(new Vector3(xAngle, yAngle, zAngle));
+		}
 
 		public void LookAt(Vector3 iWorldPosition) { LookAt(iWorldPosition, Vector3.up); }
 
@@ -104,8 +98,6 @@ namespace UnityEngine
 			if (aDir == Vector3.zero) return;
 			rotation = Quaternion.LookRotation(aDir, iWorldUp);
 		}
-
-		public void LookAt(Transform iTarget) { if (iTarget != null) LookAt(iTarget.position, Vector3.up); }
 
 		// ---- hierarchy ----
 		public Transform parent
@@ -151,23 +143,6 @@ namespace UnityEngine
 		public int childCount { get { return mChildren.Count; } }
 		public int GetChildCount() { return mChildren.Count; }
 		public Transform GetChild(int iIndex) { return mChildren[iIndex]; }
-
-		public bool IsChildOf(Transform iParent)
-		{
-			for (Transform t = this; t != null; t = t.mParent)
-				if (t == iParent) return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform aChild in mChildren.ToArray()) aChild.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex()
-		{
-			return mParent == null ? Engine.RootIndex(this) : mParent.mChildren.IndexOf(this);
-		}
 
 		internal Transform FindDirect(string iName)
 		{

@@ -167,7 +167,6 @@ namespace UnityEngine
 		public string url { get { return mUrl; } }
 		public bool isDone { get { return Poll(); } }
 		public float progress { get { return Poll() ? 1f : 0f; } }
-		public float uploadProgress { get { return Poll() ? 1f : 0f; } }
 
 		public string error
 		{

@@ -38,6 +38,8 @@ namespace UnityEngine
 		public Material material { get; set; }
 	}
 
+	// Drawn by the MeshRenderer beside it, which comes with it.
+	[RequireComponent(typeof(MeshRenderer))]
 	public sealed class TextMesh : Component
 	{
 		string mText = "";
@@ -50,17 +52,5 @@ namespace UnityEngine
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 		public TextAlignment alignment { get; set; } = TextAlignment.Left;
 		public Color color { get; set; } = Color.white;
-
-		// A text mesh is drawn by the MeshRenderer beside it (Unity adds one with it).
-		void Awake()
-		{
-			if (gameObject.GetComponent<MeshRenderer>() == null)
-			{
-				MeshRenderer aRenderer = gameObject.AddComponent<MeshRenderer>();
-				Material aMat = new Material(Shader.Find("GUI/Text Shader"));
-				aMat.name = "Font Material";
-				aRenderer.sharedMaterial = aMat;
-			}
-		}
 	}
 }

@@ -1,0 +1,233 @@
+// The start: does what Unity's player does for the game's first scene, then runs the frame loop and takes commands.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public class Host
+{
+	public readonly TextWriter mOut;
+	readonly Stopwatch mClock = Stopwatch.StartNew();
+	double mGameSeconds;
+
+	public Host(TextWriter iOut) { mOut = iOut; }
+
+	// Sets the paths and builds the scene objects the game finds by name, then the object carrying MGameSys.
+	public void Boot(string iDataPath, string iPersistentPath)
+	{
+		Directory.CreateDirectory(iPersistentPath);
+		EngineHost.Init(iDataPath, iPersistentPath);
+
+		GameObject aCamera = new GameObject("Camera");
+		aCamera.AddComponent<Camera>();
+		aCamera.tag = "MainCamera";
+
+		GameObject aUIRoot = new GameObject("UIRoot");
+		GameObject aUICamera = Child(aUIRoot, "Camera");
+		aUICamera.AddComponent<Camera>();
+		aUICamera.AddComponent<UICamera>();
+		Child(aUICamera, "Anchor");
+
+		GameObject aChatRoot = new GameObject("Chat Root");
+		GameObject aChatCamera = Child(aChatRoot, "Camera");
+		aChatCamera.AddComponent<Camera>();
+		Child(aChatCamera, "Anchor");
+
+		GameObject aGame = new GameObject("GameSystem");
+		aGame.AddComponent<GEtcetraMgr>();
+		aGame.AddComponent<MGameSys>();
+	}
+
+	static GameObject Child(GameObject iParent, string iName)
+	{
+		GameObject aGO = new GameObject(iName);
+		aGO.transform.parent = iParent.transform;
+		return aGO;
+	}
+
+	// One frame, paced to real time when iPaced.
+	public void Frame(bool iPaced)
+	{
+		EngineHost.RunFrame();
+		Input.NextFrame();
+		mGameSeconds += 1.0 / 30.0;
+		if (iPaced)
+		{
+			double aAhead = mGameSeconds - mClock.Elapsed.TotalSeconds;
+			if (aAhead > 0) Thread.Sleep(TimeSpan.FromSeconds(aAhead));
+			else if (aAhead < -1) mGameSeconds = mClock.Elapsed.TotalSeconds;
+		}
+	}
+
+	public void Wait(double iSeconds, bool iPaced)
+	{
+		for (int i = 0, n = (int)Math.Ceiling(iSeconds * 30); i < n && !EngineHost.QuitRequested; i++) Frame(iPaced);
+	}
+
+	GameObject Find(string iPath)
+	{
+		GameObject aGO = EngineHost.FindByPath(iPath);
+		if (aGO == null) mOut.WriteLine("no active object at " + iPath);
+		return aGO;
+	}
+
+	// Runs one command line; false when the game should end.
+	public bool Command(string iLine, bool iPaced)
+	{
+		string[] aArg = iLine.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (aArg.Length == 0) return true;
+		string aRest = aArg.Length > 1 ? aArg[1].Trim() : "";
+		GameObject aGO;
+		switch (aArg[0])
+		{
+		case "click":
+			if ((aGO = Find(aRest)) == null) break;
+			UICamera.selectedObject = aGO;
+			UICamera.Notify(aGO, "OnPress", true);
+			UICamera.Notify(aGO, "OnPress", false);
+			UICamera.Notify(aGO, "OnClick", null);
+			Frame(iPaced);
+			break;
+		case "drag":
+		{
+			string[] aPart = aRest.Split(' ');
+			if (aPart.Length < 3 || (aGO = Find(string.Join(" ", aPart, 0, aPart.Length - 2))) == null) break;
+			Vector2 aDelta = new Vector2(float.Parse(aPart[aPart.Length - 2]), float.Parse(aPart[aPart.Length - 1]));
+			UICamera.Notify(aGO, "OnPress", true);
+			for (int i = 0; i < 5; i++)
+			{
+				UICamera.Notify(aGO, "OnDrag", aDelta / 5f);
+				Frame(iPaced);
+			}
+			UICamera.Notify(aGO, "OnPress", false);
+			Vector3 aEnd = Camera.main != null ? Camera.main.WorldToScreenPoint(aGO.transform.position) : Vector3.zero;
+			RaycastHit aHit;
+			if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(aEnd + new Vector3(aDelta.x, aDelta.y, 0)), out aHit))
+				UICamera.Notify(aHit.collider.gameObject, "OnDrop", aGO);
+			Frame(iPaced);
+			break;
+		}
+		case "touch":
+		{
+			string[] aPart = aRest.Split(' ');
+			Input.SimulateTouch(new Vector2(float.Parse(aPart[0]), float.Parse(aPart[1])));
+			Frame(iPaced);
+			Frame(iPaced);
+			break;
+		}
+		case "key":
+			Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), aRest, true));
+			Frame(iPaced);
+			break;
+		case "shake":
+			Input.SimulateShake();
+			Frame(iPaced);
+			break;
+		case "type":
+		{
+			int aSplit = aRest.IndexOf(' ');
+			if ((aGO = Find(aSplit < 0 ? aRest : aRest.Substring(0, aSplit))) == null) break;
+			UIInput aInput = aGO.GetComponent<UIInput>();
+			if (aInput == null) { mOut.WriteLine("no UIInput at " + aRest); break; }
+			UICamera.selectedObject = aGO;
+			aInput.selected = true;
+			aInput.Append(aSplit < 0 ? "" : aRest.Substring(aSplit + 1));
+			Frame(iPaced);
+			break;
+		}
+		case "pause": EngineHost.Pause(true); Frame(iPaced); break;
+		case "resume": EngineHost.Pause(false); Frame(iPaced); break;
+		case "wait": Wait(double.Parse(aRest, System.Globalization.CultureInfo.InvariantCulture), iPaced); break;
+		case "dump": Dump(aRest); break;
+		case "quit": return false;
+		default: mOut.WriteLine("unknown command: " + aArg[0]); break;
+		}
+		mOut.Flush();
+		return !EngineHost.QuitRequested;
+	}
+
+	// The stand-in for the screen: every active object with its path and what it shows.
+	public void Dump(string iPath)
+	{
+		if (iPath.Length > 0)
+		{
+			GameObject aGO = Find(iPath);
+			if (aGO != null) Dump(aGO.transform);
+		}
+		else
+		{
+			foreach (GameObject aRoot in EngineHost.Roots) if (aRoot.activeSelf) Dump(aRoot.transform);
+		}
+		mOut.Flush();
+	}
+
+	void Dump(Transform iTrans)
+	{
+		GameObject aGO = iTrans.gameObject;
+		StringBuilder aLine = new StringBuilder(EngineHost.PathOf(aGO));
+		TextMesh aText = aGO.GetComponent<TextMesh>();
+		if (aText != null && !string.IsNullOrEmpty(aText.text)) aLine.Append(" text=\"").Append(aText.text).Append('"');
+		UILabel aLabel = aGO.GetComponent<UILabel>();
+		if (aLabel != null && !string.IsNullOrEmpty(aLabel.text)) aLine.Append(" label=\"").Append(aLabel.text).Append('"');
+		UISprite aSprite = aGO.GetComponent<UISprite>();
+		if (aSprite != null && !string.IsNullOrEmpty(aSprite.spriteName)) aLine.Append(" sprite=").Append(aSprite.spriteName);
+		UIInput aInput = aGO.GetComponent<UIInput>();
+		if (aInput != null) aLine.Append(" input=\"").Append(aInput.text).Append('"');
+		mOut.WriteLine(aLine.ToString().Replace("\n", "\\n"));
+		for (int i = 0; i < iTrans.childCount; i++)
+		{
+			Transform aChild = iTrans.GetChild(i);
+			if (aChild.gameObject.activeSelf) Dump(aChild);
+		}
+	}
+
+	public void Quit()
+	{
+		EngineHost.Quit();
+		mOut.Flush();
+	}
+
+	// The repository's assets/ folder: found upward from the working folder, else from the program's folder.
+	public static string FindAssets()
+	{
+		foreach (string aStart in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			for (DirectoryInfo d = new DirectoryInfo(aStart); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "assets"))) return Path.Combine(d.FullName, "assets");
+		return Path.Combine(Directory.GetCurrentDirectory(), "assets");
+	}
+
+	public static int Main(string[] iArgs)
+	{
+		string aData = null;
+		for (int i = 0; i + 1 < iArgs.Length; i++) if (iArgs[i] == "--data") aData = iArgs[i + 1];
+		if (aData == null) aData = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
+
+		Host aHost = new Host(System.Console.Out);
+		aHost.Boot(FindAssets(), Path.GetFullPath(aData));
+
+		BlockingCollection<string> aLines = new BlockingCollection<string>();
+		Thread aReader = new Thread(() =>
+		{
+			string aLine;
+			while ((aLine = System.Console.In.ReadLine()) != null) aLines.Add(aLine);
+			aLines.CompleteAdding();
+		}) { IsBackground = true };
+		aReader.Start();
+
+		while (!EngineHost.QuitRequested)
+		{
+			string aLine;
+			if (aLines.TryTake(out aLine))
+			{
+				if (!aHost.Command(aLine, true)) break;
+			}
+			else if (aLines.IsCompleted) break;
+			else aHost.Frame(true);
+		}
+		aHost.Quit();
+		return 0;
+	}
+}

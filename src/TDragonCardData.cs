@@ -1,0 +1,11 @@
+/// <summary>
+/// A DragonBall point cards value (SangoGemDragonCard): the card's points and the diamonds it gives in the TW and
+/// HK stores, keyed by Index (0 up, the order of the card list).
+/// </summary>
+public struct TDragonCardData
+{
+	public int Index;
+	public int Point;
+	public int JewelCountTW;
+	public int JewelCountHK;
+}

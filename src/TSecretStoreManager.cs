@@ -1,0 +1,60 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Holds the secret store page of the store menu: the special draws that take the player to the
+/// draw room, and back to this page afterwards.
+/// </summary>
+public class TSecretStoreManager
+{
+	public static TSecretStoreManager Self;
+	public MSecretStoreUI mUI;
+
+	public static IEnumerator Init()
+	{
+		yield return true;
+		// Built once; a second call leaves the screen as it is until Free clears Self.
+		if (Self != null)
+		{
+			yield break;
+		}
+
+		Self = new TSecretStoreManager();
+		yield return MGameSys.Self.StartCoroutine(GAssetDLoad.LoadAsset(CBundle.SecretStore, Self.FinishData));
+	}
+
+	public static IEnumerator Free()
+	{
+		if (Self == null)
+		{
+			yield break;
+		}
+		yield return true;
+
+		// Detached first, then the atlases and the bundle are released and the object destroyed.
+		Self.mUI.RemoveParent();
+		GAltasManger.FreeAltasBundle(Self.mUI.gameObject);
+		GAssetDLoad.FreeBundle(CBundle.SecretStore);
+		Self.mUI.Free();
+		Self = null;
+	}
+
+	IEnumerator FinishData(Object[] iBundle)
+	{
+		yield return true;
+
+		GameObject aMainObj = iBundle.Build("SecretStore", "SecretStore");
+		mUI = aMainObj.AddComponent<MSecretStoreUI>();
+		// Moved aside while the atlases are plugged back, then hidden and moved back.
+		mUI.transform.Translate(1000f, 0f, 0f);
+		yield return MGameSys.Self.StartCoroutine(GAltasManger.PlugBackAlta(aMainObj));
+		mUI.gameObject.SetActive(false);
+		mUI.transform.Translate(-1000f, 0f, 0f);
+
+		MGameSys.Self.Anchor2D.AddChild(mUI.gameObject);
+		mUI.LocalScale(Vector3.one);
+		mUI.mOrinPos = mUI.transform.localPosition;
+		mUI.HidePos = new Vector3(724.29f, mUI.mOrinPos.y, mUI.mOrinPos.z);
+		mUI.Init();
+	}
+}

@@ -1,0 +1,119 @@
+// Stand-in game server's memory: accounts, web accounts, players and their soldiers. Nothing is kept on disk.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public class State
+	{
+		public class Sever
+		{
+			public string Num, Name;
+			public byte State;
+		}
+
+		// A game-server login (the device login or the login a web account hands out).
+		public class Account
+		{
+			public string mLogin, mPassword;
+			public Player mPlayer;
+		}
+
+		// A web account (registered ID, Facebook id or store id) and the game login it is bound to.
+		public class WebAccount
+		{
+			public string mID, mPassword, mKind;
+			public Account mLogin;
+		}
+
+		public class Player
+		{
+			public TBaseType mBase;
+			public string mName;
+			public Session mSession;
+			public float mX, mY, mZ;
+			public byte mFloor, mInGuild, mStatus;
+		}
+
+		// The first soldier of each player kind (the role picked at creation, 1-4).
+		public static readonly ushort[] sFirstSoldier = { 1, 5, 9, 10028 };
+		public const int MaxNameLength = 6;
+
+		public readonly List<Sever> mSeverAy = new List<Sever> { new Sever { Num = "1", Name = "Local", State = 1 } };
+		public readonly Dictionary<string, Account> mAccounts = new Dictionary<string, Account>();
+		public readonly Dictionary<string, WebAccount> mWebAccounts = new Dictionary<string, WebAccount>();
+		public readonly List<Player> mPlayers = new List<Player>();
+		uint mNextManID = 1001;
+
+		public Account GetAccount(string iLogin, string iPassword)
+		{
+			Account aAccount;
+			if (!mAccounts.TryGetValue(iLogin, out aAccount))
+			{
+				aAccount = new Account { mLogin = iLogin, mPassword = iPassword };
+				mAccounts[iLogin] = aAccount;
+			}
+			return aAccount;
+		}
+
+		// 1 ok, 2 taken, 3 not allowed (empty, too long or not letters and digits).
+		public byte CheckName(string iName)
+		{
+			if (string.IsNullOrEmpty(iName) || iName.Length > MaxNameLength || !iName.All(char.IsLetterOrDigit)) return 3;
+			if (mPlayers.Any(p => p.mName == iName)) return 2;
+			return 1;
+		}
+
+		// A new character with its first soldier, as a beginner starts.
+		public Player CreatePlayer(Account iAccount, TCreateRole iRole)
+		{
+			TBaseType aBase = new TBaseType();
+			aBase.ManID = mNextManID++;
+			aBase.Name = new WideChar16(iRole.Name);
+			aBase.LV = 1;
+			aBase.LeadPower = 21;
+			aBase.Energy = 120;
+			aBase.MaxEnergy = 120;
+			aBase.MaxBoxNum = 20;
+			aBase.MaxEBoxNum = 20;
+			aBase.MaxFNum = 20;
+			aBase.NFID = 101;
+			aBase.NPID = 40001;
+			aBase.Money = 1000;
+			aBase.KeepData.Diamond = 10;
+			aBase.GameMark = new byte[8];
+			aBase.DayMark = new byte[8];
+			aBase.MtarialAy = new byte[5];
+			aBase.UGEAy = new byte[5];
+			aBase.GreetFlag = new byte[100];
+			aBase.RegardFlag = new byte[100];
+			aBase.PushMapTBoxMark = new byte[10];
+			aBase.BPMAy = new byte[10];
+			aBase.BPSAy = new TBonusPlayType[0];
+			aBase.FriendAy = new TFriendUpTimeType[0];
+			aBase.TeamDataAy = new TTeamDataType2[5];
+			for (int i = 0; i < aBase.TeamDataAy.Length; i++) aBase.TeamDataAy[i] = new TTeamDataType2(new ushort[] { 1, 0, 0, 0, 0 });
+			aBase.PvPTeam = new ushort[] { 1, 0, 0, 0, 0 };
+			aBase.PvPTeam2 = new ushort[] { 1, 0, 0, 0, 0 };
+			aBase.PvPTeam3 = new ushort[] { 1, 0, 0, 0, 0 };
+			aBase.DBattleTeam = new ushort[10];
+			aBase.DBattleTeam[0] = 1;
+			aBase.ItemAy = new TSaveItem[211];
+			for (int i = 0; i < aBase.ItemAy.Length; i++) aBase.ItemAy[i] = new TSaveItem(true);
+			aBase.EItemAy = new TSaveEItem[311];
+			aBase.ItemAy[0].ID = FirstSoldier(iRole.PlayerKind);
+			aBase.ItemAy[0].Lv = 1;
+			aBase.ItemAy[0].NumStack = 1;
+			Player aPlayer = new Player { mBase = aBase, mName = iRole.Name };
+			mPlayers.Add(aPlayer);
+			iAccount.mPlayer = aPlayer;
+			return aPlayer;
+		}
+
+		public static ushort FirstSoldier(byte iPlayerKind)
+		{
+			return sFirstSoldier[Math.Clamp(iPlayerKind, (byte)1, (byte)sFirstSoldier.Length) - 1];
+		}
+	}
+}
