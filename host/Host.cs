@@ -168,13 +168,13 @@ public class Host
 	{
 		GameObject aGO = iTrans.gameObject;
 		StringBuilder aLine = new StringBuilder(EngineHost.PathOf(aGO));
-		TextMesh aText = aGO.GetComponent<TextMesh>();
+		TextMesh aText = Own<TextMesh>(aGO);
 		if (aText != null && !string.IsNullOrEmpty(aText.text)) aLine.Append(" text=\"").Append(aText.text).Append('"');
-		UILabel aLabel = aGO.GetComponent<UILabel>();
+		UILabel aLabel = Own<UILabel>(aGO);
 		if (aLabel != null && !string.IsNullOrEmpty(aLabel.text)) aLine.Append(" label=\"").Append(aLabel.text).Append('"');
-		UISprite aSprite = aGO.GetComponent<UISprite>();
+		UISprite aSprite = Own<UISprite>(aGO);
 		if (aSprite != null && !string.IsNullOrEmpty(aSprite.spriteName)) aLine.Append(" sprite=").Append(aSprite.spriteName);
-		UIInput aInput = aGO.GetComponent<UIInput>();
+		UIInput aInput = Own<UIInput>(aGO);
 		if (aInput != null) aLine.Append(" input=\"").Append(aInput.text).Append('"');
 		mOut.WriteLine(aLine.ToString().Replace("\n", "\\n"));
 		for (int i = 0; i < iTrans.childCount; i++)
@@ -182,6 +182,13 @@ public class Host
 			Transform aChild = iTrans.GetChild(i);
 			if (aChild.gameObject.activeSelf) Dump(aChild);
 		}
+	}
+
+	// The component the object has, without making one on a placeholder (looking at the screen changes nothing).
+	static T Own<T>(GameObject iGO)
+	{
+		T[] aAy = iGO.GetComponents<T>();
+		return aAy.Length > 0 ? aAy[0] : default(T);
 	}
 
 	public void Quit()

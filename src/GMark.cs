@@ -43,19 +43,9 @@ public static class GMark
 		return ((iMark >> iBit) & 1) != 0;
 	}
 
-	public static bool Is(this ushort iMark, int iBit)
-	{
-		return ((iMark >> iBit) & 1) != 0;
-	}
-
 	public static bool Is(this int iMark, int iBit)
 	{
 		return ((iMark >> iBit) & 1) != 0;
-	}
-
-	public static bool Is(this uint iMark, int iBit)
-	{
-		return ((iMark >> iBit) & 1u) != 0;
 	}
 
 	public static bool Is(this ulong iMark, int iBit)
@@ -96,30 +86,6 @@ public static class GMark
 			iMark = (byte)(iMark | (1 << iBit));
 		else
 			iMark = (byte)(iMark & ~(1 << iBit));
-	}
-
-	public static void Is(ref ushort iMark, int iBit, bool iOn)
-	{
-		if (iOn)
-			iMark = (ushort)(iMark | (1 << iBit));
-		else
-			iMark = (ushort)(iMark & ~(1 << iBit));
-	}
-
-	public static void Is(ref int iMark, int iBit, bool iOn)
-	{
-		if (iOn)
-			iMark |= 1 << iBit;
-		else
-			iMark &= ~(1 << iBit);
-	}
-
-	public static void Is(ref uint iMark, int iBit, bool iOn)
-	{
-		if (iOn)
-			iMark |= 1u << iBit;
-		else
-			iMark &= ~(1u << iBit);
 	}
 
 	public static void Is(ref ulong iMark, int iBit, bool iOn)

@@ -11,10 +11,6 @@ using UnityEngine;
 /// </summary>
 public class GMsgCommon
 {
-	public GMsgCommon()
-	{
-	}
-
 	#region 玩家資料 GetPlayerData
 
 	/// <summary>

@@ -11,10 +11,6 @@ using UnityEngine;
 /// </summary>
 public class GMsgGiftBouns
 {
-	public GMsgGiftBouns()
-	{
-	}
-
 	/// <summary>
 	/// Reads a reward block and gives it to the player; true when something was given.
 	/// </summary>

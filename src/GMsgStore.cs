@@ -20,10 +20,6 @@ public class GMsgStore
 	/// </summary>
 	public static TOnEvent sOnCapsuleToy;
 
-	public GMsgStore()
-	{
-	}
-
 	#region 商店購買 StoreBuy
 
 	/// <summary>

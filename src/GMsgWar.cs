@@ -93,10 +93,6 @@ public class GMsgWar
 	public static int mBossMaxHp;
 	public static int mBossDefense;
 
-	public GMsgWar()
-	{
-	}
-
 	/// <summary>
 	/// A stage whose element drops are weighted (Ele_C) can only be played with the ordinary
 	/// drops, not in element-change mode. Returns false, with a message, when the player has

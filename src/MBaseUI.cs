@@ -132,11 +132,6 @@ public class MBaseUI : MonoBehaviour
 		return Extension.FindChild(iObj, iPath);
 	}
 
-	public Transform FindChild(Component iObj, string iPath)
-	{
-		return Extension.FindChild(iObj, iPath);
-	}
-
 	public T GetComponent<T>(string iPath) where T : Component
 	{
 		return Extension.GetComponent<T>(this, iPath);
@@ -157,19 +152,9 @@ public class MBaseUI : MonoBehaviour
 		return Extension.AddComponent<T>(this, iPath);
 	}
 
-	public T AddComponent<T>(GameObject iObj) where T : Component
-	{
-		return iObj.AddComponent<T>();
-	}
-
 	public T AddComponent<T>(Component iObj) where T : Component
 	{
 		return Extension.AddComponent<T>(iObj);
-	}
-
-	public T AddComponent<T>(GameObject iObj, string iPath) where T : Component
-	{
-		return Extension.AddComponent<T>(iObj, iPath);
 	}
 
 	public T AddComponent<T>(Component iObj, string iPath) where T : Component
@@ -180,11 +165,6 @@ public class MBaseUI : MonoBehaviour
 	public void AddChild(GameObject iChild)
 	{
 		Extension.AddChild(this, iChild);
-	}
-
-	public void AddChild(GameObject iParent, GameObject iChild)
-	{
-		Extension.AddChild(iParent, iChild);
 	}
 
 	public void AddChild(Component iParent, GameObject iChild)

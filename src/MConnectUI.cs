@@ -16,11 +16,6 @@ public class MConnectUI : MonoBehaviour
 	private float mOpenTime;
 	private float mShowTime;
 
-	public bool IsOpen
-	{
-		get { return mIsOpen; }
-	}
-
 	public void Init()
 	{
 		// Covers the whole screen, so taps meant for the screens behind are caught.
@@ -33,11 +28,6 @@ public class MConnectUI : MonoBehaviour
 
 		mIsOpen = false;
 		gameObject.SetActive(false);
-	}
-
-	public void Free()
-	{
-		Destroy(gameObject);
 	}
 
 	/// <summary>

@@ -47,11 +47,6 @@ public class MFriendSearchEndUI : MBaseUI
 		aWord.text = TUITextManager.Self.GetUIText(200275);
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	public IEnumerator ToFriendSearchEnd()
 	{
 		if (TFriendSearchManager.Self != null && TFriendSearchManager.Self.mUI.gameObject.activeSelf)

@@ -10,8 +10,9 @@ public static class MLoadMap
 	{
 		/// <summary>The 3D login map (TLoginMap), with its "effect" child.</summary>
 		public const int LoginMap = 1;
-		/// <summary>The soldier-select map: the new player's soldier is born on the map, so no
-		/// cutscene is replayed after creation and the look animation is reported at once.</summary>
-		public const int BirthOfSoldierMap = 3;
+		/// <summary>The welcome map (CSystem.LoginType.NEW_LOGIN_MAP): the player is made without an
+		/// NPC pick, so no role cutscene plays after creation and the look animation is reported at
+		/// once.</summary>
+		public const int BirthOfSoldierMap = 2;
 	}
 }

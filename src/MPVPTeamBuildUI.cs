@@ -13,7 +13,6 @@ using System.Collections;
 public class MPVPTeamBuildUI : MBaseUI
 {
 	const int cPVPTeamCount = 3;
-	const int cPVPTeamSize = 5;
 	const int cDBTeamSize = 10;
 
 	/// <summary>

@@ -117,11 +117,6 @@ public class MSettingUI : MBaseUI
 		lText.gameObject.LocalPostion(new Vector3(-45f, 1f, -156.3764f));
 	}
 
-	public void Free()
-	{
-		Object.Destroy(gameObject);
-	}
-
 	public override void Show()
 	{
 		gameObject.SetActive(true);

@@ -49,11 +49,6 @@ public class MSoldierMixEndUI : MBaseUI
 		TDynamicTextManager.Self.AddFont(this.GetComponent<TextMesh>(iPath));
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	/// <summary>
 	/// The soldier as it was before the mix.
 	/// </summary>

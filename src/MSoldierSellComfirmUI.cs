@@ -41,11 +41,6 @@ public class MSoldierSellComfirmUI : MBaseUI
 		Clear();
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	/// <summary>
 	/// Empties the rows before a new list is filled.
 	/// </summary>

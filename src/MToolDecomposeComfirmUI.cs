@@ -41,11 +41,6 @@ public class MToolDecomposeComfirmUI : MBaseUI
 		Clear();
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	public void Clear()
 	{
 		mCount = 0;

@@ -48,11 +48,6 @@ public class MToolDecomposeUI : MBaseUI
 		aWord.text = TUITextManager.Self.GetUIText(200323);
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	/// <summary>
 	/// Shows tool iIndex and what breaking it gives: its refine bonus plus the base amount of its
 	/// star level (the flash table for flash tools), as the mass decompose counts it.

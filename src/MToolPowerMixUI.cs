@@ -114,11 +114,6 @@ public class MToolPowerMixUI : MBaseUI
 		return aObj;
 	}
 
-	public void Free()
-	{
-		Destroy(gameObject);
-	}
-
 	/// <summary>
 	/// Shows tool iIndex with the target one level above its current one.
 	/// </summary>

@@ -30,21 +30,6 @@ public class TConnectManager
 		yield return MGameSys.Self.StartCoroutine(GAssetDLoad.LoadAsset(CBundle.Connect, Self.FinishData));
 	}
 
-	public static IEnumerator Free()
-	{
-		if (Self == null)
-		{
-			yield break;
-		}
-		yield return true;
-
-		Self.mUI.RemoveParent();
-		GAltasManger.FreeAltasBundle(Self.mUI.gameObject);
-		GAssetDLoad.FreeBundle(CBundle.Connect);
-		Self.mUI.Free();
-		Self = null;
-	}
-
 	/// <summary>
 	/// isColseBack true covers the screen at once; its spinner and text appear once the wait has
 	/// lasted timeOut seconds (0 at once), so short waits do not flash. isColseBack false takes

@@ -12,7 +12,7 @@ public class TMyCardBuyManager
 	public static IEnumerator Init()
 	{
 		yield return true;
-		// Built once; a second call leaves the screen as it is until Free clears Self.
+		// Built once; a second call leaves the screen as it is.
 		if (Self != null)
 		{
 			yield break;
@@ -20,22 +20,6 @@ public class TMyCardBuyManager
 
 		Self = new TMyCardBuyManager();
 		yield return MGameSys.Self.StartCoroutine(GAssetDLoad.LoadAsset(CBundle.MyCardBuy, Self.FinishData));
-	}
-
-	public static IEnumerator Free()
-	{
-		if (Self == null)
-		{
-			yield break;
-		}
-		yield return true;
-
-		// Detached first, then the atlases and the bundle are released and the object destroyed.
-		Self.mUI.RemoveParent();
-		GAltasManger.FreeAltasBundle(Self.mUI.gameObject);
-		GAssetDLoad.FreeBundle(CBundle.MyCardBuy);
-		Self.mUI.Free();
-		Self = null;
 	}
 
 	IEnumerator FinishData(Object[] iBundle)

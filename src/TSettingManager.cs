@@ -81,24 +81,6 @@ public class TSettingManager
 		QualitySettings.SetQualityLevel(mSettings.mIsQualityHigh ? 1 : 0);
 	}
 
-	//-------------
-	public bool IsMusicOn()
-	{
-		return mSettings.mIsMusicOn;
-	}
-	public bool IsSeOn()
-	{
-		return mSettings.mIsSeOn;
-	}
-	public bool IsQualityHigh()
-	{
-		return mSettings.mIsQualityHigh;
-	}
-	public bool IsWeatherEffectOn()
-	{
-		return mSettings.mISWeatherEffectOn;
-	}
-
 	//---------------
 	public void SetMusicOn(bool iBool)
 	{

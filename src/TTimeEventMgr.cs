@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Timed events: Add runs a callback after some seconds of game time and gives back its id;
-/// Remove cancels one by id; the game system calls Update every frame.
+/// Timed events, each run once its seconds of game time have passed: Remove cancels one by id;
+/// the game system calls Update every frame.
 /// </summary>
 public class TTimeEventMgr
 {
@@ -17,24 +17,10 @@ public class TTimeEventMgr
 	}
 
 	List<TTimeEvent> mEventAy = new List<TTimeEvent>();
-	int mNextID = 0;
 
 	public TTimeEventMgr()
 	{
 		Self = this;
-	}
-
-	/// <summary>
-	/// Runs iEvent after iSecond seconds. The id is never -1, the "no event" value.
-	/// </summary>
-	public int Add(float iSecond, TOnEvent iEvent)
-	{
-		TTimeEvent aEvent = new TTimeEvent();
-		aEvent.ID = mNextID++;
-		aEvent.Time = iSecond;
-		aEvent.Event = iEvent;
-		mEventAy.Add(aEvent);
-		return aEvent.ID;
 	}
 
 	/// <summary>

@@ -10,11 +10,14 @@ public class BootTests
 		{
 			string aScreen = aRun.Play("wait 20", "dump");
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains("UIRoot/Camera/Anchor/LoginMenu_4", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/LoginMenu_4/StartBtn", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/LoginMenu_4/Ver text=", aScreen);
 
-			aScreen = aRun.Play("wait 20", "dump");
+			// The second boot reads the saved files back and asks about the soldier pack first.
+			aScreen = aRun.Play("wait 20", "dump UIRoot/Camera/Anchor/Reminder", "click UIRoot/Camera/Anchor/Reminder/CancelBtn", "wait 20", "dump");
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains("UIRoot/Camera/Anchor/LoginMenu_4", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/Reminder/Word_Title", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/LoginMenu_4/StartBtn", aScreen);
 		}
 	}
 
@@ -24,7 +27,7 @@ public class BootTests
 		using (GameRun aRun = new GameRun(false))
 		{
 			string aScreen = aRun.Play("wait 15", "dump");
-			Assert.Contains("Could not", aScreen);
+			Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Could not connect", aScreen);
 			Assert.DoesNotContain("LoginMenu_4", aScreen);
 		}
 	}
