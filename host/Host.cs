@@ -30,6 +30,7 @@ public class Host
 		aUICamera.AddComponent<Camera>();
 		aUICamera.AddComponent<UICamera>();
 		Child(aUICamera, "Anchor");
+		aUIRoot.transform.localScale = Vector3.one * (2f / 960f);
 
 		GameObject aChatRoot = new GameObject("Chat Root");
 		GameObject aChatCamera = Child(aChatRoot, "Camera");
@@ -129,6 +130,7 @@ public class Host
 		case "type":
 		{
 			int aSplit = aRest.IndexOf(' ');
+			while (aSplit >= 0 && EngineHost.FindByPath(aRest.Substring(0, aSplit)) == null) aSplit = aRest.IndexOf(' ', aSplit + 1);
 			if ((aGO = Find(aSplit < 0 ? aRest : aRest.Substring(0, aSplit))) == null) break;
 			UIInput aInput = aGO.GetComponent<UIInput>();
 			if (aInput == null) { mOut.WriteLine("no UIInput at " + aRest); break; }

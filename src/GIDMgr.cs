@@ -11,7 +11,8 @@ using UnityEngine;
 ///       signs in to an existing account. K: SN own account and password, FB Facebook id and
 ///       token, 16 store member id and its encrypted form.
 ///       Reply "1|LOGINID|LOGINPW" (the game-server login of the account's character: LOGINID at
-///       least 11 characters, LOGINPW at least 4) or "0|MESSAGE".
+///       least 11 characters, LOGINPW at least 4) or "0|CODE" (1 no such account, 2 wrong
+///       password, 3 account taken), shown as the failure text with the code.
 ///   {CSystem.WebBaseURL}Account/Bind?acct=A&amp;pw=P&amp;kind=K&amp;device=D
 ///       makes account A (or takes the Facebook / store id) and binds to it the character of
 ///       device D (the guest login D / reverse(D)). Reply as Signin.
@@ -256,8 +257,8 @@ public static class GIDMgr
 	}
 
 	/// <summary>
-	/// "1|LOGINID|LOGINPW" gives the three parts; anything else is shown as a failure and gives
-	/// null.
+	/// "1|LOGINID|LOGINPW" gives the three parts; anything else ("0|CODE") is shown as the failure
+	/// text with its code, and gives null.
 	/// </summary>
 	private static string[] ReadReply(WWW iWWW)
 	{
@@ -270,7 +271,7 @@ public static class GIDMgr
 		string[] aAy = iWWW.text.Trim().Split('|');
 		if (aAy.Length < 3 || aAy[0] != "1")
 		{
-			MInfoBox.Self.ShowMessage(aAy.Length > 1 ? aAy[1] : iWWW.text, string.Empty, null);
+			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200058) + "(" + (aAy.Length > 1 ? aAy[1] : iWWW.text) + ")", string.Empty, null);
 			return null;
 		}
 		return aAy;

@@ -218,6 +218,7 @@ public class MLoginUI:MonoBehaviour
         mPlayMoreBtn.functionName = "PlaymoreEvent";
         mPlayMoreBtn.trigger = UIButtonMessage.Trigger.OnClick;
         mPlayMoreBtn.target = gameObject;
+        if (MLoadUI.Self.mFlower == null) MLoadUI.Self.SetFlower(this.FindChild("Flower").gameObject);
 
         this.FindChild("Welcome/Icon").gameObject.SetActive(false);
     }

@@ -29,6 +29,8 @@ public class MNewbieTeachUI : MonoBehaviour
 	/// </summary>
 	public enum TeachStringAyStep
 	{
+		// The first talk (before the name page) sets no step of its own: it is the starting value.
+		PlayerName_Step_1,
 		PlayerName_Step_2,
 		SelectMainSoldier,
 		Lobby_WaitToBattleStep_1,

@@ -112,6 +112,12 @@ public class MNpcManager : MonoBehaviour
 			case eMap.Lobby:
 			case eMap.Castle:
 			case eMap.Guild:
+				// The guild map comes with the guild's own screen (built once, shown on each entry).
+				if (MLobbyMap.sNowMapState == eMap.Guild)
+				{
+					yield return StartCoroutine(TGuildMainManager.Init());
+					TGuildMainManager.Self.mUI.ShowGuildMainUI();
+				}
 				yield return StartCoroutine(BuildSelfPlayer());
 				if (MLobbyMap.sNowMapState == eMap.Lobby && IsShowTeamMember())
 				{

@@ -79,8 +79,8 @@ public class MSTAInfoUI : MBaseUI
 
 	void Update()
 	{
-		// A refill arrives as a stamina message; the screen follows the player data.
-		if (GManData.mPlayer.Energy != mLastEnergy || GManData.mPlayer.BEC != mLastCount)
+		// A refill arrives as a stamina message; the screen follows the player data (once Init has run).
+		if (mEnergyNum != null && (GManData.mPlayer.Energy != mLastEnergy || GManData.mPlayer.BEC != mLastCount))
 		{
 			Refresh();
 		}

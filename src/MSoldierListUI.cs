@@ -259,6 +259,7 @@ public partial class MSoldierListUI : MBaseUI
         mGridPanel = mGridPanelFrame.GetComponent<UIGrid>();
         mGridPanel.cellHeight = 120f;
         mGridPanel.cellWidth = 120f;
+        mGridPanel.maxPerLine = mSoldierElementCount;
         Extension.AddChild(mDragPanelFrame, mGridPanelFrame);
         mGridPanelFrame.transform.localPosition = new UnityEngine.Vector3(-240f, 170f, 0f);
         mGridPanelFrame.transform.localScale = UnityEngine.Vector3.one;

@@ -21,6 +21,8 @@ public class MTextHemming : MonoBehaviour
 	public void Init()
 	{
 		mMain = GetComponent<TextMesh>();
+		// The text already on the object (a name set before the outline is made) is kept.
+		mText = mMain.text == null ? string.Empty : mMain.text;
 		Vector3[] aOffsetAy = new Vector3[]
 		{
 			new Vector3(cOffset, 0f, cBehind),

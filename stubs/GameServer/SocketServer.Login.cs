@@ -122,12 +122,20 @@ namespace GameServer
 				iSession.Send(new Packet(1, 10).Put((byte)0).Put(aKind).Put(aSub));
 				return;
 			}
+			// The login data (kind 1) comes with the server's notices for the welcome screen (7/3).
+			if (aKind == 1)
+			{
+				Packet aBulletin = new Packet(7, 3).Put((byte)mState.mBulletinAy.Count);
+				foreach (string aText in mState.mBulletinAy) aBulletin.Put(aText);
+				iSession.Send(aBulletin);
+			}
+			if (aKind == 4) OnlineGift(iSession);
 			ushort[] aBlocks;
 			if (sBlocks.TryGetValue(aKind, out aBlocks))
 				foreach (ushort aBlock in aBlocks) SendBlock(iSession, aBlock, aSub);
 			Packet aFinal = new Packet(1, 10).Put((byte)1).Put(aKind).Put(aSub);
 			if (aKind == 24) aFinal.Put((byte)0);
-			if (aKind == 35) aFinal.PutBytes(new byte[10]);
+			if (aKind == 35) aFinal.PutBytes(mState.GuildStoreBuys(iSession.mPlayer));
 			iSession.Send(aFinal);
 		}
 
@@ -148,17 +156,17 @@ namespace GameServer
 			case 103:
 				SendSlots(iSession, iKind, iSub, aBase.EItemAy.Length, aBase.EItemAy.Select((x, i) => x.ID != 0 ? i : -1).Where(i => i >= 0), i => aBase.EItemAy[i]);
 				break;
-			case 104:
+			case 104: SendFriends(iSession, iSub); break;
 			case 107:
 				iSession.Send(Block(iKind, iSub).Put((byte)1).Put((byte)0));
 				break;
 			case 105:
-				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(DateTime.Now)).Put((byte)1).Put((byte)0).Put((byte)1).Put(0u)
+				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(DateTime.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
 					.Put((byte)0).Put((byte)5).Put((byte)0).PutBytes(new byte[305]).PutBytes(new byte[305]).PutBytes(new byte[200])
 					.PutBytes(new byte[0]).PutBytes(new byte[10]));
 				break;
 			case 106:
-				iSession.Send(Block(iKind, iSub).Put((byte)0));
+				iSession.Send(PutGifts(Block(iKind, iSub), iSession.mPlayer));
 				break;
 			}
 		}

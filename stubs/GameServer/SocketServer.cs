@@ -97,9 +97,25 @@ namespace GameServer
 			mState = iState;
 			mListener = new TcpListener(IPAddress.Loopback, iPort);
 			Register();
+			RegisterSocial();
+			RegisterSoldier();
+			RegisterKacha();
+			RegisterStore();
+			RegisterBattle();
+			RegisterGuild();
+			RegisterOther();
 		}
 
 		void On(int iMain, int iSub, Action<Session, Packet> iHandler) { mHandlers[iMain * 256 + iSub] = iHandler; }
+
+		// The handlers of each area, registered beside the login and lobby ones.
+		partial void RegisterSocial();
+		partial void RegisterSoldier();
+		partial void RegisterKacha();
+		partial void RegisterStore();
+		partial void RegisterBattle();
+		partial void RegisterGuild();
+		partial void RegisterOther();
 
 		public void Start()
 		{

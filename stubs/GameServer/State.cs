@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace GameServer
 {
-	public class State
+	public partial class State
 	{
 		public class Sever
 		{
@@ -36,11 +36,16 @@ namespace GameServer
 			public byte mFloor, mInGuild, mStatus;
 		}
 
-		// The first soldier of each player kind (the role picked at creation, 1-4).
-		public static readonly ushort[] sFirstSoldier = { 1, 5, 9, 10028 };
+		// The first soldier of each player kind (the role picked at creation, 1-4: the login map's
+		// heroes in their order, whose NPC is the soldier).
+		public static readonly ushort[] sFirstSoldier = { 1, 9, 5, 10028 };
+		// The GameMark bit of each player kind: the lobby shows the portrait of the role marked.
+		public static readonly int[] sRoleMark = { 4, 2, 3, 12 };
 		public const int MaxNameLength = 6;
 
 		public readonly List<Sever> mSeverAy = new List<Sever> { new Sever { Num = "1", Name = "Local", State = 1 } };
+		// The server's notices, shown on the welcome screen after each login.
+		public readonly List<string> mBulletinAy = new List<string> { "Welcome to the Local server!" };
 		public readonly Dictionary<string, Account> mAccounts = new Dictionary<string, Account>();
 		public readonly Dictionary<string, WebAccount> mWebAccounts = new Dictionary<string, WebAccount>();
 		public readonly List<Player> mPlayers = new List<Player>();
@@ -81,6 +86,7 @@ namespace GameServer
 			aBase.NFID = 101;
 			aBase.NPID = 40001;
 			aBase.Money = 1000;
+			aBase.Edicts = 1;
 			aBase.KeepData.Diamond = 10;
 			aBase.GameMark = new byte[8];
 			aBase.DayMark = new byte[8];
@@ -102,6 +108,7 @@ namespace GameServer
 			aBase.ItemAy = new TSaveItem[211];
 			for (int i = 0; i < aBase.ItemAy.Length; i++) aBase.ItemAy[i] = new TSaveItem(true);
 			aBase.EItemAy = new TSaveEItem[311];
+			GMark.Is(ref aBase.GameMark, sRoleMark[RoleIndex(iRole.PlayerKind)], true);
 			aBase.ItemAy[0].ID = FirstSoldier(iRole.PlayerKind);
 			aBase.ItemAy[0].Lv = 1;
 			aBase.ItemAy[0].NumStack = 1;
@@ -113,7 +120,12 @@ namespace GameServer
 
 		public static ushort FirstSoldier(byte iPlayerKind)
 		{
-			return sFirstSoldier[Math.Clamp(iPlayerKind, (byte)1, (byte)sFirstSoldier.Length) - 1];
+			return sFirstSoldier[RoleIndex(iPlayerKind)];
+		}
+
+		static int RoleIndex(byte iPlayerKind)
+		{
+			return Math.Clamp(iPlayerKind, (byte)1, (byte)sFirstSoldier.Length) - 1;
 		}
 	}
 }

@@ -5,7 +5,8 @@ namespace GameServer
 {
 	public partial class WebServer
 	{
-		// One text line each: "1|LOGIN|PASSWORD" (the game login of the account) or "0|message".
+		// One text line each: "1|LOGIN|PASSWORD" (the game login of the account) or "0|CODE": 1 no such
+		// account, 2 wrong password, 3 account taken (the client shows its failure text with the code).
 		string WebCall(string iPath, NameValueCollection iQuery)
 		{
 			string aID = iQuery["acct"] ?? "";
@@ -18,8 +19,8 @@ namespace GameServer
 				switch (iPath)
 				{
 				case "Account/Signin":
-					if (aWeb == null) return "0|No such account: " + aID;
-					if (aKind == "SN" && aWeb.mPassword != aPassword) return "0|Wrong password";
+					if (aWeb == null) return "0|1";
+					if (aKind == "SN" && aWeb.mPassword != aPassword) return "0|2";
 					return "1|" + aWeb.mLogin.mLogin + "|" + aWeb.mLogin.mPassword;
 				case "Account/Bind":
 				{
@@ -32,7 +33,7 @@ namespace GameServer
 						mState.mWebAccounts[aKind + ":" + aID] = aWeb;
 					}
 					else if (aKind == "SN")
-						return "0|Account taken: " + aID;
+						return "0|3";
 					return "1|" + aWeb.mLogin.mLogin + "|" + aWeb.mLogin.mPassword;
 				}
 				case "Account/Reset":

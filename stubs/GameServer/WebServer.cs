@@ -89,6 +89,9 @@ namespace GameServer
 			iContext.Response.Close();
 		}
 
+		// The store's web calls (gift codes, purchases), beside the account ones.
+		partial void StoreWebCall(string iPath, NameValueCollection iQuery, ref string oAnswer);
+
 		string Route(string iPath, NameValueCollection iQuery, out int oStatus)
 		{
 			oStatus = 200;
@@ -99,6 +102,7 @@ namespace GameServer
 			case "NewVersion": return ClientVersion + "|" + mBase;
 			}
 			string aAnswer = WebCall(iPath, iQuery);
+			if (aAnswer == null) StoreWebCall(iPath, iQuery, ref aAnswer);
 			if (aAnswer != null) return aAnswer;
 			oStatus = 404;
 			return "Error not found: " + iPath;

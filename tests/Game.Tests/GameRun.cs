@@ -7,7 +7,8 @@ using System.Threading;
 // a child process fed with commands, its screen dump and log read back.
 public class GameRun : IDisposable
 {
-	static int sNextPort = 26800;
+	// GAME_TEST_PORT moves the first run's ports (game, web = +1) off the default 26802.
+	static int sNextPort = int.TryParse(Environment.GetEnvironmentVariable("GAME_TEST_PORT"), out int aPort) ? aPort - 2 : 26800;
 
 	public readonly int mGamePort, mWebPort;
 	public readonly string mData = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -21,6 +22,13 @@ public class GameRun : IDisposable
 		if (!iWithServer) return;
 		mServer = new GameServer.Server(GameServer.Program.FindAssets(), mGamePort, mWebPort);
 		mServer.Start();
+	}
+
+	// A second player (own data folder, so own account) on the server of another run.
+	public GameRun(GameRun iServerOf)
+	{
+		mGamePort = iServerOf.mGamePort;
+		mWebPort = iServerOf.mWebPort;
 	}
 
 	// Runs the host with the commands, one a line, then quit; returns what it printed.
@@ -42,6 +50,26 @@ public class GameRun : IDisposable
 			mErr = aErr.Result;
 		}
 		return mOut;
+	}
+
+	public const string cAnchor = "UIRoot/Camera/Anchor/";
+
+	// From the start of a new device to the lobby: registers the ID iID (password secret1), takes the server, names
+	// a new character iName with role iRole (1-4) and closes the welcome pages.
+	public static string[] ToLobby(string iID, string iName, int iRole = 2)
+	{
+		return new[]
+		{
+			"wait 20", "click " + cAnchor + "LoginMenu_4/StartBtn", "wait 2",
+			"click " + cAnchor + "IDSelect/MainFrame", "wait 2", "click " + cAnchor + "IDBind_2/Frame_1", "wait 2",
+			"type " + cAnchor + "IDSet/InputWordID " + iID, "type " + cAnchor + "IDSet/InputWordPW secret1",
+			"type " + cAnchor + "IDSet/InputWordPW2 secret1", "click " + cAnchor + "IDSet/SetBtn", "wait 3",
+			"click " + cAnchor + "SeverSelect/Frame/Frame", "wait 8", "click " + cAnchor + "NewbieTeach/FullMask", "wait 8",
+			"type " + cAnchor + "PlayerName/InputWordName " + iName, "click " + cAnchor + "PlayerName/OkBtn", "wait 5",
+			"click " + cAnchor + "NewbieTeach/FullMask", "wait 8", "click " + cAnchor + "SelectBtn/RoleBtn_" + iRole, "wait 3",
+			"click " + cAnchor + "SortInfo/OkBtn", "wait 20",
+			"click " + cAnchor + "Welcome/OkBtn", "wait 1", "click " + cAnchor + "Welcome/OkBtn", "wait 3",
+		};
 	}
 
 	public void Dispose()

@@ -175,6 +175,8 @@ namespace UnityEngine
 			{
 				if (c.mDestroyed || !(c is MonoBehaviour)) continue;
 				aGot |= CallByName(c, iName, iValue, iValue != null, out aResult);
+				// a message to a coroutine method starts it, as Unity does
+				if (aResult is IEnumerator) ((MonoBehaviour)c).StartCoroutine((IEnumerator)aResult);
 			}
 			return aGot;
 		}
@@ -285,9 +287,25 @@ namespace UnityEngine
 				LogException(e.InnerException ?? e);
 				return null;
 			}
+			FillSerialized(c);
 			Attach(iGO, c);
 			if (iGO.activeInHierarchy) Activate(c);
 			return c;
+		}
+
+		// As Unity's serializer does for a new component: a serialized field (public or
+		// [SerializeField]) of a [Serializable] class type that is null gets a new instance.
+		static void FillSerialized(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(AnyInstance))
+				{
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					Type aType = f.FieldType;
+					if (!aType.IsClass || aType.IsAbstract || typeof(Object).IsAssignableFrom(aType) || !aType.IsSerializable
+						|| aType.Namespace != null || aType.GetConstructor(Type.EmptyTypes) == null || f.GetValue(c) != null) continue;
+					f.SetValue(c, Activator.CreateInstance(aType));
+				}
 		}
 
 		// [RequireComponent(typeof(X))]: X is added first when missing.

@@ -1,5 +1,5 @@
 // Stand-in for Unity's AndroidJavaObject and AndroidJavaClass (UnityEngine), for running the game off-engine: there is no
-// Java side here. Calls are logged and do nothing; values come back as defaults, and a Java object asked for comes back
+// Java side here. Calls are logged and do nothing (but those the plug-in stand-ins in JavaPlugins answer); values come back as defaults, and a Java object asked for comes back
 // as a stand-in object of this kind, so the calls made on it are logged too.
 using System;
 
@@ -22,6 +22,7 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
+			if (JavaPlugins.Call(mName, methodName, args)) return;
 			Debug.Log("AndroidJavaObject " + mName + "." + methodName + ": no Java side here");
 		}
 

@@ -10,14 +10,14 @@ namespace UnityEngine
 	{
 		static string sDeviceId;
 
-		// Stable for this machine: a hash of its name, as hex.
+		// Stable for this machine and its data folder (each data folder is a device of its own): a hash of both, as hex.
 		public static string deviceUniqueIdentifier
 		{
 			get
 			{
 				if (sDeviceId == null)
 				{
-					byte[] aHash = SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName));
+					byte[] aHash = SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + Application.persistentDataPath));
 					sDeviceId = Convert.ToHexString(aHash).ToLowerInvariant();
 				}
 				return sDeviceId;

@@ -1,0 +1,126 @@
+// Stand-in game server's battle memory: the stage tables it reads from assets/ and each player's battle in progress.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace GameServer
+{
+	public partial class State
+	{
+		// A battle the server has let a player into: the stage, its rolled enemies and what it cost.
+		public class Battle
+		{
+			public int mWarID;
+			public ushort mEnergy;
+			public GMsgWar.TWarData mData;
+			public int mContinueCost;
+		}
+
+		// The battle each player (by ManID) is in, until its reward is taken.
+		public readonly Dictionary<uint, Battle> mBattles = new Dictionary<uint, Battle>();
+		public readonly Random mRandom = new Random();
+		// Each player's Lubu fights, one count per Lubu stage in ID order.
+		public readonly Dictionary<uint, byte[]> mLubuFights = new Dictionary<uint, byte[]>();
+
+		static Dictionary<int, TFileWarDataC> sWarAy;
+		static Dictionary<int, TFileYYWarDataC> sYYWarAy;
+		static TFileMMonDataC[] sMMonAy;
+		static Dictionary<int, TFilePlayerStatusAddC> sLevelAy;
+
+		// A table of the game's bundles (Pad_<bundle>.unity3d/<name>.xml) as the client reads it.
+		static T[] LoadTable<T>(string iBundle, string iName)
+		{
+			string aPath = Path.Combine(Program.FindAssets(), "StreamingAssets", "Android", "Pad_" + iBundle + ".unity3d", iName + ".xml");
+			if (!File.Exists(aPath)) return new T[0];
+			using (StreamReader aReader = new StreamReader(aPath))
+				return (T[])new XmlSerializer(typeof(T[])).Deserialize(aReader) ?? new T[0];
+		}
+
+		public static Dictionary<int, TFileWarDataC> WarAy
+		{
+			get { return sWarAy ??= LoadTable<TFileWarDataC>("SangoGemWar", "SangoGemWar").GroupBy(w => w.ID).ToDictionary(g => g.Key, g => g.First()); }
+		}
+
+		public static Dictionary<int, TFileYYWarDataC> YYWarAy
+		{
+			get { return sYYWarAy ??= LoadTable<TFileYYWarDataC>("SangoGemYYWar", "SangoGemYYWar").GroupBy(w => w.ID).ToDictionary(g => g.Key, g => g.First()); }
+		}
+
+		// The map monsters, the enemies of the stages.
+		public static TFileMMonDataC[] MMonAy
+		{
+			get { return sMMonAy ??= LoadTable<TFileMMonDataC>("SangoGemMMon", "SangoGemMMon"); }
+		}
+
+		public static Dictionary<int, TFilePlayerStatusAddC> LevelAy
+		{
+			get { return sLevelAy ??= LoadTable<TFilePlayerStatusAddC>("SangoGemPlayerStatusAdd", "SangoGemPlayerStatusAdd").GroupBy(l => l.LV).ToDictionary(g => g.Key, g => g.First()); }
+		}
+
+		public static TFileMMonDataC FindMMon(int iID)
+		{
+			return MMonAy.FirstOrDefault(m => m.ID == iID);
+		}
+
+		// The enemies of a stage, per round: one to three map monsters in each of iRounds rounds, the last round
+		// being the monsters whose soldier is the stage's boss (iBoss, when the table has them); each drops a
+		// treasure (mark bit 0) or is captured (bit 1) by chance.
+		public GMsgWar.TWarData RollStage(int iRounds, int iBoss)
+		{
+			TFileMMonDataC[] aBossAy = MMonAy.Where(m => iBoss != 0 && m.MID == iBoss).ToArray();
+			GMsgWar.TWarData aData = new GMsgWar.TWarData { Bonus = 0, DataAy = new GMsgWar.TWarRound[Math.Max(1, iRounds)] };
+			for (int r = 0; r < aData.DataAy.Length; r++)
+			{
+				TFileMMonDataC[] aMonAy = r == aData.DataAy.Length - 1 && aBossAy.Length > 0 ? aBossAy : MMonAy;
+				int aCount = aMonAy.Length == 0 ? 0 : mRandom.Next(1, 4);
+				aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new GMsgWar.TWarMon[aCount] };
+				for (int i = 0; i < aCount; i++)
+				{
+					byte aMark = 0;
+					if (mRandom.Next(100) < 30) aMark |= 1;
+					if (mRandom.Next(100) < 20) aMark |= 2;
+					aData.DataAy[r].DataAy[i] = new GMsgWar.TWarMon { ID = (ushort)aMonAy[mRandom.Next(aMonAy.Length)].ID, MK = aMark };
+				}
+			}
+			return aData;
+		}
+
+		// Experience in, levels out: each level reached adds what its row of the level table gives.
+		public static void AddExp(ref TBaseType ioBase, int iExp)
+		{
+			ioBase.EXP += (uint)Math.Max(0, iExp);
+			TFilePlayerStatusAddC aRow;
+			while (LevelAy.TryGetValue(ioBase.LV, out aRow) && aRow.EXP > 0 && ioBase.EXP >= aRow.EXP && LevelAy.ContainsKey(ioBase.LV + 1))
+			{
+				ioBase.EXP -= aRow.EXP;
+				ioBase.LV++;
+				TFilePlayerStatusAddC aNext = LevelAy[ioBase.LV];
+				ioBase.MaxBoxNum += aNext.SLG;
+				ioBase.MaxEnergy = (byte)Math.Min(255, ioBase.MaxEnergy + aNext.POG);
+				ioBase.Energy += aNext.POG;
+				ioBase.LeadPower += aNext.LPG;
+				ioBase.MaxFNum = (byte)Math.Min(255, ioBase.MaxFNum + aNext.FRG);
+				ioBase.MaxEBoxNum += aNext.EQG;
+			}
+		}
+
+		// A won soldier into the first free slot of the player's storage; false when storage is full.
+		public static bool AddSoldier(ref TBaseType ioBase, ushort iID, ushort iLV)
+		{
+			int aCount = ioBase.ItemAy.Count(x => x.ID != 0);
+			if (aCount >= ioBase.MaxBoxNum) return false;
+			for (int i = 0; i < ioBase.ItemAy.Length; i++)
+			{
+				if (ioBase.ItemAy[i].ID != 0) continue;
+				ioBase.ItemAy[i] = new TSaveItem(true);
+				ioBase.ItemAy[i].ID = iID;
+				ioBase.ItemAy[i].Lv = iLV;
+				ioBase.ItemAy[i].NumStack = 1;
+				return true;
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,94 @@
+// Stand-in game server's soldier side: the monster and equipment tables its rules read, soldier serials,
+// team membership and slot checks.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace GameServer
+{
+	public partial class State
+	{
+		static Dictionary<int, TFileMonsterDataC> sMonsters;
+		static Dictionary<int, TFileEquipDataC> sEquips;
+
+		// A table of the game's assets (an XML array of T), read once.
+		static Dictionary<int, T> ReadTable<T>(string iBundle, string iFile, Func<T, int> iID)
+		{
+			string aPath = Path.Combine(Program.FindAssets(), "StreamingAssets", "Android", iBundle, iFile);
+			if (!File.Exists(aPath)) return new Dictionary<int, T>();
+			using (FileStream aStream = File.OpenRead(aPath))
+			{
+				T[] aRows = (T[])new XmlSerializer(typeof(T[])).Deserialize(aStream);
+				Dictionary<int, T> aTable = new Dictionary<int, T>();
+				foreach (T aRow in aRows) aTable[iID(aRow)] = aRow;
+				return aTable;
+			}
+		}
+
+		public static TFileMonsterDataC? Monster(int iID)
+		{
+			if (sMonsters == null) sMonsters = ReadTable<TFileMonsterDataC>("Pad_SangoGemMonster.unity3d", "SangoGemMonster.xml", m => m.ID);
+			TFileMonsterDataC aData;
+			return sMonsters.TryGetValue(iID, out aData) ? aData : (TFileMonsterDataC?)null;
+		}
+
+		public static TFileEquipDataC? Equip(int iID)
+		{
+			if (sEquips == null) sEquips = ReadTable<TFileEquipDataC>("Pad_SangoGemEquip.unity3d", "SangoGemEquip.xml", e => e.ID);
+			TFileEquipDataC aData;
+			return sEquips.TryGetValue(iID, out aData) ? aData : (TFileEquipDataC?)null;
+		}
+
+		// The soldier at slot iIdx is the one the client names by its serial.
+		public static bool HasSoldier(TBaseType iBase, int iIdx, uint iSerial)
+		{
+			return iIdx >= 0 && iIdx < iBase.ItemAy.Length && iBase.ItemAy[iIdx].ID != 0 && iBase.ItemAy[iIdx].NumStack == iSerial;
+		}
+
+		public static bool HasEItem(TBaseType iBase, int iIdx, uint iSerial)
+		{
+			return iIdx >= 0 && iIdx < iBase.EItemAy.Length && iBase.EItemAy[iIdx].ID != 0 && iBase.EItemAy[iIdx].No == iSerial;
+		}
+
+		// Teams hold 1-based soldier slots.
+		public static bool InTeam(TBaseType iBase, int iIdx)
+		{
+			ushort aSlot = (ushort)(iIdx + 1);
+			if (iBase.TeamDataAy.Any(t => t.DataAy != null && t.DataAy.Contains(aSlot))) return true;
+			foreach (ushort[] aTeam in new[] { iBase.PvPTeam, iBase.PvPTeam2, iBase.PvPTeam3, iBase.DBattleTeam })
+				if (aTeam != null && aTeam.Contains(aSlot)) return true;
+			return false;
+		}
+
+		public static bool IsLocked(TSaveItem iItem)
+		{
+			return GMark.Is(iItem.Mark, 0);
+		}
+
+		// A new soldier in the first free slot, with the next serial; -1 when storage is full.
+		public static int AddSoldier(TBaseType iBase, ushort iID, ushort iLv)
+		{
+			int aFree = Array.FindIndex(iBase.ItemAy, x => x.ID == 0);
+			if (aFree < 0) return -1;
+			TSaveItem aItem = new TSaveItem(true);
+			aItem.ID = iID;
+			aItem.Lv = iLv;
+			aItem.NumStack = iBase.ItemAy.Max(x => x.NumStack) + 1;
+			aItem.No2 = aItem.NumStack;
+			aItem.No3 = aItem.NumStack;
+			iBase.ItemAy[aFree] = aItem;
+			return aFree;
+		}
+
+		// A soldier leaves storage: its weapons are no longer worn.
+		public static void RemoveSoldier(TBaseType iBase, int iIdx)
+		{
+			TSaveItem aItem = iBase.ItemAy[iIdx];
+			foreach (ushort aEquip in (aItem.EquipAy ?? new ushort[0]).Concat(new[] { aItem.Equip2 }))
+				if (aEquip != 0) GMark.Is(ref iBase.EItemAy[aEquip - 1].Mark, 0, false);
+			iBase.ItemAy[iIdx] = new TSaveItem(true);
+		}
+	}
+}

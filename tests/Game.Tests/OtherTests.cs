@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+// The collection menu and its settings screens, the account reset, and the app-level entry points (back key,
+// pause/resume, quit).
+public class OtherTests
+{
+	const string Anchor = "UIRoot/Camera/Anchor/";
+	const string Menu = Anchor + "ShowCode/Frame/";
+
+	const string OpenMenu = "click " + Anchor + "MainMenu_1/MainUi_Up/UpFrame/Other/OtherBtn";
+
+	// A new player: registers a game account, makes a character and closes the welcome pages.
+	static List<string> ToLobby(params string[] iThen)
+	{
+		List<string> aCmds = new List<string>
+		{
+			"wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 3",
+			"click " + Anchor + "IDSelect/MainFrame", "wait 3", "click " + Anchor + "IDBind_2/Frame_1", "wait 3",
+			"type " + Anchor + "IDSet/InputWordID player1", "type " + Anchor + "IDSet/InputWordPW secret1",
+			"type " + Anchor + "IDSet/InputWordPW2 secret1", "click " + Anchor + "IDSet/SetBtn", "wait 8",
+			"click " + Anchor + "SeverSelect/Frame_2", "wait 15",
+			"click " + Anchor + "NewbieTeach/FullMask", "wait 3",
+			"type " + Anchor + "PlayerName/InputWordName Lord1", "click " + Anchor + "PlayerName/OkBtn", "wait 10",
+			"click " + Anchor + "NewbieTeach/FullMask", "wait 5", "click " + Anchor + "SelectBtn/RoleBtn_1", "wait 5",
+			"click " + Anchor + "SortInfo/OkBtn", "wait 15",
+			"click " + Anchor + "Welcome/OkBtn", "wait 2", "click " + Anchor + "Welcome/OkBtn", "wait 5",
+		};
+		aCmds.AddRange(iThen);
+		return aCmds;
+	}
+
+	static string Saved(GameRun iRun, string iFile)
+	{
+		return File.ReadAllText(Path.Combine(iRun.mData, "GamerBundle", iFile));
+	}
+
+	[Fact]
+	public void PlayerInfoAndCollectionMenu_Show_AndGameSettingsAreSavedAndSent()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = aRun.Play(ToLobby(
+				"click " + Anchor + "MainMenu_1/MainUi_Up/UpFrame/PlayerName", "wait 3", "dump " + Anchor + "PlayerIDInfo",
+				"click " + Anchor + "PlayerIDInfo/CloseBtn", "wait 1", OpenMenu, "wait 3", "dump " + Anchor + "ShowCode",
+				"click " + Menu + "Frame_6", "wait 3", "dump " + Anchor + "GameSetting",
+				"click " + Anchor + "GameSetting/Frame/BGM/OffBtn", "click " + Anchor + "GameSetting/Frame/Sort/OnBtn",
+				"click " + Anchor + "GameSetting/Frame/BackBtn", "wait 3", "dump " + Anchor + "ShowCode").ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "PlayerIDInfo/Word_Name text=\"<color=#000000>Lord1</color>\"", aScreen);
+			Assert.Contains(Anchor + "PlayerIDInfo/Word_ID text=\"<color=#000000>ID:1001</color>\"", aScreen);
+			// The invite code is the player's id as code, with the invited count out of the maximum.
+			Assert.Contains(Menu + "Frame_1/Word_YourCode text=\"" + GManData.IDtoEntertainCode(1001) + "\"", aScreen);
+			Assert.Contains(Menu + "Frame_1/Word_InviteNum text=\"0/", aScreen);
+			Assert.Contains(Menu + "Frame_3/Word_TitleName text=\"<color=#ffff99>Reset account</color>\"", aScreen);
+			Assert.Contains(Menu + "Frame_12/Word_TitleName text=\"<color=#ffff99>Back to login</color>\"", aScreen);
+			Assert.Contains(Anchor + "GameSetting/Frame/BGM/Word text=\"Other players\"", aScreen);
+
+			// Confirmed: saved on the device, the other-player choice (1 = hide) sent, back on the menu.
+			string aSaved = Saved(aRun, "DATA/GameSet.xml");
+			Assert.Contains("<bViewOtherPlayer>false</bViewOtherPlayer>", aSaved);
+			Assert.Contains("<bViewPVPFight>true</bViewPVPFight>", aSaved);
+			Assert.Contains("Send002_014@1", aRun.mErr);
+			Assert.True(aScreen.LastIndexOf(Menu + "Frame_12") > aScreen.LastIndexOf(Anchor + "GameSetting/"));
+		}
+	}
+
+	[Fact]
+	public void BattleAndDownloadSettings_AreSavedOnConfirm()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = aRun.Play(ToLobby(OpenMenu, "wait 3",
+				"click " + Menu + "Frame_4", "wait 3", "dump " + Anchor + "WarSetting",
+				"click " + Anchor + "WarSetting/Frame/Cute/OnBtn", "click " + Anchor + "WarSetting/Frame/BackBtn", "wait 3",
+				"click " + Menu + "Frame_7", "wait 3", "dump " + Anchor + "DownloadSetting",
+				"click " + Anchor + "DownloadSetting/Frame/Sort/OnBtn", "click " + Anchor + "DownloadSetting/Frame/BackBtn", "wait 3",
+				"dump " + Anchor + "InfoBox").ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "WarSetting/Frame/Word_Title text=\"<color=#000000>Battle settings</color>\"", aScreen);
+			Assert.Contains("<mCutePicEff>true</mCutePicEff>", Saved(aRun, "DATA/WarSet.xml"));
+			Assert.Contains(Anchor + "DownloadSetting/Frame/Sort/Word text=\"Action pack\"", aScreen);
+			Assert.Contains("<AnimIsOpen>true</AnimIsOpen>", Saved(aRun, "UpdateVer30.xml"));
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Saved.", aScreen);
+		}
+	}
+
+	[Fact]
+	public void Reset_NeedsTheWordReset_ThenDeletesTheCharacterAndGoesBackToLogin()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = aRun.Play(ToLobby(OpenMenu, "wait 3",
+				"click " + Menu + "Frame_3", "wait 3",
+				"type " + Anchor + "Reset/Word_Name RESE", "click " + Anchor + "Reset/OkBtn", "wait 2", "dump " + Anchor + "Reset",
+				"type " + Anchor + "Reset/Word_Name T", "click " + Anchor + "Reset/OkBtn", "wait 20", "dump").ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// Not the word: nothing is sent and the screen stays.
+			Assert.Contains(Anchor + "Reset/Word_Name text=\"<color=#000000>RESE</color>\"", aScreen);
+			Assert.Contains("Type RESET", aScreen);
+			// The word: the character is gone on the server and the game is back on the login screen.
+			Assert.Contains("Rec001_003@1", aRun.mErr);
+			Assert.Contains(Anchor + "LoginMenu_4/StartBtn", aScreen);
+			Assert.Empty(aRun.mServer.mState.mPlayers);
+		}
+	}
+
+	[Fact]
+	public void PauseSchedulesNotifications_ResumeCancelsThem_BackKeyAsksThenQuits()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = aRun.Play("wait 20", "pause", "wait 1", "resume", "wait 1",
+				"key Escape", "wait 1", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", "dump");
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			int aPause = aRun.mErr.IndexOf("scheduleNotification 2 ");
+			Assert.True(aPause >= 0);
+			Assert.True(aRun.mErr.IndexOf("cancelNotification 2", aPause) > aPause);
+			Assert.Contains("Title_Word text=\"<color=#000000>Quit</color>\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Quit the game?</color>\"", aScreen);
+			// OK ends the game (its notifications scheduled first): the last dump never comes.
+			Assert.DoesNotContain("LoginMenu_4/StartBtn", aScreen);
+			Assert.Contains("OutGame", aRun.mErr);
+		}
+	}
+}

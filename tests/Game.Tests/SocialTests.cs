@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using GameServer;
+using Xunit;
+
+// The social jobs from the lobby: chat, the friend list, searching and asking friends, other players in the
+// lobby and the phone shake. Other players are bots on the same server (their own socket links) or players
+// made straight in the server's memory.
+public class SocialTests
+{
+	const string cMain = "UIRoot/Camera/Anchor/MainMenu_1";
+	const string cChat = "Chat Root/Camera/Anchor/Chat";
+	const string cFriend = "UIRoot/Camera/Anchor/FriendMenu";
+	const string cList = "UIRoot/Camera/Anchor/FriendList";
+	const string cInfoBox = "UIRoot/Camera/Anchor/InfoBox/SystemFrame";
+
+	// From the start to the lobby with a new account (on this run's fresh device) and a new character named iName.
+	static IEnumerable<string> ToLobby(string iName)
+	{
+		return new[]
+		{
+			"wait 20",
+			"click UIRoot/Camera/Anchor/LoginMenu_4/StartBtn",
+			"wait 3",
+			"click UIRoot/Camera/Anchor/IDSelect/MainFrame",
+			"wait 3",
+			"click UIRoot/Camera/Anchor/IDBind_2/Frame_1",
+			"wait 3",
+			"type UIRoot/Camera/Anchor/IDSet/InputWordID acct" + iName + "0000000",
+			"type UIRoot/Camera/Anchor/IDSet/InputWordPW secret01",
+			"type UIRoot/Camera/Anchor/IDSet/InputWordPW2 secret01",
+			"click UIRoot/Camera/Anchor/IDSet/SetBtn",
+			"wait 8",
+			"click UIRoot/Camera/Anchor/SeverSelect/Frame_2",
+			"wait 15",
+			"click UIRoot/Camera/Anchor/NewbieTeach/FullMask",
+			"wait 5",
+			"type UIRoot/Camera/Anchor/PlayerName/InputWordName " + iName,
+			"click UIRoot/Camera/Anchor/PlayerName/OkBtn",
+			"wait 10",
+			"click UIRoot/Camera/Anchor/NewbieTeach/FullMask",
+			"wait 8",
+			"click UIRoot/Camera/Anchor/SelectBtn/RoleBtn_1",
+			"wait 10",
+			"click UIRoot/Camera/Anchor/SortInfo/OkBtn",
+			"wait 20",
+			"click UIRoot/Camera/Anchor/Welcome/OkBtn",
+			"wait 2",
+			"click UIRoot/Camera/Anchor/Welcome/OkBtn",
+			"wait 5",
+		};
+	}
+
+	static string[] Steps(string iName, params string[] iThen)
+	{
+		return ToLobby(iName).Concat(iThen).ToArray();
+	}
+
+	// Waits (off the test thread) until the host's player iName is in the lobby, then runs iThen on the server's memory.
+	static Task WhenInLobby(GameRun iRun, string iName, Action<State.Player> iThen)
+	{
+		State aState = iRun.mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 3000; i++)
+			{
+				lock (aState)
+				{
+					State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null && aPlayer.mSession != null && aPlayer.mSession.mInLobby)
+					{
+						iThen(aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(50);
+			}
+		});
+	}
+
+	// A player made in the server's memory (not online).
+	static State.Player MakePlayer(GameRun iRun, string iName)
+	{
+		State aState = iRun.mServer.mState;
+		lock (aState) return aState.CreatePlayer(aState.GetAccount("acct" + iName + "0000000", "pass" + iName), new TCreateRole { Name = iName, Sex = 1, Feature = 1, PlayerKind = 1 });
+	}
+
+	[Fact]
+	public void Chat_WorldLinesReachTheTickerAndTheChatScreen_BlankIsNotSent()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Bot aBob = new Bot(aRun, "Bob"))
+		{
+			Task aSay = WhenInLobby(aRun, "Ann", p => aBob.Say("hello from bob"));
+			string aScreen = aRun.Play(Steps("Ann",
+				"wait 3",
+				"dump " + cMain + "/MainUi_System",
+				"click " + cMain + "/MainUi_System",
+				"wait 3",
+				"type " + cChat + "/Up/InputWord hi bob",
+				"click " + cChat + "/Up/EnterBtn",
+				"wait 2",
+				"type " + cChat + "/Up/InputWord",
+				"click " + cChat + "/Up/EnterBtn",
+				"wait 2",
+				"dump " + cMain + "/MainUi_System"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.True(aSay.IsCompleted);
+			// The lobby ticker shows Bob's line, then Ann's own line back from the server.
+			Assert.Contains("[World] Bob：hello from bob", aScreen);
+			Assert.Contains("[World] Ann：hi bob", aScreen);
+			// Bob got Ann's line; the blank one was never sent.
+			Assert.Equal(new[] { "Ann: hi bob" }, aBob.Heard().Where(x => x.StartsWith("Ann:")).ToArray());
+		}
+	}
+
+	[Fact]
+	public void Lobby_OtherPlayersShowWithTheirNames()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Bot aBob = new Bot(aRun, "Bob"))
+		{
+			aBob.Move(1.5f, 0f, 2f);
+			string aScreen = aRun.Play(Steps("Ann",
+				"wait 3",
+				"dump NpcManager"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// Bob stands in Ann's lobby with his name over his head, beside Ann.
+			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Bob</color></color>\"", aScreen);
+			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Ann</color></color>\"", aScreen);
+		}
+	}
+
+	[Fact]
+	public void PhoneShake_GivesTheGiftOncePerDay()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			State aState = aRun.mServer.mState;
+			int aMoney = 0;
+			Task aBefore = WhenInLobby(aRun, "Ann", p => aMoney = p.mBase.Money);
+			aRun.Play(Steps("Ann",
+				"wait 2",
+				"shake",
+				"wait 3",
+				"shake",
+				"wait 3"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			lock (aState)
+			{
+				State.Player aAnn = aState.mPlayers.First(p => p.mName == "Ann");
+				Assert.True(aState.mShakeDay.ContainsKey(aAnn.mBase.ManID));
+				// One gift of bullions only, though the phone was shaken twice.
+				Assert.True(aBefore.IsCompleted);
+				Assert.Equal(aMoney + 1000, aAnn.mBase.Money);
+			}
+		}
+	}
+
+	// Another player on the same server over its own link: logs in, makes its character and enters the lobby;
+	// it can talk and walk, and keeps what it hears.
+	class Bot : IDisposable
+	{
+		readonly TcpClient mLink;
+		readonly List<string> mHeard = new List<string>();
+		readonly Thread mReader;
+
+		public Bot(GameRun iRun, string iName)
+		{
+			mLink = new TcpClient("127.0.0.1", iRun.mGamePort);
+			mReader = new Thread(Read) { IsBackground = true };
+			mReader.Start();
+			Send(1, 71, Str(DefineCenter.sBundleVer), Str("bot" + iName + "000000000"), Str("botpass"), Str(""), new byte[] { 0 });
+			Send(1, 72, Str("{\"Name\":\"" + iName + "\",\"Sex\":1,\"Feature\":1,\"PlayerKind\":1}"));
+			Send(2, 15);
+			Thread.Sleep(300);
+		}
+
+		public void Say(string iText) { Send(7, 1, Str(iText), new byte[] { 1 }); }
+
+		public void Move(float iX, float iY, float iZ)
+		{
+			Send(2, 3, BitConverter.GetBytes(iX), BitConverter.GetBytes(iY), BitConverter.GetBytes(iZ), new byte[] { 0, 1 });
+		}
+
+		public string[] Heard() { lock (mHeard) return mHeard.ToArray(); }
+
+		void Send(byte iMain, byte iSub, params byte[][] iParts)
+		{
+			byte[] aBody = iParts.SelectMany(x => x).ToArray();
+			byte[] aFrame = BitConverter.GetBytes((ushort)(aBody.Length + 2)).Concat(new[] { iMain, iSub }).Concat(aBody).ToArray();
+			mLink.GetStream().Write(aFrame, 0, aFrame.Length);
+		}
+
+		static byte[] Str(string iText)
+		{
+			byte[] aBytes = Encoding.ASCII.GetBytes(iText);
+			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
+		}
+
+		// World lines (7/1 channel 0) as "name: text".
+		void Read()
+		{
+			try
+			{
+				NetworkStream aStream = mLink.GetStream();
+				byte[] aHead = new byte[2];
+				while (ReadAll(aStream, aHead))
+				{
+					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
+					if (!ReadAll(aStream, aBody)) return;
+					if (aBody[0] != 7 || aBody[1] != 1 || aBody[2] != 0) continue;
+					int aPos = 7;
+					string aName = ReadStr(aBody, ref aPos);
+					string aText = ReadStr(aBody, ref aPos);
+					lock (mHeard) mHeard.Add(aName + ": " + aText);
+				}
+			}
+			catch (Exception) { }
+		}
+
+		static string ReadStr(byte[] iData, ref int iPos)
+		{
+			int aLen = BitConverter.ToUInt16(iData, iPos);
+			iPos += 2 + aLen;
+			return Encoding.ASCII.GetString(iData, iPos - aLen, aLen);
+		}
+
+		static bool ReadAll(NetworkStream iStream, byte[] iBuf)
+		{
+			for (int aGot = 0, n; aGot < iBuf.Length; aGot += n)
+				if ((n = iStream.Read(iBuf, aGot, iBuf.Length - aGot)) <= 0) return false;
+			return true;
+		}
+
+		public void Dispose() { mLink.Close(); }
+	}
+}
