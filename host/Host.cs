@@ -1,6 +1,7 @@
 // The start: does what Unity's player does for the game's first scene, then runs the frame loop and takes commands.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -81,6 +82,7 @@ public class Host
 		string[] aArg = iLine.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		if (aArg.Length == 0) return true;
 		string aRest = aArg.Length > 1 ? aArg[1].Trim() : "";
+		string aRaw = aArg.Length > 1 ? iLine.TrimStart().Substring(aArg[0].Length + 1).TrimEnd('\r', '\n') : "";
 		GameObject aGO;
 		switch (aArg[0])
 		{
@@ -129,14 +131,14 @@ public class Host
 			break;
 		case "type":
 		{
-			int aSplit = aRest.IndexOf(' ');
-			while (aSplit >= 0 && EngineHost.FindByPath(aRest.Substring(0, aSplit)) == null) aSplit = aRest.IndexOf(' ', aSplit + 1);
-			if ((aGO = Find(aSplit < 0 ? aRest : aRest.Substring(0, aSplit))) == null) break;
+			int aSplit = aRaw.IndexOf(' ');
+			while (aSplit >= 0 && EngineHost.FindByPath(aRaw.Substring(0, aSplit)) == null) aSplit = aRaw.IndexOf(' ', aSplit + 1);
+			if ((aGO = Find(aSplit < 0 ? aRest : aRaw.Substring(0, aSplit))) == null) break;
 			UIInput aInput = aGO.GetComponent<UIInput>();
 			if (aInput == null) { mOut.WriteLine("no UIInput at " + aRest); break; }
 			UICamera.selectedObject = aGO;
 			aInput.selected = true;
-			aInput.Append(aSplit < 0 ? "" : aRest.Substring(aSplit + 1));
+			aInput.Append(aSplit < 0 ? "" : aRaw.Substring(aSplit + 1));
 			Frame(iPaced);
 			break;
 		}
@@ -151,9 +153,20 @@ public class Host
 		return !EngineHost.QuitRequested;
 	}
 
+	// Which of the active objects at its path each one is (1 the first), for the "#N" that dump shows.
+	readonly Dictionary<GameObject, int> mNth = new Dictionary<GameObject, int>();
+
 	// The stand-in for the screen: every active object with its path and what it shows.
 	public void Dump(string iPath)
 	{
+		mNth.Clear();
+		Dictionary<string, int> aCount = new Dictionary<string, int>();
+		foreach (GameObject aAt in EngineHost.ActiveObjects())
+		{
+			string aPath = EngineHost.PathOf(aAt);
+			aCount.TryGetValue(aPath, out int n);
+			mNth[aAt] = aCount[aPath] = n + 1;
+		}
 		if (iPath.Length > 0)
 		{
 			GameObject aGO = Find(iPath);
@@ -170,6 +183,7 @@ public class Host
 	{
 		GameObject aGO = iTrans.gameObject;
 		StringBuilder aLine = new StringBuilder(EngineHost.PathOf(aGO));
+		if (mNth.TryGetValue(aGO, out int aNth) && aNth > 1) aLine.Append('#').Append(aNth);
 		TextMesh aText = Own<TextMesh>(aGO);
 		if (aText != null && !string.IsNullOrEmpty(aText.text)) aLine.Append(" text=\"").Append(aText.text).Append('"');
 		UILabel aLabel = Own<UILabel>(aGO);

@@ -1,5 +1,6 @@
 // Stand-in for Unity's asset import (UnityEngine), for running the game off-engine: an asset is a file named after
-// it whose extension gives its kind (.prefab a blank placeholder GameObject, .mat a Material, .png/.jpg a Texture2D,
+// it whose extension gives its kind (.prefab a blank placeholder GameObject carrying the children and components
+// its file lists, .mat a Material, .png/.jpg a Texture2D,
 // .wav/.ogg/.mp3 an AudioClip, .txt/.xml/.bytes/.json/.csv a TextAsset, .asset a ScriptableObject whose class name
 // is the file's first line).
 using System;
@@ -91,7 +92,7 @@ namespace UnityEngine
 			string aName = Path.GetFileNameWithoutExtension(iPath);
 			byte[] aBytes = File.ReadAllBytes(iPath);
 			Type aKind = KindOf(Path.GetExtension(iPath));
-			if (aKind == typeof(GameObject)) return MakePrefab(aName);
+			if (aKind == typeof(GameObject)) return MakePrefab(aName, DecodeText(aBytes));
 			if (aKind == typeof(Material))
 			{
 				Material aMat = new Material(Shader.Find("Diffuse"));
@@ -108,14 +109,57 @@ namespace UnityEngine
 			return null;
 		}
 
-		// A prefab asset: a blank placeholder, outside the scene.
-		internal static GameObject MakePrefab(string iName)
+		// A prefab asset: a blank placeholder, outside the scene, with what its file lists of the real prefab, a line
+		// each: "PATH: Type Type.member=value ..." (PATH from the root, "." the root itself; "#" starts a comment).
+		internal static GameObject MakePrefab(string iName, string iText = "")
 		{
 			GameObject aGO = new GameObject(iName);
 			Engine.RemoveRoot(aGO.transform);
 			aGO.mIsAsset = true;
 			aGO.mPlaceholder = true;
+			foreach (string aRaw in iText.Split('\n'))
+			{
+				string aLine = aRaw.Trim();
+				int aColon = aLine.IndexOf(':');
+				if (aLine.Length == 0 || aLine[0] == '#' || aColon < 0) continue;
+				string aPath = aLine.Substring(0, aColon).Trim();
+				GameObject aAt = aPath == "." ? aGO : aGO.transform.Find(aPath).gameObject;
+				foreach (string aToken in aLine.Substring(aColon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					int aDot = aToken.IndexOf('.'), aEq = aToken.IndexOf('=');
+					Type aType = Engine.FindType(aDot > 0 && aEq > aDot ? aToken.Substring(0, aDot) : aToken);
+					if (aType == null || !typeof(Component).IsAssignableFrom(aType)) { Debug.LogError("The prefab " + iName + " names no component: " + aToken); continue; }
+					if (aDot < 0 || aEq < aDot) { aAt.AddComponent(aType); continue; }
+					Component[] aAll = aAt.GetComponents(aType);
+					if (aAll.Length > 0) SetMember(aAll[aAll.Length - 1], aToken.Substring(aDot + 1, aEq - aDot - 1), aToken.Substring(aEq + 1));
+				}
+			}
 			return aGO;
+		}
+
+		// A field or property set from its text (numbers, bool, string, enum names, vectors as "x,y[,z]").
+		static void SetMember(Component iOn, string iName, string iValue)
+		{
+			const BindingFlags cAny = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			FieldInfo aField = null;
+			PropertyInfo aProp = null;
+			for (Type t = iOn.GetType(); t != null && aField == null && aProp == null; t = t.BaseType)
+			{
+				aField = t.GetField(iName, cAny | BindingFlags.DeclaredOnly);
+				if (aField == null) aProp = t.GetProperty(iName, cAny | BindingFlags.DeclaredOnly);
+			}
+			Type aType = aField != null ? aField.FieldType : aProp != null ? aProp.PropertyType : null;
+			if (aType == null) { Debug.LogError(iOn.GetType().Name + " has no member " + iName); return; }
+			System.Globalization.CultureInfo aInv = System.Globalization.CultureInfo.InvariantCulture;
+			string[] aPart = iValue.Split(',');
+			Func<int, float> aNum = i => i < aPart.Length ? float.Parse(aPart[i], aInv) : 0f;
+			object aValue;
+			if (aType == typeof(Vector3)) aValue = new Vector3(aNum(0), aNum(1), aNum(2));
+			else if (aType == typeof(Vector2)) aValue = new Vector2(aNum(0), aNum(1));
+			else if (aType.IsEnum) aValue = Enum.Parse(aType, iValue, true);
+			else aValue = Convert.ChangeType(iValue, aType, aInv);
+			if (aField != null) aField.SetValue(iOn, aValue);
+			else aProp.SetValue(iOn, aValue);
 		}
 
 		static Object MakeScriptable(string iName, string iText)

@@ -20,11 +20,32 @@ namespace UnityEngine
 			}
 		}
 
-		// An active object by its full path from its root ("UIRoot/Camera/Anchor").
+		// An active object by its full path from its root ("UIRoot/Camera/Anchor"); "PATH#N" is the Nth of the active
+		// objects at that path, counted from 1 in the order of ActiveObjects.
 		public static GameObject FindByPath(string iPath)
 		{
 			if (string.IsNullOrEmpty(iPath)) return null;
-			return Engine.Find("/" + iPath.TrimStart('/'));
+			int aHash = iPath.LastIndexOf('#'), aNth;
+			if (aHash < 0 || !int.TryParse(iPath.Substring(aHash + 1), out aNth)) return Engine.Find("/" + iPath.TrimStart('/'));
+			string aPath = iPath.Substring(0, aHash).TrimStart('/');
+			foreach (GameObject aGO in ActiveObjects())
+				if (PathOf(aGO) == aPath && --aNth == 0) return aGO;
+			return null;
+		}
+
+		// Every active object, each root and then its children in order, depth first.
+		public static IEnumerable<GameObject> ActiveObjects()
+		{
+			Stack<Transform> aStack = new Stack<Transform>();
+			Transform[] aRoots = Engine.Roots;
+			for (int i = aRoots.Length - 1; i >= 0; i--) aStack.Push(aRoots[i]);
+			while (aStack.Count > 0)
+			{
+				Transform t = aStack.Pop();
+				if (t.mDestroyed || !t.gameObject.activeSelf) continue;
+				yield return t.gameObject;
+				for (int i = t.childCount - 1; i >= 0; i--) aStack.Push(t.GetChild(i));
+			}
 		}
 
 		// The full path of an object from its root.
