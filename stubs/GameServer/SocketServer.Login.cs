@@ -162,7 +162,7 @@ namespace GameServer
 				break;
 			case 105:
 				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(DateTime.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
-					.Put((byte)0).Put((byte)5).Put((byte)0).PutBytes(new byte[305]).PutBytes(new byte[305]).PutBytes(new byte[200])
+					.Put((byte)0).Put((byte)5).Put((byte)0).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(new byte[200])
 					.PutBytes(new byte[0]).PutBytes(new byte[10]));
 				break;
 			case 106:

@@ -160,7 +160,11 @@ namespace GameServer
 						System.Console.Error.WriteLine("no handler for " + aPacket.mMain + "," + aPacket.mSub);
 						continue;
 					}
-					lock (mState) aHandler(iSession, aPacket);
+					lock (mState)
+					{
+						aHandler(iSession, aPacket);
+						if (iSession.mPlayer != null) State.Collect(iSession.mPlayer);
+					}
 				}
 			}
 			catch (IOException) { }

@@ -1,4 +1,4 @@
-// Stand-in game server's memory for the collection menu: the account reset.
+// Stand-in game server's memory for the collection menu: the soldier book's marks, the account reset.
 using System;
 using System.Collections.Generic;
 
@@ -6,6 +6,16 @@ namespace GameServer
 {
 	public partial class State
 	{
+		// Marks every soldier the player holds now as had (and so seen) in the soldier book.
+		public static void Collect(Player iPlayer)
+		{
+			foreach (TSaveItem aItem in iPlayer.mBase.ItemAy)
+			{
+				TFileMonsterDataC? aData = aItem.ID != 0 ? Monster(aItem.ID) : null;
+				if (aData != null) GMark.Is(ref iPlayer.mHadCollect, aData.Value.MCN - 1, true);
+			}
+		}
+
 		// Diamonds a game login gets back on its next character, kept from the characters it reset.
 		public readonly Dictionary<string, uint> mResetRefund = new Dictionary<string, uint>();
 

@@ -34,6 +34,8 @@ namespace GameServer
 			public Session mSession;
 			public float mX, mY, mZ;
 			public byte mFloor, mInGuild, mStatus;
+			// The soldier book's marks: bit MCN-1 of each soldier the player has had.
+			public byte[] mHadCollect = new byte[305];
 		}
 
 		// The first soldier of each player kind (the role picked at creation, 1-4: the login map's

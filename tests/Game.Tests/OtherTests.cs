@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using Xunit;
 
 // The collection menu and its settings screens, the account reset, and the app-level entry points (back key,
@@ -122,6 +126,58 @@ public class OtherTests
 			// OK ends the game (its notifications scheduled first): the last dump never comes.
 			Assert.DoesNotContain("LoginMenu_4/StartBtn", aScreen);
 			Assert.Contains("OutGame", aRun.mErr);
+		}
+	}
+
+	// H8, H1: a level-1 player past the tutorial (as after the first battle) with two edicts, made on the server for
+	// this run's device. The castle and PVP buttons show the level notice; two draws mark the soldier book, which
+	// counts them after a new login and opens each one's details.
+	[Fact]
+	public void LevelNotice_ShowsForCastleAndPVP_AndTheSoldierBookFollowsTheDraws()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + Path.GetFullPath(aRun.mData).TrimEnd('/')))).ToLowerInvariant();
+			GameServer.State aState = aRun.mServer.mState;
+			GameServer.State.Player aPlayer;
+			lock (aState)
+			{
+				aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
+				GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+				aPlayer.mBase.Edicts = 2;
+			}
+			string[] aLogin = { "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 5", "click " + Anchor + "IDSelect/MainFrame", "wait 5",
+				"click " + Anchor + "IDBind_2/Frame_1", "wait 5", "type " + Anchor + "IDSet/InputWordID tester1",
+				"type " + Anchor + "IDSet/InputWordPW secret1", "type " + Anchor + "IDSet/InputWordPW2 secret1",
+				"click " + Anchor + "IDSet/SetBtn", "wait 10", "click " + Anchor + "SeverSelect/Frame_1", "wait 40", "click " + Anchor + "Welcome/OkBtn", "wait 3" };
+			string aUp = "click " + Anchor + "MainMenu_1/MainUi_Up/UpBtn/";
+			string aScreen = aRun.Play(aLogin.Concat(new[] { aUp + "GoFightBtn", "wait 3", "dump " + Anchor + "LVEventBox",
+				"click " + Anchor + "LVEventBox/LVEvent/OkBtn", "wait 1", aUp + "PVPBtn", "wait 3", "dump " + Anchor + "LVEventBox",
+				"click " + Anchor + "LVEventBox/LVEvent/OkBtn", "wait 1", "dump " + Anchor + "LVEventBox",
+				"click " + Anchor + "MainMenu_1/MainUi_Down/KachaBtn", "wait 10", "click " + Anchor + "Kacha/Frame/Frame_1", "wait 15",
+				"click " + Anchor + "KachaLobby/DrawBtn", "wait 10", "click " + Anchor + "KachaLobby/KachaOpen", "wait 2",
+				"click " + Anchor + "KachaLobby/DrawBtn", "wait 10", "click " + Anchor + "KachaLobby/KachaOpen", "wait 2",
+				"click " + Anchor + "KachaLobby/BackBtn", "wait 20", "dump", OpenMenu, "wait 3", "click " + Menu + "Frame_2", "wait 5", "dump " + Anchor + "SoldierBook" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// Each notice with its own picture (the level in the art), closed by OK.
+			string[] aBoxes = aScreen.Split(Anchor + "LVEventBox\n");
+			Assert.Contains(Anchor + "LVEventBox/LVEvent/Pic sprite=PVPPic\n", aBoxes[1]);
+			Assert.Contains(Anchor + "LVEventBox/LVEvent/Pic sprite=PVPPic_2\n", aBoxes[2]);
+			Assert.Contains("no active object at " + Anchor + "LVEventBox\n", aBoxes[2]);
+			ushort[] aHeld;
+			lock (aState) aHeld = aPlayer.mBase.ItemAy.Where(x => x.ID != 0).Select(x => x.ID).Distinct().ToArray();
+			List<string> aBook = new List<string> { "wait 20", "click " + Anchor + "Reminder/CancelBtn", "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn",
+				"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", OpenMenu, "wait 3", "click " + Menu + "Frame_2", "wait 5", "dump " + Anchor + "SoldierBook/Word_Count" };
+			foreach (ushort aID in aHeld)
+			{
+				string aIcon = aScreen.Split('\n').First(l => l.EndsWith("/SoldierFrame_1/Soldier sprite=Soldier_" + aID)).Split("/SoldierFrame_1")[0];
+				aBook.AddRange(new[] { "click " + aIcon, "wait 5", "dump " + Anchor + "SoldierInfoList", "click " + Anchor + "MainMenu_1/MainUi_Title/BackBtn", "wait 3" });
+			}
+			aScreen = aRun.Play(aBook.ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// Kept by the server: after the new login the book counts every soldier had, and opens each one.
+			Assert.Contains(Anchor + "SoldierBook/Word_Count text=\"<color=#000000>" + aHeld.Length + "/", aScreen);
+			Assert.Equal(aHeld.Length, aScreen.Split('\n').Count(l => l == Anchor + "SoldierInfoList"));
 		}
 	}
 }
