@@ -70,7 +70,7 @@ namespace GameServer
 		}
 
 		// 7/1: wstr text; byte channel (1 world, 2 guild, 3 private); [3: wstr target name].
-		// World goes to everyone online as channel 0, guild to the guild's members; a private line goes to
+		// World goes to everyone online on its channel, guild to the guild's members; a private line goes to
 		// its target, and the speaker gets 7/1 channel 8 (3, 1) to keep it, or 7/9 2 with the target away.
 		void Chat(Session iSession, Packet iPacket)
 		{
@@ -82,7 +82,7 @@ namespace GameServer
 			switch (aChannel)
 			{
 			case (byte)eChatChannel.World:
-				Packet aLine = ChatLine(eChatChannel.Common, aPlayer, aText);
+				Packet aLine = ChatLine(eChatChannel.World, aPlayer, aText);
 				foreach (Session s in Online()) s.Send(aLine);
 				break;
 			case (byte)eChatChannel.Guild:

@@ -203,7 +203,7 @@ public class SocialTests
 			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
 		}
 
-		// World lines (7/1 channel 0) as "name: text".
+		// World lines (7/1 channel 1) as "name: text".
 		void Read()
 		{
 			try
@@ -214,7 +214,7 @@ public class SocialTests
 				{
 					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
 					if (!ReadAll(aStream, aBody)) return;
-					if (aBody[0] != 7 || aBody[1] != 1 || aBody[2] != 0) continue;
+					if (aBody[0] != 7 || aBody[1] != 1 || aBody[2] != 1) continue;
 					int aPos = 7;
 					string aName = ReadStr(aBody, ref aPos);
 					string aText = ReadStr(aBody, ref aPos);
