@@ -168,7 +168,7 @@ namespace GameServer
 			}
 			mState.Unfriend(aPlayer, aFriend);
 			iSession.Send(new Packet(11, 2).Put((byte)1));
-			if (aFriend.mSession != null) SendFriends(aFriend.mSession, 0);
+			if (aFriend.mSession != null) SendFriendsChanged(aFriend.mSession);
 		}
 
 		// 11/5: byte kind (1 by id: dword; else by name: wstr). 1 found: dword id, word level, wstr name,
@@ -214,8 +214,8 @@ namespace GameServer
 				{
 					mState.MakeFriends(aPlayer, aAsker);
 					aResult = 1;
-					SendFriends(iSession, 0);
-					if (aAsker.mSession != null) SendFriends(aAsker.mSession, 0);
+					SendFriendsChanged(iSession);
+					if (aAsker.mSession != null) SendFriendsChanged(aAsker.mSession);
 				}
 			}
 			iSession.Send(new Packet(11, 9).Put(aResult));
@@ -299,6 +299,19 @@ namespace GameServer
 			Packet aAnswer = new Packet(15, 11).Put(aResult);
 			if (aResult == 1) aAnswer.Put(aLuck);
 			iSession.Send(aAnswer);
+			// The gift as the lobby shows it: the money and diamonds (block 101), then the end of a kind 15 request,
+			// on which the client redraws the lobby.
+			if (aResult != 1) return;
+			SendBlock(iSession, 101, 0);
+			iSession.Send(new Packet(1, 10).Put((byte)1).Put((ushort)15).Put((byte)0));
+		}
+
+		// A friend list that changed: the friends (block 104), then the end of a kind 22 request, on which the
+		// client rebuilds its list screen.
+		void SendFriendsChanged(Session iSession)
+		{
+			SendFriends(iSession, 0);
+			iSession.Send(new Packet(1, 10).Put((byte)1).Put((ushort)22).Put((byte)0));
 		}
 	}
 }

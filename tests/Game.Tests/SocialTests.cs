@@ -91,48 +91,184 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void Chat_WorldLinesReachTheTickerAndTheChatScreen_BlankIsNotSent()
+	public void Chat_WorldLinesReachTheTickerAndTheChatScreen_BlockedSpeakerIsHidden_BlankIsNotSent()
 	{
+		const string cBox = "Chat Root/Camera/Anchor/InfoBox/SystemFrame";
 		using (GameRun aRun = new GameRun())
 		using (Bot aBob = new Bot(aRun, "Bob"))
 		{
 			Task aSay = WhenInLobby(aRun, "Ann", p => aBob.Say("hello from bob"));
+			// Once Ann has blocked him and spoken, Bob speaks again.
+			Task aAgain = Task.Run(() =>
+			{
+				for (int i = 0; i < 6000 && !aBob.Heard().Contains("Ann: hi bob"); i++) Thread.Sleep(50);
+				aBob.Say("still here");
+			});
 			string aScreen = aRun.Play(Steps("Ann",
 				"wait 3",
 				"dump " + cMain + "/MainUi_System",
 				"click " + cMain + "/MainUi_System",
 				"wait 3",
+				"dump " + cChat + "/Frame",
+				// Block Bob from his line in the world list, then once more.
+				"click " + cChat + "/Up/LockBtn",
+				"click " + cChat + "/Frame/0/PlusBtn",
+				"wait 1",
+				"dump " + cBox,
+				"click " + cBox + "/Button_2",
+				"click " + cChat + "/Up/LockBtn",
+				"click " + cChat + "/Frame/0/PlusBtn",
+				"wait 1",
+				"dump " + cBox,
+				"click " + cBox + "/Button_2",
 				"type " + cChat + "/Up/InputWord hi bob",
 				"click " + cChat + "/Up/EnterBtn",
 				"wait 2",
-				"type " + cChat + "/Up/InputWord",
+				"type " + cChat + "/Up/InputWord    ",
 				"click " + cChat + "/Up/EnterBtn",
-				"wait 2",
+				"wait 3",
+				"dump " + cChat + "/Frame",
 				"dump " + cMain + "/MainUi_System"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.True(aSay.IsCompleted);
-			// The lobby ticker shows Bob's line, then Ann's own line back from the server.
+			Assert.True(aSay.IsCompleted && aAgain.IsCompleted);
+			// The lobby ticker and the chat's world list show Bob's line, then Ann's own line back from the server.
 			Assert.Contains("[World] Bob：hello from bob", aScreen);
+			Assert.Contains("Frame/0/Word_Talk text=\"<color=#ffffff>hello from bob</color>\"", aScreen);
 			Assert.Contains("[World] Ann：hi bob", aScreen);
-			// Bob got Ann's line; the blank one was never sent.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The player was blocked.</color>\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>That player is already blocked.</color>\"", aScreen);
+			// Bob's line after the block shows nowhere.
+			Assert.DoesNotContain("still here", aScreen);
+			// Bob got Ann's line; the one of spaces was never sent.
 			Assert.Equal(new[] { "Ann: hi bob" }, aBob.Heard().Where(x => x.StartsWith("Ann:")).ToArray());
 		}
 	}
 
 	[Fact]
-	public void Lobby_OtherPlayersShowWithTheirNames()
+	public void FriendList_OfTwo_GreetsTheSecond_AndDeletesTheFirst()
 	{
+		const string cBox = "UIRoot/Camera/Anchor/InfoBox/SystemFrame/Button_2";
+		const string cBack = "click " + cMain + "/MainUi_Title/BackBtn";
+		using (GameRun aRun = new GameRun())
+		using (Bot aCat = new Bot(aRun, "Cat"))
+		using (Bot aDan = new Bot(aRun, "Dan"))
+		{
+			// Cat, then Dan, ask Ann to be friends while she is in the lobby.
+			Task aAsk = WhenInLobby(aRun, "Ann", p => { aCat.AskFriend(p.mBase.ManID); Thread.Sleep(200); aDan.AskFriend(p.mBase.ManID); });
+			string aScreen = aRun.Play(Steps("Ann",
+				"wait 3",
+				"click " + cMain + "/MainUi_Down/FriendBtn",
+				"wait 3",
+				"click " + cFriend + "/Frame/Frame_3",
+				"wait 2",
+				"click UIRoot/Camera/Anchor/FriendMail/Frame/Frame/OkBtn",
+				"wait 2",
+				"click " + cBox,
+				"wait 2",
+				"click UIRoot/Camera/Anchor/FriendMail/Frame/Frame/OkBtn",
+				"wait 2",
+				"click " + cBox,
+				"wait 2",
+				cBack,
+				"wait 2",
+				"click " + cFriend + "/Frame/Frame_1",
+				"wait 5",
+				"dump " + cList,
+				// Greet the second friend.
+				cBack,
+				"wait 2",
+				"click " + cFriend + "/Frame/Frame_2",
+				"wait 5",
+				"click " + cList + "/Frame/Frame#2/ChatBtn",
+				"wait 3",
+				cBack,
+				"wait 2",
+				// Delete the first.
+				"click " + cFriend + "/Frame/Frame_1",
+				"wait 5",
+				"click " + cList + "/Frame/Frame/DelBtn",
+				"wait 2",
+				"click " + cBox,
+				"wait 3",
+				"dump UIRoot/Camera/Anchor/InfoBox",
+				"click " + cBox,
+				"wait 5",
+				"dump " + cList));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.True(aAsk.IsCompleted);
+			// Both friends are listed, Cat first.
+			int aBoth = aScreen.IndexOf("Frame/Frame#2/Word_PlayerName text=\"Dan\"");
+			Assert.True(aBoth > 0);
+			Assert.Contains("Frame/Frame/Word_PlayerName text=\"Cat\"", aScreen.Substring(0, aBoth));
+			Assert.Contains("The friend was removed.", aScreen);
+			// Dan was greeted and took the greeting; after Cat was removed, Dan stays alone in the list.
+			Assert.Equal(new[] { "greeted" }, aDan.Heard().Where(x => x == "greeted").ToArray());
+			Assert.Empty(aCat.Heard().Where(x => x == "greeted"));
+			string aLast = aScreen.Substring(aScreen.LastIndexOf(cList + "\n"));
+			Assert.Contains("Frame/Frame/Word_PlayerName text=\"Dan\"", aLast);
+			Assert.DoesNotContain("Cat", aLast);
+			lock (aRun.mServer.mState)
+			{
+				State aState = aRun.mServer.mState;
+				State.Player aDanP = aState.FindPlayer("Dan");
+				Assert.Equal((uint)State.GreetFShip, aDanP.mBase.FShip);
+				Assert.Equal(new uint[] { aDanP.mBase.ManID }, aState.FriendSlots(aState.FindPlayer("Ann")).Where(x => x != 0).ToArray());
+			}
+		}
+	}
+
+	[Fact]
+	public void Lobby_ATapWalks_TheOtherSeesIt_AndOtherPlayersCanBeHidden()
+	{
+		const string cAnchor = "UIRoot/Camera/Anchor/";
 		using (GameRun aRun = new GameRun())
 		using (Bot aBob = new Bot(aRun, "Bob"))
 		{
 			aBob.Move(1.5f, 0f, 2f);
+			// The lobby tutorial ends with the first battle; Ann has had it (GameMark bit 1), so the ground is hers to walk.
+			State aState = aRun.mServer.mState;
+			Task aTaught = Task.Run(() =>
+			{
+				for (int i = 0; i < 6000; i++)
+				{
+					lock (aState)
+					{
+						State.Player aAnn = aState.FindPlayer("Ann");
+						if (aAnn != null) { GMark.Is(ref aAnn.mBase.GameMark, 1, true); return; }
+					}
+					Thread.Sleep(20);
+				}
+			});
 			string aScreen = aRun.Play(Steps("Ann",
+				"wait 3",
+				"dump NpcManager",
+				"touch 320 200",
+				"wait 3",
+				"click " + cMain + "/MainUi_Up/UpFrame/Other/OtherBtn",
+				"wait 3",
+				"click " + cAnchor + "ShowCode/Frame/Frame_6",
+				"wait 3",
+				"click " + cAnchor + "GameSetting/Frame/BGM/OffBtn",
+				"click " + cAnchor + "GameSetting/Frame/BackBtn",
 				"wait 3",
 				"dump NpcManager"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.True(aTaught.IsCompleted);
 			// Bob stands in Ann's lobby with his name over his head, beside Ann.
-			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Bob</color></color>\"", aScreen);
+			const string cBob = "Name text=\"<color=#ffff00><color=#ffff00>Bob</color></color>\"";
+			int aHidden = aScreen.LastIndexOf("NpcManager\n");
+			Assert.Contains(cBob, aScreen.Substring(0, aHidden));
 			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Ann</color></color>\"", aScreen);
+			// The tap moved Ann on the server, and Bob's lobby got her move; with other players off, Bob is gone.
+			string aMove;
+			lock (aState)
+			{
+				State.Player aAnn = aState.FindPlayer("Ann");
+				aMove = "move " + aAnn.mBase.ManID + " " + aAnn.mX + " " + aAnn.mY + " " + aAnn.mZ;
+				Assert.True(aAnn.mZ > 4f);
+			}
+			Assert.Contains(aMove, aBob.Heard());
+			Assert.DoesNotContain(cBob, aScreen.Substring(aHidden));
 		}
 	}
 
@@ -144,10 +280,12 @@ public class SocialTests
 			State aState = aRun.mServer.mState;
 			int aMoney = 0;
 			Task aBefore = WhenInLobby(aRun, "Ann", p => aMoney = p.mBase.Money);
-			aRun.Play(Steps("Ann",
+			string aScreen = aRun.Play(Steps("Ann",
 				"wait 2",
+				"dump " + cMain + "/MainUi_Up/UpFrame/Coin/Word_Coin_Num",
 				"shake",
 				"wait 3",
+				"dump " + cMain + "/MainUi_Up/UpFrame/Coin/Word_Coin_Num",
 				"shake",
 				"wait 3"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
@@ -155,9 +293,11 @@ public class SocialTests
 			{
 				State.Player aAnn = aState.mPlayers.First(p => p.mName == "Ann");
 				Assert.True(aState.mShakeDay.ContainsKey(aAnn.mBase.ManID));
-				// One gift of bullions only, though the phone was shaken twice.
+				// One gift of bullions only, though the phone was shaken twice; the coins shown rise with it.
 				Assert.True(aBefore.IsCompleted);
 				Assert.Equal(aMoney + 1000, aAnn.mBase.Money);
+				Assert.Contains("Word_Coin_Num label=\"" + aMoney + "\"", aScreen);
+				Assert.Contains("Word_Coin_Num label=\"" + (aMoney + 1000) + "\"", aScreen);
 			}
 		}
 	}
@@ -188,6 +328,8 @@ public class SocialTests
 			Send(2, 3, BitConverter.GetBytes(iX), BitConverter.GetBytes(iY), BitConverter.GetBytes(iZ), new byte[] { 0, 1 });
 		}
 
+		public void AskFriend(uint iManID) { Send(11, 1, BitConverter.GetBytes(iManID)); }
+
 		public string[] Heard() { lock (mHeard) return mHeard.ToArray(); }
 
 		void Send(byte iMain, byte iSub, params byte[][] iParts)
@@ -203,7 +345,8 @@ public class SocialTests
 			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
 		}
 
-		// World lines (7/1 channel 1) as "name: text".
+		// World lines (7/1 channel 1) as "name: text", others' moves (2/3) as "move id x y z", and a friend's greeting
+		// (11/13 kind 2), which it takes at once, as "greeted".
 		void Read()
 		{
 			try
@@ -214,11 +357,21 @@ public class SocialTests
 				{
 					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
 					if (!ReadAll(aStream, aBody)) return;
-					if (aBody[0] != 7 || aBody[1] != 1 || aBody[2] != 1) continue;
-					int aPos = 7;
-					string aName = ReadStr(aBody, ref aPos);
-					string aText = ReadStr(aBody, ref aPos);
-					lock (mHeard) mHeard.Add(aName + ": " + aText);
+					string aLine = null;
+					if (aBody[0] == 7 && aBody[1] == 1 && aBody[2] == 1)
+					{
+						int aPos = 7;
+						string aName = ReadStr(aBody, ref aPos);
+						aLine = aName + ": " + ReadStr(aBody, ref aPos);
+					}
+					else if (aBody[0] == 2 && aBody[1] == 3)
+						aLine = "move " + BitConverter.ToUInt32(aBody, 2) + " " + BitConverter.ToSingle(aBody, 6) + " " + BitConverter.ToSingle(aBody, 10) + " " + BitConverter.ToSingle(aBody, 14);
+					else if (aBody[0] == 11 && aBody[1] == 13 && aBody[2] == 2)
+					{
+						aLine = "greeted";
+						Send(11, 13, new byte[] { 3 }, aBody.Skip(3).Take(4).ToArray());
+					}
+					if (aLine != null) lock (mHeard) mHeard.Add(aLine);
 				}
 			}
 			catch (Exception) { }
