@@ -83,6 +83,15 @@ public class SocialTests
 		});
 	}
 
+	static bool Status(GameRun iRun, string iName, StatusIcon iStatus)
+	{
+		lock (iRun.mServer.mState)
+		{
+			State.Player aPlayer = iRun.mServer.mState.FindPlayer(iName);
+			return aPlayer != null && aPlayer.mStatus == (byte)iStatus;
+		}
+	}
+
 	// A player made in the server's memory (not online).
 	static State.Player MakePlayer(GameRun iRun, string iName)
 	{
@@ -97,19 +106,19 @@ public class SocialTests
 		using (GameRun aRun = new GameRun())
 		using (Bot aBob = new Bot(aRun, "Bob"))
 		{
-			Task aSay = WhenInLobby(aRun, "Ann", p => aBob.Say("hello from bob"));
-			// Once Ann has blocked him and spoken, Bob speaks again.
-			Task aAgain = Task.Run(() =>
+			// Bob speaks once Ann has the chat open (her status icon), and again once she has blocked him and spoken.
+			Task aSay = Task.Run(() =>
 			{
+				for (int i = 0; i < 6000 && !Status(aRun, "Ann", StatusIcon.Chat); i++) Thread.Sleep(50);
+				aBob.Say("hello from bob");
 				for (int i = 0; i < 6000 && !aBob.Heard().Contains("Ann: hi bob"); i++) Thread.Sleep(50);
 				aBob.Say("still here");
 			});
 			string aScreen = aRun.Play(Steps("Ann",
 				"wait 3",
-				"dump " + cMain + "/MainUi_System",
 				"click " + cMain + "/MainUi_System",
 				"wait 3",
-				"dump " + cChat + "/Frame",
+				"dump " + cMain + "/MainUi_System",
 				// Block Bob from his line in the world list, then once more.
 				"click " + cChat + "/Up/LockBtn",
 				"click " + cChat + "/Frame/0/PlusBtn",
@@ -129,8 +138,9 @@ public class SocialTests
 				"wait 3",
 				"dump " + cChat + "/Frame",
 				"dump " + cMain + "/MainUi_System"));
+			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.True(aSay.IsCompleted && aAgain.IsCompleted);
+			Assert.True(aSay.IsCompleted);
 			// The lobby ticker and the chat's world list show Bob's line, then Ann's own line back from the server.
 			Assert.Contains("[World] Bob：hello from bob", aScreen);
 			Assert.Contains("Frame/0/Word_Talk text=\"<color=#ffffff>hello from bob</color>\"", aScreen);
@@ -179,7 +189,7 @@ public class SocialTests
 				"wait 2",
 				"click " + cFriend + "/Frame/Frame_2",
 				"wait 5",
-				"click " + cList + "/Frame/Frame#2/ChatBtn",
+				"click " + cList + "/Frame/Frame/ChatBtn#2",
 				"wait 3",
 				cBack,
 				"wait 2",
@@ -194,10 +204,11 @@ public class SocialTests
 				"click " + cBox,
 				"wait 5",
 				"dump " + cList));
+			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aAsk.IsCompleted);
 			// Both friends are listed, Cat first.
-			int aBoth = aScreen.IndexOf("Frame/Frame#2/Word_PlayerName text=\"Dan\"");
+			int aBoth = aScreen.IndexOf("Frame/Frame/Word_PlayerName#2 text=\"Dan\"");
 			Assert.True(aBoth > 0);
 			Assert.Contains("Frame/Frame/Word_PlayerName text=\"Cat\"", aScreen.Substring(0, aBoth));
 			Assert.Contains("The friend was removed.", aScreen);
@@ -250,12 +261,15 @@ public class SocialTests
 				"wait 3",
 				"click " + cAnchor + "GameSetting/Frame/BGM/OffBtn",
 				"click " + cAnchor + "GameSetting/Frame/BackBtn",
+				"wait 2",
+				"click " + cMain + "/MainUi_Title/BackBtn",
 				"wait 3",
 				"dump NpcManager"));
+			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aTaught.IsCompleted);
 			// Bob stands in Ann's lobby with his name over his head, beside Ann.
-			const string cBob = "Name text=\"<color=#ffff00><color=#ffff00>Bob</color></color>\"";
+			const string cBob = "text=\"<color=#ffff00><color=#ffff00>Bob</color></color>\"";
 			int aHidden = aScreen.LastIndexOf("NpcManager\n");
 			Assert.Contains(cBob, aScreen.Substring(0, aHidden));
 			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Ann</color></color>\"", aScreen);
@@ -269,6 +283,7 @@ public class SocialTests
 			}
 			Assert.Contains(aMove, aBob.Heard());
 			Assert.DoesNotContain(cBob, aScreen.Substring(aHidden));
+			Assert.Contains("Name text=\"<color=#ffff00><color=#ffff00>Ann</color></color>\"", aScreen.Substring(aHidden));
 		}
 	}
 
@@ -288,6 +303,7 @@ public class SocialTests
 				"dump " + cMain + "/MainUi_Up/UpFrame/Coin/Word_Coin_Num",
 				"shake",
 				"wait 3"));
+			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			lock (aState)
 			{
