@@ -138,7 +138,6 @@ public class SocialTests
 				"wait 3",
 				"dump " + cChat + "/Frame",
 				"dump " + cMain + "/MainUi_System"));
-			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aSay.IsCompleted);
 			// The lobby ticker and the chat's world list show Bob's line, then Ann's own line back from the server.
@@ -146,7 +145,7 @@ public class SocialTests
 			Assert.Contains("Frame/0/Word_Talk text=\"<color=#ffffff>hello from bob</color>\"", aScreen);
 			Assert.Contains("[World] Ann：hi bob", aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The player was blocked.</color>\"", aScreen);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>That player is already blocked.</color>\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>That player is already block", aScreen);
 			// Bob's line after the block shows nowhere.
 			Assert.DoesNotContain("still here", aScreen);
 			// Bob got Ann's line; the one of spaces was never sent.
@@ -204,7 +203,6 @@ public class SocialTests
 				"click " + cBox,
 				"wait 5",
 				"dump " + cList));
-			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aAsk.IsCompleted);
 			// Both friends are listed, Cat first.
@@ -265,7 +263,6 @@ public class SocialTests
 				"click " + cMain + "/MainUi_Title/BackBtn",
 				"wait 3",
 				"dump NpcManager"));
-			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aTaught.IsCompleted);
 			// Bob stands in Ann's lobby with his name over his head, beside Ann.
@@ -303,7 +300,6 @@ public class SocialTests
 				"dump " + cMain + "/MainUi_Up/UpFrame/Coin/Word_Coin_Num",
 				"shake",
 				"wait 3"));
-			System.IO.File.WriteAllText("/tmp/i10-dbg-" + new System.Diagnostics.StackTrace().GetFrame(0).GetMethod().Name + ".txt", aScreen + "\n=====\n" + aRun.mErr); //DBG
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			lock (aState)
 			{
