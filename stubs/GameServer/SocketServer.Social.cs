@@ -70,7 +70,7 @@ namespace GameServer
 		}
 
 		// 7/1: wstr text; byte channel (1 world, 2 guild, 3 private); [3: wstr target name].
-		// World goes to everyone online as channel 0, guild to the guild's members; a private line goes to
+		// World goes to everyone online on its channel, guild to the guild's members; a private line goes to
 		// its target, and the speaker gets 7/1 channel 8 (3, 1) to keep it, or 7/9 2 with the target away.
 		void Chat(Session iSession, Packet iPacket)
 		{
@@ -82,7 +82,7 @@ namespace GameServer
 			switch (aChannel)
 			{
 			case (byte)eChatChannel.World:
-				Packet aLine = ChatLine(eChatChannel.Common, aPlayer, aText);
+				Packet aLine = ChatLine(eChatChannel.World, aPlayer, aText);
 				foreach (Session s in Online()) s.Send(aLine);
 				break;
 			case (byte)eChatChannel.Guild:
@@ -168,7 +168,7 @@ namespace GameServer
 			}
 			mState.Unfriend(aPlayer, aFriend);
 			iSession.Send(new Packet(11, 2).Put((byte)1));
-			if (aFriend.mSession != null) SendFriends(aFriend.mSession, 0);
+			if (aFriend.mSession != null) SendFriendsChanged(aFriend.mSession);
 		}
 
 		// 11/5: byte kind (1 by id: dword; else by name: wstr). 1 found: dword id, word level, wstr name,
@@ -214,8 +214,8 @@ namespace GameServer
 				{
 					mState.MakeFriends(aPlayer, aAsker);
 					aResult = 1;
-					SendFriends(iSession, 0);
-					if (aAsker.mSession != null) SendFriends(aAsker.mSession, 0);
+					SendFriendsChanged(iSession);
+					if (aAsker.mSession != null) SendFriendsChanged(aAsker.mSession);
 				}
 			}
 			iSession.Send(new Packet(11, 9).Put(aResult));
@@ -299,6 +299,19 @@ namespace GameServer
 			Packet aAnswer = new Packet(15, 11).Put(aResult);
 			if (aResult == 1) aAnswer.Put(aLuck);
 			iSession.Send(aAnswer);
+			// The gift as the lobby shows it: the money and diamonds (block 101), then the end of a kind 15 request,
+			// on which the client redraws the lobby.
+			if (aResult != 1) return;
+			SendBlock(iSession, 101, 0);
+			iSession.Send(new Packet(1, 10).Put((byte)1).Put((ushort)15).Put((byte)0));
+		}
+
+		// A friend list that changed: the friends (block 104), then the end of a kind 22 request, on which the
+		// client rebuilds its list screen.
+		void SendFriendsChanged(Session iSession)
+		{
+			SendFriends(iSession, 0);
+			iSession.Send(new Packet(1, 10).Put((byte)1).Put((ushort)22).Put((byte)0));
 		}
 	}
 }
