@@ -318,11 +318,11 @@ public class MGuildAppointUI : MBaseUI
 	{
 		if (TGuildConpetenceManager.Self.mUI.mAppointMode == TGuildConpetenceUI.eAppointMode.Transfer)
 		{
-			GMsgGuild.Send_Guild_Msg(4, (byte)this.mSelectServerIndex, 1);
+			GMsgGuild.Send_Guild_Msg(4, (byte)this.mSelectServerIndex, (byte)1);
 		}
 		else if (GManData.GuildData.Member[this.mSelectServerIndex - 1].mPost == 0)
 		{
-			GMsgGuild.Send_Guild_Msg(4, (byte)this.mSelectServerIndex, 2);
+			GMsgGuild.Send_Guild_Msg(4, (byte)this.mSelectServerIndex, (byte)2);
 		}
 		else
 		{

@@ -12,6 +12,8 @@ namespace GameServer
 			On(14, 1, Guild);
 			On(14, 2, GuildBuild);
 			On(14, 3, GuildStore);
+			On(13, 8, GuildBoss);
+			On(13, 11, BossSettlement);
 		}
 
 		// 14/1: byte kind, then the kind's fields (ein_Guild). Results go back as 14/1 kind 1 (byte request kind, byte code).
@@ -42,7 +44,9 @@ namespace GameServer
 			case 18: GuildRank(iSession); break;
 			case 20:
 				State.Guild aGuild = mState.GuildOf(aMe);
-				if (aGuild != null) iSession.Send(GuildMsg(13).PutJson(mState.GangData(aGuild)));
+				if (aGuild == null) break;
+				iSession.Send(GuildMsg(13).PutJson(mState.GangData(aGuild)));
+				iSession.Send(Activity(aGuild));
 				break;
 			case 21: Donate(iSession, iPacket.Byte(), iPacket.Int()); break;
 			default: iSession.Send(Result(aKind, 6)); break;
@@ -52,10 +56,10 @@ namespace GameServer
 		static Packet GuildMsg(byte iKind) { return new Packet(14, 1).Put(iKind); }
 		static Packet Result(byte iRequest, byte iCode) { return GuildMsg(1).Put(iRequest).Put(iCode); }
 
-		// The guild's online members.
-		static void ToMembers(State.Guild iGuild, Packet iPacket)
+		// The guild's online members (but iExcept).
+		static void ToMembers(State.Guild iGuild, Packet iPacket, State.Player iExcept = null)
 		{
-			foreach (State.GuildMember m in iGuild.Members) if (m.mPlayer.mSession != null) m.mPlayer.mSession.Send(iPacket);
+			foreach (State.GuildMember m in iGuild.Members) if (m.mPlayer.mSession != null && m.mPlayer != iExcept) m.mPlayer.mSession.Send(iPacket);
 		}
 
 		// 14/1 kind 2 sub 4: a member slot (1-based), its name and record (an empty record clears it).
@@ -214,7 +218,8 @@ namespace GameServer
 				aApplicant.mBase.Gang.GangID = aGuild.mID;
 				SendApplyID(aApplicant);
 				SendGangID(aApplicant, 0);
-				ToMembers(aGuild, MemberSlot(aGuild, aFree));
+				// The new member has no guild data yet: it comes with the guild scene.
+				ToMembers(aGuild, MemberSlot(aGuild, aFree), aApplicant);
 			}
 			else if (aCode == 1) SendApplyID(aApplicant);
 			iSession.Send(Result(iKind, aCode));
@@ -546,6 +551,8 @@ namespace GameServer
 			if (Limited(aTable[aRow])) mState.GuildStoreBuys(aPlayer)[aTable[aRow].BuyCountLimitID - 1]++;
 			iSession.Send(new Packet(14, 3).Put((byte)1).Put(aID).Put(aPlayer.mBase.Money).Put((int)aPlayer.mBase.KeepData.Diamond).Put(aMe.mAllGranary)
 				.Put(aMe.mContribution).Put((int)aPlayer.mBase.Badge).Put(aPlayer.mBase.SMoney));
+			// The buy counts as they now are (1/10 kind 35).
+			if (Limited(aTable[aRow])) iSession.Send(new Packet(1, 10).Put((byte)1).Put((ushort)35).Put((byte)0).PutBytes(mState.GuildStoreBuys(aPlayer)));
 		}
 
 		// A commodity with a daily limit counts its buys in slot BuyCountLimitID (1-10).
@@ -556,5 +563,136 @@ namespace GameServer
 
 		// The failure code for a cost kind the player is short of (0 none, 1 money ... 6 silver, other unknown).
 		static readonly byte[] sStoreShort = { 6, 3, 4, 5, 9, 10, 11, 6 };
+
+		// 14/1 kind 20: the guild boss activity: word keys, int glory, byte glory opens today, int resources, byte resource
+		// opens today, byte n, n x (int stage id, wstr name, int boss, int glory cost, byte glory opens, int resource cost,
+		// byte resource opens), byte 1 a boss fight on / 0 none.
+		static Packet Activity(State.Guild iGuild)
+		{
+			Packet aPacket = GuildMsg(20).Put(iGuild.mKeys).Put(iGuild.mGlory).Put(iGuild.mGloSpend).Put(iGuild.mRes).Put(iGuild.mResSpend)
+				.Put((byte)State.sBossStages.Length);
+			foreach (State.BossStage b in State.sBossStages)
+				aPacket.Put(b.mID).Put(b.mName).Put(b.mBoss).Put(b.mGloCost).Put(b.mGloTime).Put(b.mResCost).Put(b.mResTime);
+			return aPacket.Put((byte)(iGuild.mBoss != null ? 1 : 0));
+		}
+
+		static Packet BossMsg(byte iKind) { return new Packet(13, 8).Put(iKind); }
+
+		// 13/8: byte kind. 1: with no boss open, the fight list (the activity, then 13/8 kind 1 code 4); in the fight,
+		// an attack; 2: enter the fight (kind 3 the boss, kind 7 time state 4 with the opening time); 3: leave it;
+		// 5: byte stage, byte 1 key / 2 glory / 3 resources: open a stage (the leader). Codes (13/8 kind 1): 1 attack taken,
+		// 6 a fight is on, 7 a fight begins (to every member), 8 no key, 9 not allowed, 10 glory short,
+		// 11 resources short, 12 no opens left today, 13 the boss is beaten.
+		void GuildBoss(Session iSession, Packet iPacket)
+		{
+			State.Player aPlayer = iSession.mPlayer;
+			if (aPlayer == null) return;
+			byte aKind = iPacket.Byte();
+			State.Guild aGuild = mState.GuildOf(aPlayer);
+			State.GuildMember aMe = aGuild == null ? null : aGuild.Member(aPlayer);
+			if (aKind == 3)
+			{
+				if (aGuild != null) aGuild.mInBoss.Remove(aPlayer);
+				return;
+			}
+			if (aMe == null)
+			{
+				iSession.Send(BossMsg(1).Put((byte)9));
+				return;
+			}
+			if (aKind == 1 && aGuild.mBoss == null)
+			{
+				iSession.Send(Activity(aGuild));
+				iSession.Send(BossMsg(1).Put((byte)4));
+			}
+			else if (aKind == 1 && !aGuild.mInBoss.Contains(aPlayer)) iSession.Send(BossMsg(1).Put((byte)6));
+			else if (aKind == 1) BossAttack(iSession, aGuild);
+			else if (aKind == 2 && aGuild.mBoss == null) iSession.Send(BossMsg(7).Put((byte)3).Put(""));
+			else if (aKind == 2)
+			{
+				aGuild.mInBoss.Add(aPlayer);
+				string aOpen = aGuild.mBossOpen.ToString("yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+				iSession.Send(BossMsg(3).Put((ushort)aGuild.mBoss.mBoss).Put(aGuild.mBossHP).Put(aGuild.mBoss.mHP).Put((byte)(aGuild.mBoss.mID % 10))
+					.Put((ushort)0).Put(aOpen));
+				// The stand-in's fight starts as the stage opens.
+				iSession.Send(BossMsg(7).Put((byte)4).Put(aOpen));
+			}
+			else if (aKind == 5) OpenBossStage(iSession, aGuild, aMe, iPacket.Byte(), iPacket.Byte());
+		}
+
+		void OpenBossStage(Session iSession, State.Guild iGuild, State.GuildMember iMe, byte iStage, byte iOpenKind)
+		{
+			State.BossStage aStage = State.sBossStages.FirstOrDefault(b => (byte)b.mID == iStage);
+			byte aCode = 7;
+			if (iMe.mPost != 1 || aStage == null || iOpenKind < 1 || iOpenKind > 3) aCode = 9;
+			else if (iGuild.mBoss != null) aCode = 6;
+			else if (iOpenKind == 1 && iGuild.mKeys == 0) aCode = 8;
+			else if (iOpenKind == 2 && iGuild.mGloSpend >= aStage.mGloTime || iOpenKind == 3 && iGuild.mResSpend >= aStage.mResTime) aCode = 12;
+			else if (iOpenKind == 2 && iGuild.mGlory < aStage.mGloCost) aCode = 10;
+			else if (iOpenKind == 3 && iGuild.mRes < aStage.mResCost) aCode = 11;
+			if (aCode != 7)
+			{
+				iSession.Send(BossMsg(1).Put(aCode));
+				return;
+			}
+			if (iOpenKind == 1) iGuild.mKeys--;
+			else if (iOpenKind == 2) { iGuild.mGlory -= aStage.mGloCost; iGuild.mGloSpend++; }
+			else { iGuild.mRes -= aStage.mResCost; iGuild.mResSpend++; }
+			iGuild.mBoss = aStage;
+			iGuild.mBossHP = aStage.mHP;
+			iGuild.mBossOpen = DateTime.Now;
+			iGuild.mInjure.Clear();
+			ToMembers(iGuild, Activity(iGuild));
+			ToMembers(iGuild, BossMsg(1).Put((byte)7));
+		}
+
+		// An attack hits the boss for the attack of the player's leading soldier (the soldier table's base attack and
+		// its rise a level); the damage is recorded, the fighters see the boss's health, the attacker the ranking.
+		void BossAttack(Session iSession, State.Guild iGuild)
+		{
+			State.Player aPlayer = iSession.mPlayer;
+			TFMonsterData aLeader = State.Leader(aPlayer);
+			TFileMonsterDataC[] aTable = State.Table<TFileMonsterDataC>("SangoGemMonster");
+			int aRow = Array.FindIndex(aTable, m => m.ID == aLeader.ID);
+			uint aDamage = Math.Min(iGuild.mBossHP, (uint)Math.Max(1, aRow < 0 ? 1 : aTable[aRow].ATB + aTable[aRow].ATM * Math.Max(0, aLeader.LV - 1)));
+			iGuild.mBossHP -= aDamage;
+			uint aDone;
+			iGuild.mInjure.TryGetValue(aPlayer, out aDone);
+			iGuild.mInjure[aPlayer] = aDone + aDamage;
+			iSession.Send(BossMsg(1).Put((byte)1));
+			foreach (State.Player p in iGuild.mInBoss) if (p.mSession != null) p.mSession.Send(BossMsg(4).Put(aDamage).Put(iGuild.mBossHP));
+			List<KeyValuePair<State.Player, uint>> aRank = iGuild.mInjure.OrderByDescending(i => i.Value).ToList();
+			byte aPlace = (byte)(aRank.FindIndex(i => i.Key == aPlayer) + 1);
+			Packet aPacket = BossMsg(2).Put(aPlace).Put(aDone + aDamage).Put(aPlace).Put(aDone + aDamage);
+			for (int i = 0; i < 5; i++) aPacket.Put(i < aRank.Count ? aRank[i].Key.mName : "").Put(i < aRank.Count ? aRank[i].Value : 0u);
+			iSession.Send(aPacket);
+			if (iGuild.mBossHP == 0) BossBeaten(iGuild, aPlayer, aRank);
+		}
+
+		// The beaten boss: each fighter's reward by damage (money and reputation), the fight ends for every member, and
+		// the settlement (13/11) names the last hit and the first three.
+		void BossBeaten(State.Guild iGuild, State.Player iLastHit, List<KeyValuePair<State.Player, uint>> iRank)
+		{
+			foreach (KeyValuePair<State.Player, uint> i in iRank)
+			{
+				MGuildBossUI.TCBResult aResult = new MGuildBossUI.TCBResult { Kind = iGuild.mBoss.mID % 10, Money = (int)i.Value, Reputation = (int)i.Value / 10,
+					MaterialAy = new byte[3], UGEAy = new int[3] };
+				i.Key.mBase.Money += aResult.Money;
+				if (i.Key.mSession != null) i.Key.mSession.Send(BossMsg(5).PutJson(aResult));
+			}
+			iGuild.mBoss = null;
+			iGuild.mLastHit = iLastHit;
+			iGuild.mBossRank = iRank.Take(3).Select(i => i.Key).ToList();
+			ToMembers(iGuild, BossMsg(1).Put((byte)13));
+		}
+
+		// 13/11: the last fight's last hit and first three (wstr each, "0" for none).
+		void BossSettlement(Session iSession, Packet iPacket)
+		{
+			State.Guild aGuild = iSession.mPlayer == null ? null : mState.GuildOf(iSession.mPlayer);
+			Packet aPacket = new Packet(13, 11).Put(aGuild == null || aGuild.mLastHit == null ? "0" : aGuild.mLastHit.mName);
+			for (int i = 0; i < 3; i++) aPacket.Put(aGuild != null && i < aGuild.mBossRank.Count ? aGuild.mBossRank[i].mName : "0");
+			iSession.Send(aPacket);
+		}
 	}
 }

@@ -24,6 +24,18 @@ namespace GameServer
 			public int mGranary, mContribution, mGlory, mRes;
 			public readonly GuildMember[] mMembers = new GuildMember[GuildMemberSlots];
 			public readonly Player[] mApplicants = new Player[GuildApplySlots];
+			// The guild boss: keys that open a stage, how often glory and resources opened one today, the stage open
+			// (null none), its health, when it opened, the members in the fight and the damage each did.
+			public ushort mKeys;
+			public byte mGloSpend, mResSpend;
+			public BossStage mBoss;
+			public uint mBossHP;
+			public DateTime mBossOpen;
+			public readonly HashSet<Player> mInBoss = new HashSet<Player>();
+			public readonly Dictionary<Player, uint> mInjure = new Dictionary<Player, uint>();
+			// The last beaten boss's last hit and the first three by damage.
+			public Player mLastHit;
+			public List<Player> mBossRank = new List<Player>();
 
 			public IEnumerable<GuildMember> Members { get { return mMembers.Where(m => m != null); } }
 			public GuildMember Leader { get { return Members.FirstOrDefault(m => m.mPost == 1); } }
@@ -37,6 +49,22 @@ namespace GameServer
 			public readonly int[] mExp = new int[5];
 			public readonly byte[] mCount = new byte[5];
 		}
+
+		// A stage of the guild boss fight list: id (its last digit the level), name, the boss (a soldier id), what
+		// opening it costs in glory or in the guild's resources (each so many times a day) and the boss's health.
+		public class BossStage
+		{
+			public int mID, mBoss, mGloCost, mResCost;
+			public byte mGloTime, mResTime;
+			public string mName;
+			public uint mHP;
+		}
+
+		public static readonly BossStage[] sBossStages =
+		{
+			new BossStage { mID = 11, mName = "Bandit camp", mBoss = 1, mGloCost = 100, mGloTime = 1, mResCost = 100, mResTime = 1, mHP = 3000 },
+			new BossStage { mID = 12, mName = "Rebel fort", mBoss = 5, mGloCost = 300, mGloTime = 1, mResCost = 300, mResTime = 1, mHP = 9000 },
+		};
 
 		public const int GuildMemberSlots = 50, GuildApplySlots = 20, MaxAssistants = 2;
 		// What founding a guild takes, and the level a player needs to apply to one.
