@@ -142,11 +142,6 @@ public class MGuildBossUI : MBaseUI
 	private GameObject mBillboardOff;
 	private MObjectShake_2 mShake;
 
-	void Awake()
-	{
-		Self = this;
-	}
-
 	public void Init()
 	{
 		Self = this;
