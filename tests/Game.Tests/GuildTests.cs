@@ -1,4 +1,9 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -43,6 +48,106 @@ public class GuildTests
 	}
 
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
+
+	// The host run step by step: each Run sends its commands and returns what they printed once the host has run
+	// them, so that players can take turns.
+	sealed class Host : IDisposable
+	{
+		readonly Process mProcess;
+		readonly StringBuilder mOut = new StringBuilder(), mErr = new StringBuilder();
+		int mStep;
+
+		public Host(GameRun iRun)
+		{
+			ProcessStartInfo aStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\" --data \"" + iRun.mData + "\"");
+			aStart.WorkingDirectory = AppContext.BaseDirectory;
+			aStart.RedirectStandardInput = aStart.RedirectStandardOutput = aStart.RedirectStandardError = true;
+			aStart.Environment["GAME_WEB_URL"] = "http://127.0.0.1:" + iRun.mWebPort + "/";
+			mProcess = Process.Start(aStart);
+			mProcess.OutputDataReceived += (s, e) => { lock (mOut) mOut.AppendLine(e.Data); };
+			mProcess.ErrorDataReceived += (s, e) => { lock (mErr) mErr.AppendLine(e.Data); };
+			mProcess.BeginOutputReadLine();
+			mProcess.BeginErrorReadLine();
+		}
+
+		public string Err { get { lock (mErr) return mErr.ToString(); } }
+
+		public string Run(params string[] iCommands)
+		{
+			string aEnd = "no active object at end" + ++mStep;
+			int aFrom;
+			lock (mOut) aFrom = mOut.Length;
+			foreach (string aLine in iCommands) mProcess.StandardInput.WriteLine(aLine);
+			mProcess.StandardInput.WriteLine("dump end" + mStep);
+			mProcess.StandardInput.Flush();
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (mOut)
+				{
+					string aPrinted = mOut.ToString(aFrom, mOut.Length - aFrom);
+					if (aPrinted.Contains(aEnd)) return aPrinted;
+				}
+				Thread.Sleep(100);
+			}
+			throw new TimeoutException("host step " + mStep);
+		}
+
+		public void Dispose()
+		{
+			mProcess.StandardInput.WriteLine("quit");
+			mProcess.StandardInput.Close();
+			if (!mProcess.WaitForExit(60000)) mProcess.Kill(true);
+			mProcess.Dispose();
+		}
+	}
+
+	// As soon as the character named iName exists on the server: level 50, the money founding takes, and iThen.
+	static Task Prepare(GameRun iRun, string iName, Action<GameServer.State, GameServer.State.Player> iThen, Func<GameServer.State, bool> iReady = null)
+	{
+		GameServer.State aState = iRun.mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null && (iReady == null || iReady(aState)))
+					{
+						aPlayer.mBase.LV = 50;
+						aPlayer.mBase.Money = 600000;
+						aPlayer.mBase.KeepData.Diamond = 2000;
+						iThen(aState, aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
+	}
+
+	// The player leads a new guild.
+	static GameServer.State.Guild Lead(GameServer.State iState, GameServer.State.Player iPlayer)
+	{
+		GameServer.State.Guild aGuild = iState.CreateGuild(iPlayer, "Tigers", "Brave and bold");
+		iPlayer.mBase.Gang.GangID = aGuild.mID;
+		return aGuild;
+	}
+
+	// The player is a plain member of the guild.
+	static void Enter(GameServer.State.Guild iGuild, GameServer.State.Player iPlayer)
+	{
+		iGuild.mMembers[Array.IndexOf(iGuild.mMembers, null)] = new GameServer.State.GuildMember { mPlayer = iPlayer };
+		iPlayer.mBase.Gang.GangID = iGuild.mID;
+	}
+
+	// The #N of the row whose Word_PlayerName shows iName in a dump ("" the first).
+	static string Row(string iDump, string iName)
+	{
+		return Regex.Match(iDump, "Word_PlayerName(#\\d+)? text=\"" + iName + "\"").Groups[1].Value;
+	}
+
+	const string cBox = A + "InfoBox/SystemFrame/Main_Word", cOk = A + "InfoBox/SystemFrame/Button_2", cBack = A + "MainMenu_1/MainUi_Title/BackBtn";
 
 	[Fact]
 	public void FoundsAGuild_AndEntersTheGuildScene()
@@ -100,6 +205,200 @@ public class GuildTests
 			Assert.Contains("GroupInfo/Word_Name text=\"<color=#000000>Wolves</color>\"", aScreen);
 			Assert.Contains("GroupInfo/Word_Num text=\"<color=#000000>Contribution:900</color>\"", aScreen);
 			Assert.Contains("GroupInfo/Word_Declaration text=\"<color=#000000>Hunt together</color>\"", aScreen);
+		}
+	}
+
+	const string cGroupBtn = A + "MainMenu_1/MainUi_Down/GroupBtn";
+
+	[Fact]
+	public void JoinsAGuildFromTheList_AndIsRecruited()
+	{
+		using (GameRun aRun = new GameRun())
+		using (GameRun aRun2 = new GameRun(aRun))
+		{
+			Prepare(aRun, "Lead3", (s, p) => Lead(s, p));
+			Prepare(aRun, "Memb3", (s, p) => { });
+			using (Host aLeader = new Host(aRun))
+			using (Host aMember = new Host(aRun2))
+			{
+				Task<string> aLeaderIn = Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead3", "Lead3")));
+				aMember.Run(GameRun.ToLobby("guildmemb3", "Memb3"));
+				aLeaderIn.Wait();
+				string aList = aMember.Run("click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#2", "wait 5", "dump " + A + "GroupJoin",
+					"click " + A + "GroupJoin/Frame/Frame_0/JoinBtn", "wait 4", "dump " + cBox, "click " + cOk);
+				string aRecruit = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
+					"wait 4", "click " + A + "Group/Frame/Frame_2", "wait 5", "click " + A + "Member/Frame/Frame/MemberBtn", "wait 1", "click " + cOk, "wait 4",
+					"dump " + cBox, "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5",
+					"dump " + A + "Member");
+				string aMembers = aMember.Run("click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + cGroupBtn, "wait 8",
+					"click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0", "wait 5", "dump " + A + "Member");
+				Assert.DoesNotContain("Exception", aLeader.Err + aMember.Err);
+				Assert.Contains("GroupJoin/Frame/Frame_0/Word_Name text=\"Leader : Lead3\"", aList);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join was sent.", aList);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The player joined the guild.", aRecruit);
+				foreach (string aScreen in new[] { aRecruit, aMembers })
+				{
+					Assert.Contains("text=\"Lead3\"", aScreen);
+					Assert.Contains("text=\"Memb3\"", aScreen);
+				}
+				Assert.Equal(2, aRun.mServer.mState.mGuildAy.Single().Members.Count());
+			}
+		}
+	}
+
+	[Fact]
+	public void SearchesAGuildByName_AndApplies()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Guild aGuild;
+			lock (aRun.mServer.mState)
+			{
+				GameServer.State aState = aRun.mServer.mState;
+				aGuild = Lead(aState, aState.CreatePlayer(aState.GetAccount("rival", "rival"), new TCreateRole { Name = "Rival", PlayerKind = 1 }));
+				aGuild.mName = "Wolves";
+			}
+			Prepare(aRun, "Memb4", (s, p) => { });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildmemb4", "Memb4"), new[] {
+				"click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#3", "wait 4",
+				// A name no guild has.
+				"type " + A + "SearchGroup/InputInfo Bears", "click " + A + "SearchGroup/SearchBtn", "wait 4", "dump " + cBox, "click " + cOk,
+				"click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame#3", "wait 2",
+				"type " + A + "SearchGroup/InputInfo wol", "click " + A + "SearchGroup/SearchBtn", "wait 5", "dump " + A + "GroupJoin",
+				"click " + A + "GroupJoin/Frame/Frame/JoinBtn", "wait 4", "dump " + cBox }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>No guild found.", aScreen);
+			Assert.Contains("GroupJoin/Frame/Frame/Word_Title text=\"Wolves\"", aScreen);
+			Assert.Contains("GroupJoin/Frame/Frame/Word_Name text=\"Leader : Rival\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join was sent.", aScreen);
+			Assert.Equal("Memb4", aGuild.mApplicants.Single(p => p != null).mName);
+		}
+	}
+
+	[Fact]
+	public void AppointsKicksAndLeaves_SeenOnBothClients()
+	{
+		using (GameRun aRun = new GameRun())
+		using (GameRun aRun2 = new GameRun(aRun))
+		using (GameRun aRun3 = new GameRun(aRun))
+		{
+			Func<GameServer.State, bool> aHasGuild = s => s.mGuildAy.Count > 0;
+			Prepare(aRun, "Lead7", (s, p) => Lead(s, p));
+			Prepare(aRun, "MembA", (s, p) => Enter(s.mGuildAy[0], p), aHasGuild);
+			Prepare(aRun, "MembB", (s, p) => Enter(s.mGuildAy[0], p), aHasGuild);
+			using (Host aLeader = new Host(aRun))
+			using (Host aMemberA = new Host(aRun2))
+			using (Host aMemberB = new Host(aRun3))
+			{
+				Task.WaitAll(Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead7", "Lead7"))), Task.Run(() => aMemberA.Run(GameRun.ToLobby("guildmembA", "MembA"))),
+					Task.Run(() => aMemberB.Run(GameRun.ToLobby("guildmembB", "MembB"))));
+				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
+					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame", "wait 5", "dump " + A + "Member");
+				string aAppointBtn = "click " + A + "Member/Frame/Frame/MemberBtn" + Row(aList, "MembA");
+				string aAppoint = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk);
+				string aSeen = aMemberA.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0",
+					"wait 5", "dump " + A + "Member");
+				// An assistant can't be removed: back to a plain member first, then out.
+				aList = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2",
+					"click " + A + "Group/Frame/Frame_3", "wait 5", "dump " + A + "Member");
+				string aKick = aLeader.Run("click " + A + "Member/Frame/Frame/MemberBtn" + Row(aList, "MembA"), "wait 1", "click " + cOk, "wait 4", "dump " + cBox,
+					"click " + cOk);
+				string aKicked = aMemberA.Run("wait 2", "dump " + cBox);
+				string aLeave = aMemberB.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_2",
+					"wait 1", "click " + cOk, "wait 4", "dump " + cBox);
+				string aLeft = aLeader.Run("click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5", "dump " + A + "Member");
+				Assert.DoesNotContain("Exception", aLeader.Err + aMemberA.Err + aMemberB.Err);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The post was changed.", aAppoint);
+				Assert.Contains("Word_Position" + Row(aSeen, "MembA") + " text=\"Post:Assistant\"", aSeen);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The member was removed.", aKick);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>You were removed from the guild.", aKicked);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>You left the guild.", aLeave);
+				Assert.Contains("text=\"Lead7\"", aLeft);
+				Assert.DoesNotContain("text=\"MembA\"", aLeft);
+				Assert.DoesNotContain("text=\"MembB\"", aLeft);
+				Assert.Equal("Lead7", aRun.mServer.mState.mGuildAy[0].Members.Single().mPlayer.mName);
+			}
+		}
+	}
+
+	[Fact]
+	public void DonatesEachKind_AndIsRefusedForTooLittle()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Guild aGuild = null;
+			Prepare(aRun, "Lead8", (s, p) => { aGuild = Lead(s, p); aGuild.Leader.mAllGranary = 300; });
+			string aDonate = "click " + A + "DonatuinGroup_List/Frame/Frame_1";
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead8", "Lead8"), new[] {
+				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/BuildBtn", "wait 5", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
+				// Diamonds: 100 given (they become contribution), then more than the 1900 left.
+				aDonate, "wait 4", "type " + A + "DonationGroup/InputInfo 100", "click " + A + "DonationGroup/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
+				aDonate, "wait 2", "type " + A + "DonationGroup/InputInfo 5000", "click " + A + "DonationGroup/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
+				// Contribution: 50 of the 100, then 500.
+				aDonate + "#2", "wait 4", "type " + A + "DonationGroup_Items/InputInfo 50", "click " + A + "DonationGroup_Items/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
+				aDonate + "#2", "wait 2", "type " + A + "DonationGroup_Items/InputInfo 500", "click " + A + "DonationGroup_Items/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
+				// Granary: 100 of the 300, then 500.
+				aDonate + "#3", "wait 4", "type " + A + "DonationGroup_Foods/InputInfo 100", "click " + A + "DonationGroup_Foods/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
+				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 500", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Equal(3, Regex.Matches(aScreen, "Thank you for your donation.").Count);
+			Assert.Contains("You don't have that many diamonds.", aScreen);
+			Assert.Contains("You don't have that much contribution.", aScreen);
+			Assert.Contains("You don't have that much granary.", aScreen);
+			Assert.Equal(100, aGuild.mGlory);
+			Assert.Equal(50, aGuild.mRes);
+			Assert.Equal(100, aGuild.mGranary);
+			Assert.Equal(1900u, aGuild.Leader.mPlayer.mBase.KeepData.Diamond);
+		}
+	}
+
+	[Fact]
+	public void BuysLuckyBags_TheCounterRisesToTheLimit()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Guild aGuild = null;
+			Prepare(aRun, "Lead9", (s, p) => { aGuild = Lead(s, p); aGuild.mLV = 2; aGuild.Leader.mContribution = 150; });
+			string aBuy = "click " + A + "LuckyBagStore/Frame/Frame/Btn", aCount = "dump " + A + "LuckyBagStore/Frame/Frame/Word_Num";
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead9", "Lead9"), new[] {
+				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/StoreBtn", "wait 6", "click " + A + "GroupStore/Frame/Frame_4", "wait 6", aCount,
+				aBuy, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk, "wait 1", aCount,
+				aBuy, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "wait 1", aCount,
+				aBuy, "wait 1", "dump " + cBox, "click " + cOk,
+				aBuy + "#2", "wait 1", "click " + cOk, "wait 4", "dump " + cBox }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			int aAt = aScreen.IndexOf("0/2");
+			Assert.True(aAt >= 0 && aScreen.IndexOf("1/2", aAt) > aAt && aScreen.IndexOf("2/2", aAt) > aScreen.IndexOf("1/2", aAt), aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Small lucky bag.", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You have bought as many as allowed today.", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Large lucky bag.", aScreen);
+			Assert.Equal(2, aRun.mServer.mState.GuildStoreBuys(aGuild.Leader.mPlayer)[0]);
+			Assert.Equal(50, aGuild.Leader.mContribution);
+		}
+	}
+
+	[Fact]
+	public void OpensAGuildBossStage_EntersAndAttacks()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Guild aGuild = null;
+			Prepare(aRun, "Lead10", (s, p) => { aGuild = Lead(s, p); aGuild.mGlory = 500; });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead10", "Lead10"), new[] {
+				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/FightBtn", "wait 6", "dump " + A + "GroupWar_List",
+				// The first stage, opened with glory.
+				"click " + A + "GroupWar_List/Frame/Frame", "wait 2", "click " + A + "KeyCheckFrame/Button_1", "wait 2", "click " + cOk, "wait 12",
+				"click " + A + "GroupWar_Boss/BCBtn", "wait 4", "dump " + A + "GroupWar_Boss" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName text=\"<color=#FFFF98>Bandit camp</color>\"", aScreen);
+			Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName#2 text=\"<color=#FFFF98>Rebel fort</color>\"", aScreen);
+			Assert.Contains("GroupWar_Boss/Title/Word_Name", aScreen);
+			// The attack's damage is recorded and shown in the ranking and the boss's health.
+			uint aDamage = aGuild.mInjure.Single().Value;
+			Assert.True(aDamage > 0);
+			Assert.Equal(3000u - aDamage, aGuild.mBossHP);
+			Assert.Equal(400, aGuild.mGlory);
+			Assert.Contains("Word_NowRank text=\"1. <color=#66FF00>Lead10</color> <color=#FF0000>" + aDamage + "</color>", aScreen);
 		}
 	}
 }
