@@ -45,6 +45,7 @@ namespace GameServer
 			case 20:
 				State.Guild aGuild = mState.GuildOf(aMe);
 				if (aGuild == null) break;
+				mGuildLoaded.Add(iSession);
 				iSession.Send(GuildMsg(13).PutJson(mState.GangData(aGuild)));
 				iSession.Send(Activity(aGuild));
 				break;
@@ -56,10 +57,14 @@ namespace GameServer
 		static Packet GuildMsg(byte iKind) { return new Packet(14, 1).Put(iKind); }
 		static Packet Result(byte iRequest, byte iCode) { return GuildMsg(1).Put(iRequest).Put(iCode); }
 
-		// The guild's online members (but iExcept).
-		static void ToMembers(State.Guild iGuild, Packet iPacket, State.Player iExcept = null)
+		// The sessions that have the guild's data (asked for it with kind 20): only they take its updates.
+		readonly HashSet<Session> mGuildLoaded = new HashSet<Session>();
+
+		// The guild's online members that have its data.
+		void ToMembers(State.Guild iGuild, Packet iPacket)
 		{
-			foreach (State.GuildMember m in iGuild.Members) if (m.mPlayer.mSession != null && m.mPlayer != iExcept) m.mPlayer.mSession.Send(iPacket);
+			foreach (State.GuildMember m in iGuild.Members)
+				if (m.mPlayer.mSession != null && mGuildLoaded.Contains(m.mPlayer.mSession)) m.mPlayer.mSession.Send(iPacket);
 		}
 
 		// 14/1 kind 2 sub 4: a member slot (1-based), its name and record (an empty record clears it).
@@ -218,8 +223,9 @@ namespace GameServer
 				aApplicant.mBase.Gang.GangID = aGuild.mID;
 				SendApplyID(aApplicant);
 				SendGangID(aApplicant, 0);
-				// The new member has no guild data yet: it comes with the guild scene.
-				ToMembers(aGuild, MemberSlot(aGuild, aFree), aApplicant);
+				// A recruit's guild data is an earlier guild's, if any: the new one comes with the guild scene.
+				mGuildLoaded.Remove(aApplicant.mSession);
+				ToMembers(aGuild, MemberSlot(aGuild, aFree));
 			}
 			else if (aCode == 1) SendApplyID(aApplicant);
 			iSession.Send(Result(iKind, aCode));

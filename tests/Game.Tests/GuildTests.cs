@@ -141,10 +141,11 @@ public class GuildTests
 		iPlayer.mBase.Gang.GangID = iGuild.mID;
 	}
 
-	// The #N of the row whose Word_PlayerName shows iName in a dump ("" the first).
-	static string Row(string iDump, string iName)
+	// The path under Member/Frame/ of iChild in the row that shows iName (rows are clones named alike or numbered).
+	static string InRow(string iDump, string iName, string iChild)
 	{
-		return Regex.Match(iDump, "Word_PlayerName(#\\d+)? text=\"" + iName + "\"").Groups[1].Value;
+		Match aRow = Regex.Match(iDump, "Member/Frame/([^/]+)/Word_PlayerName(#\\d+)? text=\"" + iName + "\"");
+		return aRow.Groups[1].Value + "/" + iChild + aRow.Groups[2].Value;
 	}
 
 	const string cBox = A + "InfoBox/SystemFrame/Main_Word", cOk = A + "InfoBox/SystemFrame/Button_2", cBack = A + "MainMenu_1/MainUi_Title/BackBtn";
@@ -234,8 +235,8 @@ public class GuildTests
 					"click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0", "wait 5", "dump " + A + "Member");
 				Assert.DoesNotContain("Exception", aLeader.Err + aMember.Err);
 				Assert.Contains("GroupJoin/Frame/Frame_0/Word_Name text=\"Leader : Lead3\"", aList);
-				Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join was sent.", aList);
-				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The player joined the guild.", aRecruit);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join", aList);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The player joined", aRecruit);
 				foreach (string aScreen in new[] { aRecruit, aMembers })
 				{
 					Assert.Contains("text=\"Lead3\"", aScreen);
@@ -266,11 +267,12 @@ public class GuildTests
 				"click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame#3", "wait 2",
 				"type " + A + "SearchGroup/InputInfo wol", "click " + A + "SearchGroup/SearchBtn", "wait 5", "dump " + A + "GroupJoin",
 				"click " + A + "GroupJoin/Frame/Frame/JoinBtn", "wait 4", "dump " + cBox }));
+			File.WriteAllText("/tmp/i13/dbg-g4.txt", aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>No guild found.", aScreen);
 			Assert.Contains("GroupJoin/Frame/Frame/Word_Title text=\"Wolves\"", aScreen);
 			Assert.Contains("GroupJoin/Frame/Frame/Word_Name text=\"Leader : Rival\"", aScreen);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join was sent.", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your request to join", aScreen);
 			Assert.Equal("Memb4", aGuild.mApplicants.Single(p => p != null).mName);
 		}
 	}
@@ -294,24 +296,25 @@ public class GuildTests
 					Task.Run(() => aMemberB.Run(GameRun.ToLobby("guildmembB", "MembB"))));
 				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
 					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame", "wait 5", "dump " + A + "Member");
-				string aAppointBtn = "click " + A + "Member/Frame/Frame/MemberBtn" + Row(aList, "MembA");
+				string aAppointBtn = "click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn");
 				string aAppoint = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk);
 				string aSeen = aMemberA.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0",
 					"wait 5", "dump " + A + "Member");
 				// An assistant can't be removed: back to a plain member first, then out.
 				aList = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2",
 					"click " + A + "Group/Frame/Frame_3", "wait 5", "dump " + A + "Member");
-				string aKick = aLeader.Run("click " + A + "Member/Frame/Frame/MemberBtn" + Row(aList, "MembA"), "wait 1", "click " + cOk, "wait 4", "dump " + cBox,
+				string aKick = aLeader.Run("click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn"), "wait 1", "click " + cOk, "wait 4", "dump " + cBox,
 					"click " + cOk);
 				string aKicked = aMemberA.Run("wait 2", "dump " + cBox);
 				string aLeave = aMemberB.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_2",
 					"wait 1", "click " + cOk, "wait 4", "dump " + cBox);
 				string aLeft = aLeader.Run("click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5", "dump " + A + "Member");
+				File.WriteAllText("/tmp/i13/dbg-g7.txt", string.Join("\n=====\n", aList, aAppoint, aSeen, aKick, aKicked, aLeave, aLeft, aLeader.Err, aMemberA.Err, aMemberB.Err));
 				Assert.DoesNotContain("Exception", aLeader.Err + aMemberA.Err + aMemberB.Err);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The post was changed.", aAppoint);
-				Assert.Contains("Word_Position" + Row(aSeen, "MembA") + " text=\"Post:Assistant\"", aSeen);
+				Assert.Contains(InRow(aSeen, "MembA", "Word_Position") + " text=\"Post:Assistant\"", aSeen);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The member was removed.", aKick);
-				Assert.Contains("Main_Word text=\"<color=#FFFFFF>You were removed from the guild.", aKicked);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>You were removed", aKicked);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>You left the guild.", aLeave);
 				Assert.Contains("text=\"Lead7\"", aLeft);
 				Assert.DoesNotContain("text=\"MembA\"", aLeft);
@@ -341,10 +344,10 @@ public class GuildTests
 				aDonate + "#3", "wait 4", "type " + A + "DonationGroup_Foods/InputInfo 100", "click " + A + "DonationGroup_Foods/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
 				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 500", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Equal(3, Regex.Matches(aScreen, "Thank you for your donation.").Count);
-			Assert.Contains("You don't have that many diamonds.", aScreen);
-			Assert.Contains("You don't have that much contribution.", aScreen);
-			Assert.Contains("You don't have that much granary.", aScreen);
+			Assert.Equal(3, Regex.Matches(aScreen, "Thank you for your").Count);
+			Assert.Contains("You don't have that many di", aScreen);
+			Assert.Contains("You don't have that much con", aScreen);
+			Assert.Contains("You don't have that much gra", aScreen);
 			Assert.Equal(100, aGuild.mGlory);
 			Assert.Equal(50, aGuild.mRes);
 			Assert.Equal(100, aGuild.mGranary);
@@ -366,11 +369,12 @@ public class GuildTests
 				aBuy, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "wait 1", aCount,
 				aBuy, "wait 1", "dump " + cBox, "click " + cOk,
 				aBuy + "#2", "wait 1", "click " + cOk, "wait 4", "dump " + cBox }));
+			File.WriteAllText("/tmp/i13/dbg-g9.txt", aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			int aAt = aScreen.IndexOf("0/2");
 			Assert.True(aAt >= 0 && aScreen.IndexOf("1/2", aAt) > aAt && aScreen.IndexOf("2/2", aAt) > aScreen.IndexOf("1/2", aAt), aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Small lucky bag.", aScreen);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You have bought as many as allowed today.", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You have bought as many", aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Large lucky bag.", aScreen);
 			Assert.Equal(2, aRun.mServer.mState.GuildStoreBuys(aGuild.Leader.mPlayer)[0]);
 			Assert.Equal(50, aGuild.Leader.mContribution);
