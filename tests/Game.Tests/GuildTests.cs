@@ -267,7 +267,6 @@ public class GuildTests
 				"click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame#3", "wait 2",
 				"type " + A + "SearchGroup/InputInfo wol", "click " + A + "SearchGroup/SearchBtn", "wait 5", "dump " + A + "GroupJoin",
 				"click " + A + "GroupJoin/Frame/Frame/JoinBtn", "wait 4", "dump " + cBox }));
-			File.WriteAllText("/tmp/i13/dbg-g4.txt", aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>No guild found.", aScreen);
 			Assert.Contains("GroupJoin/Frame/Frame/Word_Title text=\"Wolves\"", aScreen);
@@ -309,7 +308,6 @@ public class GuildTests
 				string aLeave = aMemberB.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_2",
 					"wait 1", "click " + cOk, "wait 4", "dump " + cBox);
 				string aLeft = aLeader.Run("click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5", "dump " + A + "Member");
-				File.WriteAllText("/tmp/i13/dbg-g7.txt", string.Join("\n=====\n", aList, aAppoint, aSeen, aKick, aKicked, aLeave, aLeft, aLeader.Err, aMemberA.Err, aMemberB.Err));
 				Assert.DoesNotContain("Exception", aLeader.Err + aMemberA.Err + aMemberB.Err);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The post was changed.", aAppoint);
 				Assert.Contains(InRow(aSeen, "MembA", "Word_Position") + " text=\"Post:Assistant\"", aSeen);
@@ -369,7 +367,6 @@ public class GuildTests
 				aBuy, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "wait 1", aCount,
 				aBuy, "wait 1", "dump " + cBox, "click " + cOk,
 				aBuy + "#2", "wait 1", "click " + cOk, "wait 4", "dump " + cBox }));
-			File.WriteAllText("/tmp/i13/dbg-g9.txt", aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			int aAt = aScreen.IndexOf("0/2");
 			Assert.True(aAt >= 0 && aScreen.IndexOf("1/2", aAt) > aAt && aScreen.IndexOf("2/2", aAt) > aScreen.IndexOf("1/2", aAt), aScreen);
