@@ -675,21 +675,22 @@ namespace GameServer
 			if (iGuild.mBossHP == 0) BossBeaten(iGuild, aPlayer, aRank);
 		}
 
-		// The beaten boss: each fighter's reward by damage (money and reputation), the fight ends for every member, and
-		// the settlement (13/11) names the last hit and the first three.
+		// The beaten boss: the fight ends for the fighters, each gets a reward by damage (money and reputation), and the
+		// settlement (13/11) names the last hit and the first three.
 		void BossBeaten(State.Guild iGuild, State.Player iLastHit, List<KeyValuePair<State.Player, uint>> iRank)
 		{
+			foreach (State.Player p in iGuild.mInBoss) if (p.mSession != null) p.mSession.Send(BossMsg(1).Put((byte)13));
 			foreach (KeyValuePair<State.Player, uint> i in iRank)
 			{
 				MGuildBossUI.TCBResult aResult = new MGuildBossUI.TCBResult { Kind = iGuild.mBoss.mID % 10, Money = (int)i.Value, Reputation = (int)i.Value / 10,
 					MaterialAy = new byte[3], UGEAy = new int[3] };
 				i.Key.mBase.Money += aResult.Money;
+				i.Key.mBase.Reputation += (uint)aResult.Reputation;
 				if (i.Key.mSession != null) i.Key.mSession.Send(BossMsg(5).PutJson(aResult));
 			}
 			iGuild.mBoss = null;
 			iGuild.mLastHit = iLastHit;
 			iGuild.mBossRank = iRank.Take(3).Select(i => i.Key).ToList();
-			ToMembers(iGuild, BossMsg(1).Put((byte)13));
 		}
 
 		// 13/11: the last fight's last hit and first three (wstr each, "0" for none).

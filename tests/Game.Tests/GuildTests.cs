@@ -385,21 +385,29 @@ public class GuildTests
 		{
 			GameServer.State.Guild aGuild = null;
 			Prepare(aRun, "Lead10", (s, p) => { aGuild = Lead(s, p); aGuild.mGlory = 500; });
-			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead10", "Lead10"), new[] {
-				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/FightBtn", "wait 6", "dump " + A + "GroupWar_List",
+			using (Host aLeader = new Host(aRun))
+			{
+				aLeader.Run(GameRun.ToLobby("guildlead10", "Lead10"));
+				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/FightBtn", "wait 6", "dump " + A + "GroupWar_List");
 				// The first stage, opened with glory.
-				"click " + A + "GroupWar_List/Frame/Frame", "wait 2", "click " + A + "KeyCheckFrame/Button_1", "wait 2", "click " + cOk, "wait 12",
-				"click " + A + "GroupWar_Boss/BCBtn", "wait 4", "dump " + A + "GroupWar_Boss" }));
-			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName text=\"<color=#FFFF98>Bandit camp</color>\"", aScreen);
-			Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName#2 text=\"<color=#FFFF98>Rebel fort</color>\"", aScreen);
-			Assert.Contains("GroupWar_Boss/Title/Word_Name", aScreen);
-			// The attack's damage is recorded and shown in the ranking and the boss's health.
-			uint aDamage = aGuild.mInjure.Single().Value;
-			Assert.True(aDamage > 0);
-			Assert.Equal(3000u - aDamage, aGuild.mBossHP);
-			Assert.Equal(400, aGuild.mGlory);
-			Assert.Contains("Word_NowRank text=\"1. <color=#66FF00>Lead10</color> <color=#FF0000>" + aDamage + "</color>", aScreen);
+				string aFight = aLeader.Run("click " + A + "GroupWar_List/Frame/Frame", "wait 2", "click " + A + "KeyCheckFrame/Button_1", "wait 2", "click " + cOk,
+					"wait 12", "click " + A + "GroupWar_Boss/BCBtn", "wait 4", "dump " + A + "GroupWar_Boss");
+				uint aDamage = aGuild.mInjure.Single().Value;
+				// The next hit beats the boss: the reward, then the settlement.
+				lock (aRun.mServer.mState) aGuild.mBossHP = 1;
+				string aEnd = aLeader.Run("wait 60", "click " + A + "GroupWar_Boss/BCBtn", "wait 4", "dump " + cBox, "click " + cOk, "wait 4", "dump " + A + "InfoBox");
+				Assert.DoesNotContain("Exception", aLeader.Err);
+				Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName text=\"<color=#FFFF98>Bandit camp</color>\"", aList);
+				Assert.Contains("GroupWar_List/Frame/Frame/Word_WarName#2 text=\"<color=#FFFF98>Rebel fort</color>\"", aList);
+				// The attack's damage is recorded and shown in the ranking.
+				Assert.True(aDamage > 0);
+				Assert.Equal(400, aGuild.mGlory);
+				Assert.Contains("Word_NowRank text=\"1. <color=#66FF00>Lead10</color> <color=#FF0000>" + aDamage + "</color>", aFight);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>Boss rewards", aEnd);
+				Assert.Contains("Last hit: Lead10", aEnd);
+				Assert.Null(aGuild.mBoss);
+				Assert.Equal(aDamage + 1, aGuild.mInjure.Single().Value);
+			}
 		}
 	}
 }
