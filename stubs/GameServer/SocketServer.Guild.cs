@@ -587,8 +587,8 @@ namespace GameServer
 		// 13/8: byte kind. 1: with no boss open, the fight list (the activity, then 13/8 kind 1 code 4); in the fight,
 		// an attack; 2: enter the fight (kind 3 the boss, kind 7 time state 4 with the opening time); 3: leave it;
 		// 5: byte stage, byte 1 key / 2 glory / 3 resources: open a stage (the leader). Codes (13/8 kind 1): 1 attack taken,
-		// 6 a fight is on, 7 a fight begins (to every member), 8 no key, 9 not allowed, 10 glory short,
-		// 11 resources short, 12 no opens left today, 13 the boss is beaten.
+		// 4 no fight on, 6 a fight is on, 7 a fight begins (to the members), 8 no key, 9 not allowed, 10 glory short,
+		// 11 resources short, 12 no opens left today, 13 the boss is beaten (to the fighters).
 		void GuildBoss(Session iSession, Packet iPacket)
 		{
 			State.Player aPlayer = iSession.mPlayer;
