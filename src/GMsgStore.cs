@@ -153,6 +153,11 @@ public class GMsgStore
 		TConnectManager.Self.Open(false);
 		byte aResult = iMsg.GetMsgToByte();
 		Console.Print("Rec006_002@" + aResult);
+		if (aResult == 2)
+		{
+			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200044), TUITextManager.Self.GetUIText(100009), null);
+			return;
+		}
 		if (aResult != 1)
 		{
 			MInfoBox.Self.ShowMessage("錯誤訊息:" + aResult, string.Empty, null);
