@@ -34,6 +34,7 @@ namespace GameServer
 		{
 			new KeyValuePair<int, string>(1, "Welcome gift"),
 			new KeyValuePair<int, string>(2, "Store opening gift"),
+			new KeyValuePair<int, string>(3, "Recruit gift"),
 		};
 
 		// The gifts waiting for each player (by ManID); a player starts with the welcome gifts.
@@ -55,6 +56,7 @@ namespace GameServer
 				{
 					new TGiftType { Kind = 13, TextID = 1, Value1 = 50 },
 					new TGiftType { Kind = 1, TextID = 2, Value1 = 5000 },
+					new TGiftType { Kind = 5, TextID = 3, Value1 = 1 },
 				};
 				mGiftAy[iPlayer.mBase.ManID] = aGifts;
 			}

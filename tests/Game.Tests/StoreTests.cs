@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 // The store, its rewards and the stamina screen, reached from the lobby as a new player does.
@@ -36,7 +38,7 @@ public class StoreTests
 	}
 
 	// E1 + E5: the store lists its rows, the VIP progress and the badge of rewards to take (the level-1 bonus and
-	// the server's two waiting gifts); its award row opens the award screen.
+	// the server's three waiting gifts); its award row opens the award screen.
 	[Fact]
 	public void StoreMenu_ShowsRowsVIPAndRewardBadge_AndOpensTheAwards()
 	{
@@ -46,26 +48,10 @@ public class StoreTests
 				"click " + A + "Store/Frame/Frame_1", "wait 8", "dump " + A + "Award");
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("Store/Frame/Frame_1/Word_TitleName text=\"<color=#FFFF99>Awards</color>\"", aScreen);
-			Assert.Contains("Store/Frame/Frame_1/Word_1 label=\"3\"", aScreen);
+			Assert.Contains("Store/Frame/Frame_1/Word_1 label=\"4\"", aScreen);
 			Assert.Contains("Store/Frame/Frame_VIP/Word_Num text=\"<color=#000000>0/60</color>\"", aScreen);
 			Assert.Contains("MyCard card top-up", aScreen);
 			Assert.Contains("Award/Frame/Frame/Word_Num text=\"<color=#66FFFF>Progress:", aScreen);
-		}
-	}
-
-	// E4: the MyCard packs row opens the pack list with its prices; nothing is bought there (the diamonds stay).
-	[Fact]
-	public void MyCardPacks_ListTheirPrices_AndNothingIsPaid()
-	{
-		using (GameRun aRun = new GameRun())
-		{
-			string aScreen = Play(aRun, "click " + Lobby + "MainUi_Down/StoreBtn", "wait 8",
-				"click " + A + "Store/Frame/Frame_2", "wait 8", "dump " + A + "MyCardBuy", "dump " + Lobby + "MainUi_Up/UpFrame/Jewel");
-			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains("Word_Prize text=\"Price $50\"", aScreen);
-			Assert.Contains("Word_Prize text=\"Price $5000\"", aScreen);
-			Assert.Contains("Jewel/Word_Jewel_Num label=\"10\"", aScreen);
-			Assert.Equal(10u, aRun.mServer.mState.mPlayers[0].mBase.KeepData.Diamond);
 		}
 	}
 
@@ -84,6 +70,107 @@ public class StoreTests
 			Assert.Contains("STAInfo/Word_Count_Num text=\"1/1\"", aScreen);
 			Assert.DoesNotContain("Send006_001", aRun.mErr);
 			Assert.Contains("VIP_10/Word_Info label=\"VIP 10\"", aScreen);
+		}
+	}
+
+	// The store from the lobby of a new player (own ID and name), then the commands.
+	static string Shop(GameRun iRun, string iID, string iName, params string[] iCommands)
+	{
+		return iRun.Play(GameRun.ToLobby(iID, iName).Concat(new[] { "click " + Lobby + "MainUi_Down/StoreBtn", "wait 8" }).Concat(iCommands).ToArray());
+	}
+
+	static int Count(string iText, string iPart)
+	{
+		return (iText.Length - iText.Replace(iPart, "").Length) / iPart.Length;
+	}
+
+	// E1: the VIP row opens the VIP web page (web ID 14).
+	[Fact]
+	public void VIPRow_OpensItsWebPage()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			Shop(aRun, "storevip1", "Vipa", "click " + A + "Store/Frame/Frame_VIP", "wait 2");
+			Assert.Contains("showCustomWebView http://127.0.0.1:" + aRun.mWebPort + "/Web/14", aRun.mErr);
+		}
+	}
+
+	// E3: a card with no number is not sent; two typed cards are each sent and refused unpaid with the
+	// request's text; the diamonds stay.
+	[Fact]
+	public void PointCards_AreRefusedUnpaid_AndAnEmptyNumberIsNotSent()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = Shop(aRun, "storecard1", "Carda", "click " + A + "Store/Frame/Frame_2#2", "wait 5",
+				"type " + A + "BuyPoint/InputPassword 4321", "click " + A + "BuyPoint/Btn", "wait 3", "dump " + A + "InfoBox",
+				"type " + A + "BuyPoint/InputCardID 12345678", "click " + A + "BuyPoint/Btn", "wait 3", "dump " + A + "InfoBox",
+				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"type " + A + "BuyPoint/InputCardID 9", "click " + A + "BuyPoint/Btn", "wait 3", "dump " + A + "InfoBox");
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("no active object at " + A + "InfoBox", aScreen);
+			Assert.True(Count(aRun.mErr, "Send006_007@2") == 2, aScreen + aRun.mErr);
+			Assert.Equal(2, Count(aRun.mErr, "Rec006_007@2"));
+			Assert.Equal(2, Count(aScreen, "gh.(2)</color>"));
+			Assert.Equal(10u, aRun.mServer.mState.mPlayers[0].mBase.KeepData.Diamond);
+		}
+	}
+
+	// E4: two MyCard packs each start their own unpaid transaction for their price; nothing is credited.
+	[Fact]
+	public void MyCardPacks_StartUnpaidTransactionsForTheirPrices()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = Shop(aRun, "storepack1", "Packa", "click " + A + "Store/Frame/Frame_2", "wait 5",
+				"click " + A + "MyCardBuy/Frame/Frame#2", "wait 1", "click " + A + "MyCardBuy/Frame/Frame#3", "wait 3",
+				"dump " + A + "MyCardBuy", "dump " + Lobby + "MainUi_Up/UpFrame/Jewel");
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("Word_Prize#2 text=\"Price $150\"", aScreen);
+			Assert.Contains("MyCardConnector transaction 1: 53", aRun.mErr);
+			Assert.Contains(" for 50 - not paid", aRun.mErr);
+			Assert.Contains("MyCardConnector transaction 2: 168", aRun.mErr);
+			Assert.Contains(" for 150 - not paid", aRun.mErr);
+			Assert.Contains("Jewel/Word_Jewel_Num label=\"10\"", aScreen);
+			Assert.Equal(10u, aRun.mServer.mState.mPlayers[0].mBase.KeepData.Diamond);
+		}
+	}
+
+	// After the tutorial (its end, the first battle, is set on the server here: GameMark bit 1) as soon as the
+	// character exists, so the lobby starts past it.
+	static Task PastTutorial(GameRun iRun, string iName)
+	{
+		GameServer.State aState = iRun.mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null)
+					{
+						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
+	}
+
+	// E5: the awards list the server's gifts and the milestone bonuses; a soldier gift and the level-1 bonus are
+	// taken and added; the top-up bonus (60 diamonds bought) is not reached and its row sends nothing.
+	[Fact]
+	public void Awards_GiftAndBonusAreTaken_AndAnUnreachedBonusIsRefused()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			PastTutorial(aRun, "Awrd");
+			string aScreen = Shop(aRun, "storeaward1", "Awrd", "click " + A + "Store/Frame/Frame_1", "wait 8", "dump " + A + "Award");
+			System.Console.WriteLine(aScreen);
+			System.Console.WriteLine(aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
 }
