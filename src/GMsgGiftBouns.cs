@@ -158,7 +158,7 @@ public class GMsgGiftBouns
 		Console.Print("Rec008_004@" + aResult);
 		if (aResult != 1)
 		{
-			MInfoBox.Self.ShowMessage("錯誤訊息:" + aResult, string.Empty, null);
+			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200058) + "(" + aResult + ")", TUITextManager.Self.GetUIText(100009), null);
 			return;
 		}
 		GManData.mActivityGiftTime = iMsg.GetMsgToByte();

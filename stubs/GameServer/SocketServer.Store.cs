@@ -83,11 +83,17 @@ namespace GameServer
 			return iPacket;
 		}
 
-		// On a player data refresh of kind 4 (the online gift panel): the gift when it is ready (8/4: byte 1;
-		// byte next step; dword seconds to it; reward kind 4 gold), and the login gift mark when it changes (6/4).
+		// On a player data refresh of kind 4 (the gift panel): the novice gift while it is offered (8/4: byte 1;
+		// byte next step; dword seconds to it; reward kind 3 diamonds; byte 2 when it was taken before), else the
+		// online gift when it is ready (8/4 as above with reward kind 4 gold), and the login gift mark when it
+		// changes (6/4).
 		void OnlineGift(Session iSession)
 		{
 			State.Player aPlayer = iSession.mPlayer;
+			byte aNovice = mState.TakeNoviceGift(aPlayer);
+			if (aNovice == 1) iSession.Send(new Packet(8, 4).Put(aNovice).Put(mState.Online(aPlayer).mStep).Put(mState.OnlineSeconds(aPlayer)).Put((byte)3).Put(State.NoviceDiamonds));
+			if (aNovice == 2) iSession.Send(new Packet(8, 4).Put(aNovice));
+			if (aNovice != 0) return;
 			int aMoney = mState.TakeOnlineGift(aPlayer);
 			if (aMoney == 0) return;
 			iSession.Send(new Packet(8, 4).Put((byte)1).Put(mState.Online(aPlayer).mStep).Put(mState.OnlineSeconds(aPlayer)).Put((byte)4).Put(aMoney));

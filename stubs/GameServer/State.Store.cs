@@ -63,8 +63,9 @@ namespace GameServer
 			return aGifts;
 		}
 
-		// The online gift of each player (by ManID): the next gift step and when it is ready. A player starts
-		// with the first step ready (KeepData.LoginGiftMark 1); after the last step the mark is cleared.
+		// The online gift of each player (by ManID): the next gift step and when it is ready. It is given only while
+		// a login gift is waiting (KeepData.LoginGiftMark not 0); a player starts with none, so the lobby's gift
+		// button offers the timed events (TActivityGiftTime.GetAwardMode); after the last step the mark is cleared.
 		public const byte OnlineSteps = 3;
 		public const int OnlineWait = 600, OnlineMoney = 1000;
 
@@ -83,7 +84,6 @@ namespace GameServer
 			{
 				aGift = new OnlineGift { mStep = 1, mReady = DateTime.Now };
 				mOnlineAy[iPlayer.mBase.ManID] = aGift;
-				iPlayer.mBase.KeepData.LoginGiftMark = 1;
 			}
 			return aGift;
 		}
@@ -98,13 +98,39 @@ namespace GameServer
 		public int TakeOnlineGift(Player iPlayer)
 		{
 			OnlineGift aGift = Online(iPlayer);
-			if (aGift.mStep > OnlineSteps || DateTime.Now < aGift.mReady) return 0;
+			if (iPlayer.mBase.KeepData.LoginGiftMark == 0 || aGift.mStep > OnlineSteps || DateTime.Now < aGift.mReady) return 0;
 			int aMoney = aGift.mStep * OnlineMoney;
 			iPlayer.mBase.Money += aMoney;
 			aGift.mReady = DateTime.Now.AddSeconds(aGift.mStep * OnlineWait);
 			aGift.mStep++;
 			if (aGift.mStep > OnlineSteps) iPlayer.mBase.KeepData.LoginGiftMark = 0;
 			return aMoney;
+		}
+
+		// The server's clock: the machine's, moved by mClockShift (a test may move it to a timed event).
+		public TimeSpan mClockShift;
+
+		public DateTime Now
+		{
+			get { return DateTime.Now + mClockShift; }
+		}
+
+		// The new-player welfare gift of the midday window, as the client offers it (TActivityGiftTime): no login
+		// gift waiting, the evaluate gift behind (KeepData.EverMark bit 3), no world boss at midday (DayMark bit
+		// LimitActivityMark.Boss), and from 12:00 to 13:00 server time. Each player gets it once.
+		public const int NoviceDiamonds = 50;
+
+		readonly HashSet<uint> mNoviceTakenAy = new HashSet<uint>();
+
+		// 0 the gift is not offered now; 1 given (NoviceDiamonds added); 2 already taken.
+		public byte TakeNoviceGift(Player iPlayer)
+		{
+			TBaseType aBase = iPlayer.mBase;
+			if (aBase.KeepData.LoginGiftMark != 0 || !GMark.Is(aBase.KeepData.EverMark, 3) || GMark.Is(aBase.DayMark, (int)LimitActivityMark.Boss) || Now.Hour != 12) return 0;
+			if (!mNoviceTakenAy.Add(aBase.ManID)) return 2;
+			aBase.KeepData.Diamond += NoviceDiamonds;
+			iPlayer.mBase = aBase;
+			return 1;
 		}
 
 		// The daily stamina refills by VIP level, and the price of the next one by refills bought today.

@@ -159,18 +159,69 @@ public class StoreTests
 		});
 	}
 
-	// E5: the awards list the server's gifts and the milestone bonuses; a soldier gift and the level-1 bonus are
-	// taken and added; the top-up bonus (60 diamonds bought) is not reached and its row sends nothing.
+	// E5: the awards list the server's gifts and the milestone bonuses; the level-1 bonus (diamonds) and a soldier
+	// gift are taken and added; the top-up bonus (60 diamonds bought) is not reached and its row sends nothing.
 	[Fact]
 	public void Awards_GiftAndBonusAreTaken_AndAnUnreachedBonusIsRefused()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			PastTutorial(aRun, "Awrd");
-			string aScreen = Shop(aRun, "storeaward1", "Awrd", "click " + A + "Store/Frame/Frame_1", "wait 8", "dump " + A + "Award");
-			System.Console.WriteLine(aScreen);
-			System.Console.WriteLine(aRun.mErr);
+			const string Row = A + "Award/Frame/Frame";
+			string aScreen = Shop(aRun, "storeaward1", "Awrd", "click " + A + "Store/Frame/Frame_1", "wait 8", "dump " + A + "Award",
+				"click " + Row + "#6", "wait 2", "click " + Row + "#4", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 2",
+				"click " + Row + "#3", "wait 3", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3",
+				"dump " + A + "Award", "dump " + Lobby + "MainUi_Up/UpFrame/Jewel");
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("Word_PlayerName#3 text=\"<color=#ffff99>Recruit gift</color>\"", aScreen);
+			Assert.Contains("Word_Info#3 text=\"Soldier: <color=#66FFFF>Cao Cao</color>\"", aScreen);
+			Assert.Contains("Word_Num#3 text=\"<color=#66FFFF>Progress:0/60</color>\"", aScreen);
+			// The top-up row sends nothing; the level row and the soldier gift are given.
+			Assert.Equal(1, Count(aRun.mErr, "Send008_001@"));
+			Assert.Contains("Send008_001@1_1", aRun.mErr);
+			Assert.Contains("Rec008_001@1", aRun.mErr);
+			Assert.Contains("Rec008_002@1", aRun.mErr);
+			Assert.Contains("Jewel/Word_Jewel_Num label=\"30\"", aScreen);
+			Assert.Contains("Progress:1/5", aScreen);
+			GameServer.State.Player aPlayer = aRun.mServer.mState.mPlayers[0];
+			Assert.Equal(30u, aPlayer.mBase.KeepData.Diamond);
+			Assert.True(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) == 2, aScreen + aRun.mErr);
+		}
+	}
+
+	// E6: past the tutorial the lobby shows the banner button; it lists the open banners, and a banner opens its page.
+	[Fact]
+	public void Banner_OpensItsPage()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			PastTutorial(aRun, "Bnra");
+			string aScreen = aRun.Play(GameRun.ToLobby("storebanner1", "Bnra").Concat(new[] { "click " + Lobby + "MainUi_Up/UpBtn/Banner", "wait 5",
+				"dump " + A + "BannerPage", "click " + A + "BannerPage/BannerBtn_1", "wait 2" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("BannerPage/Word_Ttile text=\"<color=#000000>Events</color>\"", aScreen);
+			Assert.Contains("BannerPage/BannerBtn_1/Pic sprite=Banner_3", aScreen);
+			Assert.Contains("showCustomWebView http://127.0.0.1:" + aRun.mWebPort + "/Web/8", aRun.mErr);
+		}
+	}
+
+	// E9: past the tutorial and the evaluate gift (EverMark bit 3, set here), at 12:10 server time the lobby's gift
+	// button offers the new-player welfare gift; opening its panel claims it once, its get button is refused.
+	[Fact]
+	public void NoviceGift_IsClaimedOnce_AndASecondClaimIsRefused()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			aState.mClockShift = System.DateTime.Today.AddHours(12).AddMinutes(10) - System.DateTime.Now;
+			PastTutorial(aRun, "Novc").ContinueWith(t =>
+			{
+				lock (aState) GMark.Is(ref aState.mPlayers.First(p => p.mName == "Novc").mBase.KeepData.EverMark, 3, true);
+			});
+			string aScreen = aRun.Play(GameRun.ToLobby("storenovice1", "Novc").Concat(new[] { "dump " + Lobby + "MainUi_Up/UpBtn/GiftBtn2",
+				"click " + Lobby + "MainUi_Up/UpBtn/GiftBtn2", "wait 5", "dump " + A + "NoviceTeach", "dump " + A + "InfoBox",
+				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/GetBtn", "wait 3", "dump " + A + "InfoBox" }).ToArray());
+			Assert.True(false, aScreen + aRun.mErr);
 		}
 	}
 }
