@@ -220,8 +220,16 @@ public class StoreTests
 			});
 			string aScreen = aRun.Play(GameRun.ToLobby("storenovice1", "Novc").Concat(new[] { "dump " + Lobby + "MainUi_Up/UpBtn/GiftBtn2",
 				"click " + Lobby + "MainUi_Up/UpBtn/GiftBtn2", "wait 5", "dump " + A + "NoviceTeach", "dump " + A + "InfoBox",
-				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/GetBtn", "wait 3", "dump " + A + "InfoBox" }).ToArray());
-			Assert.True(false, aScreen + aRun.mErr);
+				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/GetBtn", "wait 3", "dump " + A + "InfoBox",
+				"dump " + Lobby + "MainUi_Up/UpFrame/Jewel" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Lobby + "MainUi_Up/UpBtn/GiftBtn2/Light", aScreen);
+			Assert.Contains(A + "NoviceTeach/LimitActivity", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Diamonds received</color>\"", aScreen);
+			Assert.Contains("gh.(2)</color>", aScreen);
+			Assert.Equal(1, Count(aRun.mErr, "Rec008_004@1"));
+			Assert.Contains("Jewel/Word_Jewel_Num label=\"60\"", aScreen);
+			Assert.Equal(60u, aState.mPlayers[0].mBase.KeepData.Diamond);
 		}
 	}
 }
