@@ -1,5 +1,6 @@
 // Stand-in game server's store and rewards: diamond prices, the gifts waiting for each player, the gift titles the
-// web hands out, the bonus table (SangoGemBonus) and the point cards, which are never paid here.
+// web hands out, the bonus table (SangoGemBonus), the online and novice gifts, the point event and the point cards,
+// which are never paid here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -131,6 +132,79 @@ namespace GameServer
 			aBase.KeepData.Diamond += NoviceDiamonds;
 			iPlayer.mBase = aBase;
 			return 1;
+		}
+
+		// The point event (the point web page, web ID 11): each player's event points (a player starts with
+		// EventPointStart, all of them earned) and how often each gift of the event's tables was taken.
+		public const int EventPointStart = 300;
+
+		public class EventPoints
+		{
+			public int mNow = EventPointStart, mTotal = EventPointStart;
+			public readonly Dictionary<int, int> mTakenAy = new Dictionary<int, int>();
+		}
+
+		readonly Dictionary<uint, EventPoints> mEventPointAy = new Dictionary<uint, EventPoints>();
+
+		static Dictionary<int, TSupplyGiftData> sSupplyGiftAy;
+		static Dictionary<int, TPointActSpecialGiftData> sSpecialGiftAy;
+
+		// The exchange gifts and the special gifts, by row in file order.
+		public static Dictionary<int, TSupplyGiftData> SupplyGiftAy
+		{
+			get { int i = 0; return sSupplyGiftAy ?? (sSupplyGiftAy = ReadTable<TSupplyGiftData>("Pad_SangoGemSupplyGift.unity3d", "SangoGemSupplyGift.xml", x => i++)); }
+		}
+
+		public static Dictionary<int, TPointActSpecialGiftData> SpecialGiftAy
+		{
+			get { int i = 0; return sSpecialGiftAy ?? (sSpecialGiftAy = ReadTable<TPointActSpecialGiftData>("Pad_SangoGemPointActSpecialGift.unity3d", "SangoGemPointActSpecialGift.xml", x => i++)); }
+		}
+
+		public EventPoints Points(Player iPlayer)
+		{
+			EventPoints aPoints;
+			if (!mEventPointAy.TryGetValue(iPlayer.mBase.ManID, out aPoints))
+			{
+				aPoints = new EventPoints();
+				mEventPointAy[iPlayer.mBase.ManID] = aPoints;
+			}
+			return aPoints;
+		}
+
+		// The points line of the page: points now | points earned | times each exchange gift was taken (commas).
+		public string PointLine(Player iPlayer)
+		{
+			EventPoints aPoints = Points(iPlayer);
+			return aPoints.mNow + "|" + aPoints.mTotal + "|" + string.Join(",", SupplyGiftAy.Keys.OrderBy(k => k).Select(k => aPoints.mTakenAy.TryGetValue(3000 + k, out int n) ? n : 0));
+		}
+
+		// An exchange of the point web: iOrder 2 a special gift, 3 an exchange gift, row iItem. 0 done (its points
+		// taken and its soldier given); else the reason the page shows: 1 too few points, 2 its limit reached,
+		// 3 no such gift.
+		public int ExchangePoints(Player iPlayer, int iOrder, int iItem)
+		{
+			TPointGiftData aGift;
+			int aPrice;
+			if (iOrder == 2 && SpecialGiftAy.ContainsKey(iItem))
+			{
+				aGift = SpecialGiftAy[iItem].DataAy[0];
+				aPrice = SpecialGiftAy[iItem].Point;
+			}
+			else if (iOrder == 3 && SupplyGiftAy.ContainsKey(iItem))
+			{
+				aGift = SupplyGiftAy[iItem].DataAy[0];
+				aPrice = aGift.Point;
+			}
+			else return 3;
+			EventPoints aPoints = Points(iPlayer);
+			int aTaken;
+			aPoints.mTakenAy.TryGetValue(iOrder * 1000 + iItem, out aTaken);
+			if (aGift.BuyCountLimit != 0 && aTaken >= aGift.BuyCountLimit) return 2;
+			if (aPoints.mNow < aPrice) return 1;
+			aPoints.mNow -= aPrice;
+			aPoints.mTakenAy[iOrder * 1000 + iItem] = aTaken + 1;
+			if (aGift.Kind == 1) AddSoldier(iPlayer.mBase, (ushort)aGift.ValueAy[0], 1);
+			return 0;
 		}
 
 		// The daily stamina refills by VIP level, and the price of the next one by refills bought today.

@@ -189,15 +189,24 @@ public class StoreTests
 		}
 	}
 
-	// E6: past the tutorial the lobby shows the banner button; it lists the open banners, and a banner opens its page.
+	// E6: past the tutorial the lobby shows the banner button; a banner opens its web page, the point banner the point
+	// event with the player's points from the web server; a 100-point gift is exchanged (the points go down), a
+	// 1000-point gift is refused for too few points (no request is sent).
 	[Fact]
-	public void Banner_OpensItsPage()
+	public void Banner_OpensItsPage_AndThePointWebExchanges()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			PastTutorial(aRun, "Bnra");
+			const string Page = A + "PointWeb/PageAll/";
 			string aScreen = aRun.Play(GameRun.ToLobby("storebanner1", "Bnra").Concat(new[] { "click " + Lobby + "MainUi_Up/UpBtn/Banner", "wait 5",
-				"dump " + A + "BannerPage", "click " + A + "BannerPage/BannerBtn_1", "wait 2" }).ToArray());
+				"dump " + A + "BannerPage", "click " + A + "BannerPage/BannerBtn_1", "wait 2", "click " + A + "BannerPage/BannerBtn_2", "wait 10",
+				"dump " + Page + "Main/InfoFrame", "click " + Page + "Main/Btn_3", "wait 1", "click " + Page + "Page_3/Frame/Frame", "wait 3",
+				"dump " + Page + "Page_3_1", "click " + Page + "Page_3_1/CancelBtn", "wait 1", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
+				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + Page + "Page_3_1/OkBtn", "wait 1",
+				"click " + Page + "Page_3/Frame/Frame#2", "wait 3", "click " + Page + "Page_3_1/CancelBtn", "wait 3",
+				"dump " + Page + "Main/InfoFrame", "dump " + Page + "Page_3_1" }).ToArray());
+			Assert.True(false, aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("BannerPage/Word_Ttile text=\"<color=#000000>Events</color>\"", aScreen);
 			Assert.Contains("BannerPage/BannerBtn_1/Pic sprite=Banner_3", aScreen);
