@@ -206,11 +206,20 @@ public class StoreTests
 				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + Page + "Page_3_1/OkBtn", "wait 1",
 				"click " + Page + "Page_3/Frame/Frame#2", "wait 3", "click " + Page + "Page_3_1/CancelBtn", "wait 3",
 				"dump " + Page + "Main/InfoFrame", "dump " + Page + "Page_3_1" }).ToArray());
-			Assert.True(false, aScreen + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("BannerPage/Word_Ttile text=\"<color=#000000>Events</color>\"", aScreen);
 			Assert.Contains("BannerPage/BannerBtn_1/Pic sprite=Banner_3", aScreen);
 			Assert.Contains("showCustomWebView http://127.0.0.1:" + aRun.mWebPort + "/Web/8", aRun.mErr);
+			Assert.Contains("Word_2 text=\"<color=#000000>Points now: 300</color>\"", aScreen);
+			Assert.Contains("Page_3_1/Word_Name text=\"Liu Bei\"", aScreen);
+			Assert.Contains("Liu Bei exchanged.", aScreen);
+			Assert.Contains("Word_2 text=\"<color=#000000>Points now: 200</color>\"", aScreen);
+			Assert.Contains("CancelBtn/Word text=\"<color=#808080>Exchange</color>\"", aScreen);
+			Assert.Contains("PointWeb?Event=1&Order=3&Item=0", aRun.mErr);
+			Assert.DoesNotContain("Order=3&Item=1", aRun.mErr);
+			GameServer.State.Player aPlayer = aRun.mServer.mState.mPlayers[0];
+			Assert.Equal(200, aRun.mServer.mState.Points(aPlayer).mNow);
+			Assert.Contains(aPlayer.mBase.ItemAy, x => x.ID == 5);
 		}
 	}
 
