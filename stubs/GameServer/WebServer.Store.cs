@@ -25,7 +25,7 @@ namespace GameServer
 			{
 				// The point event page (web ID 11): Order 1 the player's points ("1|1|" and the points line), Order 2 / 3
 				// an exchange of special / exchange gift Item ("1|order|item", or "2|reason"). The page names no
-				// player: it is the one on line who logged in last ("2|0" when none is).
+				// player: it is the newest of the players on line ("2|0" when none is).
 				int aOrder, aItem;
 				int.TryParse(iQuery["Order"], out aOrder);
 				int.TryParse(iQuery["Item"], out aItem);
