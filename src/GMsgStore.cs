@@ -20,6 +20,11 @@ public class GMsgStore
 	/// </summary>
 	public static TOnEvent sOnCapsuleToy;
 
+	/// <summary>
+	/// The draw kind last sent (06_002), for the text of a refusal.
+	/// </summary>
+	static byte sCapsuleToyKind;
+
 	#region 商店購買 StoreBuy
 
 	/// <summary>
@@ -139,6 +144,7 @@ public class GMsgStore
 		TConnectManager.Self.Open(true);
 		GSocket.Clear();
 		TPacket.PushByte(iKind);
+		sCapsuleToyKind = iKind;
 		GSocket.SendMsg((byte)eServerMain.Store, (byte)eMsg_Store.CapsuleToy);
 		Console.Print("Send006_002@" + iKind);
 	}
@@ -153,9 +159,10 @@ public class GMsgStore
 		TConnectManager.Self.Open(false);
 		byte aResult = iMsg.GetMsgToByte();
 		Console.Print("Rec006_002@" + aResult);
-		if (aResult == 2)
+		// Short of the price: silver for draw kind 3, diamonds for the banner and pack draws (kind 4 up).
+		if (aResult == 2 && sCapsuleToyKind >= 3)
 		{
-			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(200044), TUITextManager.Self.GetUIText(100009), null);
+			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(sCapsuleToyKind == 3 ? 200055 : 200044), TUITextManager.Self.GetUIText(100009), null);
 			return;
 		}
 		if (aResult != 1)
