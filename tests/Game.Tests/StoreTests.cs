@@ -109,7 +109,7 @@ public class StoreTests
 				"type " + A + "BuyPoint/InputCardID 9", "click " + A + "BuyPoint/Btn", "wait 3", "dump " + A + "InfoBox");
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("no active object at " + A + "InfoBox", aScreen);
-			Assert.True(Count(aRun.mErr, "Send006_007@2") == 2, aScreen + aRun.mErr);
+			Assert.Equal(2, Count(aRun.mErr, "Send006_007@2"));
 			Assert.Equal(2, Count(aRun.mErr, "Rec006_007@2"));
 			Assert.Equal(2, Count(aScreen, "gh.(2)</color>"));
 			Assert.Equal(10u, aRun.mServer.mState.mPlayers[0].mBase.KeepData.Diamond);
@@ -185,7 +185,7 @@ public class StoreTests
 			Assert.Contains("Progress:1/5", aScreen);
 			GameServer.State.Player aPlayer = aRun.mServer.mState.mPlayers[0];
 			Assert.Equal(30u, aPlayer.mBase.KeepData.Diamond);
-			Assert.True(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) == 2, aScreen + aRun.mErr);
+			Assert.Equal(2, aPlayer.mBase.ItemAy.Count(x => x.ID != 0));
 		}
 	}
 
