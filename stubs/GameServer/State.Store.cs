@@ -1,5 +1,6 @@
 // Stand-in game server's store and rewards: diamond prices, the gifts waiting for each player, the gift titles the
-// web hands out, the bonus table (SangoGemBonus) and the point cards, which are never paid here.
+// web hands out, the bonus table (SangoGemBonus), the online and novice gifts, the point event and the point cards,
+// which are never paid here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace GameServer
 		{
 			new KeyValuePair<int, string>(1, "Welcome gift"),
 			new KeyValuePair<int, string>(2, "Store opening gift"),
+			new KeyValuePair<int, string>(3, "Recruit gift"),
 		};
 
 		// The gifts waiting for each player (by ManID); a player starts with the welcome gifts.
@@ -55,14 +57,16 @@ namespace GameServer
 				{
 					new TGiftType { Kind = 13, TextID = 1, Value1 = 50 },
 					new TGiftType { Kind = 1, TextID = 2, Value1 = 5000 },
+					new TGiftType { Kind = 5, TextID = 3, Value1 = 1 },
 				};
 				mGiftAy[iPlayer.mBase.ManID] = aGifts;
 			}
 			return aGifts;
 		}
 
-		// The online gift of each player (by ManID): the next gift step and when it is ready. A player starts
-		// with the first step ready (KeepData.LoginGiftMark 1); after the last step the mark is cleared.
+		// The online gift of each player (by ManID): the next gift step and when it is ready. It is given only while
+		// a login gift is waiting (KeepData.LoginGiftMark not 0); a player starts with none, so the lobby's gift
+		// button offers the timed events (TActivityGiftTime.GetAwardMode); after the last step the mark is cleared.
 		public const byte OnlineSteps = 3;
 		public const int OnlineWait = 600, OnlineMoney = 1000;
 
@@ -81,7 +85,6 @@ namespace GameServer
 			{
 				aGift = new OnlineGift { mStep = 1, mReady = DateTime.Now };
 				mOnlineAy[iPlayer.mBase.ManID] = aGift;
-				iPlayer.mBase.KeepData.LoginGiftMark = 1;
 			}
 			return aGift;
 		}
@@ -96,13 +99,112 @@ namespace GameServer
 		public int TakeOnlineGift(Player iPlayer)
 		{
 			OnlineGift aGift = Online(iPlayer);
-			if (aGift.mStep > OnlineSteps || DateTime.Now < aGift.mReady) return 0;
+			if (iPlayer.mBase.KeepData.LoginGiftMark == 0 || aGift.mStep > OnlineSteps || DateTime.Now < aGift.mReady) return 0;
 			int aMoney = aGift.mStep * OnlineMoney;
 			iPlayer.mBase.Money += aMoney;
 			aGift.mReady = DateTime.Now.AddSeconds(aGift.mStep * OnlineWait);
 			aGift.mStep++;
 			if (aGift.mStep > OnlineSteps) iPlayer.mBase.KeepData.LoginGiftMark = 0;
 			return aMoney;
+		}
+
+		// The server's clock: the machine's, moved by mClockShift (a test may move it to a timed event).
+		public TimeSpan mClockShift;
+
+		public DateTime Now
+		{
+			get { return DateTime.Now + mClockShift; }
+		}
+
+		// The new-player welfare gift of the midday window, as the client offers it (TActivityGiftTime): no login
+		// gift waiting, the evaluate gift behind (KeepData.EverMark bit 3), no world boss at midday (DayMark bit
+		// LimitActivityMark.Boss), and from 12:00 to 13:00 server time. Each player gets it once.
+		public const int NoviceDiamonds = 50;
+
+		readonly HashSet<uint> mNoviceTakenAy = new HashSet<uint>();
+
+		// 0 the gift is not offered now; 1 given (NoviceDiamonds added); 2 already taken.
+		public byte TakeNoviceGift(Player iPlayer)
+		{
+			TBaseType aBase = iPlayer.mBase;
+			if (aBase.KeepData.LoginGiftMark != 0 || !GMark.Is(aBase.KeepData.EverMark, 3) || GMark.Is(aBase.DayMark, (int)LimitActivityMark.Boss) || Now.Hour != 12) return 0;
+			if (!mNoviceTakenAy.Add(aBase.ManID)) return 2;
+			aBase.KeepData.Diamond += NoviceDiamonds;
+			iPlayer.mBase = aBase;
+			return 1;
+		}
+
+		// The point event (the point web page, web ID 11): each player's event points (a player starts with
+		// EventPointStart, all of them earned) and how often each gift of the event's tables was taken.
+		public const int EventPointStart = 300;
+
+		public class EventPoints
+		{
+			public int mNow = EventPointStart, mTotal = EventPointStart;
+			public readonly Dictionary<int, int> mTakenAy = new Dictionary<int, int>();
+		}
+
+		readonly Dictionary<uint, EventPoints> mEventPointAy = new Dictionary<uint, EventPoints>();
+
+		static Dictionary<int, TSupplyGiftData> sSupplyGiftAy;
+		static Dictionary<int, TPointActSpecialGiftData> sSpecialGiftAy;
+
+		// The exchange gifts and the special gifts, by row in file order.
+		public static Dictionary<int, TSupplyGiftData> SupplyGiftAy
+		{
+			get { int i = 0; return sSupplyGiftAy ?? (sSupplyGiftAy = ReadTable<TSupplyGiftData>("Pad_SangoGemSupplyGift.unity3d", "SangoGemSupplyGift.xml", x => i++)); }
+		}
+
+		public static Dictionary<int, TPointActSpecialGiftData> SpecialGiftAy
+		{
+			get { int i = 0; return sSpecialGiftAy ?? (sSpecialGiftAy = ReadTable<TPointActSpecialGiftData>("Pad_SangoGemPointActSpecialGift.unity3d", "SangoGemPointActSpecialGift.xml", x => i++)); }
+		}
+
+		public EventPoints Points(Player iPlayer)
+		{
+			EventPoints aPoints;
+			if (!mEventPointAy.TryGetValue(iPlayer.mBase.ManID, out aPoints))
+			{
+				aPoints = new EventPoints();
+				mEventPointAy[iPlayer.mBase.ManID] = aPoints;
+			}
+			return aPoints;
+		}
+
+		// The points line of the page: points now | points earned | times each exchange gift was taken (commas).
+		public string PointLine(Player iPlayer)
+		{
+			EventPoints aPoints = Points(iPlayer);
+			return aPoints.mNow + "|" + aPoints.mTotal + "|" + string.Join(",", SupplyGiftAy.Keys.OrderBy(k => k).Select(k => aPoints.mTakenAy.TryGetValue(3000 + k, out int n) ? n : 0));
+		}
+
+		// An exchange of the point web: iOrder 2 a special gift, 3 an exchange gift, row iItem. 0 done (its points
+		// taken and its soldier given); else the reason the page shows: 1 too few points, 2 its limit reached,
+		// 3 no such gift.
+		public int ExchangePoints(Player iPlayer, int iOrder, int iItem)
+		{
+			TPointGiftData aGift;
+			int aPrice;
+			if (iOrder == 2 && SpecialGiftAy.ContainsKey(iItem))
+			{
+				aGift = SpecialGiftAy[iItem].DataAy[0];
+				aPrice = SpecialGiftAy[iItem].Point;
+			}
+			else if (iOrder == 3 && SupplyGiftAy.ContainsKey(iItem))
+			{
+				aGift = SupplyGiftAy[iItem].DataAy[0];
+				aPrice = aGift.Point;
+			}
+			else return 3;
+			EventPoints aPoints = Points(iPlayer);
+			int aTaken;
+			aPoints.mTakenAy.TryGetValue(iOrder * 1000 + iItem, out aTaken);
+			if (aGift.BuyCountLimit != 0 && aTaken >= aGift.BuyCountLimit) return 2;
+			if (aPoints.mNow < aPrice) return 1;
+			aPoints.mNow -= aPrice;
+			aPoints.mTakenAy[iOrder * 1000 + iItem] = aTaken + 1;
+			if (aGift.Kind == 1) AddSoldier(iPlayer.mBase, (ushort)aGift.ValueAy[0], 1);
+			return 0;
 		}
 
 		// The daily stamina refills by VIP level, and the price of the next one by refills bought today.
