@@ -2283,6 +2283,7 @@ public class MMainUI : MonoBehaviour
             MGameSys.Self.StartCoroutine(TCameraColorMgr.Self.IEEnabled3DCamera());
         }
         yield return MGameSys.Self.StartCoroutine(MLobbyMap.Self.ChangeMap(eMap.Boss));
+        yield return MGameSys.Self.StartCoroutine(TBossManager.Init());
 
         HideMainUIObj();
     }

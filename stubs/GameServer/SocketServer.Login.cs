@@ -44,7 +44,7 @@ namespace GameServer
 		// On a new link: the server time.
 		void Greet(Session iSession)
 		{
-			iSession.Send(new Packet(1, 1).PutJson(new TDateTime(DateTime.Now)));
+			iSession.Send(new Packet(1, 1).PutJson(new TDateTime(mState.Now)));
 		}
 
 		// 1/71: ver, account, password, md5, kind[, time, mixkey]. 1 known character, 3 new account or no character,
@@ -130,11 +130,12 @@ namespace GameServer
 				iSession.Send(aBulletin);
 			}
 			if (aKind == 4) OnlineGift(iSession);
+			if (aKind == 4) EvaluateGift(iSession);
 			ushort[] aBlocks;
 			if (sBlocks.TryGetValue(aKind, out aBlocks))
 				foreach (ushort aBlock in aBlocks) SendBlock(iSession, aBlock, aSub);
 			Packet aFinal = new Packet(1, 10).Put((byte)1).Put(aKind).Put(aSub);
-			if (aKind == 24) aFinal.Put((byte)0);
+			if (aKind == 24) aFinal.Put(mState.mCrossServerPVPOpen);
 			if (aKind == 35) aFinal.PutBytes(mState.GuildStoreBuys(iSession.mPlayer));
 			iSession.Send(aFinal);
 		}
@@ -161,8 +162,8 @@ namespace GameServer
 				iSession.Send(Block(iKind, iSub).Put((byte)1).Put((byte)0));
 				break;
 			case 105:
-				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(DateTime.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
-					.Put((byte)0).Put((byte)5).Put((byte)0).PutBytes(new byte[305]).PutBytes(new byte[305]).PutBytes(new byte[200])
+				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(mState.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
+					.Put((byte)0).Put((byte)5).Put(mState.mCrossServerPVPOpen).PutBytes(new byte[305]).PutBytes(new byte[305]).PutBytes(new byte[200])
 					.PutBytes(new byte[0]).PutBytes(new byte[10]));
 				break;
 			case 106:

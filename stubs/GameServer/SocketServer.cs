@@ -104,6 +104,7 @@ namespace GameServer
 			RegisterBattle();
 			RegisterGuild();
 			RegisterOther();
+			RegisterPVP();
 		}
 
 		void On(int iMain, int iSub, Action<Session, Packet> iHandler) { mHandlers[iMain * 256 + iSub] = iHandler; }
@@ -116,6 +117,7 @@ namespace GameServer
 		partial void RegisterBattle();
 		partial void RegisterGuild();
 		partial void RegisterOther();
+		partial void RegisterPVP();
 
 		public void Start()
 		{

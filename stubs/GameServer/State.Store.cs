@@ -141,6 +141,7 @@ namespace GameServer
 				break;
 			case 3: aPrice = SoldierSlotPrice(aBase.KeepData.BuyBoxNum); break;
 			case 4: aPrice = WeaponSlotPrice(aBase.KeepData.BuyEBoxNum); break;
+			case 7: case 8: aPrice = PrizeBoxResetPrice(aBase); break;
 			}
 			if (aPrice < 0) return BuyLimit;
 			if (aBase.KeepData.Diamond < aPrice) return BuyShort;
@@ -155,6 +156,7 @@ namespace GameServer
 			case 4: aBase.KeepData.BuyEBoxNum += SlotsPerBuy; break;
 			case 6: aBase.NPNum = 0; break;
 			case 10: aBase.BPVPCHNum++; break;
+			case 7: case 8: ResetPrizeBoxes(ref aBase, iKind); break;
 			}
 			iPlayer.mBase = aBase;
 			return BuyOk;

@@ -1,0 +1,223 @@
+// Stand-in game server's arenas: the server clock (the time windows the client reads from it), the PVP ladder of
+// this server and the cross-server one, their challenge counts, cooldowns and records, the world boss, and the siege
+// prize boxes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public partial class State
+	{
+		// The server's clock: the time it sends the client; a test may move it to a time window.
+		public TimeSpan mClockShift;
+		public DateTime Now { get { return DateTime.Now + mClockShift; } }
+
+		// Cross-server PVP is open on this server (the flag of the system block and of the open query, kind 24).
+		public bool mCrossServerPVPOpen = true;
+
+		// Level gates, as the client's CSystem has them.
+		public const int PVPLevel = 15, CrossServerPVPLevel = 30, CastleLevel = 10;
+		// The PVP cooldown after a challenge, in minutes; the rivals listed.
+		public const byte PVPCDMinutes = 3;
+		public const int RivalCount = 5;
+
+		public class PVPRecord
+		{
+			public string mName;
+			public byte mResult;
+			public DateTime mTime;
+		}
+
+		public class Arena
+		{
+			// The ladder: the players' ManIDs, first is rank 1.
+			public readonly List<uint> mRankAy = new List<uint>();
+			public readonly Dictionary<uint, DateTime> mCDEnd = new Dictionary<uint, DateTime>();
+			public readonly Dictionary<uint, List<PVPRecord>> mRecords = new Dictionary<uint, List<PVPRecord>>();
+			// Each player's rivals as last listed (the client challenges by list index).
+			public readonly Dictionary<uint, List<uint>> mRivals = new Dictionary<uint, List<uint>>();
+
+			// The player's rank (1 first); a player new to the ladder joins at its end.
+			public int Rank(uint iManID)
+			{
+				int aIdx = mRankAy.IndexOf(iManID);
+				if (aIdx < 0)
+				{
+					mRankAy.Add(iManID);
+					aIdx = mRankAy.Count - 1;
+				}
+				return aIdx + 1;
+			}
+
+			// The rivals of a player: the ones ranked just above, and below when too few are above.
+			public List<uint> Rivals(uint iManID)
+			{
+				int aIdx = Rank(iManID) - 1;
+				List<uint> aAy = mRankAy.Take(aIdx).Reverse().Take(RivalCount).Reverse().ToList();
+				aAy.AddRange(mRankAy.Skip(aIdx + 1).Take(RivalCount - aAy.Count));
+				mRivals[iManID] = aAy;
+				return aAy;
+			}
+
+			// The rank rule: a challenger who beats a rival ranked above takes the rival's place, and the rival
+			// moves one down with everyone between them; any other result leaves the ladder as it is.
+			public void Result(uint iChallenger, uint iRival, bool iWin)
+			{
+				int aMine = Rank(iChallenger) - 1, aTheirs = Rank(iRival) - 1;
+				if (!iWin || aTheirs > aMine) return;
+				mRankAy.RemoveAt(aMine);
+				mRankAy.Insert(aTheirs, iChallenger);
+			}
+
+			public List<PVPRecord> Records(uint iManID)
+			{
+				List<PVPRecord> aAy;
+				if (!mRecords.TryGetValue(iManID, out aAy)) mRecords[iManID] = aAy = new List<PVPRecord>();
+				return aAy;
+			}
+		}
+
+		public readonly Arena mPVP = new Arena();
+		public readonly Arena mCrossPVP = new Arena();
+		// PVP challenges used today by ManID.
+		public readonly Dictionary<uint, byte> mPVPChallenges = new Dictionary<uint, byte>();
+
+		// The daily PVP challenges by VIP level, as the client counts them.
+		public static int PVPChallengeLimit(byte iVIP)
+		{
+			return iVIP == 0 ? 15 : iVIP < 3 ? 20 : 30;
+		}
+
+		// The team a player fights PVP with (PvPTeamIDX 1, 2 pick the second and third team).
+		public static ushort[] PVPTeam(TBaseType iBase)
+		{
+			return iBase.PvPTeamIDX == 1 ? iBase.PvPTeam2 : iBase.PvPTeamIDX == 2 ? iBase.PvPTeam3 : iBase.PvPTeam;
+		}
+
+		public static IEnumerable<TSaveItem> TeamItems(TBaseType iBase, ushort[] iTeam)
+		{
+			return (iTeam ?? new ushort[0]).Where(i => i > 0 && i <= iBase.ItemAy.Length && iBase.ItemAy[i - 1].ID != 0).Select(i => iBase.ItemAy[i - 1]);
+		}
+
+		// A team's strength: the levels and bonuses of its soldiers.
+		public static int TeamPower(TBaseType iBase)
+		{
+			return TeamItems(iBase, PVPTeam(iBase)).Sum(x => x.Lv + x.HpBonus + x.AtkBonus + x.RhpBonus);
+		}
+
+		public static TFMonsterData PVPLeader(Player iPlayer)
+		{
+			TSaveItem aItem = TeamItems(iPlayer.mBase, PVPTeam(iPlayer.mBase)).FirstOrDefault();
+			return new TFMonsterData(aItem.ID, aItem.Lv, aItem.Mark, aItem.HpBonus, aItem.AtkBonus, aItem.RhpBonus, aItem.EMK, aItem.FWP, aItem.Mark2);
+		}
+
+		public static TPushFightHum[] FightTeam(TBaseType iBase)
+		{
+			return TeamItems(iBase, PVPTeam(iBase)).Select(x => new TPushFightHum { ID = x.ID, Lv = x.Lv, Mark = x.Mark, Mark2 = x.Mark2, EMK = x.EMK, FWP = x.FWP,
+				HpBonus = x.HpBonus, AtkBonus = x.AtkBonus, RhpBonus = x.RhpBonus, EquipAy = new TPushFightEquip[3] }).ToArray();
+		}
+
+		// A challenge of the rival at list index iIdx (or of rank iRank when iIdx < 0): 1 won, 2 lost, 3 cooldown,
+		// 4 level too low, 5 no such rival. The challenger wins with the stronger team (a tie holds the rank).
+		public byte Challenge(Arena iArena, Player iPlayer, int iLevel, uint iRank, int iIdx, out Player oRival)
+		{
+			oRival = null;
+			uint aID = iPlayer.mBase.ManID;
+			if (iPlayer.mBase.LV < iLevel) return 4;
+			DateTime aEnd;
+			if (iArena.mCDEnd.TryGetValue(aID, out aEnd) && aEnd > Now) return 3;
+			List<uint> aRivals;
+			if (!iArena.mRivals.TryGetValue(aID, out aRivals)) aRivals = iArena.Rivals(aID);
+			uint aRivalID = iIdx >= 0 ? (iIdx < aRivals.Count ? aRivals[iIdx] : 0) : aRivals.FirstOrDefault(r => iArena.Rank(r) == iRank);
+			oRival = FindPlayer(aRivalID);
+			if (oRival == null) return 5;
+			bool aWin = TeamPower(iPlayer.mBase) > TeamPower(oRival.mBase);
+			iArena.Result(aID, aRivalID, aWin);
+			iArena.mCDEnd[aID] = Now.AddMinutes(PVPCDMinutes);
+			iArena.Records(aID).Add(new PVPRecord { mName = oRival.mName, mResult = (byte)(aWin ? 1 : 2), mTime = Now });
+			iArena.Records(aRivalID).Add(new PVPRecord { mName = iPlayer.mName, mResult = (byte)(aWin ? 3 : 4), mTime = Now });
+			iArena.Rivals(aID);
+			return (byte)(aWin ? 1 : 2);
+		}
+
+		// The world boss: hit points now and at full, level, and each player's damage today.
+		public const ushort BossID = 1;
+		public const int BossMaxHp = 100000;
+		public const byte BossLV = 10;
+		public int mBossHp = BossMaxHp;
+		public readonly Dictionary<uint, int> mBossDamage = new Dictionary<uint, int>();
+		public readonly Dictionary<uint, DateTime> mBossCDEnd = new Dictionary<uint, DateTime>();
+		// The world boss windows in server time: 11:30-13:00 (DayMark bit 0) and 19:30-21:00 (bit 1).
+		public bool BossTime(out int oBit)
+		{
+			double aHour = Now.TimeOfDay.TotalHours;
+			oBit = aHour >= 11.5 && aHour <= 13 ? 0 : aHour >= 19.5 && aHour <= 21 ? 1 : -1;
+			return oBit >= 0;
+		}
+
+		// The day marks of the boss: the window today's boss is in (the client shows the boss button in it).
+		public void MarkBossDay(Player iPlayer)
+		{
+			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss, true);
+			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss2, true);
+		}
+
+		// The world boss ranks: players by damage today.
+		public List<KeyValuePair<uint, int>> BossRanks()
+		{
+			return mBossDamage.OrderByDescending(x => x.Value).ToList();
+		}
+
+		// The evaluate gift: once (KeepData.EverMark bit 3), when the online gifts are done.
+		public const int EvaluateMoney = 5000;
+
+		public int TakeEvaluateGift(Player iPlayer)
+		{
+			if (iPlayer.mBase.KeepData.LoginGiftMark != 0 || GMark.Is(iPlayer.mBase.KeepData.EverMark, 3)) return 0;
+			GMark.Is(ref iPlayer.mBase.KeepData.EverMark, 3, true);
+			iPlayer.mBase.Money += EvaluateMoney;
+			return EvaluateMoney;
+		}
+
+		// The siege prize boxes: box n (1-10) opens when its mark bit is set and the siege has reached it (CBox of
+		// the player's siege stage row); it gives the treasure coins of that stage's boss.
+		static Dictionary<int, TFilePushMapWarC> sPushWarAy;
+
+		public static Dictionary<int, TFilePushMapWarC> PushWarAy
+		{
+			get { return sPushWarAy ??= ReadTable<TFilePushMapWarC>("Pad_SangoGemPushWar.unity3d", "SangoGemPushWar.xml", x => x.ID); }
+		}
+
+		public byte OpenPrizeBox(Player iPlayer, byte iBox, out int oMoney)
+		{
+			oMoney = 0;
+			TFilePushMapWarC aRow;
+			if (iBox < 1 || iBox > 10 || !PushWarAy.TryGetValue(iPlayer.mBase.NPID2, out aRow) || iBox > aRow.CBox) return 2;
+			if (!GMark.Is(iPlayer.mBase.PushMapTBoxMark, iBox - 1)) return 3;
+			TFilePushMapWarC aBoxRow = PushWarAy.Values.Where(x => x.CBox >= iBox).OrderBy(x => x.ID).FirstOrDefault();
+			TFileMMonDataC aBoss = FindMMon(aBoxRow.Boss);
+			oMoney = Math.Max(aBoss.BMN, aBoss.MN);
+			GMark.Is(ref iPlayer.mBase.PushMapTBoxMark, iBox - 1, false);
+			iPlayer.mBase.Money += oMoney;
+			return 1;
+		}
+
+		// A reset of the prize boxes (store kind 7 the first five, 8 the second): allowed resets by VIP level and
+		// the price by resets used today, as the client lists them; -1 when none is left.
+		static readonly byte[] sResetAllowance = { 1, 1, 2, 2, 3, 3, 4, 5, 10, 10, 10 };
+		static readonly ushort[] sResetCost = { 0, 50, 80, 120, 170, 230, 230, 230, 230, 230 };
+
+		public static int PrizeBoxResetPrice(TBaseType iBase)
+		{
+			if (iBase.RFCTN >= sResetAllowance[Math.Min(iBase.KeepData.VIP, (byte)10)]) return -1;
+			return sResetCost[Math.Min(iBase.RFCTN, (byte)9)];
+		}
+
+		public static void ResetPrizeBoxes(ref TBaseType ioBase, byte iKind)
+		{
+			for (int i = 0; i < 5; i++) GMark.Is(ref ioBase.PushMapTBoxMark, (iKind - 7) * 5 + i, true);
+			ioBase.RFCTN++;
+		}
+	}
+}
