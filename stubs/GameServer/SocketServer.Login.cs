@@ -130,7 +130,7 @@ namespace GameServer
 				iSession.Send(aBulletin);
 			}
 			if (aKind == 4) OnlineGift(iSession);
-			if (aKind == 4) EvaluateGift(iSession);
+			ArenaData(iSession, aKind);
 			ushort[] aBlocks;
 			if (sBlocks.TryGetValue(aKind, out aBlocks))
 				foreach (ushort aBlock in aBlocks) SendBlock(iSession, aBlock, aSub);

@@ -146,7 +146,7 @@ namespace GameServer
 
 		// 13/5: byte kind. 2 own data (byte open UI; with it the records and rivals), 3 own data, 5 own rank and
 		// rule, 6 challenge rival (byte 1-5), 7 the screen closed. Refusals (kind 1): 6 outside the window,
-		// 8 level too low, 9 no PVP team, 11 closed, 3 cooldown, 5 no rival.
+		// 8 level too low, 9 no PVP team, 11 closed, 3 cooldown, 5 no rival, 10 no challenges left today.
 		void CrossServerPVP(Session iSession, Packet iPacket)
 		{
 			State.Player aPlayer = iSession.mPlayer;
@@ -180,7 +180,7 @@ namespace GameServer
 			case 6:
 				byte aIdx = iPacket.Byte();
 				State.Player aRival = null;
-				byte aResult = !CrossServerWindow(20) ? (byte)6 : mState.Challenge(mState.mCrossPVP, aPlayer, State.CrossServerPVPLevel, 0, aIdx - 1, out aRival);
+				byte aResult = !CrossServerWindow(20) ? (byte)6 : aBase.DSPVP.CHN >= State.CrossServerChallenges + aBase.DSPVP.BCHN ? (byte)10 : mState.Challenge(mState.mCrossPVP, aPlayer, State.CrossServerPVPLevel, 0, aIdx - 1, out aRival);
 				if (aResult <= 2)
 				{
 					aPlayer.mBase.DSPVP.CHN++;
@@ -211,7 +211,7 @@ namespace GameServer
 			iSession.Send(aAnswer);
 		}
 
-		// 13/4: byte kind. 1 attack, 2 enter, 3 leave, 4 replay. Outside the boss window the attack is refused
+		// 13/4: byte kind. 1 attack, 2 enter, 3 leave, 4 replay. Outside the fight time the attack is refused
 		// (kind 1, 6); a running cooldown refuses it (kind 1, 3); a dead boss (kind 1, 2).
 		void WorldBoss(Session iSession, Packet iPacket)
 		{
@@ -219,8 +219,7 @@ namespace GameServer
 			if (aPlayer == null) return;
 			uint aID = aPlayer.mBase.ManID;
 			byte aKind = iPacket.Byte();
-			int aBit;
-			bool aOpen = mState.BossTime(out aBit);
+			bool aOpen = mState.BossFightTime();
 			switch (aKind)
 			{
 			case 1:
@@ -238,7 +237,6 @@ namespace GameServer
 				SendBossRanks(iSession, aPlayer);
 				break;
 			case 2:
-				if (aOpen) mState.MarkBossDay(aPlayer);
 				iSession.Send(new Packet(13, 4).Put((byte)3).Put(State.BossID).Put((uint)mState.mBossHp).Put((uint)State.BossMaxHp).Put(State.BossLV).Put((ushort)0));
 				SendBossRanks(iSession, aPlayer);
 				break;
@@ -294,10 +292,12 @@ namespace GameServer
 			iSession.Send(aAnswer);
 		}
 
-		// On a player data refresh of kind 4 (the activity gift panel): the evaluate gift once the online gifts are
-		// done (8/5: byte 1; reward kind 4 money), which sets EverMark bit 3.
-		void EvaluateGift(Session iSession)
+		// On each player data refresh, before its blocks: the boss day marks; on kind 4 (the activity gift panel)
+		// the evaluate gift once the online gifts are done (8/5: byte 1; reward kind 4 money), which sets EverMark bit 3.
+		void ArenaData(Session iSession, ushort iKind)
 		{
+			State.MarkBossDay(iSession.mPlayer);
+			if (iKind != 4) return;
 			int aMoney = mState.TakeEvaluateGift(iSession.mPlayer);
 			if (aMoney != 0) iSession.Send(new Packet(8, 5).Put((byte)1).Put((byte)4).Put(aMoney));
 		}

@@ -18,8 +18,9 @@ namespace GameServer
 
 		// Level gates, as the client's CSystem has them.
 		public const int PVPLevel = 15, CrossServerPVPLevel = 30, CastleLevel = 10;
-		// The PVP cooldown after a challenge, in minutes; the rivals listed.
+		// The PVP cooldown after a challenge, in minutes; the cross-server daily challenges; the rivals listed.
 		public const byte PVPCDMinutes = 3;
+		public const int CrossServerChallenges = 5;
 		public const int RivalCount = 5;
 
 		public class PVPRecord
@@ -31,6 +32,8 @@ namespace GameServer
 
 		public class Arena
 		{
+			// The cooldown after a won and after a lost challenge.
+			public TimeSpan mWinCD, mLossCD;
 			// The ladder: the players' ManIDs, first is rank 1.
 			public readonly List<uint> mRankAy = new List<uint>();
 			public readonly Dictionary<uint, DateTime> mCDEnd = new Dictionary<uint, DateTime>();
@@ -78,8 +81,9 @@ namespace GameServer
 			}
 		}
 
-		public readonly Arena mPVP = new Arena();
-		public readonly Arena mCrossPVP = new Arena();
+		public readonly Arena mPVP = new Arena { mWinCD = TimeSpan.FromMinutes(PVPCDMinutes), mLossCD = TimeSpan.FromMinutes(PVPCDMinutes) };
+		// Cross-server: a win clears the cooldown, a loss starts 20 seconds (as the client counts them).
+		public readonly Arena mCrossPVP = new Arena { mLossCD = TimeSpan.FromSeconds(20) };
 		// PVP challenges used today by ManID.
 		public readonly Dictionary<uint, byte> mPVPChallenges = new Dictionary<uint, byte>();
 
@@ -134,7 +138,7 @@ namespace GameServer
 			if (oRival == null) return 5;
 			bool aWin = TeamPower(iPlayer.mBase) > TeamPower(oRival.mBase);
 			iArena.Result(aID, aRivalID, aWin);
-			iArena.mCDEnd[aID] = Now.AddMinutes(PVPCDMinutes);
+			iArena.mCDEnd[aID] = Now + (aWin ? iArena.mWinCD : iArena.mLossCD);
 			iArena.Records(aID).Add(new PVPRecord { mName = oRival.mName, mResult = (byte)(aWin ? 1 : 2), mTime = Now });
 			iArena.Records(aRivalID).Add(new PVPRecord { mName = iPlayer.mName, mResult = (byte)(aWin ? 3 : 4), mTime = Now });
 			iArena.Rivals(aID);
@@ -148,16 +152,17 @@ namespace GameServer
 		public int mBossHp = BossMaxHp;
 		public readonly Dictionary<uint, int> mBossDamage = new Dictionary<uint, int>();
 		public readonly Dictionary<uint, DateTime> mBossCDEnd = new Dictionary<uint, DateTime>();
-		// The world boss windows in server time: 11:30-13:00 (DayMark bit 0) and 19:30-21:00 (bit 1).
-		public bool BossTime(out int oBit)
+		// The world boss fights in server time, after the half hour the client shows its opening: 12:30-13:00 and
+		// 20:30-21:00.
+		public bool BossFightTime()
 		{
 			double aHour = Now.TimeOfDay.TotalHours;
-			oBit = aHour >= 11.5 && aHour <= 13 ? 0 : aHour >= 19.5 && aHour <= 21 ? 1 : -1;
-			return oBit >= 0;
+			return aHour > 12.5 && aHour <= 13 || aHour > 20.5 && aHour <= 21;
 		}
 
-		// The day marks of the boss: the window today's boss is in (the client shows the boss button in it).
-		public void MarkBossDay(Player iPlayer)
+		// The boss day marks: the world boss comes every day in both windows (DayMark bits Boss and Boss2), in
+		// place of the timed events there.
+		public static void MarkBossDay(Player iPlayer)
 		{
 			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss, true);
 			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss2, true);

@@ -104,6 +104,7 @@ namespace GameServer
 			aBase.PvPTeam2 = new ushort[] { 1, 0, 0, 0, 0 };
 			aBase.PvPTeam3 = new ushort[] { 1, 0, 0, 0, 0 };
 			aBase.DBattleTeam = new ushort[10];
+			aBase.DSPVP.Combo = new ushort[3];
 			aBase.DBattleTeam[0] = 1;
 			aBase.ItemAy = new TSaveItem[211];
 			for (int i = 0; i < aBase.ItemAy.Length; i++) aBase.ItemAy[i] = new TSaveItem(true);

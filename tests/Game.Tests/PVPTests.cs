@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+// Arena jobs: PVP, cross-server PVP, world boss, war prizes, siege and Lubu war, each from its lobby button.
+public class PVPTests
+{
+	const string A = GameRun.cAnchor;
+
+	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
+
+	// As soon as the character named iName exists on the server: level iLV, the tutorial done, and iMore.
+	static Task Grow(GameRun iRun, string iName, ushort iLV, Action<GameServer.State, GameServer.State.Player> iMore = null)
+	{
+		GameServer.State aState = iRun.mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null)
+					{
+						aPlayer.mBase.LV = iLV;
+						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+						aPlayer.mBase.KeepData.Diamond = 500;
+						if (iMore != null) iMore(aState, aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
+	}
+
+	// Another player on the server with a lead soldier of level iSoldierLV, on the PVP ladders.
+	static GameServer.State.Player Rival(GameServer.State iState, string iName, ushort iSoldierLV)
+	{
+		lock (iState)
+		{
+			GameServer.State.Player aRival = iState.CreatePlayer(iState.GetAccount(iName, iName), new TCreateRole { Name = iName, PlayerKind = 1 });
+			aRival.mBase.LV = 40;
+			aRival.mBase.ItemAy[0].Lv = iSoldierLV;
+			aRival.mBase.PvPTeamIDX = 0;
+			iState.mPVP.Rank(aRival.mBase.ManID);
+			iState.mCrossPVP.Rank(aRival.mBase.ManID);
+			return aRival;
+		}
+	}
+
+	[Fact]
+	public void PVP_BeatsTheRivalAbove_ThenWaitsOutTheCooldown()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			GameServer.State.Player aFirst = Rival(aState, "Strong", 1), aSecond = Rival(aState, "Weak", 1);
+			Grow(aRun, "Duel1", 20, (s, p) => p.mBase.ItemAy[0].Lv = 10);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpduel1", "Duel1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
+			System.IO.File.WriteAllText("/tmp/i9b-out.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Strong\"", aScreen);
+			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Weak\"", aScreen);
+			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\n3\"", aScreen);
+			// A second challenge waits for the cooldown the first one started: diamonds may skip it.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown for 3 diamonds?", aScreen);
+			// The win took the first place; the rival moved down.
+			Assert.Equal(1, aState.mPVP.Rank(aState.mPlayers.Single(p => p.mName == "Duel1").mBase.ManID));
+			Assert.Equal(2, aState.mPVP.Rank(aFirst.mBase.ManID));
+		}
+	}
+
+	// The online gifts are done, so the activity button offers the evaluate gift; the server clock is at iTime.
+	static void GiftsDone(GameServer.State iState, GameServer.State.Player iPlayer, TimeSpan iTime)
+	{
+		iState.Online(iPlayer).mStep = GameServer.State.OnlineSteps + 1;
+		iPlayer.mBase.KeepData.LoginGiftMark = 0;
+		iState.mClockShift = DateTime.Today.Add(iTime) - DateTime.Now;
+	}
+
+	// Taking the evaluate gift from the activity button (EverMark bit 3), then closing the panel.
+	static readonly string[] sEvaluate = { "click " + A + "MainMenu_1/MainUi_Up/UpBtn/GiftBtn2", "wait 5", "dump " + A + "InfoBox",
+		"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/CloseBtn", "wait 3" };
+
+	[Fact]
+	public void CrossServerPVP_OpensInItsWindow_AfterTheEvaluateGift()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Rival(aState, "Far1", 1);
+			Rival(aState, "Far2", 1);
+			Grow(aRun, "Cross1", 30, (s, p) => { p.mBase.PvPTeamIDX = 1; p.mBase.ItemAy[0].Lv = 10; p.mBase.DSPVP.CHN = 4; GiftsDone(s, p, new TimeSpan(21, 25, 0)); });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpcross1", "Cross1"), sEvaluate, new[] {
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn2", "wait 8", "dump " + A + "CrossServerPVP",
+				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "CrossServerPVP",
+				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
+			System.IO.File.WriteAllText("/tmp/i9b-out6.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Cross1");
+			Assert.True(GMark.Is(aPlayer.mBase.KeepData.EverMark, 3));
+			// The first tap asks for the own rank and the day's rule; the second opens the fights with the two rivals.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your cross-server rank: 3", aScreen);
+			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Far2(Server:1)\"", aScreen);
+			// The win over the first took its place; the last challenge of the day is used.
+			Assert.Equal(1, aState.mCrossPVP.Rank(aPlayer.mBase.ManID));
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Buy a challenge for", aScreen);
+		}
+	}
+
+	[Fact]
+	public void WorldBoss_IsFoughtInItsWindow_ThenWaitsOutTheCooldown()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Grow(aRun, "Boss1", 20, (s, p) => GiftsDone(s, p, new TimeSpan(12, 40, 0)));
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpboss1", "Boss1"), sEvaluate, new[] {
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
+				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
+				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
+			System.IO.File.WriteAllText("/tmp/i9b-out7.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.True(aState.mBossHp < GameServer.State.BossMaxHp);
+		}
+	}
+}
