@@ -186,7 +186,7 @@ namespace GameServer
 		}
 
 		// The siege prize boxes: box n (1-10) opens when its mark bit is set and the siege has reached it (CBox of
-		// the player's siege stage row); it gives the treasure coins of that stage's boss.
+		// the player's siege stage row); it gives the treasure coins of the boss (soldier) of the first stage with it.
 		static Dictionary<int, TFilePushMapWarC> sPushWarAy;
 
 		public static Dictionary<int, TFilePushMapWarC> PushWarAy
@@ -201,7 +201,7 @@ namespace GameServer
 			if (iBox < 1 || iBox > 10 || !PushWarAy.TryGetValue(iPlayer.mBase.NPID2, out aRow) || iBox > aRow.CBox) return 2;
 			if (!GMark.Is(iPlayer.mBase.PushMapTBoxMark, iBox - 1)) return 3;
 			TFilePushMapWarC aBoxRow = PushWarAy.Values.Where(x => x.CBox >= iBox).OrderBy(x => x.ID).FirstOrDefault();
-			TFileMMonDataC aBoss = FindMMon(aBoxRow.Boss);
+			TFileMMonDataC aBoss = MMonAy.FirstOrDefault(m => m.MID == aBoxRow.Boss);
 			oMoney = Math.Max(aBoss.BMN, aBoss.MN);
 			GMark.Is(ref iPlayer.mBase.PushMapTBoxMark, iBox - 1, false);
 			iPlayer.mBase.Money += oMoney;

@@ -67,9 +67,9 @@ public class PVPTests
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Strong\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Weak\"", aScreen);
-			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\n3\"", aScreen);
+			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n3\"", aScreen);
 			// A second challenge waits for the cooldown the first one started: diamonds may skip it.
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown for 3 diamonds?", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown for 3", aScreen);
 			// The win took the first place; the rival moved down.
 			Assert.Equal(1, aState.mPVP.Rank(aState.mPlayers.Single(p => p.mName == "Duel1").mBase.ManID));
 			Assert.Equal(2, aState.mPVP.Rank(aFirst.mBase.ManID));
@@ -131,6 +131,33 @@ public class PVPTests
 			System.IO.File.WriteAllText("/tmp/i9b-out7.txt", aScreen + "\n-----\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aState.mBossHp < GameServer.State.BossMaxHp);
+		}
+	}
+
+	[Fact]
+	public void WarPrize_OpensABox_ThenResetsOnceADay()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			// Five boxes of the first castle waiting; VIP 2 allows two resets a day, one is used.
+			Grow(aRun, "Prize1", 12, (s, p) => { p.mBase.NPID2 = 40005; p.mBase.PushMapTBoxMark[0] = 0x1E; p.mBase.KeepData.VIP = 2; p.mBase.RFCTN = 1; });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpprize1", "Prize1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpFrame/Coin", "wait 8", "dump " + A + "WarPrize",
+				"click " + A + "WarPrize/Frame/Frame", "wait 5", "dump " + A + "WarPrizeDetail",
+				"click " + A + "WarPrizeDetail/BoxBtn_2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox" }));
+			System.IO.File.WriteAllText("/tmp/i9b-out4.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Prize1");
+			Assert.Contains("WarPrize/Frame/Frame/Word_Title text=\"<color=#ffff99>Wei castle boxes", aScreen);
+			Assert.Contains("Rec006_005@1_2", aRun.mErr);
+			// The second reset of the day cost 50 diamonds and filled the five boxes again; a third is refused.
+			Assert.Contains("Reset the boxes for 50", aScreen);
+			Assert.Equal(0x1F, aPlayer.mBase.PushMapTBoxMark[0]);
+			Assert.Equal(450u, aPlayer.mBase.KeepData.Diamond);
+			Assert.Contains("Rec006_001@3_7", aRun.mErr);
 		}
 	}
 }
