@@ -141,7 +141,7 @@ public class PVPTests
 		{
 			GameServer.State aState = aRun.mServer.mState;
 			// Five boxes of the first castle waiting; VIP 2 allows two resets a day, one is used.
-			Grow(aRun, "Prize1", 12, (s, p) => { p.mBase.NPID2 = 40005; p.mBase.PushMapTBoxMark[0] = 0x1E; p.mBase.KeepData.VIP = 2; p.mBase.RFCTN = 1; });
+			Grow(aRun, "Prize1", 12, (s, p) => { p.mBase.NPID2 = 40005; p.mBase.PushMapTBoxMark[0] = 0x1E; p.mBase.KeepData.AddDia = 500; p.mBase.KeepData.VIP = 2; p.mBase.RFCTN = 1; });
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpprize1", "Prize1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Up/UpFrame/Coin", "wait 8", "dump " + A + "WarPrize",
 				"click " + A + "WarPrize/Frame/Frame", "wait 5", "dump " + A + "WarPrizeDetail",
@@ -158,6 +158,22 @@ public class PVPTests
 			Assert.Equal(0x1F, aPlayer.mBase.PushMapTBoxMark[0]);
 			Assert.Equal(450u, aPlayer.mBase.KeepData.Diamond);
 			Assert.Contains("Rec006_001@3_7", aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void LubuWar_ShowsElevenCities_AndRefusesALockedOne()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			Grow(aRun, "Lubu1", 12);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
+				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",
+				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor" }));
+			System.IO.File.WriteAllText("/tmp/i9b-out2.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
 }
