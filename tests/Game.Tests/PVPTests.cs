@@ -63,7 +63,6 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
-			System.IO.File.WriteAllText("/tmp/i9b-out.txt", aScreen + "\n-----\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Strong\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Weak\"", aScreen);
@@ -103,7 +102,6 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn2", "wait 8", "dump " + A + "CrossServerPVP",
 				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "CrossServerPVP",
 				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
-			System.IO.File.WriteAllText("/tmp/i9b-out6.txt", aScreen + "\n-----\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Cross1");
 			Assert.True(GMark.Is(aPlayer.mBase.KeepData.EverMark, 3));
@@ -128,7 +126,6 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
-			System.IO.File.WriteAllText("/tmp/i9b-out7.txt", aScreen + "\n-----\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aState.mBossHp < GameServer.State.BossMaxHp);
 		}
@@ -147,8 +144,7 @@ public class PVPTests
 				"click " + A + "WarPrize/Frame/Frame", "wait 5", "dump " + A + "WarPrizeDetail",
 				"click " + A + "WarPrizeDetail/BoxBtn_2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
-				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox" }));
-			System.IO.File.WriteAllText("/tmp/i9b-out4.txt", aScreen + "\n-----\n" + aRun.mErr);
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3", "dump " + A + "InfoBox" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Prize1");
 			Assert.Contains("WarPrize/Frame/Frame/Word_Title text=\"<color=#ffff99>Wei castle boxes", aScreen);
@@ -171,9 +167,67 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
 				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",
 				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
-				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor" }));
-			System.IO.File.WriteAllText("/tmp/i9b-out2.txt", aScreen + "\n-----\n" + aRun.mErr);
+				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor",
+				"click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("MapWarSelect/MapFrame/Map/WarBtn_11", aScreen);
+			// Nothing of the route is cleared yet: the third city is locked, the first opens on its first stage.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>This city is not open yet", aScreen);
+			Assert.Contains("City/Word_Energy text=\"<color=#66ff00>Stamina:5", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/SoldierHelp", aScreen);
 		}
+	}
+
+	[Fact]
+	public void Siege_RefusesAResetAtTheFirstStage_ThenEntersWithTheOwnTeam()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			Grow(aRun, "Siege1", 12);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
+				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 8" }));
+			// Up to the siege battle's start (the battle board is the stage battle's job).
+			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
+			Assert.True(aEntered > 0);
+			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aEntered));
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The siege is at its first", aScreen);
+			Assert.Contains("FriendSelect/Frame/Frame1/MainSoldier", aScreen);
+			Assert.Equal(40001, aRun.mServer.mState.mBattles.Values.Single().mWarID);
+		}
+	}
+
+	// The ladder changes only when a challenger beats a rival ranked above: the challenger takes the place, the
+	// ones between move one down. The rivals are the five above, filled up from below.
+	[Fact]
+	public void PVPRank_ChangesOnlyWhenTheChallengerBeatsARankAbove()
+	{
+		GameServer.State.Arena aArena = new GameServer.State.Arena();
+		foreach (uint aID in new uint[] { 1, 2, 3, 4 }) aArena.Rank(aID);
+		aArena.Result(4, 2, true);
+		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
+		aArena.Result(3, 1, false);
+		aArena.Result(1, 3, true);
+		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
+		Assert.Equal(new uint[] { 1, 2, 3 }, aArena.Rivals(4));
+		Assert.Equal(new uint[] { 1, 4, 2 }, aArena.Rivals(3));
+	}
+
+	// A challenge is refused below the level, in the cooldown and without the rival; the stronger team wins.
+	[Fact]
+	public void PVPChallenge_IsRefusedByLevelCooldownAndRival_AndWonByTheStrongerTeam()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aWeak = Rival(aState, "Weak", 1), aStrong = Rival(aState, "Strong", 9), aRival;
+		Assert.Equal(5, aState.Challenge(aState.mPVP, aStrong, 15, 0, 3, out aRival));
+		Assert.Equal(4, aState.Challenge(aState.mPVP, aStrong, 50, 1, -1, out aRival));
+		Assert.Equal(1, aState.Challenge(aState.mPVP, aStrong, 15, 1, -1, out aRival));
+		Assert.Same(aWeak, aRival);
+		Assert.Equal(3, aState.Challenge(aState.mPVP, aStrong, 15, 2, -1, out aRival));
+		Assert.Equal(2, aState.Challenge(aState.mPVP, aWeak, 15, 1, -1, out aRival));
+		Assert.Equal(1, aState.mPVP.Rank(aStrong.mBase.ManID));
 	}
 }
