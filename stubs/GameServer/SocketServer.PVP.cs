@@ -38,6 +38,7 @@ namespace GameServer
 				uint aRank = iPacket.DWord();
 				byte aUsed;
 				mState.mPVPChallenges.TryGetValue(aID, out aUsed);
+				// Without challenges left (the client counts them too) it is refused as without a rival.
 				State.Player aRival = null;
 				byte aResult = aUsed >= State.PVPChallengeLimit(aPlayer.mBase.KeepData.VIP) + aPlayer.mBase.BPVPCHNum ? (byte)5
 					: mState.Challenge(mState.mPVP, aPlayer, State.PVPLevel, aRank, -1, out aRival);
@@ -296,7 +297,7 @@ namespace GameServer
 		// the evaluate gift once the online gifts are done (8/5: byte 1; reward kind 4 money), which sets EverMark bit 3.
 		void ArenaData(Session iSession, ushort iKind)
 		{
-			State.MarkBossDay(iSession.mPlayer);
+			mState.MarkBossDay(iSession.mPlayer);
 			if (iKind != 4) return;
 			int aMoney = mState.TakeEvaluateGift(iSession.mPlayer);
 			if (aMoney != 0) iSession.Send(new Packet(8, 5).Put((byte)1).Put((byte)4).Put(aMoney));

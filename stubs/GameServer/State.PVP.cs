@@ -160,12 +160,13 @@ namespace GameServer
 			return aHour > 12.5 && aHour <= 13 || aHour > 20.5 && aHour <= 21;
 		}
 
-		// The boss day marks: the world boss comes every day in both windows (DayMark bits Boss and Boss2), in
-		// place of the timed events there.
-		public static void MarkBossDay(Player iPlayer)
+		// The boss day marks (DayMark bits Boss and Boss2): the world boss comes in the midday window on even days
+		// of the year and in the evening window on odd ones; the other window keeps its timed event.
+		public void MarkBossDay(Player iPlayer)
 		{
-			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss, true);
-			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss2, true);
+			bool aMidday = Now.DayOfYear % 2 == 0;
+			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss, aMidday);
+			GMark.Is(ref iPlayer.mBase.DayMark, (int)LimitActivityMark.Boss2, !aMidday);
 		}
 
 		// The world boss ranks: players by damage today.

@@ -75,12 +75,13 @@ public class PVPTests
 		}
 	}
 
-	// The online gifts are done, so the activity button offers the evaluate gift; the server clock is at iTime.
+	// The online gifts are done, so the activity button offers the evaluate gift; the server clock is at iTime of
+	// 2 January (an even day: the world boss comes at midday).
 	static void GiftsDone(GameServer.State iState, GameServer.State.Player iPlayer, TimeSpan iTime)
 	{
 		iState.Online(iPlayer).mStep = GameServer.State.OnlineSteps + 1;
 		iPlayer.mBase.KeepData.LoginGiftMark = 0;
-		iState.mClockShift = DateTime.Today.Add(iTime) - DateTime.Now;
+		iState.mClockShift = new DateTime(2026, 1, 2).Add(iTime) - DateTime.Now;
 	}
 
 	// Taking the evaluate gift from the activity button (EverMark bit 3), then closing the panel.
