@@ -52,20 +52,25 @@ public class PVPTests
 	}
 
 	[Fact]
-	public void PVP_BeatsTheRivalAbove_ThenWaitsOutTheCooldown()
+	public void PVP_BeatsTheRivalAbove_WaitsOutTheCooldown_ThenPractises()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			GameServer.State aState = aRun.mServer.mState;
-			GameServer.State.Player aFirst = Rival(aState, "Strong", 1), aSecond = Rival(aState, "Weak", 1);
+			GameServer.State.Player aFirst = Rival(aState, "Top", 1);
+			Rival(aState, "Next", 1);
 			Grow(aRun, "Duel1", 20, (s, p) => p.mBase.ItemAy[0].Lv = 10);
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpduel1", "Duel1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
-			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Strong\"", aScreen);
-			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Weak\"", aScreen);
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 3" }));
+			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
+			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
+			Assert.True(aPractice > aRun.mErr.IndexOf("Rec005_006@1"));
+			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aPractice));
+			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Top\"", aScreen);
+			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Next\"", aScreen);
 			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n3\"", aScreen);
 			// A second challenge waits for the cooldown the first one started: diamonds may skip it.
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown for 3", aScreen);
@@ -128,7 +133,11 @@ public class PVPTests
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.True(aState.mBossHp < GameServer.State.BossMaxHp);
+			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
+			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
+			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
+			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with diamonds?", aScreen);
 		}
 	}
 
