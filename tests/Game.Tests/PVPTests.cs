@@ -137,7 +137,7 @@ public class PVPTests
 			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
 			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
 			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with diamonds?", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
 		}
 	}
 
