@@ -64,6 +64,7 @@ namespace GameServer
 				SendPVPRivals(iSession, aPlayer);
 				break;
 			case 4:
+				// The record's outcome for this player: 1 won, 2 lost, 3 the challenger won, 4 the challenger lost.
 				byte aIdx = iPacket.Byte();
 				List<State.PVPRecord> aRecords = mState.mPVP.Records(aID);
 				State.PVPRecord aRecord = aIdx >= 1 && aIdx <= aRecords.Count ? aRecords[aRecords.Count - aIdx] : null;
@@ -73,7 +74,7 @@ namespace GameServer
 					iSession.Send(new Packet(13, 1).Put((byte)1).Put((byte)5).Put((byte)0));
 					break;
 				}
-				iSession.Send(FightTeams(aPlayer, aOther, (byte)(aRecord.mResult % 2 == 1 ? 1 : 2)));
+				iSession.Send(FightTeams(aPlayer, aOther, (byte)(aRecord.mResult == 1 || aRecord.mResult == 4 ? 1 : 2)));
 				break;
 			case 5:
 				iPacket.DWord();
