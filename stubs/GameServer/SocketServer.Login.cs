@@ -130,11 +130,12 @@ namespace GameServer
 				iSession.Send(aBulletin);
 			}
 			if (aKind == 4) OnlineGift(iSession);
+			ArenaData(iSession, aKind);
 			ushort[] aBlocks;
 			if (sBlocks.TryGetValue(aKind, out aBlocks))
 				foreach (ushort aBlock in aBlocks) SendBlock(iSession, aBlock, aSub);
 			Packet aFinal = new Packet(1, 10).Put((byte)1).Put(aKind).Put(aSub);
-			if (aKind == 24) aFinal.Put((byte)0);
+			if (aKind == 24) aFinal.Put(mState.mCrossServerPVPOpen);
 			if (aKind == 35) aFinal.PutBytes(mState.GuildStoreBuys(iSession.mPlayer));
 			iSession.Send(aFinal);
 		}
@@ -162,7 +163,7 @@ namespace GameServer
 				break;
 			case 105:
 				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(mState.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
-					.Put((byte)0).Put((byte)5).Put((byte)0).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(new byte[200])
+					.Put((byte)0).Put((byte)5).Put(mState.mCrossServerPVPOpen).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(new byte[200])
 					.PutBytes(new byte[0]).PutBytes(new byte[10]));
 				break;
 			case 106:

@@ -1,0 +1,243 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+// Arena jobs: PVP, cross-server PVP, world boss, war prizes, siege and Lubu war, each from its lobby button.
+public class PVPTests
+{
+	const string A = GameRun.cAnchor;
+
+	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
+
+	// As soon as the character named iName exists on the server: level iLV, the tutorial done, and iMore.
+	static Task Grow(GameRun iRun, string iName, ushort iLV, Action<GameServer.State, GameServer.State.Player> iMore = null)
+	{
+		GameServer.State aState = iRun.mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null)
+					{
+						aPlayer.mBase.LV = iLV;
+						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+						aPlayer.mBase.KeepData.Diamond = 500;
+						if (iMore != null) iMore(aState, aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
+	}
+
+	// Another player on the server with a lead soldier of level iSoldierLV, on the PVP ladders.
+	static GameServer.State.Player Rival(GameServer.State iState, string iName, ushort iSoldierLV)
+	{
+		lock (iState)
+		{
+			GameServer.State.Player aRival = iState.CreatePlayer(iState.GetAccount(iName, iName), new TCreateRole { Name = iName, PlayerKind = 1 });
+			aRival.mBase.LV = 40;
+			aRival.mBase.ItemAy[0].Lv = iSoldierLV;
+			aRival.mBase.PvPTeamIDX = 0;
+			iState.mPVP.Rank(aRival.mBase.ManID);
+			iState.mCrossPVP.Rank(aRival.mBase.ManID);
+			return aRival;
+		}
+	}
+
+	[Fact]
+	public void PVP_BeatsTheRivalAbove_WaitsOutTheCooldown_ThenPractises()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			GameServer.State.Player aFirst = Rival(aState, "Top", 1);
+			Rival(aState, "Next", 1);
+			Grow(aRun, "Duel1", 20, (s, p) => p.mBase.ItemAy[0].Lv = 10);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpduel1", "Duel1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 3" }));
+			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
+			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
+			Assert.True(aPractice > aRun.mErr.IndexOf("Rec005_006@1"));
+			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aPractice));
+			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Top\"", aScreen);
+			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Next\"", aScreen);
+			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n3\"", aScreen);
+			// A second challenge waits for the cooldown the first one started: diamonds may skip it.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown for 3", aScreen);
+			// The win took the first place; the rival moved down.
+			Assert.Equal(1, aState.mPVP.Rank(aState.mPlayers.Single(p => p.mName == "Duel1").mBase.ManID));
+			Assert.Equal(2, aState.mPVP.Rank(aFirst.mBase.ManID));
+		}
+	}
+
+	// The online gifts are done, so the activity button offers the evaluate gift; the server clock is at iTime of
+	// 2 January (an even day: the world boss comes at midday).
+	static void GiftsDone(GameServer.State iState, GameServer.State.Player iPlayer, TimeSpan iTime)
+	{
+		iState.Online(iPlayer).mStep = GameServer.State.OnlineSteps + 1;
+		iPlayer.mBase.KeepData.LoginGiftMark = 0;
+		iState.mClockShift = new DateTime(2026, 1, 2).Add(iTime) - DateTime.Now;
+	}
+
+	// Taking the evaluate gift from the activity button (EverMark bit 3), then closing the panel.
+	static readonly string[] sEvaluate = { "click " + A + "MainMenu_1/MainUi_Up/UpBtn/GiftBtn2", "wait 5", "dump " + A + "InfoBox",
+		"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/CloseBtn", "wait 3" };
+
+	[Fact]
+	public void CrossServerPVP_OpensInItsWindow_AfterTheEvaluateGift()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Rival(aState, "Far1", 1);
+			Rival(aState, "Far2", 1);
+			Grow(aRun, "Cross1", 30, (s, p) => { p.mBase.PvPTeamIDX = 1; p.mBase.ItemAy[0].Lv = 10; p.mBase.DSPVP.CHN = 4; GiftsDone(s, p, new TimeSpan(21, 25, 0)); });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpcross1", "Cross1"), sEvaluate, new[] {
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn2", "wait 8", "dump " + A + "CrossServerPVP",
+				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "CrossServerPVP",
+				"click " + A + "CrossServerPVP/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Cross1");
+			Assert.True(GMark.Is(aPlayer.mBase.KeepData.EverMark, 3));
+			// The first tap asks for the own rank and the day's rule; the second opens the fights with the two rivals.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Your cross-server rank: 3", aScreen);
+			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Far2(Server:1)\"", aScreen);
+			// The win over the first took its place; the last challenge of the day is used.
+			Assert.Equal(1, aState.mCrossPVP.Rank(aPlayer.mBase.ManID));
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Buy a challenge for", aScreen);
+		}
+	}
+
+	[Fact]
+	public void WorldBoss_IsFoughtInItsWindow_ThenWaitsOutTheCooldown()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Grow(aRun, "Boss1", 20, (s, p) => GiftsDone(s, p, new TimeSpan(12, 40, 0)));
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpboss1", "Boss1"), sEvaluate, new[] {
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
+				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
+				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
+			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
+			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
+			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
+		}
+	}
+
+	[Fact]
+	public void WarPrize_OpensABox_ThenResetsOnceADay()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			// Five boxes of the first castle waiting; VIP 2 allows two resets a day, one is used.
+			Grow(aRun, "Prize1", 12, (s, p) => { p.mBase.NPID2 = 40005; p.mBase.PushMapTBoxMark[0] = 0x1E; p.mBase.KeepData.AddDia = 500; p.mBase.KeepData.VIP = 2; p.mBase.RFCTN = 1; });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpprize1", "Prize1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpFrame/Coin", "wait 8", "dump " + A + "WarPrize",
+				"click " + A + "WarPrize/Frame/Frame", "wait 5", "dump " + A + "WarPrizeDetail",
+				"click " + A + "WarPrizeDetail/BoxBtn_2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3", "dump " + A + "InfoBox" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Prize1");
+			Assert.Contains("WarPrize/Frame/Frame/Word_Title text=\"<color=#ffff99>Wei castle boxes", aScreen);
+			Assert.Contains("Rec006_005@1_2", aRun.mErr);
+			// The second reset of the day cost 50 diamonds and filled the five boxes again; a third is refused.
+			Assert.Contains("Reset the boxes for 50", aScreen);
+			Assert.Equal(0x1F, aPlayer.mBase.PushMapTBoxMark[0]);
+			Assert.Equal(450u, aPlayer.mBase.KeepData.Diamond);
+			Assert.Contains("Rec006_001@3_7", aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void LubuWar_ShowsElevenCities_AndRefusesALockedOne()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			Grow(aRun, "Lubu1", 12);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
+				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",
+				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor",
+				"click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("MapWarSelect/MapFrame/Map/WarBtn_11", aScreen);
+			// Nothing of the route is cleared yet: the third city is locked, the first opens on its first stage.
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>This city is not open yet", aScreen);
+			Assert.Contains("City/Word_Energy text=\"<color=#66ff00>Stamina:5", aScreen);
+			Assert.Contains("UIRoot/Camera/Anchor/SoldierHelp", aScreen);
+		}
+	}
+
+	[Fact]
+	public void Siege_RefusesAResetAtTheFirstStage_ThenEntersWithTheOwnTeam()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			Grow(aRun, "Siege1", 12);
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
+				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 8" }));
+			// Up to the siege battle's start (the battle board is the stage battle's job).
+			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
+			Assert.True(aEntered > 0);
+			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aEntered));
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The siege is at its first", aScreen);
+			Assert.Contains("FriendSelect/Frame/Frame1/MainSoldier", aScreen);
+			Assert.Equal(40001, aRun.mServer.mState.mBattles.Values.Single().mWarID);
+		}
+	}
+
+	// The ladder changes only when a challenger beats a rival ranked above: the challenger takes the place, the
+	// ones between move one down. The rivals are the five above, filled up from below.
+	[Fact]
+	public void PVPRank_ChangesOnlyWhenTheChallengerBeatsARankAbove()
+	{
+		GameServer.State.Arena aArena = new GameServer.State.Arena();
+		foreach (uint aID in new uint[] { 1, 2, 3, 4 }) aArena.Rank(aID);
+		aArena.Result(4, 2, true);
+		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
+		aArena.Result(3, 1, false);
+		aArena.Result(1, 3, true);
+		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
+		Assert.Equal(new uint[] { 1, 2, 3 }, aArena.Rivals(4));
+		Assert.Equal(new uint[] { 1, 4, 2 }, aArena.Rivals(3));
+	}
+
+	// A challenge is refused below the level, in the cooldown and without the rival; the stronger team wins.
+	[Fact]
+	public void PVPChallenge_IsRefusedByLevelCooldownAndRival_AndWonByTheStrongerTeam()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aWeak = Rival(aState, "Weak", 1), aStrong = Rival(aState, "Strong", 9), aRival;
+		Assert.Equal(5, aState.Challenge(aState.mPVP, aStrong, 15, 0, 3, out aRival));
+		Assert.Equal(4, aState.Challenge(aState.mPVP, aStrong, 50, 1, -1, out aRival));
+		Assert.Equal(1, aState.Challenge(aState.mPVP, aStrong, 15, 1, -1, out aRival));
+		Assert.Same(aWeak, aRival);
+		Assert.Equal(3, aState.Challenge(aState.mPVP, aStrong, 15, 2, -1, out aRival));
+		Assert.Equal(2, aState.Challenge(aState.mPVP, aWeak, 15, 1, -1, out aRival));
+		Assert.Equal(1, aState.mPVP.Rank(aStrong.mBase.ManID));
+	}
+}
