@@ -108,14 +108,6 @@ namespace GameServer
 			return aMoney;
 		}
 
-		// The server's clock: the machine's, moved by mClockShift (a test may move it to a timed event).
-		public TimeSpan mClockShift;
-
-		public DateTime Now
-		{
-			get { return DateTime.Now + mClockShift; }
-		}
-
 		// The new-player welfare gift of the midday window, as the client offers it (TActivityGiftTime): no login
 		// gift waiting, the evaluate gift behind (KeepData.EverMark bit 3), no world boss at midday (DayMark bit
 		// LimitActivityMark.Boss), and from 12:00 to 13:00 server time. Each player gets it once.
