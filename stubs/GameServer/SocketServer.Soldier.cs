@@ -268,8 +268,8 @@ namespace GameServer
 				.Put((ushort)aHp).Put((ushort)aAtk).Put((ushort)aRhp));
 		}
 
-		// 3/7: the soldiers (ReadMix). Evolution into the table's next form (EID) eating the materials it
-		// names (UIDAy), for STAR x 100 x MLLV money. 1 + json<TSaveItem>; 255 + error (ReadMix, 5 no next
+		// 3/7: the soldiers (ReadMix). Evolution into the table's next form (EID) eating the materials the
+		// form the client shows (PID) names (UIDAy, the ID in the last five digits), for STAR x 100 x MLLV money. 1 + json<TSaveItem>; 255 + error (ReadMix, 5 no next
 		// form, 6 money short, 8 materials not the ones asked for).
 		void PowerMixPro(Session iSession, Packet iPacket)
 		{
@@ -285,7 +285,7 @@ namespace GameServer
 			else if (aErr == 0 && aPlayer.mBase.Money < aCost) aErr = 6;
 			else if (aErr == 0)
 			{
-				List<int> aNeed = (aData.UIDAy ?? new int[0]).Where(u => u > 0).OrderBy(u => u).ToList();
+				List<int> aNeed = (State.Monster(aData.PID)?.UIDAy ?? new int[0]).Select(u => u % 100000).Where(u => u > 0).OrderBy(u => u).ToList();
 				List<int> aHave = aSubs.Select(s => (int)aPlayer.mBase.ItemAy[s].ID).OrderBy(u => u).ToList();
 				if (!aNeed.SequenceEqual(aHave)) aErr = 8;
 			}
