@@ -793,7 +793,7 @@ public partial class MSoldierListUI : MBaseUI
         }
     }
 
-    void CheckSoldierLockPic()
+    public void CheckSoldierLockPic()
     {
         for (int i = 0; i < mSoldierIconArray.Length; i++)
         {

@@ -624,8 +624,9 @@ public class MSoldierMenuUI : MBaseUI
 		yield return MGameSys.DoStartCoroutine(LargeSellManager.Init());
 		yield return MGameSys.DoStartCoroutine(TSoldierListManager.Init());
 		yield return MGameSys.DoStartCoroutine(TSoldierInfoManager.Init());
-		// Team membership is checked on the soldier list before the bulk sell screen is shown.
+		// Team membership and locks are checked on the soldier list before the bulk sell screen is shown.
 		TSoldierListManager.Self.mUI.CheckTeamMember();
+		TSoldierListManager.Self.mUI.CheckSoldierLockPic();
 		LargeSellManager.Self.mLargeSell.gameObject.SetActive(true);
 		yield return MGameSys.DoStartCoroutine(LargeSellManager.Self.mLargeSell.ShowUI());
 		TConnectManager.Self.Open(false, 1);

@@ -20,6 +20,7 @@ namespace GameServer
 			On(3, 4, ChangePVPTeam);
 			On(3, 5, ItemEquip);
 			On(3, 7, PowerMixPro);
+			On(3, 11, ToolDecompose);
 			On(3, 12, ToolMassDecompose);
 			On(3, 13, AskPowerMixCharge);
 			On(3, 14, PowerMix);
@@ -268,9 +269,10 @@ namespace GameServer
 				.Put((ushort)aHp).Put((ushort)aAtk).Put((ushort)aRhp));
 		}
 
-		// 3/7: the soldiers (ReadMix). Evolution into the table's next form (EID) eating the materials the
-		// form the client shows (PID) names (UIDAy, the ID in the last five digits), for STAR x 100 x MLLV money. 1 + json<TSaveItem>; 255 + error (ReadMix, 5 no next
-		// form, 6 money short, 8 materials not the ones asked for).
+		// 3/7: the soldiers (ReadMix). Evolution into the next form the client shows (PID) eating the
+		// materials that form names (UIDAy, the ID in the last five digits), for STAR x 100 x MLLV money.
+		// 1 + json<TSaveItem>; 255 + error (ReadMix, 5 no next form, 6 money short, 8 materials not the
+		// ones asked for).
 		void PowerMixPro(Session iSession, Packet iPacket)
 		{
 			State.Player aPlayer = iSession.mPlayer;
@@ -281,7 +283,7 @@ namespace GameServer
 			TFileMonsterDataC? aFound = aErr == 0 ? State.Monster(aItem.ID) : null;
 			TFileMonsterDataC aData = aFound.GetValueOrDefault();
 			int aCost = aData.STAR * 100 * aData.MLLV;
-			if (aErr == 0 && (aFound == null || aData.EID <= 0 || State.Monster(aData.EID) == null)) aErr = 5;
+			if (aErr == 0 && (aFound == null || aData.PID <= 0 || State.Monster(aData.PID) == null)) aErr = 5;
 			else if (aErr == 0 && aPlayer.mBase.Money < aCost) aErr = 6;
 			else if (aErr == 0)
 			{
@@ -294,7 +296,7 @@ namespace GameServer
 				iSession.Send(new Packet(3, 7).Put((byte)255).Put(aErr));
 				return;
 			}
-			aItem.ID = (ushort)aData.EID;
+			aItem.ID = (ushort)aData.PID;
 			aItem.Lv = 1;
 			aItem.Experience = 0;
 			aPlayer.mBase.ItemAy[aMain] = aItem;
@@ -314,30 +316,63 @@ namespace GameServer
 				GMark.Is(ref aBase.ItemAy[aIdx].Mark, 0, aKind == 1);
 		}
 
-		// 3/12: json<TDecomposeDataType>. The tools are broken down; 1; 255 + error 1 not the player's,
-		// 2 still worn.
+		// The crystals breaking tool iIdx down gives: the game's decompose table by star level (flash
+		// tools their own column) and the refine level's bonus.
+		static int[] DecomposeGet(TSaveEItem iItem)
+		{
+			int[] aGet = new int[5];
+			TFileEquipDataC? aEquip = State.Equip(iItem.ID);
+			TWeaponDecomposeGetData? aRow = aEquip == null ? null : State.Decompose(aEquip.Value.StarLv);
+			int[] aStar = aRow == null ? null : GMark.Is(iItem.Mark, (int)EItemMark.eFlashString) ? aRow.Value.FlashGetAy : aRow.Value.GetAy;
+			int[] aBonus = State.Refine(iItem.AddLv)?.DecomposeBonus;
+			for (int i = 0; i < 5; i++)
+				aGet[i] = (aStar != null && i < aStar.Length ? aStar[i] : 0) + (aBonus != null && i < aBonus.Length ? aBonus[i] : 0);
+			return aGet;
+		}
+
+		// The tools at the slots are broken down into crystals (kept at 255 at most). 0 or an error: 1 not
+		// the player's, 2 still worn.
+		static byte Decompose(TBaseType iBase, ushort[] iIdx, uint[] iNo)
+		{
+			for (int i = 0; i < iIdx.Length; i++)
+			{
+				if (!State.HasEItem(iBase, iIdx[i], iNo[i])) return 1;
+				if (GMark.Is(iBase.EItemAy[iIdx[i]].Mark, 0)) return 2;
+			}
+			foreach (ushort aIdx in iIdx)
+			{
+				int[] aGet = DecomposeGet(iBase.EItemAy[aIdx]);
+				for (int i = 0; i < 5; i++) iBase.MtarialAy[i] = (byte)Math.Min(255, iBase.MtarialAy[i] + aGet[i]);
+				iBase.EItemAy[aIdx] = default(TSaveEItem);
+			}
+			return 0;
+		}
+
+		// 3/11: word tool slot; dword tool serial. 1; 255 + error (Decompose).
+		void ToolDecompose(Session iSession, Packet iPacket)
+		{
+			ushort aIdx = iPacket.Word();
+			uint aNo = iPacket.DWord();
+			byte aErr = Decompose(iSession.mPlayer.mBase, new[] { aIdx }, new[] { aNo });
+			iSession.Send(aErr != 0 ? new Packet(3, 11).Put((byte)255).Put(aErr) : new Packet(3, 11).Put((byte)1));
+		}
+
+		// 3/12: json<TDecomposeDataType>. 1; 255 + error (Decompose).
 		void ToolMassDecompose(Session iSession, Packet iPacket)
 		{
 			TDecomposeDataType aData = iPacket.Json<TDecomposeDataType>();
-			TBaseType aBase = iSession.mPlayer.mBase;
-			byte aErr = 0;
-			for (int i = 0; i < aData.Num && aErr == 0; i++)
-			{
-				if (!State.HasEItem(aBase, aData.IDXAy[i], aData.NoAy[i])) aErr = 1;
-				else if (GMark.Is(aBase.EItemAy[aData.IDXAy[i]].Mark, 0)) aErr = 2;
-			}
-			if (aErr != 0)
-			{
-				iSession.Send(new Packet(3, 12).Put((byte)255).Put(aErr));
-				return;
-			}
-			for (int i = 0; i < aData.Num; i++) aBase.EItemAy[aData.IDXAy[i]] = default(TSaveEItem);
-			iSession.Send(new Packet(3, 12).Put((byte)1));
+			byte aErr = Decompose(iSession.mPlayer.mBase, aData.IDXAy.Take(aData.Num).ToArray(), aData.NoAy.Take(aData.Num).ToArray());
+			iSession.Send(aErr != 0 ? new Packet(3, 12).Put((byte)255).Put(aErr) : new Packet(3, 12).Put((byte)1));
 		}
 
-		// 3/16: word tool slot; dword tool serial; word soldier slot; dword soldier serial. The soldier is
-		// eaten and the tool goes up one level: 1 + json<TSaveEItem>; 255 + error 2 not the player's,
-		// 3 the soldier is in a team, 4 it is locked, 5 the tool can't be upgraded.
+		// The game's own upgrade table (by the tool's star level).
+		static readonly MToolUpgradeUI.UpgradeInfo[] sToolUpgrade = new MToolUpgradeUI().mUpgradeInfo;
+
+		// 3/16: word tool slot; dword tool serial; word soldier slot; dword soldier serial. The tool is
+		// upgraded (Mark bit 1) as the upgrade table asks for its star level: the soldier named there is
+		// eaten, with the crystals and the money. 1 + json<TSaveEItem>; 255 + error 2 not the player's or
+		// not the soldier asked for, 3 the soldier is in a team, 4 it is locked, 5 already upgraded,
+		// 9 crystals short, 10 money short.
 		void ToolUpgrade(Session iSession, Packet iPacket)
 		{
 			int aTool = iPacket.Word();
@@ -345,18 +380,26 @@ namespace GameServer
 			int aSoldier = iPacket.Word();
 			uint aSerial = iPacket.DWord();
 			TBaseType aBase = iSession.mPlayer.mBase;
+			TFileEquipDataC? aEquip = State.HasEItem(aBase, aTool, aToolSerial) ? State.Equip(aBase.EItemAy[aTool].ID) : null;
+			bool aListed = aEquip != null && aEquip.Value.StarLv >= 1 && aEquip.Value.StarLv <= sToolUpgrade.Length;
+			MToolUpgradeUI.UpgradeInfo aInfo = aListed ? sToolUpgrade[aEquip.Value.StarLv - 1] : default(MToolUpgradeUI.UpgradeInfo);
 			byte aErr = 0;
-			if (!State.HasEItem(aBase, aTool, aToolSerial) || !State.HasSoldier(aBase, aSoldier, aSerial)) aErr = 2;
+			if (!aListed || !State.HasSoldier(aBase, aSoldier, aSerial) || aBase.ItemAy[aSoldier].ID != aInfo.MatSoldierID) aErr = 2;
 			else if (State.InTeam(aBase, aSoldier)) aErr = 3;
 			else if (State.IsLocked(aBase.ItemAy[aSoldier])) aErr = 4;
-			else if (GMark.Is(aBase.EItemAy[aTool].Mark, 1) || aBase.EItemAy[aTool].SLv >= 99) aErr = 5;
+			else if (GMark.Is(aBase.EItemAy[aTool].Mark, 1)) aErr = 5;
+			else if (Enumerable.Range(0, 5).Any(i => aInfo.MatCrystalCnt[i] < 0 || aBase.MtarialAy[i] < aInfo.MatCrystalCnt[i])) aErr = 9;
+			else if (iSession.mPlayer.mBase.Money < aInfo.MatGold) aErr = 10;
 			if (aErr != 0)
 			{
 				iSession.Send(new Packet(3, 16).Put((byte)255).Put(aErr));
 				return;
 			}
-			aBase.EItemAy[aTool].SLv++;
+			GMark.Is(ref aBase.EItemAy[aTool].Mark, 1, true);
+			for (int i = 0; i < 5; i++) aBase.MtarialAy[i] -= (byte)aInfo.MatCrystalCnt[i];
+			iSession.mPlayer.mBase.Money -= aInfo.MatGold;
 			State.RemoveSoldier(aBase, aSoldier);
+			SendMoney(iSession);
 			iSession.Send(new Packet(3, 16).Put((byte)1).PutJson(aBase.EItemAy[aTool]));
 		}
 

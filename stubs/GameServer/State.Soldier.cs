@@ -12,6 +12,8 @@ namespace GameServer
 	{
 		static Dictionary<int, TFileMonsterDataC> sMonsters;
 		static Dictionary<int, TFileEquipDataC> sEquips;
+		static Dictionary<int, TWeaponDecomposeGetData> sDecompose;
+		static Dictionary<int, TWeaponRefineStatusAdd> sRefine;
 
 		// A table of the game's assets (an XML array of T), read once.
 		static Dictionary<int, T> ReadTable<T>(string iBundle, string iFile, Func<T, int> iID)
@@ -39,6 +41,21 @@ namespace GameServer
 			if (sEquips == null) sEquips = ReadTable<TFileEquipDataC>("Pad_SangoGemEquip.unity3d", "SangoGemEquip.xml", e => e.ID);
 			TFileEquipDataC aData;
 			return sEquips.TryGetValue(iID, out aData) ? aData : (TFileEquipDataC?)null;
+		}
+
+		// The crystals breaking a tool down gives, by its star level.
+		public static TWeaponDecomposeGetData? Decompose(int iStarLv)
+		{
+			if (sDecompose == null) sDecompose = ReadTable<TWeaponDecomposeGetData>("Pad_SangoGemWeaponRefine.unity3d", "SangoGemWeaponDecompose.xml", d => d.StarLv);
+			TWeaponDecomposeGetData aData;
+			return sDecompose.TryGetValue(iStarLv, out aData) ? aData : (TWeaponDecomposeGetData?)null;
+		}
+
+		public static TWeaponRefineStatusAdd? Refine(int iLv)
+		{
+			if (sRefine == null) sRefine = ReadTable<TWeaponRefineStatusAdd>("Pad_SangoGemWeaponRefine.unity3d", "SangoGemWeaponRefine.xml", r => r.Lv);
+			TWeaponRefineStatusAdd aData;
+			return sRefine.TryGetValue(iLv, out aData) ? aData : (TWeaponRefineStatusAdd?)null;
 		}
 
 		// The soldier at slot iIdx is the one the client names by its serial.

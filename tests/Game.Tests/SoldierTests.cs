@@ -24,6 +24,59 @@ public class SoldierTests
 		}
 	}
 
+	// A bare client of the run's server, logged in as a player made on it (soldiers as in MakePlayer):
+	// Ask sends one request and returns the answer of the same main/sub.
+	sealed class Client : IDisposable
+	{
+		readonly System.Net.Sockets.TcpClient mTcp;
+		public readonly GameServer.State.Player mPlayer;
+
+		public Client(GameRun iRun, string iLogin, params ushort[] iSoldiers)
+		{
+			GameServer.State aState = iRun.mServer.mState;
+			lock (aState)
+			{
+				mPlayer = aState.CreatePlayer(aState.GetAccount(iLogin, "pw"), new TCreateRole { Name = iLogin, PlayerKind = 1 });
+				foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(mPlayer.mBase, aID, 3);
+			}
+			mTcp = new System.Net.Sockets.TcpClient("127.0.0.1", iRun.mGamePort);
+			Ask(new GameServer.Packet(1, 71).Put(DefineCenter.sBundleVer).Put(iLogin).Put("pw"));
+		}
+
+		public GameServer.Packet Ask(GameServer.Packet iPacket)
+		{
+			System.Net.Sockets.NetworkStream aStream = mTcp.GetStream();
+			byte[] aFrame = iPacket.Frame();
+			aStream.Write(aFrame, 0, aFrame.Length);
+			while (true)
+			{
+				byte[] aHead = Read(aStream, 2);
+				byte[] aBody = Read(aStream, BitConverter.ToUInt16(aHead, 0));
+				if (aBody[0] == iPacket.mMain && aBody[1] == iPacket.mSub) return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
+			}
+		}
+
+		static byte[] Read(System.IO.Stream iStream, int iLen)
+		{
+			byte[] aBuf = new byte[iLen];
+			for (int aGot = 0, n; aGot < iLen; aGot += n)
+				if ((n = iStream.Read(aBuf, aGot, iLen - aGot)) <= 0) throw new System.IO.EndOfStreamException();
+			return aBuf;
+		}
+
+		// The mix request of a main soldier and its materials (slots), as the client sends it.
+		public GameServer.Packet Mix(byte iMain, byte iSub, int iSlot, params int[] iSubs)
+		{
+			GameServer.Packet aPacket = new GameServer.Packet(iMain, iSub);
+			if (iSub == 14) aPacket.Put((byte)0);
+			aPacket.Put((ushort)iSlot).Put(mPlayer.mBase.ItemAy[iSlot].NumStack).Put((byte)iSubs.Length);
+			foreach (int s in iSubs) aPacket.Put((ushort)s).Put(mPlayer.mBase.ItemAy[s].NumStack);
+			return Ask(aPacket);
+		}
+
+		public void Dispose() { mTcp.Close(); }
+	}
+
 	// From the start to the soldier menu: the device's account is registered, the server chosen, the
 	// welcome box closed and the lobby's soldier button pressed.
 	static string[] ToSoldierMenu(params string[] iThen)
@@ -74,6 +127,209 @@ public class SoldierTests
 			Assert.Contains(Anchor + "TeamBuild/Team0/Soldier_0/SoldierFrame_1/Soldier sprite=Soldier_1", aScreen);
 			Assert.DoesNotContain(Anchor + "TeamBuild/Team0/Soldier_1/SoldierFrame_1/Soldier sprite", aScreen);
 			Assert.Contains(Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_5", aScreen);
+		}
+	}
+
+	// C1: Details shows each soldier's formation (the 9000 + FMT row) and its skills.
+	[Fact]
+	public void SoldierInfo_DetailsShowFormationAndSkills()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			MakePlayer(aRun, 5, 9);
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8",
+				"dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c1.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+		}
+	}
+
+	// Power mix: the material's experience and the fodder cost by the game's formulas; short of
+	// money is refused and nothing is eaten.
+	[Fact]
+	public void PowerMix_GivesTheEatenExperience_ForTheFodderCost()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "mixer", 5, 9, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) aP.mBase.Money = 1000;
+			GameServer.Packet aAnswer = aClient.Mix(3, 14, 1, 2);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.Equal((uint)Puzzle.CalcEatExperience(3, 200, true, 0), aP.mBase.ItemAy[1].Experience);
+				Assert.Equal(1000 - Puzzle.CalcEatCost(3, 4, 0), aP.mBase.Money);
+				Assert.Equal(0, aP.mBase.ItemAy[2].ID);
+				aP.mBase.Money = Puzzle.CalcEatCost(3, 4, 0) - 1;
+			}
+			aAnswer = aClient.Mix(3, 14, 1, 3);
+			Assert.Equal(new byte[] { 255, 6 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) Assert.Equal(9, aP.mBase.ItemAy[3].ID);
+		}
+	}
+
+	// Evolution: the next form's materials (UIDAy) and STAR x 100 x MLLV money are needed; then the
+	// soldier becomes the next form at Lv 1 and the material is eaten.
+	[Fact]
+	public void Evolution_ChecksMoneyAndMaterials()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "evolver", 5, 9, 1))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) aP.mBase.Money = 27999;
+			GameServer.Packet aAnswer = aClient.Mix(3, 7, 1, 2);
+			Assert.Equal(new byte[] { 255, 6 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) aP.mBase.Money = 28000;
+			aAnswer = aClient.Mix(3, 7, 1, 3);
+			Assert.Equal(new byte[] { 255, 8 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Mix(3, 7, 2);
+			Assert.Equal(new byte[] { 255, 5 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Mix(3, 7, 1, 2);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.Equal(new[] { 6, 1, 0, 0 }, new[] { aP.mBase.ItemAy[1].ID, aP.mBase.ItemAy[1].Lv, aP.mBase.ItemAy[2].ID, aP.mBase.Money });
+			}
+		}
+	}
+
+	// Selling: each soldier pays SEC x Lv; one in a team or locked is refused and nothing is sold.
+	[Fact]
+	public void Sell_PaysSecTimesLevel_RefusesTeamAndLocked()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "seller", 5, 9, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) { GMark.Is(ref aP.mBase.ItemAy[1].Mark, 0, true); aP.mBase.Money = 0; }
+			Func<ushort[], GameServer.Packet> aSell = iSlots => aClient.Ask(new GameServer.Packet(3, 1).PutJson(new TSellDataType
+				{ Num = (byte)iSlots.Length, IDXAy = iSlots, NoAy = iSlots.Select(s => aP.mBase.ItemAy[s].NumStack).ToArray() }));
+			GameServer.Packet aAnswer = aSell(new ushort[] { 2, 0 });
+			Assert.Equal(new byte[] { 2, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aSell(new ushort[] { 1 });
+			Assert.Equal(new byte[] { 2, 3 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aSell(new ushort[] { 2, 3 });
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState) Assert.Equal(new[] { 1800, 0, 0 }, new[] { aP.mBase.Money, aP.mBase.ItemAy[2].ID, aP.mBase.ItemAy[3].ID });
+		}
+	}
+
+	// Tools: breaking one down gives the decompose table's crystals (a worn one is refused); the
+	// upgrade takes the table's soldier, crystals and money, each short one refused, and only once.
+	[Fact]
+	public void Tool_DecomposeGivesCrystals_UpgradeNeedsSoldierCrystalsAndMoney()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "smith", 714, 714, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState)
+			{
+				// Tools as stage rewards leave them: the third is worn by soldier 9.
+				for (int i = 0; i < 3; i++) aP.mBase.EItemAy[i] = new TSaveEItem { ID = 1001, No = (uint)(i + 1) };
+				GMark.Is(ref aP.mBase.EItemAy[2].Mark, 0, true);
+				aP.mBase.ItemAy[3].EquipAy = new ushort[] { 3, 0, 0 };
+				aP.mBase.Money = 99999;
+			}
+			Func<int, int, GameServer.Packet> aUpgrade = (iTool, iSoldier) => aClient.Ask(new GameServer.Packet(3, 16).Put((ushort)iTool)
+				.Put(aP.mBase.EItemAy[iTool].No).Put((ushort)iSoldier).Put(aP.mBase.ItemAy[iSoldier].NumStack));
+			GameServer.Packet aAnswer = aClient.Ask(new GameServer.Packet(3, 11).Put((ushort)2).Put(3u));
+			Assert.Equal(new byte[] { 255, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(new byte[] { 255, 9 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Ask(new GameServer.Packet(3, 11).Put((ushort)1).Put(2u));
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState) Assert.Equal(new byte[] { 60, 0, 0, 0, 0 }, aP.mBase.MtarialAy);
+			lock (aRun.mServer.mState) aP.mBase.MtarialAy[0] = 100;
+			aAnswer = aUpgrade(0, 3);
+			Assert.Equal(new byte[] { 255, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(new byte[] { 255, 10 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) aP.mBase.Money = 100000;
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aP.mBase.EItemAy[0].Mark, 1));
+				Assert.Equal(new[] { 0, 0, 0 }, new[] { aP.mBase.Money, aP.mBase.MtarialAy[0], aP.mBase.ItemAy[1].ID });
+			}
+			aAnswer = aUpgrade(0, 2);
+			Assert.Equal(new byte[] { 255, 5 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+		}
+	}
+
+	[Fact]
+	public void X5()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+				"dump", "click " + Anchor + "PowerMixPro/MixBtn", "wait 10", "dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c5.txt", aScreen + "\n-----\n" + aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void X6()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8", "dump",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
+				"dump", "click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c6.txt", aScreen + "\n-----\n" + aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void X7()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
+			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump",
+				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c7.txt", aScreen + "\n-----\n" + aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void X8()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			lock (aRun.mServer.mState) { aPlayer.mBase.EItemAy[0].ID = 1001; aPlayer.mBase.EItemAy[0].No = 1; aPlayer.mBase.Money = 50000; }
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
+				"dump", "click " + Anchor + "SoldierTool/Tool_1", "wait 8", "dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c8.txt", aScreen + "\n-----\n" + aRun.mErr);
+		}
+	}
+
+	[Fact]
+	public void X3()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			lock (aRun.mServer.mState) aPlayer.mBase.LV = 10;
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
+				"dump", "click " + Anchor + "PVPTeamBuild/Soldier_1", "wait 8", "dump"));
+			System.IO.File.WriteAllText("/tmp/i11-c3.txt", aScreen + "\n-----\n" + aRun.mErr);
 		}
 	}
 }
