@@ -231,7 +231,7 @@ public class GMsgCommon
 		{
 			for (int i = 0; i < GManData.mPlayer.ItemAy.Length; i++)
 			{
-				GManData.mPlayer.ItemAy[i] = new TSaveItem();
+				GManData.mPlayer.ItemAy[i] = new TSaveItem(true);
 			}
 		}
 

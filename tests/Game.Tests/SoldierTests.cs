@@ -130,19 +130,55 @@ public class SoldierTests
 		}
 	}
 
-	// C1: Details shows each soldier's formation (the 9000 + FMT row) and its skills.
+	// C1: Details shows a soldier's formation (monster row 9000 + FMT: its picture, and its name and
+	// text in the box of the formation icon) and its leader skill, for two soldiers.
 	[Fact]
 	public void SoldierInfo_DetailsShowFormationAndSkills()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			MakePlayer(aRun, 5, 9);
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8",
-				"dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c1.txt", aScreen + "\n-----\n" + aRun.mErr);
+			Func<string, string[]> aDetails = iIcon => new[] { "click " + Anchor + "SoldierList/Frame/Grid/" + iIcon, "wait 5",
+				"click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8", "click " + Anchor + "SoldierInfoList/mFormationSkillPic", "wait 2",
+				"dump " + Anchor + "SoldierInfoList", "dump " + Anchor + "InfoBox" };
+			string aScreen = aRun.Play(ToSoldierMenu(new[] { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8" }
+				.Concat(aDetails("0002_253_4294967293_253_Soldier")).Concat(new[] { cBack, "wait 5" }).Concat(aDetails("0002_252_4294967292_252_Soldier")).ToArray()));
+			Save("c1", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			string aInfo = Anchor + "SoldierInfoList/";
+			foreach (string[] aSoldier in new[] { new[] { "Liu Bei", "Benevolent lord", "9001", "Crane wing" }, new[] { "Sun Quan", "Lord of the river", "9002", "Fish scale" } })
+			{
+				Assert.Contains(aInfo + "TitleInfo/Word_Name text=\"<color=#000000>" + aSoldier[0] + "</color>\"", aScreen);
+				Assert.Contains(aInfo + "LeaderSkill/Word_Skill text=\"" + aSoldier[1] + "\"", aScreen);
+				Assert.Contains(aInfo + "FormationPic/SoldierFrame_1/Soldier sprite=Soldier_" + aSoldier[2], aScreen);
+				Assert.Contains(aSoldier[3] + ":", aScreen);
+			}
+		}
+	}
+
+	// C7: bulk sell picks the 4-star soldiers by their checkbox, leaving out the leader (in a team)
+	// and a locked one, and sells them for SEC x Lv each.
+	[Fact]
+	public void LargeSell_PicksByCheckbox_LeavesTeamAndLockedOut()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
+			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump " + Anchor + "LargeSell",
+				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump " + Anchor + "SoldierList",
+				"click " + Anchor + "SoldierList/SoldierSell/OkBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 8",
+				"dump " + Anchor + "InfoBox"));
+			Save("c7", aRun, aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "LargeSell/Checkbox_4/Word text=\"4 stars\"", aScreen);
+			Assert.Contains(Anchor + "SoldierList/SoldierSell/Word_Select_Num text=\"1800\"", aScreen);
+			Assert.DoesNotContain("Grid/0002_253_4294967293_253_Soldier", aScreen);
+			Assert.Contains("Sell 2 soldiers for 1800 coins?", aScreen);
+			Assert.Contains("The soldiers were sold.", aScreen);
+			lock (aRun.mServer.mState)
+				Assert.Equal(new[] { 1, 5, 0, 0, 2, 2800 }, new[] { aPlayer.mBase.ItemAy[0].ID, aPlayer.mBase.ItemAy[1].ID, aPlayer.mBase.ItemAy[2].ID,
+					aPlayer.mBase.ItemAy[3].ID, aPlayer.mBase.ItemAy[4].ID, aPlayer.mBase.Money });
 		}
 	}
 
@@ -262,61 +298,39 @@ public class SoldierTests
 		}
 	}
 
+
+	// Back in from the login menu on the same device, to the soldier menu.
+	static readonly string[] cRelogin = { "wait 20", "click " + Anchor + "Reminder/CancelBtn", "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn",
+		"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" };
+	const string cBack = "click " + Anchor + "MainMenu_1/MainUi_Title/BackBtn";
+
+	static void Save(string iName, GameRun iRun, string iScreen) { System.IO.File.WriteAllText("/tmp/i11-" + iName + ".txt", iScreen + "\n-----\n" + iRun.mErr); }
+
+	// C5: evolving Liu Bei into his next form (PID) is refused with the code's text while money is
+	// short; with enough money (after a new login) he evolves, eating the material the form names, and
+	// his info shows the new form.
 	[Fact]
-	public void X5()
+	public void Evolution_RefusedWithoutMoney_ThenEvolves()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
-			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
-				"dump", "click " + Anchor + "PowerMixPro/MixBtn", "wait 10", "dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c5.txt", aScreen + "\n-----\n" + aRun.mErr);
-		}
-	}
-
-	[Fact]
-	public void X6()
-	{
-		using (GameRun aRun = new GameRun())
-		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2);
-			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8", "dump",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
-				"dump", "click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c6.txt", aScreen + "\n-----\n" + aRun.mErr);
-		}
-	}
-
-	[Fact]
-	public void X7()
-	{
-		using (GameRun aRun = new GameRun())
-		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
-			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump",
-				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c7.txt", aScreen + "\n-----\n" + aRun.mErr);
-		}
-	}
-
-	[Fact]
-	public void X8()
-	{
-		using (GameRun aRun = new GameRun())
-		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
-			lock (aRun.mServer.mState) { aPlayer.mBase.EItemAy[0].ID = 1001; aPlayer.mBase.EItemAy[0].No = 1; aPlayer.mBase.Money = 50000; }
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
-				"dump", "click " + Anchor + "SoldierTool/Tool_1", "wait 8", "dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c8.txt", aScreen + "\n-----\n" + aRun.mErr);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 27999;
+			string aIcon = "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier";
+			string[] aEvolve = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", aIcon, "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+				"dump " + Anchor + "PowerMixPro", "click " + Anchor + "PowerMixPro/MixBtn" };
+			string aScreen = aRun.Play(ToSoldierMenu(aEvolve.Concat(new[] { "wait 3", "dump " + Anchor + "InfoBox" }).ToArray()));
+			Assert.Contains(Anchor + "PowerMixPro/SoldierAfter/SoldierFrame_1/Soldier sprite=Soldier_6", aScreen);
+			Assert.Contains(Anchor + "PowerMixPro/SoldierSubIcon_0/SoldierFrame_1/Soldier sprite=Soldier_9", aScreen);
+			Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Not enough coins.</color>\"", aScreen);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 28000;
+			aScreen = aRun.Play(cRelogin.Concat(aEvolve).Concat(new[] { "wait 15", "click " + Anchor + "MixAnimation", "wait 2", "click " + Anchor + "MixAnimation",
+				"wait 5", "dump " + Anchor + "SoldierList", aIcon, "wait 5", "dump " + Anchor + "SoldierInfo" }).ToArray());
+			Save("c5", aRun, aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_6", aScreen);
+			Assert.Contains("Liu Bei, Lord of Shu", aScreen);
+			lock (aRun.mServer.mState) Assert.Equal(new[] { 6, 1, 0, 0 }, new[] { aPlayer.mBase.ItemAy[1].ID, aPlayer.mBase.ItemAy[1].Lv, aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.Money });
 		}
 	}
 
@@ -328,8 +342,51 @@ public class SoldierTests
 			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.LV = 10;
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
-				"dump", "click " + Anchor + "PVPTeamBuild/Soldier_1", "wait 8", "dump"));
-			System.IO.File.WriteAllText("/tmp/i11-c3.txt", aScreen + "\n-----\n" + aRun.mErr);
+				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5",
+				"dump " + Anchor + "PVPTeamBuild", cBack, "wait 5", "dump"));
+			aScreen += aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
+			Save("c3", aRun, aScreen);
 		}
 	}
+
+	[Fact]
+	public void X8()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 714);
+			lock (aRun.mServer.mState)
+			{
+				for (int i = 0; i < 2; i++) { aPlayer.mBase.EItemAy[i].ID = 1001; aPlayer.mBase.EItemAy[i].No = (uint)(i + 1); }
+				aPlayer.mBase.Money = 200000;
+				aPlayer.mBase.MtarialAy[0] = 50;
+			}
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
+				"click " + Anchor + "SoldierTool/Tool_1", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump",
+				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump", cBack, "wait 5", cBack, "wait 5", cBack, "wait 5", "dump",
+				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 5", "dump"));
+			Save("c8", aRun, aScreen);
+		}
+	}
+
+	[Fact]
+	public void X6()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
+				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8",
+				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
+				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1", "dump " + Anchor + "SoldierList",
+				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15", "dump"));
+			Save("c6", aRun, aScreen);
+		}
+	}
+
 }
