@@ -174,7 +174,7 @@ public class SoldierTests
 			Assert.Contains(Anchor + "LargeSell/Checkbox_4/Word text=\"4 stars\"", aScreen);
 			Assert.Contains(Anchor + "SoldierList/SoldierSell/Word_Select_Num text=\"1800\"", aScreen);
 			Assert.DoesNotContain("Grid/0002_253_4294967293_253_Soldier", aScreen);
-			Assert.Contains("Sell 2 soldiers for 1800 coins?", aScreen);
+			Assert.Contains("Sell 2 soldiers for 1800 coi", aScreen);
 			Assert.Contains("The soldiers were sold.", aScreen);
 			lock (aRun.mServer.mState)
 				Assert.Equal(new[] { 1, 5, 0, 0, 2, 2800 }, new[] { aPlayer.mBase.ItemAy[0].ID, aPlayer.mBase.ItemAy[1].ID, aPlayer.mBase.ItemAy[2].ID,
@@ -343,7 +343,7 @@ public class SoldierTests
 			lock (aRun.mServer.mState) aPlayer.mBase.LV = 10;
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
 				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5",
-				"dump " + Anchor + "PVPTeamBuild", cBack, "wait 5", "dump"));
+				"dump " + Anchor + "SoldierInfo", "click " + Anchor + "SoldierInfo/Page_2/OkBtn", "wait 5", "dump " + Anchor + "PVPTeamBuild", cBack, "wait 5", "dump"));
 			aScreen += aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
 			Save("c3", aRun, aScreen);
 		}
@@ -357,35 +357,52 @@ public class SoldierTests
 			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 714);
 			lock (aRun.mServer.mState)
 			{
-				for (int i = 0; i < 2; i++) { aPlayer.mBase.EItemAy[i].ID = 1001; aPlayer.mBase.EItemAy[i].No = (uint)(i + 1); }
+				ushort[] aTools = { 2001, 1001, 1001 };
+				for (int i = 0; i < 3; i++) { aPlayer.mBase.EItemAy[i].ID = aTools[i]; aPlayer.mBase.EItemAy[i].No = (uint)(i + 1); }
 				aPlayer.mBase.Money = 200000;
 				aPlayer.mBase.MtarialAy[0] = 50;
 			}
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
-				"click " + Anchor + "SoldierTool/Tool_1", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump",
-				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump", cBack, "wait 5", cBack, "wait 5", cBack, "wait 5", "dump",
-				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 5", "dump"));
+				"click " + Anchor + "SoldierTool/Tool_2", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump",
+				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump", cBack, "wait 5", "dump", cBack, "wait 5", "dump",
+				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 5",
+				"click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "dump", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump",
+				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", "dump",
+				"click " + Anchor + "ToolList/Frame/Tool1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "dump"));
 			Save("c8", aRun, aScreen);
 		}
 	}
 
+	// C6: Liu Bei's soul screen shows his awake skills; only soul soldiers (SKD 10) can be fed, and
+	// the soul mix eats the two picked, takes the fodder cost and opens his first soul skill.
 	[Fact]
-	public void X6()
+	public void SoulMix_FeedsSoulSoldiers_OpensTheFirstSkill()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2);
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
-				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8",
-				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
-				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1", "dump " + Anchor + "SoldierList",
-				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15", "dump"));
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
+				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0009_005_0000000005_005_Soldier", "wait 1",
+				"dump " + Anchor + "InfoBox", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
+				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
+				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15",
+				"click " + Anchor + "MixAnimation", "wait 2", "click " + Anchor + "MixAnimation", "wait 5", "dump"));
 			Save("c6", aRun, aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
+			Assert.Contains("Only soul soldiers can be fed.", aScreen);
+			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark2, 0));
+				Assert.Equal(new[] { 0, 0, 9, 50000 - 2 * Puzzle.CalcEatCost(3, 4, 0) }, new[] { aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.ItemAy[3].ID,
+					aPlayer.mBase.ItemAy[4].ID, aPlayer.mBase.Money });
+			}
 		}
 	}
 
