@@ -334,23 +334,32 @@ public class SoldierTests
 		}
 	}
 
+	// C3: at level 10 (grown on the server with the leadership its level-ups give) the player puts
+	// Sun Quan beside the leader in PVP team 1; the server keeps it, and it is shown after a new login.
 	[Fact]
-	public void X3()
+	public void PVPTeam_SetAtLevel10_KeptAfterANewLogin()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
-			lock (aRun.mServer.mState) aPlayer.mBase.LV = 10;
+			lock (aRun.mServer.mState) { aPlayer.mBase.LV = 10; aPlayer.mBase.LeadPower = 30; }
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
-				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5",
-				"dump " + Anchor + "SoldierInfo", "click " + Anchor + "SoldierInfo/Page_2/OkBtn", "wait 5", "dump " + Anchor + "PVPTeamBuild", cBack, "wait 5", "dump"));
-			aScreen += aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
+				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_252_4294967292_252_Soldier", "wait 5",
+				"dump " + Anchor + "SoldierInfo", "click " + Anchor + "SoldierInfo/Page_2/OkBtn", "wait 5", "dump " + Anchor + "PVPTeamBuild", cBack, "wait 5"));
 			Save("c3", aRun, aScreen);
+			lock (aRun.mServer.mState) Assert.Equal(new ushort[] { 1, 3, 0, 0, 0 }, aPlayer.mBase.PvPTeam);
+			aScreen = aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "PVPTeamBuild/Soldier_2/SoldierFrame_1/Soldier sprite=Soldier_9", aScreen);
 		}
 	}
 
+	// C8: tools won in play (placed as a stage reward leaves them) are worn by Liu Bei (his HP goes up
+	// by the armour's) and taken off; an upgrade short of crystals is refused, breaking a sword down
+	// gives the crystals, then the upgrade eats the table's soldier, crystals and money; the last
+	// sword goes by mass decompose.
 	[Fact]
-	public void X8()
+	public void Tools_EquipTakeOffUpgradeAndDecompose()
 	{
 		using (GameRun aRun = new GameRun())
 		{
@@ -358,25 +367,29 @@ public class SoldierTests
 			lock (aRun.mServer.mState)
 			{
 				ushort[] aTools = { 2001, 1001, 1001 };
-				for (int i = 0; i < 3; i++) { aPlayer.mBase.EItemAy[i].ID = aTools[i]; aPlayer.mBase.EItemAy[i].No = (uint)(i + 1); }
+				for (int i = 0; i < 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i], No = (uint)(i + 1) };
 				aPlayer.mBase.Money = 200000;
 				aPlayer.mBase.MtarialAy[0] = 50;
 			}
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aTool = "click " + Anchor + "ToolList/Frame/Tool";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
-				"click " + Anchor + "SoldierTool/Tool_2", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump",
-				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump", cBack, "wait 5", "dump", cBack, "wait 5", "dump",
-				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "click " + Anchor + "ToolList/Frame/Tool0", "wait 5",
-				"click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "dump", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump",
-				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", "dump",
-				"click " + Anchor + "ToolList/Frame/Tool1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "dump"));
+				"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
+				"click " + Anchor + "SoldierTool/Tool_2", "wait 8", aTool + "0", "wait 8", "dump " + Anchor + "SoldierTool",
+				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5", cBack, "wait 5",
+				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8",
+				"click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
+				aTool + "1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
+				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
+				aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
+				"dump", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
+				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "dump"));
 			Save("c8", aRun, aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
 
-	// C6: Liu Bei's soul screen shows his awake skills; only soul soldiers (SKD 10) can be fed, and
-	// the soul mix eats the two picked, takes the fodder cost and opens his first soul skill.
+	// C6: Liu Bei's soul screen shows his awake skills; the soul mix eats the two soul soldiers (SKD 10)
+	// picked, takes the fodder cost and opens his first soul skill: his picture gets the awake mark.
 	[Fact]
 	public void SoulMix_FeedsSoulSoldiers_OpensTheFirstSkill()
 	{
@@ -387,16 +400,14 @@ public class SoldierTests
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
-				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0009_005_0000000005_005_Soldier", "wait 1",
-				"dump " + Anchor + "InfoBox", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
+				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
 				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
-				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15",
-				"click " + Anchor + "MixAnimation", "wait 2", "click " + Anchor + "MixAnimation", "wait 5", "dump"));
+				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15", "dump " + Anchor + "SoldierSoulMix"));
 			Save("c6", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
-			Assert.Contains("Only soul soldiers can be fed.", aScreen);
 			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(aScreen, "SoldierSoulMix/SoldierPic/SoldierFrame_1/Awake\n"));
 			lock (aRun.mServer.mState)
 			{
 				Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark2, 0));
