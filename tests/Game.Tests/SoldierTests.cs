@@ -370,6 +370,8 @@ public class SoldierTests
 				for (int i = 0; i < 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i], No = (uint)(i + 1) };
 				aPlayer.mBase.Money = 200000;
 				aPlayer.mBase.MtarialAy[0] = 50;
+				// The upgrade of a 1-star tool takes a forge spirit strengthened once.
+				aPlayer.mBase.ItemAy[2].EMK = 1;
 			}
 			string aTool = "click " + Anchor + "ToolList/Frame/Tool";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
@@ -381,10 +383,22 @@ public class SoldierTests
 				aTool + "1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
 				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
 				aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
-				"dump", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
-				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "dump"));
+				"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
+				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
+				"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox"));
 			Save("c8", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
+			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
+			Assert.Contains("Not enough materials.", aScreen);
+			Assert.Contains("The tool was upgraded.", aScreen);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Tools broken down into cryst").Count);
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
+				Assert.Equal(new[] { 2001, 0, 0, 70, 100000, 0 }, new[] { aPlayer.mBase.EItemAy[0].ID, aPlayer.mBase.EItemAy[1].ID, aPlayer.mBase.EItemAy[2].ID,
+					aPlayer.mBase.MtarialAy[0], aPlayer.mBase.Money, aPlayer.mBase.ItemAy[2].ID });
+			}
 		}
 	}
 
@@ -402,7 +416,8 @@ public class SoldierTests
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
 				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
 				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
-				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 15", "dump " + Anchor + "SoldierSoulMix"));
+				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
+				"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix"));
 			Save("c6", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
