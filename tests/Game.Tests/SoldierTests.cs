@@ -143,7 +143,6 @@ public class SoldierTests
 				"dump " + Anchor + "SoldierInfoList", "dump " + Anchor + "InfoBox" };
 			string aScreen = aRun.Play(ToSoldierMenu(new[] { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8" }
 				.Concat(aDetails("0002_253_4294967293_253_Soldier")).Concat(new[] { cBack, "wait 5" }).Concat(aDetails("0002_252_4294967292_252_Soldier")).ToArray()));
-			Save("c1", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			string aInfo = Anchor + "SoldierInfoList/";
 			foreach (string[] aSoldier in new[] { new[] { "Liu Bei", "Benevolent lord", "9001", "Crane wing" }, new[] { "Sun Quan", "Lord of the river", "9002", "Fish scale" } })
@@ -169,7 +168,6 @@ public class SoldierTests
 				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump " + Anchor + "SoldierList",
 				"click " + Anchor + "SoldierList/SoldierSell/OkBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 8",
 				"dump " + Anchor + "InfoBox"));
-			Save("c7", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "LargeSell/Checkbox_4/Word text=\"4 stars\"", aScreen);
 			Assert.Contains(Anchor + "SoldierList/SoldierSell/Word_Select_Num text=\"1800\"", aScreen);
@@ -304,8 +302,6 @@ public class SoldierTests
 		"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" };
 	const string cBack = "click " + Anchor + "MainMenu_1/MainUi_Title/BackBtn";
 
-	static void Save(string iName, GameRun iRun, string iScreen) { System.IO.File.WriteAllText("/tmp/i11-" + iName + ".txt", iScreen + "\n-----\n" + iRun.mErr); }
-
 	// C5: evolving Liu Bei into his next form (PID) is refused with the code's text while money is
 	// short; with enough money (after a new login) he evolves, eating the material the form names, and
 	// his info shows the new form.
@@ -326,7 +322,6 @@ public class SoldierTests
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 28000;
 			aScreen = aRun.Play(cRelogin.Concat(aEvolve).Concat(new[] { "wait 15", "click " + Anchor + "MixAnimation", "wait 2", "click " + Anchor + "MixAnimation",
 				"wait 5", "dump " + Anchor + "SoldierList", aIcon, "wait 5", "dump " + Anchor + "SoldierInfo" }).ToArray());
-			Save("c5", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_6", aScreen);
 			Assert.Contains("Liu Bei, Lord of Shu", aScreen);
@@ -346,7 +341,6 @@ public class SoldierTests
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
 				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_252_4294967292_252_Soldier", "wait 5",
 				"dump " + Anchor + "SoldierInfo", "click " + Anchor + "SoldierInfo/Page_2/OkBtn", "wait 5", "dump " + Anchor + "PVPTeamBuild", cBack, "wait 5"));
-			Save("c3", aRun, aScreen);
 			lock (aRun.mServer.mState) Assert.Equal(new ushort[] { 1, 3, 0, 0, 0 }, aPlayer.mBase.PvPTeam);
 			aScreen = aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
 			Assert.DoesNotContain("Exception", aRun.mErr);
@@ -386,13 +380,12 @@ public class SoldierTests
 				"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
 				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
 				"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox"));
-			Save("c8", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
 			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
 			Assert.Contains("Not enough materials.", aScreen);
 			Assert.Contains("The tool was upgraded.", aScreen);
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Tools broken down into cryst").Count);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
 			lock (aRun.mServer.mState)
 			{
 				Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
@@ -418,7 +411,6 @@ public class SoldierTests
 				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
 				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
 				"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix"));
-			Save("c6", aRun, aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
 			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
