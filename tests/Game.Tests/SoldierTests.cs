@@ -24,6 +24,59 @@ public class SoldierTests
 		}
 	}
 
+	// A bare client of the run's server, logged in as a player made on it (soldiers as in MakePlayer):
+	// Ask sends one request and returns the answer of the same main/sub.
+	sealed class Client : IDisposable
+	{
+		readonly System.Net.Sockets.TcpClient mTcp;
+		public readonly GameServer.State.Player mPlayer;
+
+		public Client(GameRun iRun, string iLogin, params ushort[] iSoldiers)
+		{
+			GameServer.State aState = iRun.mServer.mState;
+			lock (aState)
+			{
+				mPlayer = aState.CreatePlayer(aState.GetAccount(iLogin, "pw"), new TCreateRole { Name = iLogin, PlayerKind = 1 });
+				foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(mPlayer.mBase, aID, 3);
+			}
+			mTcp = new System.Net.Sockets.TcpClient("127.0.0.1", iRun.mGamePort);
+			Ask(new GameServer.Packet(1, 71).Put(DefineCenter.sBundleVer).Put(iLogin).Put("pw"));
+		}
+
+		public GameServer.Packet Ask(GameServer.Packet iPacket)
+		{
+			System.Net.Sockets.NetworkStream aStream = mTcp.GetStream();
+			byte[] aFrame = iPacket.Frame();
+			aStream.Write(aFrame, 0, aFrame.Length);
+			while (true)
+			{
+				byte[] aHead = Read(aStream, 2);
+				byte[] aBody = Read(aStream, BitConverter.ToUInt16(aHead, 0));
+				if (aBody[0] == iPacket.mMain && aBody[1] == iPacket.mSub) return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
+			}
+		}
+
+		static byte[] Read(System.IO.Stream iStream, int iLen)
+		{
+			byte[] aBuf = new byte[iLen];
+			for (int aGot = 0, n; aGot < iLen; aGot += n)
+				if ((n = iStream.Read(aBuf, aGot, iLen - aGot)) <= 0) throw new System.IO.EndOfStreamException();
+			return aBuf;
+		}
+
+		// The mix request of a main soldier and its materials (slots), as the client sends it.
+		public GameServer.Packet Mix(byte iMain, byte iSub, int iSlot, params int[] iSubs)
+		{
+			GameServer.Packet aPacket = new GameServer.Packet(iMain, iSub);
+			if (iSub == 14) aPacket.Put((byte)0);
+			aPacket.Put((ushort)iSlot).Put(mPlayer.mBase.ItemAy[iSlot].NumStack).Put((byte)iSubs.Length);
+			foreach (int s in iSubs) aPacket.Put((ushort)s).Put(mPlayer.mBase.ItemAy[s].NumStack);
+			return Ask(aPacket);
+		}
+
+		public void Dispose() { mTcp.Close(); }
+	}
+
 	// From the start to the soldier menu: the device's account is registered, the server chosen, the
 	// welcome box closed and the lobby's soldier button pressed.
 	static string[] ToSoldierMenu(params string[] iThen)
@@ -76,4 +129,299 @@ public class SoldierTests
 			Assert.Contains(Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_5", aScreen);
 		}
 	}
+
+	// C1: Details shows a soldier's formation (monster row 9000 + FMT: its picture, and its name and
+	// text in the box of the formation icon) and its leader skill, for two soldiers.
+	[Fact]
+	public void SoldierInfo_DetailsShowFormationAndSkills()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			MakePlayer(aRun, 5, 9);
+			Func<string, string[]> aDetails = iIcon => new[] { "click " + Anchor + "SoldierList/Frame/Grid/" + iIcon, "wait 5",
+				"click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8", "click " + Anchor + "SoldierInfoList/mFormationSkillPic", "wait 2",
+				"dump " + Anchor + "SoldierInfoList", "dump " + Anchor + "InfoBox" };
+			string aScreen = aRun.Play(ToSoldierMenu(new[] { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8" }
+				.Concat(aDetails("0002_253_4294967293_253_Soldier")).Concat(new[] { cBack, "wait 5" }).Concat(aDetails("0002_252_4294967292_252_Soldier")).ToArray()));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			string aInfo = Anchor + "SoldierInfoList/";
+			foreach (string[] aSoldier in new[] { new[] { "Liu Bei", "Benevolent lord", "9001", "Crane wing" }, new[] { "Sun Quan", "Lord of the river", "9002", "Fish scale" } })
+			{
+				Assert.Contains(aInfo + "TitleInfo/Word_Name text=\"<color=#000000>" + aSoldier[0] + "</color>\"", aScreen);
+				Assert.Contains(aInfo + "LeaderSkill/Word_Skill text=\"" + aSoldier[1] + "\"", aScreen);
+				Assert.Contains(aInfo + "FormationPic/SoldierFrame_1/Soldier sprite=Soldier_" + aSoldier[2], aScreen);
+				Assert.Contains(aSoldier[3] + ":", aScreen);
+			}
+		}
+	}
+
+	// C7: bulk sell picks the 4-star soldiers by their checkbox, leaving out the leader (in a team)
+	// and a locked one, and sells them for SEC x Lv each.
+	[Fact]
+	public void LargeSell_PicksByCheckbox_LeavesTeamAndLockedOut()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
+			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump " + Anchor + "LargeSell",
+				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump " + Anchor + "SoldierList",
+				"click " + Anchor + "SoldierList/SoldierSell/OkBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 8",
+				"dump " + Anchor + "InfoBox"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "LargeSell/Checkbox_4/Word text=\"4 stars\"", aScreen);
+			Assert.Contains(Anchor + "SoldierList/SoldierSell/Word_Select_Num text=\"1800\"", aScreen);
+			Assert.DoesNotContain("Grid/0002_253_4294967293_253_Soldier", aScreen);
+			Assert.Contains("Sell 2 soldiers for 1800 coi", aScreen);
+			Assert.Contains("The soldiers were sold.", aScreen);
+			lock (aRun.mServer.mState)
+				Assert.Equal(new[] { 1, 5, 0, 0, 2, 2800 }, new[] { aPlayer.mBase.ItemAy[0].ID, aPlayer.mBase.ItemAy[1].ID, aPlayer.mBase.ItemAy[2].ID,
+					aPlayer.mBase.ItemAy[3].ID, aPlayer.mBase.ItemAy[4].ID, aPlayer.mBase.Money });
+		}
+	}
+
+	// Power mix: the material's experience and the fodder cost by the game's formulas; short of
+	// money is refused and nothing is eaten.
+	[Fact]
+	public void PowerMix_GivesTheEatenExperience_ForTheFodderCost()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "mixer", 5, 9, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) aP.mBase.Money = 1000;
+			GameServer.Packet aAnswer = aClient.Mix(3, 14, 1, 2);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.Equal((uint)Puzzle.CalcEatExperience(3, 200, true, 0), aP.mBase.ItemAy[1].Experience);
+				Assert.Equal(1000 - Puzzle.CalcEatCost(3, 4, 0), aP.mBase.Money);
+				Assert.Equal(0, aP.mBase.ItemAy[2].ID);
+				aP.mBase.Money = Puzzle.CalcEatCost(3, 4, 0) - 1;
+			}
+			aAnswer = aClient.Mix(3, 14, 1, 3);
+			Assert.Equal(new byte[] { 255, 6 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) Assert.Equal(9, aP.mBase.ItemAy[3].ID);
+		}
+	}
+
+	// Evolution: the next form's materials (UIDAy) and STAR x 100 x MLLV money are needed; then the
+	// soldier becomes the next form at Lv 1 and the material is eaten.
+	[Fact]
+	public void Evolution_ChecksMoneyAndMaterials()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "evolver", 5, 9, 1))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) aP.mBase.Money = 27999;
+			GameServer.Packet aAnswer = aClient.Mix(3, 7, 1, 2);
+			Assert.Equal(new byte[] { 255, 6 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) aP.mBase.Money = 28000;
+			aAnswer = aClient.Mix(3, 7, 1, 3);
+			Assert.Equal(new byte[] { 255, 8 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Mix(3, 7, 2);
+			Assert.Equal(new byte[] { 255, 5 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Mix(3, 7, 1, 2);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.Equal(new[] { 6, 1, 0, 0 }, new[] { aP.mBase.ItemAy[1].ID, aP.mBase.ItemAy[1].Lv, aP.mBase.ItemAy[2].ID, aP.mBase.Money });
+			}
+		}
+	}
+
+	// Selling: each soldier pays SEC x Lv; one in a team or locked is refused and nothing is sold.
+	[Fact]
+	public void Sell_PaysSecTimesLevel_RefusesTeamAndLocked()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "seller", 5, 9, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState) { GMark.Is(ref aP.mBase.ItemAy[1].Mark, 0, true); aP.mBase.Money = 0; }
+			Func<ushort[], GameServer.Packet> aSell = iSlots => aClient.Ask(new GameServer.Packet(3, 1).PutJson(new TSellDataType
+				{ Num = (byte)iSlots.Length, IDXAy = iSlots, NoAy = iSlots.Select(s => aP.mBase.ItemAy[s].NumStack).ToArray() }));
+			GameServer.Packet aAnswer = aSell(new ushort[] { 2, 0 });
+			Assert.Equal(new byte[] { 2, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aSell(new ushort[] { 1 });
+			Assert.Equal(new byte[] { 2, 3 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aSell(new ushort[] { 2, 3 });
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState) Assert.Equal(new[] { 1800, 0, 0 }, new[] { aP.mBase.Money, aP.mBase.ItemAy[2].ID, aP.mBase.ItemAy[3].ID });
+		}
+	}
+
+	// Tools: breaking one down gives the decompose table's crystals (a worn one is refused); the
+	// upgrade takes the table's soldier, crystals and money, each short one refused, and only once.
+	[Fact]
+	public void Tool_DecomposeGivesCrystals_UpgradeNeedsSoldierCrystalsAndMoney()
+	{
+		using (GameRun aRun = new GameRun(true))
+		using (Client aClient = new Client(aRun, "smith", 714, 714, 9))
+		{
+			GameServer.State.Player aP = aClient.mPlayer;
+			lock (aRun.mServer.mState)
+			{
+				// Tools as stage rewards leave them: the third is worn by soldier 9.
+				for (int i = 0; i < 3; i++) aP.mBase.EItemAy[i] = new TSaveEItem { ID = 1001, No = (uint)(i + 1) };
+				GMark.Is(ref aP.mBase.EItemAy[2].Mark, 0, true);
+				aP.mBase.ItemAy[3].EquipAy = new ushort[] { 3, 0, 0 };
+				aP.mBase.Money = 99999;
+			}
+			Func<int, int, GameServer.Packet> aUpgrade = (iTool, iSoldier) => aClient.Ask(new GameServer.Packet(3, 16).Put((ushort)iTool)
+				.Put(aP.mBase.EItemAy[iTool].No).Put((ushort)iSoldier).Put(aP.mBase.ItemAy[iSoldier].NumStack));
+			GameServer.Packet aAnswer = aClient.Ask(new GameServer.Packet(3, 11).Put((ushort)2).Put(3u));
+			Assert.Equal(new byte[] { 255, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(new byte[] { 255, 9 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aClient.Ask(new GameServer.Packet(3, 11).Put((ushort)1).Put(2u));
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState) Assert.Equal(new byte[] { 60, 0, 0, 0, 0 }, aP.mBase.MtarialAy);
+			lock (aRun.mServer.mState) aP.mBase.MtarialAy[0] = 100;
+			aAnswer = aUpgrade(0, 3);
+			Assert.Equal(new byte[] { 255, 2 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(new byte[] { 255, 10 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+			lock (aRun.mServer.mState) aP.mBase.Money = 100000;
+			aAnswer = aUpgrade(0, 1);
+			Assert.Equal(1, aAnswer.Byte());
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aP.mBase.EItemAy[0].Mark, 1));
+				Assert.Equal(new[] { 0, 0, 0 }, new[] { aP.mBase.Money, aP.mBase.MtarialAy[0], aP.mBase.ItemAy[1].ID });
+			}
+			aAnswer = aUpgrade(0, 2);
+			Assert.Equal(new byte[] { 255, 5 }, new[] { aAnswer.Byte(), aAnswer.Byte() });
+		}
+	}
+
+
+	// Back in from the login menu on the same device, to the soldier menu.
+	static readonly string[] cRelogin = { "wait 20", "click " + Anchor + "Reminder/CancelBtn", "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn",
+		"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" };
+	const string cBack = "click " + Anchor + "MainMenu_1/MainUi_Title/BackBtn";
+
+	// C5: evolving Liu Bei into his next form (PID) is refused with the code's text while money is
+	// short; with enough money (after a new login) he evolves, eating the material the form names, and
+	// his info shows the new form.
+	[Fact]
+	public void Evolution_RefusedWithoutMoney_ThenEvolves()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 27999;
+			string aIcon = "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier";
+			string[] aEvolve = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", aIcon, "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+				"dump " + Anchor + "PowerMixPro", "click " + Anchor + "PowerMixPro/MixBtn" };
+			string aScreen = aRun.Play(ToSoldierMenu(aEvolve.Concat(new[] { "wait 3", "dump " + Anchor + "InfoBox" }).ToArray()));
+			Assert.Contains(Anchor + "PowerMixPro/SoldierAfter/SoldierFrame_1/Soldier sprite=Soldier_6", aScreen);
+			Assert.Contains(Anchor + "PowerMixPro/SoldierSubIcon_0/SoldierFrame_1/Soldier sprite=Soldier_9", aScreen);
+			Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Not enough coins.</color>\"", aScreen);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 28000;
+			aScreen = aRun.Play(cRelogin.Concat(aEvolve).Concat(new[] { "wait 15", "click " + Anchor + "MixAnimation", "wait 2", "click " + Anchor + "MixAnimation",
+				"wait 5", "dump " + Anchor + "SoldierList", aIcon, "wait 5", "dump " + Anchor + "SoldierInfo" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_6", aScreen);
+			Assert.Contains("Liu Bei, Lord of Shu", aScreen);
+			lock (aRun.mServer.mState) Assert.Equal(new[] { 6, 1, 0, 0 }, new[] { aPlayer.mBase.ItemAy[1].ID, aPlayer.mBase.ItemAy[1].Lv, aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.Money });
+		}
+	}
+
+	// C3: at level 10 (grown on the server with the leadership its level-ups give) the player puts
+	// Sun Quan beside the leader in PVP team 1; the server keeps it, and it is shown after a new login.
+	[Fact]
+	public void PVPTeam_SetAtLevel10_KeptAfterANewLogin()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			lock (aRun.mServer.mState) { aPlayer.mBase.LV = 10; aPlayer.mBase.LeadPower = 30; }
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
+				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_252_4294967292_252_Soldier", "wait 5",
+				"dump " + Anchor + "SoldierInfo", "click " + Anchor + "SoldierInfo/Page_2/OkBtn", "wait 5", "dump " + Anchor + "PVPTeamBuild", cBack, "wait 5"));
+			lock (aRun.mServer.mState) Assert.Equal(new ushort[] { 1, 3, 0, 0, 0 }, aPlayer.mBase.PvPTeam);
+			aScreen = aRun.Play(cRelogin.Concat(new[] { "click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8", "dump " + Anchor + "PVPTeamBuild" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "PVPTeamBuild/Soldier_2/SoldierFrame_1/Soldier sprite=Soldier_9", aScreen);
+		}
+	}
+
+	// C8: tools won in play (placed as a stage reward leaves them) are worn by Liu Bei (his HP goes up
+	// by the armour's) and taken off; an upgrade short of crystals is refused, breaking a sword down
+	// gives the crystals, then the upgrade eats the table's soldier, crystals and money; the last
+	// sword goes by mass decompose.
+	[Fact]
+	public void Tools_EquipTakeOffUpgradeAndDecompose()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 714);
+			lock (aRun.mServer.mState)
+			{
+				ushort[] aTools = { 2001, 1001, 1001 };
+				for (int i = 0; i < 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i], No = (uint)(i + 1) };
+				aPlayer.mBase.Money = 200000;
+				aPlayer.mBase.MtarialAy[0] = 50;
+				// The upgrade of a 1-star tool takes a forge spirit strengthened once.
+				aPlayer.mBase.ItemAy[2].EMK = 1;
+			}
+			string aTool = "click " + Anchor + "ToolList/Frame/Tool";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+				"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
+				"click " + Anchor + "SoldierTool/Tool_2", "wait 8", aTool + "0", "wait 8", "dump " + Anchor + "SoldierTool",
+				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5", cBack, "wait 5",
+				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8",
+				"click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
+				aTool + "1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
+				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
+				aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
+				"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
+				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
+				"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
+			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
+			Assert.Contains("Not enough materials.", aScreen);
+			Assert.Contains("The tool was upgraded.", aScreen);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
+				Assert.Equal(new[] { 2001, 0, 0, 70, 100000, 0 }, new[] { aPlayer.mBase.EItemAy[0].ID, aPlayer.mBase.EItemAy[1].ID, aPlayer.mBase.EItemAy[2].ID,
+					aPlayer.mBase.MtarialAy[0], aPlayer.mBase.Money, aPlayer.mBase.ItemAy[2].ID });
+			}
+		}
+	}
+
+	// C6: Liu Bei's soul screen shows his awake skills; the soul mix eats the two soul soldiers (SKD 10)
+	// picked, takes the fodder cost and opens his first soul skill: his picture gets the awake mark.
+	[Fact]
+	public void SoulMix_FeedsSoulSoldiers_OpensTheFirstSkill()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2, 9);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			string aGrid = Anchor + "SoldierList/Frame/Grid/";
+			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
+				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
+				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
+				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
+				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
+				"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
+			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(aScreen, "SoldierSoulMix/SoldierPic/SoldierFrame_1/Awake\n"));
+			lock (aRun.mServer.mState)
+			{
+				Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark2, 0));
+				Assert.Equal(new[] { 0, 0, 9, 50000 - 2 * Puzzle.CalcEatCost(3, 4, 0) }, new[] { aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.ItemAy[3].ID,
+					aPlayer.mBase.ItemAy[4].ID, aPlayer.mBase.Money });
+			}
+		}
+	}
+
 }
