@@ -28,7 +28,11 @@ public class Host
 
 		GameObject aUIRoot = new GameObject("UIRoot");
 		GameObject aUICamera = Child(aUIRoot, "Camera");
-		aUICamera.AddComponent<Camera>();
+		Camera aUIView = aUICamera.AddComponent<Camera>();
+		aUIView.orthographic = true;
+		aUIView.orthographicSize = 1f;
+		aUIView.nearClipPlane = -10f;
+		aUIView.farClipPlane = 10f;
 		aUICamera.AddComponent<UICamera>();
 		Child(aUICamera, "Anchor");
 		aUIRoot.transform.localScale = Vector3.one * (2f / 960f);
@@ -69,6 +73,14 @@ public class Host
 		for (int i = 0, n = (int)Math.Ceiling(iSeconds * 30); i < n && !EngineHost.QuitRequested; i++) Frame(iPaced);
 	}
 
+	// The camera that shows an object: the first one up its parents (a UI camera), else the main camera.
+	static Camera CameraOf(GameObject iGO)
+	{
+		for (Transform t = iGO.transform; t != null; t = t.parent)
+			foreach (Camera c in t.gameObject.GetComponents<Camera>()) return c;
+		return Camera.main;
+	}
+
 	GameObject Find(string iPath)
 	{
 		GameObject aGO = EngineHost.FindByPath(iPath);
@@ -96,19 +108,34 @@ public class Host
 			break;
 		case "drag":
 		{
+			// drag PATH DX DY [DX DY ...]: the finger moves along each leg in turn
 			string[] aPart = aRest.Split(' ');
-			if (aPart.Length < 3 || (aGO = Find(string.Join(" ", aPart, 0, aPart.Length - 2))) == null) break;
-			Vector2 aDelta = new Vector2(float.Parse(aPart[aPart.Length - 2]), float.Parse(aPart[aPart.Length - 1]));
+			int aNums = 0;
+			while (aNums < aPart.Length - 1 && float.TryParse(aPart[aPart.Length - 1 - aNums], out _)) aNums++;
+			aNums -= aNums % 2;
+			if (aNums < 2 || (aGO = Find(string.Join(" ", aPart, 0, aPart.Length - aNums))) == null) break;
+			Camera aCam = CameraOf(aGO);
+			Vector3 aStart = aCam.WorldToScreenPoint(aGO.transform.position);
+			Vector2 aDelta = Vector2.zero;
+			GameObject aOver = aGO;
 			UICamera.Notify(aGO, "OnPress", true);
-			for (int i = 0; i < 5; i++)
+			for (int l = aPart.Length - aNums; l < aPart.Length; l += 2)
 			{
-				UICamera.Notify(aGO, "OnDrag", aDelta / 5f);
-				Frame(iPaced);
+				Vector2 aLeg = new Vector2(float.Parse(aPart[l]), float.Parse(aPart[l + 1]));
+				for (int i = 0; i < 5; i++)
+				{
+					aDelta += aLeg / 5f;
+					UICamera.Notify(aGO, "OnDrag", aLeg / 5f);
+					// NGUI tells the object the finger comes onto while pressed (OnTouchHover)
+					RaycastHit aOn;
+					if (Physics.Raycast(aCam.ScreenPointToRay(aStart + new Vector3(aDelta.x, aDelta.y, 0)), out aOn) && aOn.collider.gameObject != aOver)
+						UICamera.Notify(aOver = aOn.collider.gameObject, "OnTouchHover", true);
+					Frame(iPaced);
+				}
 			}
 			UICamera.Notify(aGO, "OnPress", false);
-			Vector3 aEnd = Camera.main != null ? Camera.main.WorldToScreenPoint(aGO.transform.position) : Vector3.zero;
 			RaycastHit aHit;
-			if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(aEnd + new Vector3(aDelta.x, aDelta.y, 0)), out aHit))
+			if (Physics.Raycast(aCam.ScreenPointToRay(aStart + new Vector3(aDelta.x, aDelta.y, 0)), out aHit))
 				UICamera.Notify(aHit.collider.gameObject, "OnDrop", aGO);
 			Frame(iPaced);
 			break;

@@ -11,11 +11,22 @@ public struct TBundleDataType
 
 	/// <summary>
 	/// Starts with one user, the loader that asked for the bundle. iSourceObj is GAssetDLoad's
-	/// holder object; the bundle objects need nothing from it here.
+	/// holder object: the atlases a bundle brings are kept under it by name, where the screens
+	/// look them up (SourceBoss/SharingAllPic, Puzzle.2.cs).
 	/// </summary>
 	public TBundleDataType(GameObject iSourceObj, Object[] iBundleAy)
 	{
 		BundleAy = iBundleAy;
 		UseCount = 1;
+		for (int i = 0; iBundleAy != null && i < iBundleAy.Length; i++)
+		{
+			GameObject aObj = iBundleAy[i] as GameObject;
+			if (aObj != null && aObj.GetComponents<UIAtlas>().Length > 0 && iSourceObj.transform.Find(aObj.name) == null)
+			{
+				GameObject aKeep = (GameObject)Object.Instantiate(aObj);
+				aKeep.name = aObj.name;
+				aKeep.transform.parent = iSourceObj.transform;
+			}
+		}
 	}
 }

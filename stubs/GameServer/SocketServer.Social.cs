@@ -257,6 +257,15 @@ namespace GameServer
 			if (aPlayer == null) return;
 			List<State.Player> aOthers = mState.mPlayers.Where(p => p != aPlayer && mState.FriendSlot(aPlayer, p.mBase.ManID) < 0)
 				.OrderByDescending(p => p.mBase.LV).Take(aCount).ToList();
+			// Alone on the server, the stage still needs a helper: a copy of one's own leader with no player
+			// behind it (ManID 0 earns no friendship and offers no friend request on the reward screen).
+			if (aOthers.Count == 0 && aCount > 0)
+			{
+				TFMonsterInfoData aOwn = State.FriendInfo(aPlayer);
+				aOwn.Friend.ManID = 0;
+				iSession.Send(new Packet(11, 55).Put((byte)1).PutJson(aOwn));
+				return;
+			}
 			Packet aPacket = new Packet(11, 55).Put((byte)aOthers.Count);
 			foreach (State.Player p in aOthers) aPacket.PutJson(State.FriendInfo(p));
 			iSession.Send(aPacket);
