@@ -157,11 +157,18 @@ namespace GameServer
 			foreach (GMsgWar.TWarRound aRound in iBattle.mData.DataAy)
 				foreach (GMsgWar.TWarMon aMon in aRound.DataAy)
 				{
-					TFileMMonDataC aRow = State.FindMMon(aMon.ID);
-					aReward.MN += aRow.MN * aFactor;
-					if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
-					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aRow.MID, 1))
-						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aRow.MID, LV = 1 };
+					// a boss group pays for each of its monsters, and its boss is the one captured
+					TFileDMMonsterDataC aGroup = State.DMMonAy.FirstOrDefault(g => g.ID == aMon.ID);
+					TFileMMonDataC[] aRowAy = aGroup.MDataAy == null ? new[] { State.FindMMon(aMon.ID) }
+						: aGroup.MDataAy.Select(m => new TFileMMonDataC { MID = m.MID, MN = m.MN, BMN = m.BMN }).ToArray();
+					foreach (TFileMMonDataC aRow in aRowAy)
+					{
+						aReward.MN += aRow.MN * aFactor;
+						if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
+					}
+					TFileMMonDataC aCaught = aRowAy[(aRowAy.Length - 1) / 2];
+					if (GMark.Is(aMon.MK, 1) && aCaught.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aCaught.MID, 1))
+						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aCaught.MID, LV = 1 };
 				}
 			aReward.EXP = iBattle.mEnergy * 10;
 			iPlayer.mBase.Money += aReward.MN;

@@ -27,6 +27,7 @@ namespace GameServer
 		static Dictionary<int, TFileWarDataC> sWarAy;
 		static Dictionary<int, TFileYYWarDataC> sYYWarAy;
 		static TFileMMonDataC[] sMMonAy;
+		static TFileDMMonsterDataC[] sDMMonAy;
 		static Dictionary<int, TFilePlayerStatusAddC> sLevelAy;
 
 		// A table of the game's bundles (Pad_<bundle>.unity3d/<name>.xml) as the client reads it.
@@ -59,20 +60,33 @@ namespace GameServer
 			get { return sLevelAy ??= LoadTable<TFilePlayerStatusAddC>("SangoGemPlayerStatusAdd", "SangoGemPlayerStatusAdd").GroupBy(l => l.LV).ToDictionary(g => g.Key, g => g.First()); }
 		}
 
+		// The boss groups: a stage's last round is one of them, the boss in its middle.
+		public static TFileDMMonsterDataC[] DMMonAy
+		{
+			get { return sDMMonAy ??= LoadTable<TFileDMMonsterDataC>("SangoGemDMMon", "SangoGemDMMon"); }
+		}
+
 		public static TFileMMonDataC FindMMon(int iID)
 		{
 			return MMonAy.FirstOrDefault(m => m.ID == iID);
 		}
 
 		// The enemies of a stage, per round: one to three map monsters in each of iRounds rounds, the last round
-		// being the monsters whose soldier is the stage's boss (iBoss, when the table has them); each drops a
-		// treasure (mark bit 0) or is captured (bit 1) by chance.
+		// being the boss group whose middle soldier is the stage's boss (iBoss; else the monsters of that soldier);
+		// each drops a treasure (mark bit 0) or is captured (bit 1) by chance.
 		public GMsgWar.TWarData RollStage(int iRounds, int iBoss)
 		{
 			TFileMMonDataC[] aBossAy = MMonAy.Where(m => iBoss != 0 && m.MID == iBoss).ToArray();
+			TFileDMMonsterDataC[] aGroupAy = DMMonAy.Where(g => g.MDataAy != null && g.MDataAy.Length > 0 && g.MDataAy[(g.MDataAy.Length - 1) / 2].MID == iBoss).ToArray();
 			GMsgWar.TWarData aData = new GMsgWar.TWarData { Bonus = 0, DataAy = new GMsgWar.TWarRound[Math.Max(1, iRounds)] };
 			for (int r = 0; r < aData.DataAy.Length; r++)
 			{
+				if (r == aData.DataAy.Length - 1 && aGroupAy.Length > 0)
+				{
+					byte aMark = (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0));
+					aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = (ushort)aGroupAy[mRandom.Next(aGroupAy.Length)].ID, MK = aMark } } };
+					continue;
+				}
 				TFileMMonDataC[] aMonAy = r == aData.DataAy.Length - 1 && aBossAy.Length > 0 ? aBossAy : MMonAy;
 				int aCount = aMonAy.Length == 0 ? 0 : mRandom.Next(1, 4);
 				aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new GMsgWar.TWarMon[aCount] };
