@@ -196,6 +196,10 @@ public class GMsgWar
 		if (RecWarData(ref iMsg, "005_001"))
 		{
 			mIsLubuWar = false;
+			// The tutorial's two stages are played on their fixed boards (PuzzleConst.NoviceTeachTable1/2).
+			bool aTeach = !GMark.Is(GManData.mPlayer.GameMark, 1);
+			MMapChanSys.Self.mTeachTable = aTeach && TFileWar.sNowWarID == 9001 ? ePuzzleTeachTable.One
+				: aTeach && TFileWar.sNowWarID == 9002 ? ePuzzleTeachTable.Two : ePuzzleTeachTable.None;
 			StartWar(ePuzzleMode.PvE);
 		}
 	}

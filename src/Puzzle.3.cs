@@ -505,9 +505,9 @@ public partial class Puzzle : MonoBehaviour
 						if (this.mComboResult[k, j] == i)
 						{
 							PuzzleElement aElementBtn = this.mEleSprite[(int)this.mIndexMap[k, j]];
-							// The element-to-index maps here subtract Bright, so Bright must be
+							// The element-to-index maps here subtract Wood, so Wood must be
 							// the first of the original colours.
-							this.mClearColorAtkRate[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Bright)] = true;
+							this.mClearColorAtkRate[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)] = true;
 							aCnt++;
 							// Both branches do the same thing: the combo jump starts once per
 							// combo, on its second cleared tile.
@@ -522,8 +522,8 @@ public partial class Puzzle : MonoBehaviour
 							{
 								base.StartCoroutine(this.DoJumpCombo(aElementBtn, (byte)i, aElementBtn.mElement));
 							}
-							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Bright)].transform.position = aElementBtn.transform.position + new Vector3(0f, 0f, -1f);
-							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Bright)].Emit();
+							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)].transform.position = aElementBtn.transform.position + new Vector3(0f, 0f, -1f);
+							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)].Emit();
 							if (MMapChanSys.Self.mMode == EMapSangoMode.Auto && !PuzzleConst.IsEleChange && !PuzzleConst.IsCuteEle)
 							{
 								if ((int)this.mComboResultCnt[i] >= PuzzleConst.DelNumChgBigEle)

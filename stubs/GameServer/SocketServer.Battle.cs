@@ -155,20 +155,17 @@ namespace GameServer
 			int aFactor = iBattle.mData.Bonus == 1 ? 2 : 1;
 			int aItem = 0;
 			foreach (GMsgWar.TWarRound aRound in iBattle.mData.DataAy)
-				foreach (GMsgWar.TWarMon aMon in aRound.DataAy)
+				for (int i = 0; i < aRound.DataAy.Length; i++)
 				{
-					// a boss group pays for each of its monsters, and its boss is the one captured
+					// in a boss group's round the i-th place is the group's i-th monster
+					GMsgWar.TWarMon aMon = aRound.DataAy[i];
 					TFileDMMonsterDataC aGroup = State.DMMonAy.FirstOrDefault(g => g.ID == aMon.ID);
-					TFileMMonDataC[] aRowAy = aGroup.MDataAy == null ? new[] { State.FindMMon(aMon.ID) }
-						: aGroup.MDataAy.Select(m => new TFileMMonDataC { MID = m.MID, MN = m.MN, BMN = m.BMN }).ToArray();
-					foreach (TFileMMonDataC aRow in aRowAy)
-					{
-						aReward.MN += aRow.MN * aFactor;
-						if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
-					}
-					TFileMMonDataC aCaught = aRowAy[(aRowAy.Length - 1) / 2];
-					if (GMark.Is(aMon.MK, 1) && aCaught.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aCaught.MID, 1))
-						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aCaught.MID, LV = 1 };
+					TFileMMonDataC aRow = aGroup.MDataAy == null || i >= aGroup.MDataAy.Length ? State.FindMMon(aMon.ID)
+						: new TFileMMonDataC { MID = aGroup.MDataAy[i].MID, MN = aGroup.MDataAy[i].MN, BMN = aGroup.MDataAy[i].BMN };
+					aReward.MN += aRow.MN * aFactor;
+					if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
+					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aRow.MID, 1))
+						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aRow.MID, LV = 1 };
 				}
 			aReward.EXP = iBattle.mEnergy * 10;
 			iPlayer.mBase.Money += aReward.MN;

@@ -83,8 +83,10 @@ namespace GameServer
 			{
 				if (r == aData.DataAy.Length - 1 && aGroupAy.Length > 0)
 				{
-					byte aMark = (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0));
-					aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = (ushort)aGroupAy[mRandom.Next(aGroupAy.Length)].ID, MK = aMark } } };
+					// one place per monster of the group, each naming the group, with its own drop
+					TFileDMMonsterDataC aGroup = aGroupAy[mRandom.Next(aGroupAy.Length)];
+					aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = aGroup.MDataAy.Select(m => new GMsgWar.TWarMon { ID = (ushort)aGroup.ID,
+						MK = (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0)) }).ToArray() };
 					continue;
 				}
 				TFileMMonDataC[] aMonAy = r == aData.DataAy.Length - 1 && aBossAy.Length > 0 ? aBossAy : MMonAy;
