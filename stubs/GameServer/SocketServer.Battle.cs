@@ -48,7 +48,7 @@ namespace GameServer
 		}
 
 		// Why a player may not enter a stage: 3 unknown or locked, 2 energy short, 4 storage full; 1 may enter.
-		static byte CanEnter(TBaseType iBase, int iWarID, int iTimes)
+		public static byte CanEnter(TBaseType iBase, int iWarID, int iTimes)
 		{
 			ushort aEnergy;
 			int aRounds, aBoss;
@@ -149,7 +149,7 @@ namespace GameServer
 		// The reward of a won stage from its rolled enemies' rows: each enemy's coins (MN), treasure coins (BMN)
 		// when it dropped a treasure (twice with the stage bonus), the soldier (MID) of each captured one;
 		// experience ten per energy spent; the next stage opens when the newest one is cleared.
-		static TMissonResultSave PayBattle(State.Player iPlayer, State.Battle iBattle)
+		public static TMissonResultSave PayBattle(State.Player iPlayer, State.Battle iBattle)
 		{
 			TMissonResultSave aReward = new TMissonResultSave { WID = (ushort)iBattle.mWarID, ITAy = new TMissonResultItem[10] };
 			int aFactor = iBattle.mData.Bonus == 1 ? 2 : 1;

@@ -1,0 +1,65 @@
+using System.Linq;
+using Xunit;
+
+public class BattleTests
+{
+	const string A = GameRun.cAnchor;
+
+	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
+
+	// F1: a lone new player goes from the lobby into the first stage (his own leader as helper) and plays its
+	// first round with a drag on the board.
+	[Fact]
+	public void FirstStage_AloneWithADrag()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("stagefirst1", "Stage1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 3", "click " + A + "MainWar/Frame/Frame", "wait 3",
+				"click " + A + "SecondWar/Frame/Frame", "wait 5", "click " + A + "NewbieTeach/FullMask", "wait 3",
+				"dump " + A + "SoldierHelp", "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
+				"click " + A + "NewbieTeach/FullMask", "wait 3", "click " + A + "NewbieTeach/FullMask", "wait 3",
+				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 15", "dump " + A + "NewbieTeach",
+			}));
+			Assert.Contains("SoldierHelp/Frame/Frame/Word_PlayerName text=\"<color=#FFFF99>Stage1</color>\"", aScreen);
+			// the guide's next talk comes once the drag's clears have struck and the enemies have answered
+			Assert.Contains("Word text=\"Your heroes strike when gems of their colour clear.\"", aScreen);
+			Assert.Contains("Send005_001@9001", aRun.mErr);
+		}
+	}
+
+	// Entry: an unknown stage or one not reached yet is refused (3), too little energy too (2).
+	[Fact]
+	public void StageEntry_Checks()
+	{
+		GameServer.State aState = new GameServer.State();
+		TBaseType aBase = aState.CreatePlayer(aState.GetAccount("entry1", "pw"), new TCreateRole { Name = "Entry1", PlayerKind = 2 }).mBase;
+		GMark.Is(ref aBase.GameMark, 1, true);
+		Assert.Equal(1, GameServer.SocketServer.CanEnter(aBase, 101, 1));
+		Assert.Equal(3, GameServer.SocketServer.CanEnter(aBase, 102, 1));
+		Assert.Equal(3, GameServer.SocketServer.CanEnter(aBase, 99999, 1));
+		aBase.Energy = 4;
+		Assert.Equal(2, GameServer.SocketServer.CanEnter(aBase, 101, 1));
+	}
+
+	// Reward: coins of each monster from its table row (the boss round's places are its group's monsters),
+	// treasure coins where one dropped, the captured boss as a soldier, experience by energy, the next stage.
+	[Fact]
+	public void Reward_FromTheTables()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount("reward1", "pw"), new TCreateRole { Name = "Reward1", PlayerKind = 2 });
+		GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new[] {
+			new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = 2, MK = 1 } } },
+			new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = 1001 }, new GMsgWar.TWarMon { ID = 1001, MK = 2 }, new GMsgWar.TWarMon { ID = 1001 } } } } };
+		var aMoney = aPlayer.mBase.Money;
+		TMissonResultSave aReward = GameServer.SocketServer.PayBattle(aPlayer, new GameServer.State.Battle { mWarID = 101, mEnergy = 5, mData = aData });
+		// MMon 2: 10 + treasure 30; group 1001: 10 + 40 + 10
+		Assert.Equal(100, aReward.MN);
+		Assert.Equal(aMoney + 100, aPlayer.mBase.Money);
+		Assert.Equal(50, aReward.EXP);
+		Assert.Equal(1, aReward.ITAy[0].ID);
+		Assert.Equal(1, aPlayer.mBase.ItemAy.Count(i => i.ID == 1));
+		Assert.Equal(102, aPlayer.mBase.NFID);
+	}
+}
