@@ -7,8 +7,8 @@ using System.Xml.Serialization;
 /// <summary>
 /// Saves and loads T as XML (XmlSerializer, UTF-8). Files go to
 /// {CSystem.cSavePath}/{XmlSaveLoadSet.mPath}/, by kind into a sub folder named after the kind
-/// (InDataPath straight into CSystem.cSavePath). A missing file loads as a new T for a class, else as
-/// default(T) (null for arrays, zeros for structs); one that cannot be read as default(T).
+/// (InDataPath straight into CSystem.cSavePath). A file that is missing or cannot be read loads as
+/// default(T): null for arrays, lists and classes, zeros for structs.
 /// </summary>
 public static class XmlSaveLoad<T>
 {
@@ -71,8 +71,7 @@ public static class XmlSaveLoad<T>
 	{
 		if (!File.Exists(iPath))
 		{
-			// A settings class not saved yet starts from its defaults (MMainUI.Init sets one before loading it).
-			return typeof(T).IsClass && !typeof(T).IsArray && typeof(T).GetConstructor(Type.EmptyTypes) != null ? (T)Activator.CreateInstance(typeof(T)) : default(T);
+			return default(T);
 		}
 		try
 		{
