@@ -45,7 +45,14 @@ public static class XmlSaveLoad<T>
 
 	public static T LoadXml(EXMLKind iKind, string iFileName, int iSlot)
 	{
-		return LoadFile(KindPath(iKind, iFileName, iSlot));
+		// A player's settings class not saved yet starts from its defaults (MMainUI.Init sets one
+		// before loading it, MChatUI counts its list).
+		string aPath = KindPath(iKind, iFileName, iSlot);
+		if (!File.Exists(aPath) && typeof(T).IsClass && !typeof(T).IsArray && typeof(T).GetConstructor(Type.EmptyTypes) != null)
+		{
+			return (T)Activator.CreateInstance(typeof(T));
+		}
+		return LoadFile(aPath);
 	}
 
 	public static void SaveXML(string iFileName, T iData)
