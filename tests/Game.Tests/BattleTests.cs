@@ -7,8 +7,8 @@ public class BattleTests
 
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
-	// F1: a lone new player goes from the lobby into the first stage (his own leader as helper) and plays its
-	// first round with a drag on the board.
+	// F1: a lone new player goes from the lobby into the first stage (his own leader as helper), wins it with a
+	// drag on the board and is back in the lobby.
 	[Fact]
 	public void FirstStage_AloneWithADrag()
 	{
@@ -19,12 +19,12 @@ public class BattleTests
 				"click " + A + "SecondWar/Frame/Frame", "wait 5", "click " + A + "NewbieTeach/FullMask", "wait 3",
 				"dump " + A + "SoldierHelp", "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
 				"click " + A + "NewbieTeach/FullMask", "wait 3", "click " + A + "NewbieTeach/FullMask", "wait 3",
-				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 15", "dump " + A + "NewbieTeach",
+				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 40", "dump " + A + "MainMenu_1/MainUi_Down",
 			}));
 			Assert.Contains("SoldierHelp/Frame/Frame/Word_PlayerName text=\"<color=#FFFF99>Stage1</color>\"", aScreen);
-			// the guide's next talk comes once the drag's clears have struck and the enemies have answered
-			Assert.Contains("Word text=\"Your heroes strike when gems of their colour clear.\"", aScreen);
 			Assert.Contains("Send005_001@9001", aRun.mErr);
+			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
 
