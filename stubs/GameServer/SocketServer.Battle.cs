@@ -48,7 +48,7 @@ namespace GameServer
 		}
 
 		// Why a player may not enter a stage: 3 unknown or locked, 2 energy short, 4 storage full; 1 may enter.
-		static byte CanEnter(TBaseType iBase, int iWarID, int iTimes)
+		public static byte CanEnter(TBaseType iBase, int iWarID, int iTimes)
 		{
 			ushort aEnergy;
 			int aRounds, aBoss;
@@ -149,15 +149,19 @@ namespace GameServer
 		// The reward of a won stage from its rolled enemies' rows: each enemy's coins (MN), treasure coins (BMN)
 		// when it dropped a treasure (twice with the stage bonus), the soldier (MID) of each captured one;
 		// experience ten per energy spent; the next stage opens when the newest one is cleared.
-		static TMissonResultSave PayBattle(State.Player iPlayer, State.Battle iBattle)
+		public static TMissonResultSave PayBattle(State.Player iPlayer, State.Battle iBattle)
 		{
 			TMissonResultSave aReward = new TMissonResultSave { WID = (ushort)iBattle.mWarID, ITAy = new TMissonResultItem[10] };
 			int aFactor = iBattle.mData.Bonus == 1 ? 2 : 1;
 			int aItem = 0;
 			foreach (GMsgWar.TWarRound aRound in iBattle.mData.DataAy)
-				foreach (GMsgWar.TWarMon aMon in aRound.DataAy)
+				for (int i = 0; i < aRound.DataAy.Length; i++)
 				{
-					TFileMMonDataC aRow = State.FindMMon(aMon.ID);
+					// in a boss group's round the i-th place is the group's i-th monster
+					GMsgWar.TWarMon aMon = aRound.DataAy[i];
+					TFileDMMonsterDataC aGroup = State.DMMonAy.FirstOrDefault(g => g.ID == aMon.ID);
+					TFileMMonDataC aRow = aGroup.MDataAy == null || i >= aGroup.MDataAy.Length ? State.FindMMon(aMon.ID)
+						: new TFileMMonDataC { MID = aGroup.MDataAy[i].MID, MN = aGroup.MDataAy[i].MN, BMN = aGroup.MDataAy[i].BMN };
 					aReward.MN += aRow.MN * aFactor;
 					if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
 					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aRow.MID, 1))
