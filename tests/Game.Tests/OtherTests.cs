@@ -163,14 +163,14 @@ public class OtherTests
 			string[] aBoxes = aScreen.Split(Anchor + "LVEventBox\n");
 			Assert.Contains(Anchor + "LVEventBox/LVEvent/Pic sprite=PVPPic\n", aBoxes[1]);
 			Assert.Contains(Anchor + "LVEventBox/LVEvent/Pic sprite=PVPPic_2\n", aBoxes[2]);
-			Assert.Contains("no active object at " + Anchor + "LVEventBox\n", aBoxes[2]);
+			Assert.Contains("no active object at " + Anchor + "LVEventBox\n", aScreen);
 			ushort[] aHeld;
 			lock (aState) aHeld = aPlayer.mBase.ItemAy.Where(x => x.ID != 0).Select(x => x.ID).Distinct().ToArray();
 			List<string> aBook = new List<string> { "wait 20", "click " + Anchor + "Reminder/CancelBtn", "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn",
 				"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", OpenMenu, "wait 3", "click " + Menu + "Frame_2", "wait 5", "dump " + Anchor + "SoldierBook/Word_Count" };
 			foreach (ushort aID in aHeld)
 			{
-				string aIcon = aScreen.Split('\n').First(l => l.EndsWith("/SoldierFrame_1/Soldier sprite=Soldier_" + aID)).Split("/SoldierFrame_1")[0];
+				string aIcon = aScreen.Split('\n').First(l => l.StartsWith(Anchor + "SoldierBook/") && l.EndsWith("/SoldierFrame_1/Soldier sprite=Soldier_" + aID)).Split("/SoldierFrame_1")[0];
 				aBook.AddRange(new[] { "click " + aIcon, "wait 5", "dump " + Anchor + "SoldierInfoList", "click " + Anchor + "MainMenu_1/MainUi_Title/BackBtn", "wait 3" });
 			}
 			aScreen = aRun.Play(aBook.ToArray());

@@ -194,7 +194,7 @@ public class SoldierTests
 			Assert.Equal(1, aAnswer.Byte());
 			lock (aRun.mServer.mState)
 			{
-				Assert.Equal((uint)Puzzle.CalcEatExperience(3, 200, true, 0), aP.mBase.ItemAy[1].Experience);
+				Assert.Equal((uint)Puzzle.CalcEatExperience(3, 200, false, 0), aP.mBase.ItemAy[1].Experience); // Wood (5) eats Fire (9)
 				Assert.Equal(1000 - Puzzle.CalcEatCost(3, 4, 0), aP.mBase.Money);
 				Assert.Equal(0, aP.mBase.ItemAy[2].ID);
 				aP.mBase.Money = Puzzle.CalcEatCost(3, 4, 0) - 1;
