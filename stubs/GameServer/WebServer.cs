@@ -82,11 +82,17 @@ namespace GameServer
 				aStatus = 200;
 				aBytes = File.ReadAllBytes(aFile);
 			}
-			iContext.Response.StatusCode = aStatus;
-			iContext.Response.ContentType = "text/plain; charset=utf-8";
-			iContext.Response.ContentLength64 = aBytes.Length;
-			iContext.Response.OutputStream.Write(aBytes, 0, aBytes.Length);
-			iContext.Response.Close();
+			try
+			{
+				iContext.Response.StatusCode = aStatus;
+				iContext.Response.ContentType = "text/plain; charset=utf-8";
+				iContext.Response.ContentLength64 = aBytes.Length;
+				iContext.Response.OutputStream.Write(aBytes, 0, aBytes.Length);
+				iContext.Response.Close();
+			}
+			// The game that asked has quit (or the server stops): nobody is left to answer.
+			catch (HttpListenerException) { }
+			catch (ObjectDisposedException) { }
 		}
 
 		// The store's web calls (gift codes, purchases), beside the account ones.
