@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 
 // Runs the game as a player would: the stand-in server in this process on ports of its own, the host program as
 // a child process fed with commands, its screen dump and log read back.
@@ -50,6 +52,30 @@ public class GameRun : IDisposable
 			mErr = aErr.Result;
 		}
 		return mOut;
+	}
+
+	// Off the test thread: as soon as the character named iName is on this run's server (and iReady holds), iThen
+	// on the server's memory.
+	public Task OnPlayer(string iName, Action<GameServer.State, GameServer.State.Player> iThen,
+		Func<GameServer.State, GameServer.State.Player, bool> iReady = null)
+	{
+		GameServer.State aState = mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null && (iReady == null || iReady(aState, aPlayer)))
+					{
+						iThen(aState, aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
 	}
 
 	public const string cAnchor = "UIRoot/Camera/Anchor/";

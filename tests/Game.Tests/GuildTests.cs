@@ -25,30 +25,6 @@ public class GuildTests
 			"wait 10", "click " + A + "NewbieTeach/FullMask", "wait 5", "click " + A + "SelectBtn/RoleBtn_1", "wait 5", "click " + A + "SortInfo/OkBtn", "wait 30" };
 	}
 
-	// As soon as the character named iName exists on the server, it gets what founding or joining a guild takes.
-	static Task Grow(GameRun iRun, string iName, ushort iLV)
-	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
-		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null)
-					{
-						aPlayer.mBase.LV = iLV;
-						aPlayer.mBase.Money = 600000;
-						aPlayer.mBase.KeepData.Diamond = 2000;
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
-		});
-	}
-
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
 	// The host run step by step: each Run sends its commands and returns what they printed once the host has run
@@ -94,6 +70,14 @@ public class GuildTests
 			throw new TimeoutException("host step " + mStep);
 		}
 
+		// Dumps iPath each game second until iSeen shows (a list the server fills may come late on a busy machine).
+		public string Until(string iSeen, string iPath)
+		{
+			string aDump = "";
+			for (int i = 0; i < 30 && !aDump.Contains(iSeen); i++) aDump = Run("wait 1", "dump " + iPath);
+			return aDump;
+		}
+
 		public void Dispose()
 		{
 			mProcess.StandardInput.WriteLine("quit");
@@ -106,26 +90,13 @@ public class GuildTests
 	// As soon as the character named iName exists on the server: level 50, the money founding takes, and iThen.
 	static Task Prepare(GameRun iRun, string iName, Action<GameServer.State, GameServer.State.Player> iThen, Func<GameServer.State, bool> iReady = null)
 	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
+		return iRun.OnPlayer(iName, (s, p) =>
 		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null && (iReady == null || iReady(aState)))
-					{
-						aPlayer.mBase.LV = 50;
-						aPlayer.mBase.Money = 600000;
-						aPlayer.mBase.KeepData.Diamond = 2000;
-						iThen(aState, aPlayer);
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
-		});
+			p.mBase.LV = 50;
+			p.mBase.Money = 600000;
+			p.mBase.KeepData.Diamond = 2000;
+			iThen(s, p);
+		}, (s, p) => iReady == null || iReady(s));
 	}
 
 	// The player leads a new guild.
@@ -157,7 +128,7 @@ public class GuildTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			Grow(aRun, "Lead1", 50);
+			Prepare(aRun, "Lead1", (s, p) => { });
 			string aScreen = aRun.Play(Join(ToLobby("guildlead1", "Lead1"), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5", "dump " + A + "Group",
@@ -191,7 +162,7 @@ public class GuildTests
 				GameServer.State.Player aRival = aState.CreatePlayer(aState.GetAccount("rival", "rival"), new TCreateRole { Name = "Rival", PlayerKind = 1 });
 				aState.CreateGuild(aRival, "Wolves", "Hunt together").mContribution = 900;
 			}
-			Grow(aRun, "Lead2", 50);
+			Prepare(aRun, "Lead2", (s, p) => { });
 			string aScreen = aRun.Play(Join(ToLobby("guildlead2", "Lead2"), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5",
@@ -296,14 +267,16 @@ public class GuildTests
 				Task.WaitAll(Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead7", "Lead7"))), Task.Run(() => aMemberA.Run(GameRun.ToLobby("guildmembA", "MembA"))),
 					Task.Run(() => aMemberB.Run(GameRun.ToLobby("guildmembB", "MembB"))));
 				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
-					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame", "wait 5", "dump " + A + "Member");
+					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame");
+				aList = aLeader.Until("text=\"MembA\"", A + "Member");
 				string aAppointBtn = "click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn");
 				string aAppoint = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk);
 				string aSeen = aMemberA.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0",
 					"wait 5", "dump " + A + "Member");
 				// An assistant can't be removed: back to a plain member first, then out.
 				aList = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2",
-					"click " + A + "Group/Frame/Frame_3", "wait 5", "dump " + A + "Member");
+					"click " + A + "Group/Frame/Frame_3");
+				aList = aLeader.Until("text=\"MembA\"", A + "Member");
 				string aKick = aLeader.Run("click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn"), "wait 1", "click " + cOk, "wait 4", "dump " + cBox,
 					"click " + cOk);
 				string aKicked = aMemberA.Run("wait 2", "dump " + cBox);

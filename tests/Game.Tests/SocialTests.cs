@@ -64,23 +64,7 @@ public class SocialTests
 	// Waits (off the test thread) until the host's player iName is in the lobby, then runs iThen on the server's memory.
 	static Task WhenInLobby(GameRun iRun, string iName, Action<State.Player> iThen)
 	{
-		State aState = iRun.mServer.mState;
-		return Task.Run(() =>
-		{
-			for (int i = 0; i < 3000; i++)
-			{
-				lock (aState)
-				{
-					State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null && aPlayer.mSession != null && aPlayer.mSession.mInLobby)
-					{
-						iThen(aPlayer);
-						return;
-					}
-				}
-				Thread.Sleep(50);
-			}
-		});
+		return iRun.OnPlayer(iName, (s, p) => iThen(p), (s, p) => p.mSession != null && p.mSession.mInLobby);
 	}
 
 	static bool Status(GameRun iRun, string iName, StatusIcon iStatus)

@@ -140,23 +140,7 @@ public class StoreTests
 	// character exists, so the lobby starts past it.
 	static Task PastTutorial(GameRun iRun, string iName)
 	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
-		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null)
-					{
-						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
-		});
+		return iRun.OnPlayer(iName, (s, p) => GMark.Is(ref p.mBase.GameMark, 1, true));
 	}
 
 	// E5: the awards list the server's gifts and the milestone bonuses; the level-1 bonus (diamonds) and a soldier
