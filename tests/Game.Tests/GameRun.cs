@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -79,6 +81,30 @@ public class GameRun : IDisposable
 	}
 
 	public const string cAnchor = "UIRoot/Camera/Anchor/";
+
+	// A player past the tutorial, made on the server for this run's device (the account the device logs in with),
+	// with a soldier of each id (Lv 3) besides the leader; sMadePlayerToLobby logs it in to the lobby.
+	public GameServer.State.Player MakePlayer(params ushort[] iSoldiers)
+	{
+		string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + Path.GetFullPath(mData).TrimEnd('/')))).ToLowerInvariant();
+		GameServer.State aState = mServer.mState;
+		lock (aState)
+		{
+			GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
+			GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+			foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(aPlayer.mBase, aID, 3);
+			return aPlayer;
+		}
+	}
+
+	public static readonly string[] sMadePlayerToLobby =
+	{
+		"wait 20", "click " + cAnchor + "LoginMenu_4/StartBtn", "wait 5", "click " + cAnchor + "IDSelect/MainFrame", "wait 5",
+		"click " + cAnchor + "IDBind_2/Frame_1", "wait 5", "type " + cAnchor + "IDSet/InputWordID tester1",
+		"type " + cAnchor + "IDSet/InputWordPW secret1", "type " + cAnchor + "IDSet/InputWordPW2 secret1",
+		"click " + cAnchor + "IDSet/SetBtn", "wait 10", "click " + cAnchor + "SeverSelect/Frame_1", "wait 40",
+		"click " + cAnchor + "Welcome/OkBtn", "wait 3",
+	};
 
 	// From the start of a new device to the lobby: registers the ID iID (password secret1), takes the server, names
 	// a new character iName with role iRole (1-4) and closes the welcome pages.

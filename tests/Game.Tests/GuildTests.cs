@@ -15,16 +15,6 @@ public class GuildTests
 {
 	const string A = "UIRoot/Camera/Anchor/";
 
-	// From the first start to the lobby with a new game account and character.
-	static string[] ToLobby(string iAccount, string iName)
-	{
-		return new[] { "wait 15", "click " + A + "LoginMenu_4/StartBtn", "wait 10", "click " + A + "IDSelect/MainFrame", "wait 5",
-			"click " + A + "IDBind_2/Frame_1", "wait 5", "type " + A + "IDSet/InputWordID " + iAccount, "type " + A + "IDSet/InputWordPW secret1",
-			"type " + A + "IDSet/InputWordPW2 secret1", "click " + A + "IDSet/SetBtn", "wait 10", "click " + A + "SeverSelect/Frame_1", "wait 20",
-			"click " + A + "NewbieTeach/FullMask", "wait 3", "type " + A + "PlayerName/InputWordName " + iName, "click " + A + "PlayerName/OkBtn",
-			"wait 10", "click " + A + "NewbieTeach/FullMask", "wait 5", "click " + A + "SelectBtn/RoleBtn_1", "wait 5", "click " + A + "SortInfo/OkBtn", "wait 30" };
-	}
-
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
 	// The host run step by step: each Run sends its commands and returns what they printed once the host has run
@@ -129,7 +119,7 @@ public class GuildTests
 		using (GameRun aRun = new GameRun())
 		{
 			Prepare(aRun, "Lead1", (s, p) => { });
-			string aScreen = aRun.Play(Join(ToLobby("guildlead1", "Lead1"), new[] {
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead1", "Lead1", 1), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5", "dump " + A + "Group",
 				"click " + A + "Group/Frame/Frame", "wait 3", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3",
@@ -163,7 +153,7 @@ public class GuildTests
 				aState.CreateGuild(aRival, "Wolves", "Hunt together").mContribution = 900;
 			}
 			Prepare(aRun, "Lead2", (s, p) => { });
-			string aScreen = aRun.Play(Join(ToLobby("guildlead2", "Lead2"), new[] {
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead2", "Lead2", 1), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5",
 				"click " + A + "Group/Frame/Frame", "wait 3", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3",

@@ -6,20 +6,11 @@ public class KachaTests
 {
 	const string A = "UIRoot/Camera/Anchor/";
 
-	// A new player: registers a game account, names a character, picks a hero and reaches the lobby.
-	static readonly string[] sToLobby =
+	// A new player in the lobby (the first role), then the lobby's draw button.
+	static string[] Lobby(params string[] iThen)
 	{
-		"wait 20", "click " + A + "LoginMenu_4/StartBtn", "wait 5", "click " + A + "IDSelect/MainFrame", "wait 5",
-		"click " + A + "IDBind_2/Frame_1", "wait 5", "type " + A + "IDSet/InputWordID kacha01",
-		"type " + A + "IDSet/InputWordPW secret1", "type " + A + "IDSet/InputWordPW2 secret1", "click " + A + "IDSet/SetBtn", "wait 10",
-		"click " + A + "SeverSelect/Frame_2", "wait 30", "click " + A + "NewbieTeach/FullMask", "wait 5",
-		"type " + A + "PlayerName/InputWordName Kacha", "click " + A + "PlayerName/OkBtn", "wait 20",
-		"click " + A + "NewbieTeach/FullMask", "wait 20", "click " + A + "SelectBtn/RoleBtn_1", "wait 10",
-		"click " + A + "SortInfo/OkBtn", "wait 40", "click " + A + "Welcome/OkBtn", "wait 3", "click " + A + "Welcome/OkBtn", "wait 5",
-		"click " + A + "MainMenu_1/MainUi_Down/KachaBtn", "wait 10",
-	};
-
-	static string[] Lobby(params string[] iThen) { return sToLobby.Concat(iThen).ToArray(); }
+		return GameRun.ToLobby("kacha01", "Kacha", 1).Concat(new[] { "click " + A + "MainMenu_1/MainUi_Down/KachaBtn", "wait 10" }).Concat(iThen).ToArray();
+	}
 
 	[Fact]
 	public void EdictDraw_GivesTheServersSoldier_ThenIsRefusedWithoutEdicts()

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using Xunit;
 
 // The collection menu and its settings screens, the account reset, and the app-level entry points (back key,
@@ -18,21 +16,7 @@ public class OtherTests
 	// A new player: registers a game account, makes a character and closes the welcome pages.
 	static List<string> ToLobby(params string[] iThen)
 	{
-		List<string> aCmds = new List<string>
-		{
-			"wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 3",
-			"click " + Anchor + "IDSelect/MainFrame", "wait 3", "click " + Anchor + "IDBind_2/Frame_1", "wait 3",
-			"type " + Anchor + "IDSet/InputWordID player1", "type " + Anchor + "IDSet/InputWordPW secret1",
-			"type " + Anchor + "IDSet/InputWordPW2 secret1", "click " + Anchor + "IDSet/SetBtn", "wait 8",
-			"click " + Anchor + "SeverSelect/Frame_2", "wait 15",
-			"click " + Anchor + "NewbieTeach/FullMask", "wait 3",
-			"type " + Anchor + "PlayerName/InputWordName Lord1", "click " + Anchor + "PlayerName/OkBtn", "wait 10",
-			"click " + Anchor + "NewbieTeach/FullMask", "wait 5", "click " + Anchor + "SelectBtn/RoleBtn_1", "wait 5",
-			"click " + Anchor + "SortInfo/OkBtn", "wait 15",
-			"click " + Anchor + "Welcome/OkBtn", "wait 2", "click " + Anchor + "Welcome/OkBtn", "wait 5",
-		};
-		aCmds.AddRange(iThen);
-		return aCmds;
+		return GameRun.ToLobby("player1", "Lord1", 1).Concat(iThen).ToList();
 	}
 
 	static string Saved(GameRun iRun, string iFile)
@@ -137,21 +121,11 @@ public class OtherTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + Path.GetFullPath(aRun.mData).TrimEnd('/')))).ToLowerInvariant();
 			GameServer.State aState = aRun.mServer.mState;
-			GameServer.State.Player aPlayer;
-			lock (aState)
-			{
-				aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
-				GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-				aPlayer.mBase.Edicts = 2;
-			}
-			string[] aLogin = { "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 5", "click " + Anchor + "IDSelect/MainFrame", "wait 5",
-				"click " + Anchor + "IDBind_2/Frame_1", "wait 5", "type " + Anchor + "IDSet/InputWordID tester1",
-				"type " + Anchor + "IDSet/InputWordPW secret1", "type " + Anchor + "IDSet/InputWordPW2 secret1",
-				"click " + Anchor + "IDSet/SetBtn", "wait 10", "click " + Anchor + "SeverSelect/Frame_1", "wait 40", "click " + Anchor + "Welcome/OkBtn", "wait 3" };
+			GameServer.State.Player aPlayer = aRun.MakePlayer();
+			lock (aState) aPlayer.mBase.Edicts = 2;
 			string aUp = "click " + Anchor + "MainMenu_1/MainUi_Up/UpBtn/";
-			string aScreen = aRun.Play(aLogin.Concat(new[] { aUp + "GoFightBtn", "wait 3", "dump " + Anchor + "LVEventBox",
+			string aScreen = aRun.Play(GameRun.sMadePlayerToLobby.Concat(new[] { aUp + "GoFightBtn", "wait 3", "dump " + Anchor + "LVEventBox",
 				"click " + Anchor + "LVEventBox/LVEvent/OkBtn", "wait 1", aUp + "PVPBtn", "wait 3", "dump " + Anchor + "LVEventBox",
 				"click " + Anchor + "LVEventBox/LVEvent/OkBtn", "wait 1", "dump " + Anchor + "LVEventBox",
 				"click " + Anchor + "MainMenu_1/MainUi_Down/KachaBtn", "wait 10", "click " + Anchor + "Kacha/Frame/Frame_1", "wait 15",

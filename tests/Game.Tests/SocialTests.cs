@@ -22,38 +22,7 @@ public class SocialTests
 	// From the start to the lobby with a new account (on this run's fresh device) and a new character named iName.
 	static IEnumerable<string> ToLobby(string iName)
 	{
-		return new[]
-		{
-			"wait 20",
-			"click UIRoot/Camera/Anchor/LoginMenu_4/StartBtn",
-			"wait 3",
-			"click UIRoot/Camera/Anchor/IDSelect/MainFrame",
-			"wait 3",
-			"click UIRoot/Camera/Anchor/IDBind_2/Frame_1",
-			"wait 3",
-			"type UIRoot/Camera/Anchor/IDSet/InputWordID acct" + iName + "0000000",
-			"type UIRoot/Camera/Anchor/IDSet/InputWordPW secret01",
-			"type UIRoot/Camera/Anchor/IDSet/InputWordPW2 secret01",
-			"click UIRoot/Camera/Anchor/IDSet/SetBtn",
-			"wait 8",
-			"click UIRoot/Camera/Anchor/SeverSelect/Frame_2",
-			"wait 15",
-			"click UIRoot/Camera/Anchor/NewbieTeach/FullMask",
-			"wait 5",
-			"type UIRoot/Camera/Anchor/PlayerName/InputWordName " + iName,
-			"click UIRoot/Camera/Anchor/PlayerName/OkBtn",
-			"wait 10",
-			"click UIRoot/Camera/Anchor/NewbieTeach/FullMask",
-			"wait 8",
-			"click UIRoot/Camera/Anchor/SelectBtn/RoleBtn_1",
-			"wait 10",
-			"click UIRoot/Camera/Anchor/SortInfo/OkBtn",
-			"wait 20",
-			"click UIRoot/Camera/Anchor/Welcome/OkBtn",
-			"wait 2",
-			"click UIRoot/Camera/Anchor/Welcome/OkBtn",
-			"wait 5",
-		};
+		return GameRun.ToLobby("acct" + iName + "0000000", iName, 1);
 	}
 
 	static string[] Steps(string iName, params string[] iThen)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
@@ -9,22 +8,7 @@ public class SoldierTests
 {
 	const string Anchor = "UIRoot/Camera/Anchor/";
 
-	// A player who has finished the tutorial, waiting on the server for this run's device, with a
-	// soldier of each id (Lv 3) besides the first one (the leader).
-	static GameServer.State.Player MakePlayer(GameRun iRun, params ushort[] iSoldiers)
-	{
-		string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + System.IO.Path.GetFullPath(iRun.mData).TrimEnd('/')))).ToLowerInvariant();
-		GameServer.State aState = iRun.mServer.mState;
-		lock (aState)
-		{
-			GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
-			GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-			foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(aPlayer.mBase, aID, 3);
-			return aPlayer;
-		}
-	}
-
-	// A bare client of the run's server, logged in as a player made on it (soldiers as in MakePlayer):
+	// A bare client of the run's server, logged in as a player made on it (soldiers as in GameRun.MakePlayer):
 	// Ask sends one request and returns the answer of the same main/sub.
 	sealed class Client : IDisposable
 	{
@@ -77,18 +61,10 @@ public class SoldierTests
 		public void Dispose() { mTcp.Close(); }
 	}
 
-	// From the start to the soldier menu: the device's account is registered, the server chosen, the
-	// welcome box closed and the lobby's soldier button pressed.
+	// From the start to the soldier menu: the made player's lobby, then the lobby's soldier button.
 	static string[] ToSoldierMenu(params string[] iThen)
 	{
-		return new[]
-		{
-			"wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 5", "click " + Anchor + "IDSelect/MainFrame", "wait 5",
-			"click " + Anchor + "IDBind_2/Frame_1", "wait 5", "type " + Anchor + "IDSet/InputWordID tester1",
-			"type " + Anchor + "IDSet/InputWordPW secret1", "type " + Anchor + "IDSet/InputWordPW2 secret1",
-			"click " + Anchor + "IDSet/SetBtn", "wait 10", "click " + Anchor + "SeverSelect/Frame_1", "wait 40",
-			"click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8",
-		}.Concat(iThen).ToArray();
+		return GameRun.sMadePlayerToLobby.Concat(new[] { "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" }).Concat(iThen).ToArray();
 	}
 
 	// C1: the list shows the stored soldiers; a soldier's info opens from its icon, and locking it
@@ -98,7 +74,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", "dump " + Anchor + "SoldierList",
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/LockBtn", "wait 3",
@@ -120,7 +96,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			MakePlayer(aRun, 5);
+			aRun.MakePlayer(5);
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/1_TeamBuild", "wait 8", "dump " + Anchor + "TeamBuild",
 				"click " + Anchor + "TeamBuild/Team0/Soldier_1", "wait 5", "dump " + Anchor + "SoldierList"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
@@ -137,7 +113,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			MakePlayer(aRun, 5, 9);
+			aRun.MakePlayer(5, 9);
 			Func<string, string[]> aDetails = iIcon => new[] { "click " + Anchor + "SoldierList/Frame/Grid/" + iIcon, "wait 5",
 				"click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8", "click " + Anchor + "SoldierInfoList/mFormationSkillPic", "wait 2",
 				"dump " + Anchor + "SoldierInfoList", "dump " + Anchor + "InfoBox" };
@@ -162,7 +138,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9, 9, 2);
 			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump " + Anchor + "LargeSell",
 				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump " + Anchor + "SoldierList",
@@ -310,7 +286,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 27999;
 			string aIcon = "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier";
 			string[] aEvolve = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", aIcon, "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
@@ -336,7 +312,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			lock (aRun.mServer.mState) { aPlayer.mBase.LV = 10; aPlayer.mBase.LeadPower = 30; }
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
 				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_252_4294967292_252_Soldier", "wait 5",
@@ -357,7 +333,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 714);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 714);
 			lock (aRun.mServer.mState)
 			{
 				ushort[] aTools = { 2001, 1001, 1001 };
@@ -402,7 +378,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 2, 2, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
