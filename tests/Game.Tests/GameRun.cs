@@ -19,6 +19,10 @@ public class GameRun : IDisposable
 	public GameServer.Server mServer;
 	public string mOut = "", mErr = "";
 
+	// Tests block pool threads while they wait on hosts and players, and the in-process web server answers on the
+	// pool: enough threads from the start that its answers don't queue behind them.
+	static GameRun() { ThreadPool.SetMinThreads(64, 64); }
+
 	public GameRun(bool iWithServer = true)
 	{
 		mGamePort = Interlocked.Add(ref sNextPort, 2);

@@ -188,8 +188,9 @@ public class GuildTests
 				Task<string> aLeaderIn = Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead3", "Lead3")));
 				aMember.Run(GameRun.ToLobby("guildmemb3", "Memb3"));
 				aLeaderIn.Wait();
-				string aList = aMember.Run("click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#2", "wait 5", "dump " + A + "GroupJoin",
-					"click " + A + "GroupJoin/Frame/Frame_0/JoinBtn", "wait 4", "dump " + cBox, "click " + cOk);
+				aMember.Run("click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#2");
+				string aList = aMember.Until("Leader : Lead3", A + "GroupJoin") + aMember.Run("click " + A + "GroupJoin/Frame/Frame_0/JoinBtn", "wait 4",
+					"dump " + cBox, "click " + cOk);
 				string aRecruit = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
 					"wait 4", "click " + A + "Group/Frame/Frame_2", "wait 5", "click " + A + "Member/Frame/Frame/MemberBtn", "wait 1", "click " + cOk, "wait 4",
 					"dump " + cBox, "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5",
