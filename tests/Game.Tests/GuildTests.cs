@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -377,70 +376,12 @@ public class GuildTests
 		}
 	}
 
-	// A player on a link of its own (no host): logs in and makes its character. Ask sends a message and returns the
-	// next answer that starts with iAnswer (main, sub, then the first payload bytes).
-	sealed class Link : IDisposable
+	// A message of the given bytes as the client sends it.
+	static GameServer.Packet Msg(byte iMain, byte iSub, params byte[] iBytes)
 	{
-		readonly TcpClient mLink;
-		readonly List<byte[]> mGot = new List<byte[]>();
-
-		public Link(GameRun iRun, string iName)
-		{
-			mLink = new TcpClient("127.0.0.1", iRun.mGamePort);
-			new Thread(Read) { IsBackground = true }.Start();
-			Ask(new byte[] { 1, 71 }, new byte[] { 1, 71 }, Str(DefineCenter.sBundleVer), Str("link" + iName + "0000"), Str("linkpass"), Str(""), new byte[] { 0 });
-			Ask(new byte[] { 1, 72 }, new byte[] { 1, 72 }, Str("{\"Name\":\"" + iName + "\",\"Sex\":1,\"Feature\":1,\"PlayerKind\":1}"));
-		}
-
-		public byte[] Ask(byte[] iHead, byte[] iAnswer, params byte[][] iParts)
-		{
-			int aFrom;
-			lock (mGot) aFrom = mGot.Count;
-			byte[] aBody = iHead.Concat(iParts.SelectMany(x => x)).ToArray();
-			byte[] aFrame = BitConverter.GetBytes((ushort)aBody.Length).Concat(aBody).ToArray();
-			mLink.GetStream().Write(aFrame, 0, aFrame.Length);
-			for (int i = 0; i < 200; i++)
-			{
-				lock (mGot)
-				{
-					byte[] aGot = mGot.Skip(aFrom).FirstOrDefault(b => b.Take(iAnswer.Length).SequenceEqual(iAnswer));
-					if (aGot != null) return aGot;
-				}
-				Thread.Sleep(25);
-			}
-			return null;
-		}
-
-		static byte[] Str(string iText)
-		{
-			byte[] aBytes = Encoding.ASCII.GetBytes(iText);
-			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
-		}
-
-		void Read()
-		{
-			try
-			{
-				NetworkStream aStream = mLink.GetStream();
-				byte[] aHead = new byte[2];
-				while (ReadAll(aStream, aHead))
-				{
-					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
-					if (!ReadAll(aStream, aBody)) return;
-					lock (mGot) mGot.Add(aBody);
-				}
-			}
-			catch (Exception) { }
-		}
-
-		static bool ReadAll(NetworkStream iStream, byte[] iBuf)
-		{
-			for (int aGot = 0, n; aGot < iBuf.Length; aGot += n)
-				if ((n = iStream.Read(iBuf, aGot, iBuf.Length - aGot)) <= 0) return false;
-			return true;
-		}
-
-		public void Dispose() { mLink.Close(); }
+		GameServer.Packet aPacket = new GameServer.Packet(iMain, iSub);
+		foreach (byte b in iBytes) aPacket.Put(b);
+		return aPacket;
 	}
 
 	// The server's guild rules: only the leader opens a boss stage, the guild's glory must cover it and opens it once
@@ -450,8 +391,8 @@ public class GuildTests
 	public void GuildBossPostAndDonationRules()
 	{
 		using (GameRun aRun = new GameRun())
-		using (Link aLeader = new Link(aRun, "LeadR"))
-		using (Link aMember = new Link(aRun, "MembR"))
+		using (Link aLeader = new Link(aRun, "linkLeadR0000", "linkpass", "LeadR"))
+		using (Link aMember = new Link(aRun, "linkMembR0000", "linkpass", "MembR"))
 		{
 			GameServer.State aState = aRun.mServer.mState;
 			GameServer.State.Guild aGuild;
@@ -461,25 +402,25 @@ public class GuildTests
 				Enter(aGuild, aState.mPlayers.Single(p => p.mName == "MembR"));
 				aGuild.mGlory = 150;
 			}
-			byte[] aBoss = { 13, 8 }, aGuildMsg = { 14, 1 }, aOpened = { 13, 8, 1 };
-			aLeader.Ask(aGuildMsg, new byte[] { 14, 1, 13 }, new byte[] { 20 });
-			Assert.Equal(9, aMember.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
-			Assert.Equal(10, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 12, 2 })[3]);
-			Assert.Equal(8, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 1 })[3]);
-			Assert.Equal(7, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
-			Assert.Equal(6, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 12, 2 })[3]);
+			byte[] aOpened = { 13, 8, 1 };
+			aLeader.Ask(Msg(14, 1, 20), new byte[] { 14, 1, 13 });
+			Assert.Equal(9, aMember.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
+			Assert.Equal(10, aLeader.Ask(Msg(13, 8, 5, 12, 2), aOpened)[3]);
+			Assert.Equal(8, aLeader.Ask(Msg(13, 8, 5, 11, 1), aOpened)[3]);
+			Assert.Equal(7, aLeader.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
+			Assert.Equal(6, aLeader.Ask(Msg(13, 8, 5, 12, 2), aOpened)[3]);
 			lock (aState) aGuild.mBoss = null;
-			Assert.Equal(12, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
+			Assert.Equal(12, aLeader.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
 			Assert.Equal(50, aGuild.mGlory);
 
 			byte[] aAppoint = { 14, 1, 1, 4 };
-			Assert.Equal(6, aLeader.Ask(aGuildMsg, aAppoint, new byte[] { 4, 2, 2 })[4]);
+			Assert.Equal(6, aLeader.Ask(Msg(14, 1, 4, 2, 2), aAppoint)[4]);
 			lock (aState) aGuild.mMembers[1].mPlayer.mBase.LV = 50;
-			Assert.Equal(1, aLeader.Ask(aGuildMsg, aAppoint, new byte[] { 4, 2, 2 })[4]);
-			Assert.Equal(2, aLeader.Ask(aGuildMsg, new byte[] { 14, 1, 1, 7 }, new byte[] { 7, 2 })[4]);
+			Assert.Equal(1, aLeader.Ask(Msg(14, 1, 4, 2, 2), aAppoint)[4]);
+			Assert.Equal(2, aLeader.Ask(Msg(14, 1, 7, 2), new byte[] { 14, 1, 1, 7 })[4]);
 			Assert.Equal(2, aGuild.Members.Count());
 
-			Assert.Equal(3, aMember.Ask(aGuildMsg, new byte[] { 14, 1, 21 }, new byte[] { 21, 2 }, BitConverter.GetBytes(1))[3]);
+			Assert.Equal(3, aMember.Ask(new GameServer.Packet(14, 1).Put((byte)21).Put((byte)2).Put(1), 14, 1, 21)[3]);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using GameServer;
@@ -271,91 +269,47 @@ public class SocialTests
 	// it can talk and walk, and keeps what it hears.
 	class Bot : IDisposable
 	{
-		readonly TcpClient mLink;
+		readonly Link mLink;
 		readonly List<string> mHeard = new List<string>();
-		readonly Thread mReader;
 
 		public Bot(GameRun iRun, string iName)
 		{
-			mLink = new TcpClient("127.0.0.1", iRun.mGamePort);
-			mReader = new Thread(Read) { IsBackground = true };
-			mReader.Start();
-			Send(1, 71, Str(DefineCenter.sBundleVer), Str("bot" + iName + "000000000"), Str("botpass"), Str(""), new byte[] { 0 });
-			Send(1, 72, Str("{\"Name\":\"" + iName + "\",\"Sex\":1,\"Feature\":1,\"PlayerKind\":1}"));
-			Send(2, 15);
+			mLink = new Link(iRun, "bot" + iName + "000000000", "botpass", iName, Hear);
+			mLink.Send(new Packet(2, 15));
 			Thread.Sleep(300);
 		}
 
-		public void Say(string iText) { Send(7, 1, Str(iText), new byte[] { 1 }); }
+		public void Say(string iText) { mLink.Send(new Packet(7, 1).Put(iText).Put((byte)1)); }
 
-		public void Move(float iX, float iY, float iZ)
-		{
-			Send(2, 3, BitConverter.GetBytes(iX), BitConverter.GetBytes(iY), BitConverter.GetBytes(iZ), new byte[] { 0, 1 });
-		}
+		public void Move(float iX, float iY, float iZ) { mLink.Send(new Packet(2, 3).Put(iX).Put(iY).Put(iZ).Put((byte)0).Put((byte)1)); }
 
-		public void AskFriend(uint iManID) { Send(11, 1, BitConverter.GetBytes(iManID)); }
+		public void AskFriend(uint iManID) { mLink.Send(new Packet(11, 1).Put(iManID)); }
 
 		public string[] Heard() { lock (mHeard) return mHeard.ToArray(); }
 
-		void Send(byte iMain, byte iSub, params byte[][] iParts)
-		{
-			byte[] aBody = iParts.SelectMany(x => x).ToArray();
-			byte[] aFrame = BitConverter.GetBytes((ushort)(aBody.Length + 2)).Concat(new[] { iMain, iSub }).Concat(aBody).ToArray();
-			mLink.GetStream().Write(aFrame, 0, aFrame.Length);
-		}
-
-		static byte[] Str(string iText)
-		{
-			byte[] aBytes = Encoding.ASCII.GetBytes(iText);
-			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
-		}
-
 		// World lines (7/1 channel 1) as "name: text", others' moves (2/3) as "move id x y z", and a friend's greeting
 		// (11/13 kind 2), which it takes at once, as "greeted".
-		void Read()
+		void Hear(Link iLink, byte[] iBody)
 		{
-			try
+			Packet aIn = new Packet(iBody[0], iBody[1], iBody[2..]);
+			string aLine = null;
+			if (iBody[0] == 7 && iBody[1] == 1 && iBody[2] == 1)
 			{
-				NetworkStream aStream = mLink.GetStream();
-				byte[] aHead = new byte[2];
-				while (ReadAll(aStream, aHead))
-				{
-					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
-					if (!ReadAll(aStream, aBody)) return;
-					string aLine = null;
-					if (aBody[0] == 7 && aBody[1] == 1 && aBody[2] == 1)
-					{
-						int aPos = 7;
-						string aName = ReadStr(aBody, ref aPos);
-						aLine = aName + ": " + ReadStr(aBody, ref aPos);
-					}
-					else if (aBody[0] == 2 && aBody[1] == 3)
-						aLine = "move " + BitConverter.ToUInt32(aBody, 2) + " " + BitConverter.ToSingle(aBody, 6) + " " + BitConverter.ToSingle(aBody, 10) + " " + BitConverter.ToSingle(aBody, 14);
-					else if (aBody[0] == 11 && aBody[1] == 13 && aBody[2] == 2)
-					{
-						aLine = "greeted";
-						Send(11, 13, new byte[] { 3 }, aBody.Skip(3).Take(4).ToArray());
-					}
-					if (aLine != null) lock (mHeard) mHeard.Add(aLine);
-				}
+				aIn.Byte();
+				aIn.DWord();
+				string aName = aIn.Str();
+				aLine = aName + ": " + aIn.Str();
 			}
-			catch (Exception) { }
+			else if (iBody[0] == 2 && iBody[1] == 3)
+				aLine = "move " + BitConverter.ToUInt32(iBody, 2) + " " + BitConverter.ToSingle(iBody, 6) + " " + BitConverter.ToSingle(iBody, 10) + " " + BitConverter.ToSingle(iBody, 14);
+			else if (iBody[0] == 11 && iBody[1] == 13 && iBody[2] == 2)
+			{
+				aLine = "greeted";
+				iLink.Send(new Packet(11, 13).Put((byte)3).Put(BitConverter.ToUInt32(iBody, 3)));
+			}
+			if (aLine != null) lock (mHeard) mHeard.Add(aLine);
 		}
 
-		static string ReadStr(byte[] iData, ref int iPos)
-		{
-			int aLen = BitConverter.ToUInt16(iData, iPos);
-			iPos += 2 + aLen;
-			return Encoding.ASCII.GetString(iData, iPos - aLen, aLen);
-		}
-
-		static bool ReadAll(NetworkStream iStream, byte[] iBuf)
-		{
-			for (int aGot = 0, n; aGot < iBuf.Length; aGot += n)
-				if ((n = iStream.Read(iBuf, aGot, iBuf.Length - aGot)) <= 0) return false;
-			return true;
-		}
-
-		public void Dispose() { mLink.Close(); }
+		public void Dispose() { mLink.Dispose(); }
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 // The soldier jobs, from the lobby's soldier button, against the stand-in server.
@@ -8,11 +7,11 @@ public class SoldierTests
 {
 	const string Anchor = "UIRoot/Camera/Anchor/";
 
-	// A bare client of the run's server, logged in as a player made on it (soldiers as in GameRun.MakePlayer):
-	// Ask sends one request and returns the answer of the same main/sub.
+	// A player made on the run's server (soldiers as in GameRun.MakePlayer) on a link of its own: Ask sends one
+	// request and returns the answer of the same main/sub.
 	sealed class Client : IDisposable
 	{
-		readonly System.Net.Sockets.TcpClient mTcp;
+		readonly Link mLink;
 		public readonly GameServer.State.Player mPlayer;
 
 		public Client(GameRun iRun, string iLogin, params ushort[] iSoldiers)
@@ -23,29 +22,13 @@ public class SoldierTests
 				mPlayer = aState.CreatePlayer(aState.GetAccount(iLogin, "pw"), new TCreateRole { Name = iLogin, PlayerKind = 1 });
 				foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(mPlayer.mBase, aID, 3);
 			}
-			mTcp = new System.Net.Sockets.TcpClient("127.0.0.1", iRun.mGamePort);
-			Ask(new GameServer.Packet(1, 71).Put(DefineCenter.sBundleVer).Put(iLogin).Put("pw"));
+			mLink = new Link(iRun, iLogin, "pw");
 		}
 
 		public GameServer.Packet Ask(GameServer.Packet iPacket)
 		{
-			System.Net.Sockets.NetworkStream aStream = mTcp.GetStream();
-			byte[] aFrame = iPacket.Frame();
-			aStream.Write(aFrame, 0, aFrame.Length);
-			while (true)
-			{
-				byte[] aHead = Read(aStream, 2);
-				byte[] aBody = Read(aStream, BitConverter.ToUInt16(aHead, 0));
-				if (aBody[0] == iPacket.mMain && aBody[1] == iPacket.mSub) return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
-			}
-		}
-
-		static byte[] Read(System.IO.Stream iStream, int iLen)
-		{
-			byte[] aBuf = new byte[iLen];
-			for (int aGot = 0, n; aGot < iLen; aGot += n)
-				if ((n = iStream.Read(aBuf, aGot, iLen - aGot)) <= 0) throw new System.IO.EndOfStreamException();
-			return aBuf;
+			byte[] aBody = mLink.Ask(iPacket);
+			return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
 		}
 
 		// The mix request of a main soldier and its materials (slots), as the client sends it.
@@ -58,7 +41,7 @@ public class SoldierTests
 			return Ask(aPacket);
 		}
 
-		public void Dispose() { mTcp.Close(); }
+		public void Dispose() { mLink.Dispose(); }
 	}
 
 	// From the start to the soldier menu: the made player's lobby, then the lobby's soldier button.
