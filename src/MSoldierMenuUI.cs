@@ -390,7 +390,7 @@ public class MSoldierMenuUI : MBaseUI
 	public void ToSoldierMenu()	
 	{
 		TMainUIManger.Self.mUI.mNowUI = this; 
-		this.Show(this.gameObject, "ShowFinish");
+		this.Show();
 		TMainUIManger.Self.BackBtn("SoldierMenuToLobby",this.gameObject,TUITextManager.Self.GetUIText(10002));        	
 	} 
 	///////////////////////////////////////////////////////////////////////////

@@ -64,7 +64,7 @@ public class TSoldierMenuManager
 	{
 		if (iBool)
 		{
-			mUI.Show();
+			mUI.Show(mUI.gameObject, "ShowFinish");
 		}
 		else
 		{
