@@ -228,6 +228,11 @@ public class MSoldierToolUI : MBaseUI
 		TMainUIManger.Self.mUI.mNowUI = this;
 		gameObject.SetActive(true);
 		Show();
+		// In the guide the soldier's tools come after its info: the weapon slot is next.
+		if (!GMark.Is(GManData.mPlayer.GameMark, 1) && MNewUserGuide.Self.mStep == MNewUserGuide.NewUserGuideStep.Lobby_Step_Run2_7)
+		{
+			MNewUserGuide.Self.mStep = MNewUserGuide.NewUserGuideStep.Lobby_Step_Run2_8;
+		}
 		TMainUIManger.Self.BackBtn("SoldierToolBack", gameObject, TUITextManager.Self.GetUIText(10029));
 	}
 
