@@ -8,9 +8,10 @@ public class BattleTests
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
 	// F1: a lone new player goes from the lobby into the first stage (his own leader as helper), wins it with a
-	// drag on the board and is back in the lobby.
+	// drag on the board, sees the clear reward screen, and back in the lobby the guide leads him through the award
+	// list (the tutorial's prize) and his main soldier's info and tools to the tool list for its weapon slot.
 	[Fact]
-	public void FirstStage_AloneWithADrag()
+	public void Tutorial_FirstStageThenTheGuideToTheTools()
 	{
 		using (GameRun aRun = new GameRun())
 		{
@@ -19,11 +20,24 @@ public class BattleTests
 				"click " + A + "SecondWar/Frame/Frame", "wait 5", "click " + A + "NewbieTeach/FullMask", "wait 3",
 				"dump " + A + "SoldierHelp", "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
 				"click " + A + "NewbieTeach/FullMask", "wait 3", "click " + A + "NewbieTeach/FullMask", "wait 3",
-				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 40", "dump " + A + "MainMenu_1/MainUi_Down",
+				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 8", "dump " + A + "ClearReward", "wait 2",
+				"dump " + A + "ClearReward", "wait 2", "dump " + A + "ClearReward", "wait 30", "dump " + A + "MainMenu_1/MainUi_Down",
+				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 2", "click " + A + "MainMenu_1/MainUi_Up/UpBtn/GiftBtn", "wait 5",
+				"dump " + A + "Award", "click " + A + "Award/Frame/Frame", "wait 2", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
+				"click " + A + "InfoBox/SystemFrame/Button_2", "click " + A + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 5",
+				"click " + A + "SoldierMenu/Frame/3_ToolBtn", "wait 5",
+				"click " + A + "SoldierList/Frame/Grid/0001_0009_000_0000000001_000_Soldier", "wait 5",
+				"click " + A + "SoldierInfo/Page_1/ToolBtn", "wait 5", "click " + A + "SoldierTool/Tool_1", "wait 5",
+				"dump " + A + "ToolList/Word_Info_1", "dump " + A + "NewbieTeach",
 			}));
 			Assert.Contains("SoldierHelp/Frame/Frame/Word_PlayerName text=\"<color=#FFFF99>Stage1</color>\"", aScreen);
 			Assert.Contains("Send005_001@9001", aRun.mErr);
+			Assert.Contains("ClearReward/CoinFrame/Word_Coins text=\"Coins\"", aScreen);
+			Assert.Contains("ClearReward/EXPFrame/Word_EXP_Num text=\"<color=#000000>16</color>\"", aScreen);
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
+			Assert.Contains("Award/Frame/Frame/Word_PlayerName text=\"<color=#ffff99>Elite troop pack</color>\"", aScreen);
+			Assert.Contains(A + "ToolList/Word_Info_1 label=", aScreen);
+			Assert.Contains(A + "NewbieTeach/Finger", aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
