@@ -143,6 +143,11 @@ namespace GameServer
 				return;
 			}
 			mState.mBattles.Remove(aPlayer.mBase.ManID);
+			if (State.PushWarAy.ContainsKey(aWarID))
+			{
+				iSession.Send(SiegeWon(aPlayer, aBattle));
+				return;
+			}
 			iSession.Send(new Packet(5, 2).Put((byte)1).Put((byte)1).PutJson(PayBattle(aPlayer, aBattle)));
 		}
 

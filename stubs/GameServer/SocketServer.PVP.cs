@@ -16,6 +16,7 @@ namespace GameServer
 			On(13, 4, WorldBoss);
 			On(5, 3, IntoSiegeWar);
 			On(6, 5, GetPrizeBox);
+			On(8, 3, PVPBonus);
 		}
 
 		// The teams of a PVP battle (5/6): byte outcome (1 win, 2 loss); json own team; json enemy team.
@@ -84,7 +85,8 @@ namespace GameServer
 		}
 
 		// 13/1 kind 2: byte challenges used; byte cooldown minutes; dword award time; dword award deadline; byte award
-		// rank; byte active rank; int award hours. The award is counted at 21:00 server time; none is waiting.
+		// rank; byte active rank; int award hours. The award is counted at 21:00 server time; one waiting may be taken
+		// until the next count (the deadline), else the deadline is 0.
 		void SendPVPData(Session iSession, State.Player iPlayer)
 		{
 			uint aID = iPlayer.mBase.ManID;
@@ -94,8 +96,11 @@ namespace GameServer
 			int aCD = mState.mPVP.mCDEnd.TryGetValue(aID, out aEnd) ? (int)Math.Ceiling(Math.Max(0, (aEnd - mState.Now).TotalMinutes)) : 0;
 			DateTime aAward = mState.Now.Date.AddHours(21);
 			if (aAward <= mState.Now) aAward = aAward.AddDays(1);
+			int aAwardRank;
+			TPVPRankAwardData aRow;
+			uint aDeadline = mState.PVPAward(aID, out aAwardRank, out aRow) ? (uint)new DateTimeOffset(aAward).ToUnixTimeSeconds() : 0u;
 			int aRank = mState.mPVP.Rank(aID);
-			iSession.Send(new Packet(13, 1).Put((byte)2).Put(aUsed).Put((byte)aCD).Put((uint)new DateTimeOffset(aAward).ToUnixTimeSeconds()).Put(0u)
+			iSession.Send(new Packet(13, 1).Put((byte)2).Put(aUsed).Put((byte)aCD).Put((uint)new DateTimeOffset(aAward).ToUnixTimeSeconds()).Put(aDeadline)
 				.Put((byte)Math.Min(aRank, 255)).Put((byte)Math.Min(aRank, 255)).Put(0));
 		}
 
@@ -131,6 +136,18 @@ namespace GameServer
 				return;
 			}
 			iSession.Send(FightTeams(aPlayer, aRival, (byte)(State.TeamPower(aPlayer.mBase) > State.TeamPower(aRival.mBase) ? 1 : 2)));
+		}
+
+		// 8/3: the PVP rank award of the last count. byte result (1 given, 2 already taken, 3 none); [1: int money;
+		// int reputation; int tokens; int silver].
+		void PVPBonus(Session iSession, Packet iPacket)
+		{
+			if (iSession.mPlayer == null) return;
+			TPVPRankAwardData aRow;
+			byte aResult = mState.TakePVPAward(iSession.mPlayer, out aRow);
+			Packet aAnswer = new Packet(8, 3).Put(aResult);
+			if (aResult == 1) aAnswer.Put(aRow.Money).Put(aRow.Reputation).Put(aRow.GBrand).Put(aRow.SMoney);
+			iSession.Send(aAnswer);
 		}
 
 		// The cross-server PVP window in server time: 21:20 to 21:34 the fights, from 21:05 the ranks.
@@ -280,6 +297,14 @@ namespace GameServer
 			GMsgWar.TWarData aData = mState.RollStage(3, aRow.Boss);
 			mState.mBattles[aPlayer.mBase.ManID] = new State.Battle { mWarID = aStage, mData = aData };
 			iSession.Send(new Packet(5, 3).Put((byte)1).Put(aPlayer.mBase.Energy).PutJson(aData));
+		}
+
+		// 5/2 for a siege battle won: its enemies' reward as a clear (kind 2), and the siege moves on.
+		Packet SiegeWon(State.Player iPlayer, State.Battle iBattle)
+		{
+			Packet aAnswer = QuickClear(iPlayer, new[] { iBattle });
+			State.WinSiegeStage(ref iPlayer.mBase, iBattle.mWarID);
+			return aAnswer;
 		}
 
 		// 6/5: byte box (1-10). byte result (1 opened, 2 not reached, 3 already opened); byte box; [1: reward kind 4 money].

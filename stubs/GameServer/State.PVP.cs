@@ -129,6 +129,7 @@ namespace GameServer
 			oRival = null;
 			uint aID = iPlayer.mBase.ManID;
 			if (iPlayer.mBase.LV < iLevel) return 4;
+			if (iArena == mPVP) CountPVPAward();
 			DateTime aEnd;
 			if (iArena.mCDEnd.TryGetValue(aID, out aEnd) && aEnd > Now) return 3;
 			List<uint> aRivals;
@@ -143,6 +144,57 @@ namespace GameServer
 			iArena.Records(aRivalID).Add(new PVPRecord { mName = iPlayer.mName, mResult = (byte)(aWin ? 3 : 4), mTime = Now });
 			iArena.Rivals(aID);
 			return (byte)(aWin ? 1 : 2);
+		}
+
+		// The PVP rank award: the ladder is counted daily at 21:00 server time (a count not yet made is made at the
+		// first look after it); each player counted may take the award of his rank's row until the next count.
+		public DateTime mPVPAwardCounted;
+		public readonly Dictionary<uint, int> mPVPAwardRanks = new Dictionary<uint, int>();
+		public readonly HashSet<uint> mPVPAwardTaken = new HashSet<uint>();
+		static Dictionary<int, TPVPRankAwardData> sPVPRankAwardAy;
+
+		public static Dictionary<int, TPVPRankAwardData> PVPRankAwardAy
+		{
+			get { return sPVPRankAwardAy ??= ReadTable<TPVPRankAwardData>("Pad_SangoGemPVPRankAward.unity3d", "SangoGemPVPRankAward.xml", x => x.Rank); }
+		}
+
+		// The time of the last count.
+		public DateTime CountPVPAward()
+		{
+			DateTime aCount = Now.Date.AddHours(21);
+			if (aCount > Now) aCount = aCount.AddDays(-1);
+			if (mPVPAwardCounted == aCount) return aCount;
+			mPVPAwardCounted = aCount;
+			mPVPAwardRanks.Clear();
+			mPVPAwardTaken.Clear();
+			for (int i = 0; i < mPVP.mRankAy.Count; i++) mPVPAwardRanks[mPVP.mRankAy[i]] = i + 1;
+			return aCount;
+		}
+
+		// The award waiting for a player: the row of his counted rank, not taken yet.
+		public bool PVPAward(uint iManID, out int oRank, out TPVPRankAwardData oRow)
+		{
+			CountPVPAward();
+			oRow = default(TPVPRankAwardData);
+			return mPVPAwardRanks.TryGetValue(iManID, out oRank) && !mPVPAwardTaken.Contains(iManID) && PVPRankAwardAy.TryGetValue(oRank, out oRow);
+		}
+
+		// Taking the award: 1 given (money, reputation, silver; every 10 tokens an edict), 2 already taken, 3 none.
+		public byte TakePVPAward(Player iPlayer, out TPVPRankAwardData oRow)
+		{
+			int aRank;
+			uint aID = iPlayer.mBase.ManID;
+			if (!PVPAward(aID, out aRank, out oRow)) return mPVPAwardTaken.Contains(aID) ? (byte)2 : (byte)3;
+			mPVPAwardTaken.Add(aID);
+			TBaseType aBase = iPlayer.mBase;
+			aBase.Money += oRow.Money;
+			aBase.Reputation += (uint)oRow.Reputation;
+			aBase.SMoney += oRow.SMoney;
+			int aBrand = aBase.GBrand + oRow.GBrand;
+			aBase.Edicts += (ushort)(aBrand / 10);
+			aBase.GBrand = (byte)(aBrand % 10);
+			iPlayer.mBase = aBase;
+			return 1;
 		}
 
 		// The world boss: hit points now and at full, level, and each player's damage today.
@@ -207,6 +259,16 @@ namespace GameServer
 			GMark.Is(ref iPlayer.mBase.PushMapTBoxMark, iBox - 1, false);
 			iPlayer.mBase.Money += oMoney;
 			return 1;
+		}
+
+		// A siege stage won: its box (CBox) is earned, it is the furthest stage won (NPID2) if beyond, and the next
+		// stage in the table (ID order) is the player's; after the last one the siege stays there.
+		public static void WinSiegeStage(ref TBaseType ioBase, int iStage)
+		{
+			TFilePushMapWarC aRow = PushWarAy[iStage];
+			if (aRow.CBox >= 1 && aRow.CBox <= 10) GMark.Is(ref ioBase.PushMapTBoxMark, aRow.CBox - 1, true);
+			if (iStage > ioBase.NPID2) ioBase.NPID2 = (ushort)iStage;
+			ioBase.NPID = (ushort)PushWarAy.Keys.Where(k => k > iStage).DefaultIfEmpty(iStage).Min();
 		}
 
 		// A reset of the prize boxes (store kind 7 the first five, 8 the second): allowed resets by VIP level and
