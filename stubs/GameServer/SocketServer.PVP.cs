@@ -231,7 +231,8 @@ namespace GameServer
 		}
 
 		// 13/4: byte kind. 1 attack, 2 enter, 3 leave, 4 replay. Outside the fight time the attack is refused
-		// (kind 1, 6); a running cooldown refuses it (kind 1, 3); a dead boss (kind 1, 2).
+		// (kind 1, 6); a running cooldown refuses it (kind 1, 3); a dead boss (kind 1, 2); a replay without a hit
+		// (kind 1, 5).
 		void WorldBoss(Session iSession, Packet iPacket)
 		{
 			State.Player aPlayer = iSession.mPlayer;
@@ -254,6 +255,17 @@ namespace GameServer
 				mState.mBossCDEnd[aID] = mState.Now.AddSeconds(60);
 				iSession.Send(new Packet(13, 4).Put((byte)4).Put((uint)aDamage).Put((uint)mState.mBossHp));
 				SendBossRanks(iSession, aPlayer);
+				break;
+			case 4:
+				// The player's fight with the boss played on the board: the teams (5/6; won once the boss is down),
+				// then the boss (5/7: byte skill; int hit points now, at full; int defence). Only after a hit today.
+				if (!mState.mBossDamage.ContainsKey(aID))
+				{
+					iSession.Send(new Packet(13, 4).Put((byte)1).Put((byte)5));
+					break;
+				}
+				iSession.Send(new Packet(5, 6).Put((byte)(mState.mBossHp <= 0 ? 1 : 2)).PutJson(State.FightTeam(aPlayer.mBase)).PutJson(State.BossTeam()));
+				iSession.Send(new Packet(5, 7).Put(State.BossSkill).Put(mState.mBossHp).Put(State.BossMaxHp).Put(State.BossDefense));
 				break;
 			case 2:
 				iSession.Send(new Packet(13, 4).Put((byte)3).Put(State.BossID).Put((uint)mState.mBossHp).Put((uint)State.BossMaxHp).Put(State.BossLV).Put((ushort)0));
@@ -294,17 +306,17 @@ namespace GameServer
 				iSession.Send(new Packet(5, 3).Put((byte)3));
 				return;
 			}
-			GMsgWar.TWarData aData = mState.RollStage(3, aRow.Boss);
+			GMsgWar.TWarData aData = mState.RollSiege(aRow, 3);
 			mState.mBattles[aPlayer.mBase.ManID] = new State.Battle { mWarID = aStage, mData = aData };
 			iSession.Send(new Packet(5, 3).Put((byte)1).Put(aPlayer.mBase.Energy).PutJson(aData));
 		}
 
-		// 5/2 for a siege battle won: its enemies' reward as a clear (kind 2), and the siege moves on.
+		// 5/2 for a siege battle won: kind 2, its enemies' silver; the siege moves on.
 		Packet SiegeWon(State.Player iPlayer, State.Battle iBattle)
 		{
-			Packet aAnswer = QuickClear(iPlayer, new[] { iBattle });
+			TPMissonResult aReward = State.PaySiege(ref iPlayer.mBase, iBattle);
 			State.WinSiegeStage(ref iPlayer.mBase, iBattle.mWarID);
-			return aAnswer;
+			return new Packet(5, 2).Put((byte)1).Put((byte)2).PutJson(aReward);
 		}
 
 		// 6/5: byte box (1-10). byte result (1 opened, 2 not reached, 3 already opened); byte box; [1: reward kind 4 money].

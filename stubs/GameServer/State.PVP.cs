@@ -116,10 +116,12 @@ namespace GameServer
 			return new TFMonsterData(aItem.ID, aItem.Lv, aItem.Mark, aItem.HpBonus, aItem.AtkBonus, aItem.RhpBonus, aItem.EMK, aItem.FWP, aItem.Mark2);
 		}
 
+		// A PVP team as fought: one place for each of its five slots, an empty slot without a soldier.
 		public static TPushFightHum[] FightTeam(TBaseType iBase)
 		{
-			return TeamItems(iBase, PVPTeam(iBase)).Select(x => new TPushFightHum { ID = x.ID, Lv = x.Lv, Mark = x.Mark, Mark2 = x.Mark2, EMK = x.EMK, FWP = x.FWP,
-				HpBonus = x.HpBonus, AtkBonus = x.AtkBonus, RhpBonus = x.RhpBonus, EquipAy = new TPushFightEquip[3] }).ToArray();
+			ushort[] aTeam = PVPTeam(iBase) ?? new ushort[0];
+			return Enumerable.Range(0, RivalCount).Select(i => TeamItems(iBase, i < aTeam.Length ? new[] { aTeam[i] } : null).Select(x => new TPushFightHum { ID = x.ID, Lv = x.Lv, Mark = x.Mark, Mark2 = x.Mark2, EMK = x.EMK, FWP = x.FWP,
+				HpBonus = x.HpBonus, AtkBonus = x.AtkBonus, RhpBonus = x.RhpBonus, EquipAy = new TPushFightEquip[3] }).DefaultIfEmpty(new TPushFightHum { EquipAy = new TPushFightEquip[3] }).First()).ToArray();
 		}
 
 		// A challenge of the rival at list index iIdx (or of rank iRank when iIdx < 0): 1 won, 2 lost, 3 cooldown,
@@ -202,8 +204,21 @@ namespace GameServer
 		public const int BossMaxHp = 100000;
 		public const byte BossLV = 10;
 		public int mBossHp = BossMaxHp;
+		// Its skill on the board (1 blocks the attacks of its element, 2 those of its camp) and its defence.
+		public const byte BossSkill = 1;
+		public const int BossDefense = 10;
 		public readonly Dictionary<uint, int> mBossDamage = new Dictionary<uint, int>();
 		public readonly Dictionary<uint, DateTime> mBossCDEnd = new Dictionary<uint, DateTime>();
+		// The boss as the enemy team of a fight on the board: the boss alone, at its level.
+		public static TPushFightHum[] BossTeam()
+		{
+			TPushFightHum[] aTeam = new TPushFightHum[RivalCount];
+			for (int i = 0; i < aTeam.Length; i++) aTeam[i].EquipAy = new TPushFightEquip[3];
+			aTeam[0].ID = BossID;
+			aTeam[0].Lv = BossLV;
+			return aTeam;
+		}
+
 		// The world boss fights in server time, after the half hour the client shows its opening: 12:30-13:00 and
 		// 20:30-21:00.
 		public bool BossFightTime()
@@ -259,6 +274,41 @@ namespace GameServer
 			GMark.Is(ref iPlayer.mBase.PushMapTBoxMark, iBox - 1, false);
 			iPlayer.mBase.Money += oMoney;
 			return 1;
+		}
+
+		static Dictionary<int, TFileDPushMapMonsterC> sPushMonAy;
+
+		// The siege monsters.
+		public static Dictionary<int, TFileDPushMapMonsterC> PushMonAy
+		{
+			get { return sPushMonAy ??= ReadTable<TFileDPushMapMonsterC>("Pad_SangoGemPushMapMonster.unity3d", "SangoGemPushMapMonster.xml", x => x.ID); }
+		}
+
+		// A siege stage's enemies: rounds of one to three siege monsters, the last one the stage's boss (the siege
+		// monsters of its Boss) when there is one.
+		public GMsgWar.TWarData RollSiege(TFilePushMapWarC iRow, int iRounds)
+		{
+			TFileDPushMapMonsterC[] aAllAy = PushMonAy.Values.ToArray(), aBossAy = aAllAy.Where(m => m.MID == iRow.Boss).ToArray();
+			GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new GMsgWar.TWarRound[iRounds] };
+			for (int r = 0; r < iRounds; r++)
+			{
+				TFileDPushMapMonsterC[] aAy = r == iRounds - 1 && aBossAy.Length > 0 ? aBossAy : aAllAy;
+				int aCount = aAy.Length == 0 ? 0 : r == iRounds - 1 ? 1 : mRandom.Next(1, 4);
+				aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = Enumerable.Range(0, aCount).Select(i => new GMsgWar.TWarMon { ID = (ushort)aAy[mRandom.Next(aAy.Length)].ID }).ToArray() };
+			}
+			return aData;
+		}
+
+		// A siege battle's reward: the silver (BMN) of each enemy.
+		public static TPMissonResult PaySiege(ref TBaseType ioBase, Battle iBattle)
+		{
+			TPMissonResult aReward = new TPMissonResult { WID = (ushort)iBattle.mWarID, MaterialAy = new byte[5], ITAy = new TMissonResultItem[10] };
+			TFileDPushMapMonsterC aMon;
+			foreach (GMsgWar.TWarRound aRound in iBattle.mData.DataAy)
+				foreach (GMsgWar.TWarMon m in aRound.DataAy)
+					if (PushMonAy.TryGetValue(m.ID, out aMon)) aReward.SMN += aMon.BMN;
+			ioBase.SMoney += aReward.SMN;
+			return aReward;
 		}
 
 		// A siege stage won: its box (CBox) is earned, it is the furthest stage won (NPID2) if beyond, and the next

@@ -64,7 +64,8 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 20", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 60", "dump UIRoot" }));
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 20", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot",
+				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot" }));
 			System.IO.File.WriteAllText("/tmp/pvp-duel.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
 			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
@@ -132,13 +133,41 @@ public class PVPTests
 				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
-				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
+				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
+				"click " + A + "BossAttack_2/BtnReplay", "wait 60", "dump UIRoot" }));
+			System.IO.File.WriteAllText("/tmp/pvp-boss.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
 			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
 			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
 			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
+		}
+	}
+
+	[Fact]
+	public void PVPAward_IsTakenFromTheLobbyButton()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Rival(aState, "Top3", 1);
+			Rival(aState, "Next3", 1);
+			// Third on the ladder when the day's ranks are counted.
+			Grow(aRun, "Award1", 20, (s, p) => s.mPVP.Rank(p.mBase.ManID));
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpaward1", "Award1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn",
+				"click " + A + "PVP_5/MainUi_Title/BackBtn", "wait 3",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn" }));
+			System.IO.File.WriteAllText("/tmp/pvp-award.log", aScreen + "\n=====ERR\n" + aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Award1");
+			// The button showed the award; the second tap took the third rank's row.
+			Assert.Contains("sprite=BtnIconPic_0001", aScreen);
+			Assert.Contains("Rec008_003@1", aRun.mErr);
+			Assert.Equal(240u, aPlayer.mBase.Reputation);
+			Assert.Contains("sprite=BtnIconPic_0005", aScreen.Substring(aScreen.LastIndexOf("UpBtn/PVPBtn")));
 		}
 	}
 
@@ -200,7 +229,12 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
 				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
-				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 60", "dump UIRoot" }));
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30", "dump UIRoot",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot" }));
 			System.IO.File.WriteAllText("/tmp/pvp-siege.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			// Up to the siege battle's start (the battle board is the stage battle's job).
 			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
@@ -226,6 +260,28 @@ public class PVPTests
 		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
 		Assert.Equal(new uint[] { 1, 2, 3 }, aArena.Rivals(4));
 		Assert.Equal(new uint[] { 1, 4, 2 }, aArena.Rivals(3));
+	}
+
+	// The award goes by the rank at the count (later moves don't change it), once; every ten tokens make an edict;
+	// a player not counted, or without a row for his rank, has none.
+	[Fact]
+	public void PVPAward_GoesByTheCountedRank_Once()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aFirst = Rival(aState, "First", 1), aSecond = Rival(aState, "Second", 9);
+		aState.CountPVPAward();
+		GameServer.State.Player aLate = Rival(aState, "Late", 1), aRival;
+		aState.Challenge(aState.mPVP, aSecond, 15, 1, -1, out aRival);
+		TPVPRankAwardData aRow;
+		ushort aEdicts = aSecond.mBase.Edicts;
+		Assert.Equal(1, aState.TakePVPAward(aSecond, out aRow));
+		Assert.Equal(2, aRow.Rank);
+		Assert.Equal(aEdicts + 2, aSecond.mBase.Edicts);
+		Assert.Equal(7, aSecond.mBase.GBrand);
+		Assert.Equal(2, aState.TakePVPAward(aSecond, out aRow));
+		Assert.Equal(3, aState.TakePVPAward(aLate, out aRow));
+		Assert.Equal(1, aState.TakePVPAward(aFirst, out aRow));
+		Assert.Equal(1, aRow.Rank);
 	}
 
 	// A challenge is refused below the level, in the cooldown and without the rival; the stronger team wins.
