@@ -1,5 +1,6 @@
 // Stand-in game server: the arenas (main 13: PVP 13/1, world boss 13/4, cross-server PVP 13/5), the practice
-// battle with another player (11/12), the siege entry (5/3), the siege prize boxes (6/5) and the evaluate gift (8/5).
+// battle with another player (11/12), the siege entry (5/3) and win, the siege prize boxes (6/5), the PVP rank award
+// (8/3) and the evaluate gift (8/5).
 using System;
 using System.Collections.Generic;
 using System.Linq;

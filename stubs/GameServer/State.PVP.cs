@@ -188,14 +188,12 @@ namespace GameServer
 			uint aID = iPlayer.mBase.ManID;
 			if (!PVPAward(aID, out aRank, out oRow)) return mPVPAwardTaken.Contains(aID) ? (byte)2 : (byte)3;
 			mPVPAwardTaken.Add(aID);
-			TBaseType aBase = iPlayer.mBase;
-			aBase.Money += oRow.Money;
-			aBase.Reputation += (uint)oRow.Reputation;
-			aBase.SMoney += oRow.SMoney;
-			int aBrand = aBase.GBrand + oRow.GBrand;
-			aBase.Edicts += (ushort)(aBrand / 10);
-			aBase.GBrand = (byte)(aBrand % 10);
-			iPlayer.mBase = aBase;
+			iPlayer.mBase.Money += oRow.Money;
+			iPlayer.mBase.Reputation += (uint)oRow.Reputation;
+			iPlayer.mBase.SMoney += oRow.SMoney;
+			int aBrand = iPlayer.mBase.GBrand + oRow.GBrand;
+			iPlayer.mBase.Edicts += (ushort)(aBrand / 10);
+			iPlayer.mBase.GBrand = (byte)(aBrand % 10);
 			return 1;
 		}
 

@@ -156,8 +156,8 @@ public class PVPTests
 			// Third on the ladder when the day's ranks are counted.
 			Grow(aRun, "Award1", 20, (s, p) => s.mPVP.Rank(p.mBase.ManID));
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpaward1", "Award1"), new[] {
-				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn",
-				"click " + A + "PVP_5/MainUi_Title/BackBtn", "wait 3",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "click " + A + "PVP_5/MainUi_Title/BackBtn", "wait 3",
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn" }));
 			System.IO.File.WriteAllText("/tmp/pvp-award.log", aScreen + "\n=====ERR\n" + aRun.mErr);

@@ -33,17 +33,22 @@ namespace UnityEngine
 		{
 			if (c.mDone) return;
 			bool aMore;
+			c.mStepping = true;
 			try
 			{
 				aMore = c.mRoutine.MoveNext();
 			}
 			catch (Exception e)
 			{
+				c.mStepping = false;
 				Engine.LogException(e);
 				End(c, true);
 				return;
 			}
-			if (c.mDone) return; // stopped from inside
+			c.mStepping = false;
+			// stopped from inside: as in Unity, the code up to the next yield has run; one that ran to its end has ended
+			if (c.mStopped) { if (aMore) Kill(c); else End(c, false); return; }
+			if (c.mDone) return;
 			if (!aMore) { End(c, false); return; }
 			SetWait(c, c.mRoutine.Current);
 		}
@@ -105,6 +110,7 @@ namespace UnityEngine
 		static void Kill(Coroutine c)
 		{
 			if (c.mDone) return;
+			if (c.mStepping) { c.mStopped = true; return; }
 			c.mDone = true;
 			sRunning.Remove(c);
 			if (c.mWaitingOn != null) c.mWaitingOn.mWaiters.Remove(c);

@@ -16,6 +16,8 @@ namespace UnityEngine
 		internal string mMethodName;
 		internal bool mDone;
 		internal bool mFailed;
+		// being run now; stopped while being run (it ends at its yield, or finishes as usual when it has no more)
+		internal bool mStepping, mStopped;
 		// what the routine waits on now
 		internal object mWait;
 		internal int mWaitFrame;
