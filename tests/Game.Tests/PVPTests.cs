@@ -64,8 +64,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 20", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot",
-				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 30", "dump UIRoot" }));
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 240", "dump UIRoot" }));
 			System.IO.File.WriteAllText("/tmp/pvp-duel.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
 			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
@@ -134,7 +133,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "BossAttack_2/BtnReplay", "wait 60", "dump UIRoot" }));
+				"click " + A + "BossAttack_2/BtnReplay", "wait 60", "dump UIRoot", "wait 30", "dump UIRoot" }));
 			System.IO.File.WriteAllText("/tmp/pvp-boss.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
@@ -229,12 +228,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
 				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
-				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30", "dump UIRoot",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 8", "drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 20", "dump UIRoot" }));
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "dump UIRoot" }));
 			System.IO.File.WriteAllText("/tmp/pvp-siege.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			// Up to the siege battle's start (the battle board is the stage battle's job).
 			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
