@@ -64,12 +64,15 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 240", "dump UIRoot" }));
-			System.IO.File.WriteAllText("/tmp/pvp-duel.log", aScreen + "\n=====ERR\n" + aRun.mErr);
-			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 60", "dump " + A + "PVP_5/Info" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// The practice battle (its teams came, 5/6) played itself out on the board to the win the server sent,
+			// and the PVP screen came back with its data asked again.
 			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
 			Assert.True(aPractice > aRun.mErr.IndexOf("Rec005_006@1"));
-			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aPractice));
+			Assert.True(aRun.mErr.IndexOf("Client Result:Success", aPractice) > 0);
+			Assert.True(aRun.mErr.IndexOf("Rec_PVP_Msg", aRun.mErr.IndexOf("Client Result:Success", aPractice)) > 0);
+			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n1\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Top\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Next\"", aScreen);
 			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n3\"", aScreen);
@@ -133,14 +136,19 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "BossAttack_2/BtnReplay", "wait 60", "dump UIRoot", "wait 30", "dump UIRoot" }));
-			System.IO.File.WriteAllText("/tmp/pvp-boss.log", aScreen + "\n=====ERR\n" + aRun.mErr);
+				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "MainMenu_1/MainUi_Up/UpBtn" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
 			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
 			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
 			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
+			// The replay plays the player's team against the boss on the board (5/6, 5/7 from the boss's state); the
+			// player's hits lower its hit points there; skipped, the lobby is back.
+			int aReplay = aRun.mErr.IndexOf("Rec005_007@99900/100000");
+			Assert.True(aReplay > 0);
+			Assert.Matches("BossHp:99[0-8]", aRun.mErr.Substring(aReplay));
+			Assert.Contains("UpBtn/EventBtn", aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")));
 		}
 	}
 
@@ -159,7 +167,6 @@ public class PVPTests
 				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn" }));
-			System.IO.File.WriteAllText("/tmp/pvp-award.log", aScreen + "\n=====ERR\n" + aRun.mErr);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Award1");
 			// The button showed the award; the second tap took the third rank's row.
@@ -222,21 +229,27 @@ public class PVPTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			Grow(aRun, "Siege1", 12);
+			int aSilver = 0;
+			Grow(aRun, "Siege1", 12, (s, p) => aSilver = p.mBase.SMoney);
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
 				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
-				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump UIRoot", "dump UIRoot" }));
-			System.IO.File.WriteAllText("/tmp/pvp-siege.log", aScreen + "\n=====ERR\n" + aRun.mErr);
-			// Up to the siege battle's start (the battle board is the stage battle's job).
-			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
-			Assert.True(aEntered > 0);
-			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aEntered));
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump " + A + "ClearReward" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The siege is at its first", aScreen);
 			Assert.Contains("FriendSelect/Frame/Frame1/MainSoldier", aScreen);
-			Assert.Equal(40001, aRun.mServer.mState.mBattles.Values.Single().mWarID);
+			// The three rounds were won on the board (each started with its button); the server paid the enemies'
+			// silver, earned the stage's box and moved the siege to the next stage.
+			Assert.Contains("Send005_002@40001", aRun.mErr);
+			TBaseType aBase = aRun.mServer.mState.mPlayers.Single(p => p.mName == "Siege1").mBase;
+			Assert.Contains("ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aBase.SMoney - aSilver) + "<", aScreen);
+			Assert.Equal(40002, aBase.NPID);
+			Assert.Equal(40001, aBase.NPID2);
+			Assert.True(GMark.Is(aBase.PushMapTBoxMark, 0));
 		}
 	}
 
