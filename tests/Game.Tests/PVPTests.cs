@@ -136,7 +136,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "MainMenu_1/MainUi_Up/UpBtn" }));
+				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "BossAttack_2/Blood" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
 			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
@@ -144,11 +144,11 @@ public class PVPTests
 			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
 			// The replay plays the player's team against the boss on the board (5/6, 5/7 from the boss's state); the
-			// player's hits lower its hit points there; skipped, the lobby is back.
+			// player's hits lower its hit points there; skipped, the boss screen is back with the server's hit points.
 			int aReplay = aRun.mErr.IndexOf("Rec005_007@99900/100000");
 			Assert.True(aReplay > 0);
 			Assert.Matches("BossHp:99[0-8]", aRun.mErr.Substring(aReplay));
-			Assert.Contains("UpBtn/EventBtn", aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")));
+			Assert.Contains("BossAttack_2/Blood/Word_Num text=\"99.90%\"", aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")));
 		}
 	}
 
