@@ -1,5 +1,6 @@
 // Stand-in game server: the arenas (main 13: PVP 13/1, world boss 13/4, cross-server PVP 13/5), the practice
-// battle with another player (11/12), the siege entry (5/3), the siege prize boxes (6/5) and the evaluate gift (8/5).
+// battle with another player (11/12), the siege entry (5/3) and win, the siege prize boxes (6/5), the PVP rank award
+// (8/3) and the evaluate gift (8/5).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,7 @@ namespace GameServer
 			On(13, 4, WorldBoss);
 			On(5, 3, IntoSiegeWar);
 			On(6, 5, GetPrizeBox);
+			On(8, 3, PVPBonus);
 		}
 
 		// The teams of a PVP battle (5/6): byte outcome (1 win, 2 loss); json own team; json enemy team.
@@ -84,7 +86,8 @@ namespace GameServer
 		}
 
 		// 13/1 kind 2: byte challenges used; byte cooldown minutes; dword award time; dword award deadline; byte award
-		// rank; byte active rank; int award hours. The award is counted at 21:00 server time; none is waiting.
+		// rank; byte active rank; int award hours. The award is counted at 21:00 server time; one waiting may be taken
+		// until the next count (the deadline), else the deadline is 0.
 		void SendPVPData(Session iSession, State.Player iPlayer)
 		{
 			uint aID = iPlayer.mBase.ManID;
@@ -94,8 +97,11 @@ namespace GameServer
 			int aCD = mState.mPVP.mCDEnd.TryGetValue(aID, out aEnd) ? (int)Math.Ceiling(Math.Max(0, (aEnd - mState.Now).TotalMinutes)) : 0;
 			DateTime aAward = mState.Now.Date.AddHours(21);
 			if (aAward <= mState.Now) aAward = aAward.AddDays(1);
+			int aAwardRank;
+			TPVPRankAwardData aRow;
+			uint aDeadline = mState.PVPAward(aID, out aAwardRank, out aRow) ? (uint)new DateTimeOffset(aAward).ToUnixTimeSeconds() : 0u;
 			int aRank = mState.mPVP.Rank(aID);
-			iSession.Send(new Packet(13, 1).Put((byte)2).Put(aUsed).Put((byte)aCD).Put((uint)new DateTimeOffset(aAward).ToUnixTimeSeconds()).Put(0u)
+			iSession.Send(new Packet(13, 1).Put((byte)2).Put(aUsed).Put((byte)aCD).Put((uint)new DateTimeOffset(aAward).ToUnixTimeSeconds()).Put(aDeadline)
 				.Put((byte)Math.Min(aRank, 255)).Put((byte)Math.Min(aRank, 255)).Put(0));
 		}
 
@@ -131,6 +137,18 @@ namespace GameServer
 				return;
 			}
 			iSession.Send(FightTeams(aPlayer, aRival, (byte)(State.TeamPower(aPlayer.mBase) > State.TeamPower(aRival.mBase) ? 1 : 2)));
+		}
+
+		// 8/3: the PVP rank award of the last count. byte result (1 given, 2 already taken, 3 none); [1: int money;
+		// int reputation; int tokens; int silver].
+		void PVPBonus(Session iSession, Packet iPacket)
+		{
+			if (iSession.mPlayer == null) return;
+			TPVPRankAwardData aRow;
+			byte aResult = mState.TakePVPAward(iSession.mPlayer, out aRow);
+			Packet aAnswer = new Packet(8, 3).Put(aResult);
+			if (aResult == 1) aAnswer.Put(aRow.Money).Put(aRow.Reputation).Put(aRow.GBrand).Put(aRow.SMoney);
+			iSession.Send(aAnswer);
 		}
 
 		// The cross-server PVP window in server time: 21:20 to 21:34 the fights, from 21:05 the ranks.
@@ -214,7 +232,8 @@ namespace GameServer
 		}
 
 		// 13/4: byte kind. 1 attack, 2 enter, 3 leave, 4 replay. Outside the fight time the attack is refused
-		// (kind 1, 6); a running cooldown refuses it (kind 1, 3); a dead boss (kind 1, 2).
+		// (kind 1, 6); a running cooldown refuses it (kind 1, 3); a dead boss (kind 1, 2); a replay without a hit
+		// (kind 1, 5).
 		void WorldBoss(Session iSession, Packet iPacket)
 		{
 			State.Player aPlayer = iSession.mPlayer;
@@ -237,6 +256,17 @@ namespace GameServer
 				mState.mBossCDEnd[aID] = mState.Now.AddSeconds(60);
 				iSession.Send(new Packet(13, 4).Put((byte)4).Put((uint)aDamage).Put((uint)mState.mBossHp));
 				SendBossRanks(iSession, aPlayer);
+				break;
+			case 4:
+				// The player's fight with the boss played on the board: the teams (5/6; won once the boss is down),
+				// then the boss (5/7: byte skill; int hit points now, at full; int defence). Only after a hit today.
+				if (!mState.mBossDamage.ContainsKey(aID))
+				{
+					iSession.Send(new Packet(13, 4).Put((byte)1).Put((byte)5));
+					break;
+				}
+				iSession.Send(new Packet(5, 6).Put((byte)(mState.mBossHp <= 0 ? 1 : 2)).PutJson(State.FightTeam(aPlayer.mBase)).PutJson(State.BossTeam()));
+				iSession.Send(new Packet(5, 7).Put(State.BossSkill).Put(mState.mBossHp).Put(State.BossMaxHp).Put(State.BossDefense));
 				break;
 			case 2:
 				iSession.Send(new Packet(13, 4).Put((byte)3).Put(State.BossID).Put((uint)mState.mBossHp).Put((uint)State.BossMaxHp).Put(State.BossLV).Put((ushort)0));
@@ -277,9 +307,17 @@ namespace GameServer
 				iSession.Send(new Packet(5, 3).Put((byte)3));
 				return;
 			}
-			GMsgWar.TWarData aData = mState.RollStage(3, aRow.Boss);
+			GMsgWar.TWarData aData = mState.RollSiege(aRow, 3);
 			mState.mBattles[aPlayer.mBase.ManID] = new State.Battle { mWarID = aStage, mData = aData };
 			iSession.Send(new Packet(5, 3).Put((byte)1).Put(aPlayer.mBase.Energy).PutJson(aData));
+		}
+
+		// 5/2 for a siege battle won: kind 2, its enemies' silver; the siege moves on.
+		Packet SiegeWon(State.Player iPlayer, State.Battle iBattle)
+		{
+			TPMissonResult aReward = State.PaySiege(ref iPlayer.mBase, iBattle);
+			State.WinSiegeStage(ref iPlayer.mBase, iBattle.mWarID);
+			return new Packet(5, 2).Put((byte)1).Put((byte)2).PutJson(aReward);
 		}
 
 		// 6/5: byte box (1-10). byte result (1 opened, 2 not reached, 3 already opened); byte box; [1: reward kind 4 money].
