@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -14,25 +13,12 @@ public class PVPTests
 	// As soon as the character named iName exists on the server: level iLV, the tutorial done, and iMore.
 	static Task Grow(GameRun iRun, string iName, ushort iLV, Action<GameServer.State, GameServer.State.Player> iMore = null)
 	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
+		return iRun.OnPlayer(iName, (s, p) =>
 		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null)
-					{
-						aPlayer.mBase.LV = iLV;
-						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-						aPlayer.mBase.KeepData.Diamond = 500;
-						if (iMore != null) iMore(aState, aPlayer);
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
+			p.mBase.LV = iLV;
+			GMark.Is(ref p.mBase.GameMark, 1, true);
+			p.mBase.KeepData.Diamond = 500;
+			if (iMore != null) iMore(s, p);
 		});
 	}
 
