@@ -147,7 +147,8 @@ namespace GameServer
 		}
 
 		// The reward of a won stage from its rolled enemies' rows: each enemy's coins (MN), treasure coins (BMN)
-		// when it dropped a treasure (twice with the stage bonus), the soldier (MID) of each captured one;
+		// when it dropped a treasure (twice with the stage bonus) and the tool its row names (IID) then, the
+		// soldier (MID) of each captured one;
 		// experience ten per energy spent; the next stage opens when the newest one is cleared.
 		public static TMissonResultSave PayBattle(State.Player iPlayer, State.Battle iBattle)
 		{
@@ -161,9 +162,10 @@ namespace GameServer
 					GMsgWar.TWarMon aMon = aRound.DataAy[i];
 					TFileDMMonsterDataC aGroup = State.DMMonAy.FirstOrDefault(g => g.ID == aMon.ID);
 					TFileMMonDataC aRow = aGroup.MDataAy == null || i >= aGroup.MDataAy.Length ? State.FindMMon(aMon.ID)
-						: new TFileMMonDataC { MID = aGroup.MDataAy[i].MID, MN = aGroup.MDataAy[i].MN, BMN = aGroup.MDataAy[i].BMN };
+						: new TFileMMonDataC { MID = aGroup.MDataAy[i].MID, MN = aGroup.MDataAy[i].MN, BMN = aGroup.MDataAy[i].BMN, IID = aGroup.MDataAy[i].IID };
 					aReward.MN += aRow.MN * aFactor;
 					if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
+					if (GMark.Is(aMon.MK, 0) && aRow.IID != 0) State.AddTool(iPlayer.mBase, aRow.IID);
 					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aRow.MID, 1))
 						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aRow.MID, LV = 1 };
 				}

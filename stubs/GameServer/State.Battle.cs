@@ -122,6 +122,12 @@ namespace GameServer
 			}
 		}
 
+		// A won tool into the first free tool slot; false when there is none.
+		public static bool AddTool(TBaseType iBase, ushort iID)
+		{
+			return GiveWeapon(iBase, iID).mKind == 2;
+		}
+
 		// A won soldier into the first free slot of the player's storage; false when storage is full.
 		public static bool AddSoldier(ref TBaseType ioBase, ushort iID, ushort iLV)
 		{
