@@ -102,21 +102,71 @@ public class StageTests
 		});
 	}
 
+	static GameServer.State.Player Player(GameRun iRun, string iName)
+	{
+		lock (iRun.mServer.mState) return iRun.mServer.mState.mPlayers.First(p => p.mName == iName);
+	}
+
+	// F1: past the tutorial, stage 101 is won with drags on the board; the reward screen shows the coins,
+	// experience and soldiers the server paid, and the won tools reach the client's tool list.
 	[Fact]
-	public void Probe()
+	public void NormalStage_WonWithDrags_RewardAsPaid()
 	{
 		using (GameRun aRun = new GameRun())
 		using (Live aLive = new Live(aRun))
 		{
-			Task aMark = PastTutorial(aRun, "Stage2");
-			string aOut = aLive.Do(GameRun.ToLobby("stageprobe1", "Stage2"));
-			aOut += aLive.Do(cToStage101.Concat(cConfirm).ToArray());
+			PastTutorial(aRun, "Stage2");
+			aLive.Do(GameRun.ToLobby("stagewin1", "Stage2"));
+			GameServer.State.Player aPlayer = Player(aRun, "Stage2");
+			TBaseType aBefore;
+			lock (aRun.mServer.mState) aBefore = aPlayer.mBase;
+			int aSoldiers = aBefore.ItemAy.Count(x => x.ID != 0), aTools = aBefore.EItemAy.Count(x => x.ID != 0);
+			aLive.Do(cToStage101.Concat(cConfirm).ToArray());
 			string aReward = PlayToEnd(aLive);
-			aOut += aLive.Do("wait 3", "dump");
-			File.WriteAllText("/tmp/stage/out.txt", aOut);
-			File.WriteAllText("/tmp/stage/reward.txt", aReward);
+			string aLobby = aLive.Do("wait 3", "dump " + A + "MainMenu_1/MainUi_Down");
+			File.WriteAllText("/tmp/stage/reward.txt", aReward + aLobby);
 			File.WriteAllText("/tmp/stage/err.txt", aLive.mErr.ToString());
-			lock (aRun.mServer.mState) { var p = aRun.mServer.mState.mPlayers.First(x => x.mName == "Stage2"); File.WriteAllText("/tmp/stage/state.txt", Newtonsoft.Json.JsonConvert.SerializeObject(p.mBase)); }
+			lock (aRun.mServer.mState)
+			{
+				Assert.Contains(A + "ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aPlayer.mBase.Money - aBefore.Money) + "</color>\"", aReward);
+				Assert.Contains(A + "ClearReward/EXPFrame/Word_EXP_Num text=\"<color=#000000>50</color>\"", aReward);
+				Assert.Equal(aBefore.EXP + 50, aPlayer.mBase.EXP);
+				Assert.Equal(aBefore.Energy - 5, aPlayer.mBase.Energy);
+				Assert.Equal(102, aPlayer.mBase.NFID);
+				Assert.Equal(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) - aSoldiers, System.Text.RegularExpressions.Regex.Matches(aReward, "AllSoilder/Soilder(#\\d+)?\r?\n")
+					.Select(m => m.Value.Trim()).Distinct().Count());
+				if (aPlayer.mBase.EItemAy.Count(x => x.ID != 0) > aTools) Assert.Contains("Rec001_010@103_3", aLive.mErr.ToString());
+			}
+			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aLobby);
+			Assert.DoesNotContain("Exception", aLive.mErr.ToString());
+		}
+	}
+
+	// F1: a stage left from the board's menu goes back to the lobby with its stamina spent and nothing paid;
+	// with the stamina gone, the next entry is refused with the stamina text.
+	[Fact]
+	public void NormalStage_Retreat_ThenNoStamina()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			PastTutorial(aRun, "Stage3", p => p.mBase.Energy = 5);
+			string aScreen = aRun.Play(GameRun.ToLobby("stageback1", "Stage3").Concat(cToStage101).Concat(cConfirm).Concat(new[] {
+				"click " + A + "PuzzleUI(Clone)/Menu", "wait 1", "dump " + A + "PauseGame", "click " + A + "PauseGame/GiveUpBtn", "wait 1",
+				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 15", "dump " + A + "MainMenu_1/MainUi_Down",
+			}).Concat(cToStage101).Concat(new[] { "dump " + A + "InfoBox" }).ToArray());
+			File.WriteAllText("/tmp/stage/back.txt", aScreen);
+			File.WriteAllText("/tmp/stage/backerr.txt", aRun.mErr);
+			GameServer.State.Player aPlayer = Player(aRun, "Stage3");
+			lock (aRun.mServer.mState)
+			{
+				Assert.Equal(0, aPlayer.mBase.Energy);
+				Assert.True(aRun.mServer.mState.mBattles.ContainsKey(aPlayer.mBase.ManID));
+				Assert.Equal(101, aPlayer.mBase.NFID);
+			}
+			Assert.Contains("Leave this battle?", aScreen);
+			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
+			Assert.Contains("Not enough stamina to enter this stage.", aScreen);
+			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
 }
