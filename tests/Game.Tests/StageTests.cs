@@ -75,7 +75,7 @@ public class StageTests
 	}
 
 	// The player named iName, once the server has made it, is past the tutorial (GameMark bit 1), with
-	// two wood soldiers beside his fire leader.
+	// two wood soldiers beside his fire leader, and the evaluate gift taken.
 	static Task PastTutorial(GameRun iRun, string iName, Action<GameServer.State.Player> iMore = null)
 	{
 		GameServer.State aState = iRun.mServer.mState;
@@ -93,6 +93,7 @@ public class StageTests
 						GameServer.State.AddSoldier(ref aPlayer.mBase, 5, 1);
 						aPlayer.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
 						aPlayer.mBase.LeadPower = 100;
+						GMark.Is(ref aPlayer.mBase.KeepData.EverMark, 3, true);
 						if (iMore != null) iMore(aPlayer);
 						return;
 					}
@@ -152,7 +153,7 @@ public class StageTests
 			PastTutorial(aRun, "Stage3", p => p.mBase.Energy = 5);
 			string aScreen = aRun.Play(GameRun.ToLobby("stageback1", "Stage3").Concat(cToStage101).Concat(cConfirm).Concat(new[] {
 				"click " + A + "PuzzleUI(Clone)/Menu", "wait 1", "dump " + A + "PauseGame", "click " + A + "PauseGame/GiveUpBtn", "wait 1",
-				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 15", "dump " + A + "MainMenu_1/MainUi_Down",
+				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 15", "dump " + A + "MainMenu_1/MainUi_Down",
 			}).Concat(cToStage101).Concat(new[] { "dump " + A + "InfoBox" }).ToArray());
 			File.WriteAllText("/tmp/stage/back.txt", aScreen);
 			File.WriteAllText("/tmp/stage/backerr.txt", aRun.mErr);
@@ -164,9 +165,23 @@ public class StageTests
 				Assert.Equal(101, aPlayer.mBase.NFID);
 			}
 			Assert.Contains("Leave this battle?", aScreen);
+			Assert.Contains(A + "PauseGame/GiveUpBtn/Word text=\"Give up\"", aScreen);
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
 			Assert.Contains("Not enough stamina to enter this stage.", aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
+	}
+
+	// Tool drops: an enemy that dropped its treasure gives the tool its table row names (map monster 4:
+	// tool 2001); the same enemy without the treasure gives none.
+	[Fact]
+	public void Reward_TreasureGivesTheRowsTool()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount("tool1", "pw"), new TCreateRole { Name = "Tool1", PlayerKind = 2 });
+		GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] {
+			new GMsgWar.TWarMon { ID = 4, MK = 1 }, new GMsgWar.TWarMon { ID = 4 } } } } };
+		GameServer.SocketServer.PayBattle(aPlayer, new GameServer.State.Battle { mWarID = 101, mEnergy = 5, mData = aData });
+		Assert.Equal(new[] { 2001 }, aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray());
 	}
 }
