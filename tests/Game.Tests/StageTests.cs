@@ -153,7 +153,7 @@ public class StageTests
 			PastTutorial(aRun, "Stage3", p => p.mBase.Energy = 5);
 			string aScreen = aRun.Play(GameRun.ToLobby("stageback1", "Stage3").Concat(cToStage101).Concat(cConfirm).Concat(new[] {
 				"click " + A + "PuzzleUI(Clone)/Menu", "wait 1", "dump " + A + "PauseGame", "click " + A + "PauseGame/GiveUpBtn", "wait 1",
-				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 15", "dump " + A + "MainMenu_1/MainUi_Down",
+				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 30", "dump " + A + "MainMenu_1/MainUi_Down", "dump",
 			}).Concat(cToStage101).Concat(new[] { "dump " + A + "InfoBox" }).ToArray());
 			File.WriteAllText("/tmp/stage/back.txt", aScreen);
 			File.WriteAllText("/tmp/stage/backerr.txt", aRun.mErr);
