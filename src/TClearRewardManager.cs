@@ -22,9 +22,12 @@ public class TClearRewardManager
 		Self = new TClearRewardManager();
 		yield return MGameSys.Self.StartCoroutine(GAssetDLoad.LoadAsset(CBundle.ClearReward, Self.FinishData));
 
-		// Nothing to show when no bonus came with the battle's end.
+		// Nothing to show when no bonus came with the battle's end (a battle left or lost): the lobby
+		// comes back as after the reward screen.
 		if (!GMsgWar.mIsGetBonus)
 		{
+			MGameSys.Self.LoadingIsOpen(false, eLoadAnimState.None);
+			TMainUIManger.Self.mUI.FinishWar2();
 			yield break;
 		}
 

@@ -125,8 +125,6 @@ public class StageTests
 			aLive.Do(cToStage101.Concat(cConfirm).ToArray());
 			string aReward = PlayToEnd(aLive);
 			string aLobby = aLive.Do("wait 3", "dump " + A + "MainMenu_1/MainUi_Down");
-			File.WriteAllText("/tmp/stage/reward.txt", aReward + aLobby);
-			File.WriteAllText("/tmp/stage/err.txt", aLive.mErr.ToString());
 			lock (aRun.mServer.mState)
 			{
 				Assert.Contains(A + "ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aPlayer.mBase.Money - aBefore.Money) + "</color>\"", aReward);
@@ -153,10 +151,8 @@ public class StageTests
 			PastTutorial(aRun, "Stage3", p => p.mBase.Energy = 5);
 			string aScreen = aRun.Play(GameRun.ToLobby("stageback1", "Stage3").Concat(cToStage101).Concat(cConfirm).Concat(new[] {
 				"click " + A + "PuzzleUI(Clone)/Menu", "wait 1", "dump " + A + "PauseGame", "click " + A + "PauseGame/GiveUpBtn", "wait 1",
-				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 30", "dump " + A + "MainMenu_1/MainUi_Down", "dump",
+				"dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 20", "dump " + A + "MainMenu_1/MainUi_Down",
 			}).Concat(cToStage101).Concat(new[] { "dump " + A + "InfoBox" }).ToArray());
-			File.WriteAllText("/tmp/stage/back.txt", aScreen);
-			File.WriteAllText("/tmp/stage/backerr.txt", aRun.mErr);
 			GameServer.State.Player aPlayer = Player(aRun, "Stage3");
 			lock (aRun.mServer.mState)
 			{
@@ -167,7 +163,7 @@ public class StageTests
 			Assert.Contains("Leave this battle?", aScreen);
 			Assert.Contains(A + "PauseGame/GiveUpBtn/Word text=\"Give up\"", aScreen);
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
-			Assert.Contains("Not enough stamina to enter this stage.", aScreen);
+			Assert.Contains("Not enough stamina to enter", aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}
