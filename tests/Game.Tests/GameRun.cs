@@ -1,7 +1,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 // Runs the game as a player would: the stand-in server in this process on ports of its own, the host program as
 // a child process fed with commands, its screen dump and log read back.
@@ -14,6 +18,10 @@ public class GameRun : IDisposable
 	public readonly string mData = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	public GameServer.Server mServer;
 	public string mOut = "", mErr = "";
+
+	// Tests block pool threads while they wait on hosts and players, and the in-process web server answers on the
+	// pool: enough threads from the start that its answers don't queue behind them.
+	static GameRun() { ThreadPool.SetMinThreads(64, 64); }
 
 	public GameRun(bool iWithServer = true)
 	{
@@ -52,7 +60,55 @@ public class GameRun : IDisposable
 		return mOut;
 	}
 
+	// Off the test thread: as soon as the character named iName is on this run's server (and iReady holds), iThen
+	// on the server's memory.
+	public Task OnPlayer(string iName, Action<GameServer.State, GameServer.State.Player> iThen,
+		Func<GameServer.State, GameServer.State.Player, bool> iReady = null)
+	{
+		GameServer.State aState = mServer.mState;
+		return Task.Run(() =>
+		{
+			for (int i = 0; i < 6000; i++)
+			{
+				lock (aState)
+				{
+					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
+					if (aPlayer != null && (iReady == null || iReady(aState, aPlayer)))
+					{
+						iThen(aState, aPlayer);
+						return;
+					}
+				}
+				Thread.Sleep(20);
+			}
+		});
+	}
+
 	public const string cAnchor = "UIRoot/Camera/Anchor/";
+
+	// A player past the tutorial, made on the server for this run's device (the account the device logs in with),
+	// with a soldier of each id (Lv 3) besides the leader; sMadePlayerToLobby logs it in to the lobby.
+	public GameServer.State.Player MakePlayer(params ushort[] iSoldiers)
+	{
+		string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + Path.GetFullPath(mData).TrimEnd('/')))).ToLowerInvariant();
+		GameServer.State aState = mServer.mState;
+		lock (aState)
+		{
+			GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
+			GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+			foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(aPlayer.mBase, aID, 3);
+			return aPlayer;
+		}
+	}
+
+	public static readonly string[] sMadePlayerToLobby =
+	{
+		"wait 20", "click " + cAnchor + "LoginMenu_4/StartBtn", "wait 5", "click " + cAnchor + "IDSelect/MainFrame", "wait 5",
+		"click " + cAnchor + "IDBind_2/Frame_1", "wait 5", "type " + cAnchor + "IDSet/InputWordID tester1",
+		"type " + cAnchor + "IDSet/InputWordPW secret1", "type " + cAnchor + "IDSet/InputWordPW2 secret1",
+		"click " + cAnchor + "IDSet/SetBtn", "wait 10", "click " + cAnchor + "SeverSelect/Frame_1", "wait 40",
+		"click " + cAnchor + "Welcome/OkBtn", "wait 3",
+	};
 
 	// From the start of a new device to the lobby: registers the ID iID (password secret1), takes the server, names
 	// a new character iName with role iRole (1-4) and closes the welcome pages.

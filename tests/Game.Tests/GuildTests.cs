@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -14,40 +13,6 @@ using Xunit;
 public class GuildTests
 {
 	const string A = "UIRoot/Camera/Anchor/";
-
-	// From the first start to the lobby with a new game account and character.
-	static string[] ToLobby(string iAccount, string iName)
-	{
-		return new[] { "wait 15", "click " + A + "LoginMenu_4/StartBtn", "wait 10", "click " + A + "IDSelect/MainFrame", "wait 5",
-			"click " + A + "IDBind_2/Frame_1", "wait 5", "type " + A + "IDSet/InputWordID " + iAccount, "type " + A + "IDSet/InputWordPW secret1",
-			"type " + A + "IDSet/InputWordPW2 secret1", "click " + A + "IDSet/SetBtn", "wait 10", "click " + A + "SeverSelect/Frame_1", "wait 20",
-			"click " + A + "NewbieTeach/FullMask", "wait 3", "type " + A + "PlayerName/InputWordName " + iName, "click " + A + "PlayerName/OkBtn",
-			"wait 10", "click " + A + "NewbieTeach/FullMask", "wait 5", "click " + A + "SelectBtn/RoleBtn_1", "wait 5", "click " + A + "SortInfo/OkBtn", "wait 30" };
-	}
-
-	// As soon as the character named iName exists on the server, it gets what founding or joining a guild takes.
-	static Task Grow(GameRun iRun, string iName, ushort iLV)
-	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
-		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null)
-					{
-						aPlayer.mBase.LV = iLV;
-						aPlayer.mBase.Money = 600000;
-						aPlayer.mBase.KeepData.Diamond = 2000;
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
-		});
-	}
 
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
@@ -94,6 +59,14 @@ public class GuildTests
 			throw new TimeoutException("host step " + mStep);
 		}
 
+		// Dumps iPath each game second until iSeen shows (a list the server fills may come late on a busy machine).
+		public string Until(string iSeen, string iPath)
+		{
+			string aDump = "";
+			for (int i = 0; i < 30 && !aDump.Contains(iSeen); i++) aDump = Run("wait 1", "dump " + iPath);
+			return aDump;
+		}
+
 		public void Dispose()
 		{
 			mProcess.StandardInput.WriteLine("quit");
@@ -106,26 +79,13 @@ public class GuildTests
 	// As soon as the character named iName exists on the server: level 50, the money founding takes, and iThen.
 	static Task Prepare(GameRun iRun, string iName, Action<GameServer.State, GameServer.State.Player> iThen, Func<GameServer.State, bool> iReady = null)
 	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
+		return iRun.OnPlayer(iName, (s, p) =>
 		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null && (iReady == null || iReady(aState)))
-					{
-						aPlayer.mBase.LV = 50;
-						aPlayer.mBase.Money = 600000;
-						aPlayer.mBase.KeepData.Diamond = 2000;
-						iThen(aState, aPlayer);
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
-		});
+			p.mBase.LV = 50;
+			p.mBase.Money = 600000;
+			p.mBase.KeepData.Diamond = 2000;
+			iThen(s, p);
+		}, (s, p) => iReady == null || iReady(s));
 	}
 
 	// The player leads a new guild.
@@ -157,8 +117,8 @@ public class GuildTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			Grow(aRun, "Lead1", 50);
-			string aScreen = aRun.Play(Join(ToLobby("guildlead1", "Lead1"), new[] {
+			Prepare(aRun, "Lead1", (s, p) => { });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead1", "Lead1", 1), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5", "dump " + A + "Group",
 				"click " + A + "Group/Frame/Frame", "wait 3", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3",
@@ -191,8 +151,8 @@ public class GuildTests
 				GameServer.State.Player aRival = aState.CreatePlayer(aState.GetAccount("rival", "rival"), new TCreateRole { Name = "Rival", PlayerKind = 1 });
 				aState.CreateGuild(aRival, "Wolves", "Hunt together").mContribution = 900;
 			}
-			Grow(aRun, "Lead2", 50);
-			string aScreen = aRun.Play(Join(ToLobby("guildlead2", "Lead2"), new[] {
+			Prepare(aRun, "Lead2", (s, p) => { });
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead2", "Lead2", 1), new[] {
 				"click " + A + "Welcome/OkBtn", "wait 2", "click " + A + "Welcome/OkBtn", "wait 3",
 				"click " + A + "MainMenu_1/MainUi_Down/GroupBtn", "wait 5",
 				"click " + A + "Group/Frame/Frame", "wait 3", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3",
@@ -227,8 +187,9 @@ public class GuildTests
 				Task<string> aLeaderIn = Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead3", "Lead3")));
 				aMember.Run(GameRun.ToLobby("guildmemb3", "Memb3"));
 				aLeaderIn.Wait();
-				string aList = aMember.Run("click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#2", "wait 5", "dump " + A + "GroupJoin",
-					"click " + A + "GroupJoin/Frame/Frame_0/JoinBtn", "wait 4", "dump " + cBox, "click " + cOk);
+				aMember.Run("click " + cGroupBtn, "wait 5", "click " + A + "Group/Frame/Frame#2");
+				string aList = aMember.Until("Leader : Lead3", A + "GroupJoin") + aMember.Run("click " + A + "GroupJoin/Frame/Frame_0/JoinBtn", "wait 4",
+					"dump " + cBox, "click " + cOk);
 				string aRecruit = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
 					"wait 4", "click " + A + "Group/Frame/Frame_2", "wait 5", "click " + A + "Member/Frame/Frame/MemberBtn", "wait 1", "click " + cOk, "wait 4",
 					"dump " + cBox, "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_0", "wait 5",
@@ -296,14 +257,16 @@ public class GuildTests
 				Task.WaitAll(Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead7", "Lead7"))), Task.Run(() => aMemberA.Run(GameRun.ToLobby("guildmembA", "MembA"))),
 					Task.Run(() => aMemberB.Run(GameRun.ToLobby("guildmembB", "MembB"))));
 				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
-					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame", "wait 5", "dump " + A + "Member");
+					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame");
+				aList = aLeader.Until("text=\"MembA\"", A + "Member");
 				string aAppointBtn = "click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn");
 				string aAppoint = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk);
 				string aSeen = aMemberA.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_0",
 					"wait 5", "dump " + A + "Member");
 				// An assistant can't be removed: back to a plain member first, then out.
 				aList = aLeader.Run(aAppointBtn, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "click " + cBack, "wait 2", "click " + cBack, "wait 2",
-					"click " + A + "Group/Frame/Frame_3", "wait 5", "dump " + A + "Member");
+					"click " + A + "Group/Frame/Frame_3");
+				aList = aLeader.Until("text=\"MembA\"", A + "Member");
 				string aKick = aLeader.Run("click " + A + "Member/Frame/" + InRow(aList, "MembA", "MemberBtn"), "wait 1", "click " + cOk, "wait 4", "dump " + cBox,
 					"click " + cOk);
 				string aKicked = aMemberA.Run("wait 2", "dump " + cBox);
@@ -413,70 +376,12 @@ public class GuildTests
 		}
 	}
 
-	// A player on a link of its own (no host): logs in and makes its character. Ask sends a message and returns the
-	// next answer that starts with iAnswer (main, sub, then the first payload bytes).
-	sealed class Link : IDisposable
+	// A message of the given bytes as the client sends it.
+	static GameServer.Packet Msg(byte iMain, byte iSub, params byte[] iBytes)
 	{
-		readonly TcpClient mLink;
-		readonly List<byte[]> mGot = new List<byte[]>();
-
-		public Link(GameRun iRun, string iName)
-		{
-			mLink = new TcpClient("127.0.0.1", iRun.mGamePort);
-			new Thread(Read) { IsBackground = true }.Start();
-			Ask(new byte[] { 1, 71 }, new byte[] { 1, 71 }, Str(DefineCenter.sBundleVer), Str("link" + iName + "0000"), Str("linkpass"), Str(""), new byte[] { 0 });
-			Ask(new byte[] { 1, 72 }, new byte[] { 1, 72 }, Str("{\"Name\":\"" + iName + "\",\"Sex\":1,\"Feature\":1,\"PlayerKind\":1}"));
-		}
-
-		public byte[] Ask(byte[] iHead, byte[] iAnswer, params byte[][] iParts)
-		{
-			int aFrom;
-			lock (mGot) aFrom = mGot.Count;
-			byte[] aBody = iHead.Concat(iParts.SelectMany(x => x)).ToArray();
-			byte[] aFrame = BitConverter.GetBytes((ushort)aBody.Length).Concat(aBody).ToArray();
-			mLink.GetStream().Write(aFrame, 0, aFrame.Length);
-			for (int i = 0; i < 200; i++)
-			{
-				lock (mGot)
-				{
-					byte[] aGot = mGot.Skip(aFrom).FirstOrDefault(b => b.Take(iAnswer.Length).SequenceEqual(iAnswer));
-					if (aGot != null) return aGot;
-				}
-				Thread.Sleep(25);
-			}
-			return null;
-		}
-
-		static byte[] Str(string iText)
-		{
-			byte[] aBytes = Encoding.ASCII.GetBytes(iText);
-			return BitConverter.GetBytes((ushort)aBytes.Length).Concat(aBytes).ToArray();
-		}
-
-		void Read()
-		{
-			try
-			{
-				NetworkStream aStream = mLink.GetStream();
-				byte[] aHead = new byte[2];
-				while (ReadAll(aStream, aHead))
-				{
-					byte[] aBody = new byte[BitConverter.ToUInt16(aHead, 0)];
-					if (!ReadAll(aStream, aBody)) return;
-					lock (mGot) mGot.Add(aBody);
-				}
-			}
-			catch (Exception) { }
-		}
-
-		static bool ReadAll(NetworkStream iStream, byte[] iBuf)
-		{
-			for (int aGot = 0, n; aGot < iBuf.Length; aGot += n)
-				if ((n = iStream.Read(iBuf, aGot, iBuf.Length - aGot)) <= 0) return false;
-			return true;
-		}
-
-		public void Dispose() { mLink.Close(); }
+		GameServer.Packet aPacket = new GameServer.Packet(iMain, iSub);
+		foreach (byte b in iBytes) aPacket.Put(b);
+		return aPacket;
 	}
 
 	// The server's guild rules: only the leader opens a boss stage, the guild's glory must cover it and opens it once
@@ -486,8 +391,8 @@ public class GuildTests
 	public void GuildBossPostAndDonationRules()
 	{
 		using (GameRun aRun = new GameRun())
-		using (Link aLeader = new Link(aRun, "LeadR"))
-		using (Link aMember = new Link(aRun, "MembR"))
+		using (Link aLeader = new Link(aRun, "linkLeadR0000", "linkpass", "LeadR"))
+		using (Link aMember = new Link(aRun, "linkMembR0000", "linkpass", "MembR"))
 		{
 			GameServer.State aState = aRun.mServer.mState;
 			GameServer.State.Guild aGuild;
@@ -497,25 +402,25 @@ public class GuildTests
 				Enter(aGuild, aState.mPlayers.Single(p => p.mName == "MembR"));
 				aGuild.mGlory = 150;
 			}
-			byte[] aBoss = { 13, 8 }, aGuildMsg = { 14, 1 }, aOpened = { 13, 8, 1 };
-			aLeader.Ask(aGuildMsg, new byte[] { 14, 1, 13 }, new byte[] { 20 });
-			Assert.Equal(9, aMember.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
-			Assert.Equal(10, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 12, 2 })[3]);
-			Assert.Equal(8, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 1 })[3]);
-			Assert.Equal(7, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
-			Assert.Equal(6, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 12, 2 })[3]);
+			byte[] aOpened = { 13, 8, 1 };
+			aLeader.Ask(Msg(14, 1, 20), new byte[] { 14, 1, 13 });
+			Assert.Equal(9, aMember.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
+			Assert.Equal(10, aLeader.Ask(Msg(13, 8, 5, 12, 2), aOpened)[3]);
+			Assert.Equal(8, aLeader.Ask(Msg(13, 8, 5, 11, 1), aOpened)[3]);
+			Assert.Equal(7, aLeader.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
+			Assert.Equal(6, aLeader.Ask(Msg(13, 8, 5, 12, 2), aOpened)[3]);
 			lock (aState) aGuild.mBoss = null;
-			Assert.Equal(12, aLeader.Ask(aBoss, aOpened, new byte[] { 5, 11, 2 })[3]);
+			Assert.Equal(12, aLeader.Ask(Msg(13, 8, 5, 11, 2), aOpened)[3]);
 			Assert.Equal(50, aGuild.mGlory);
 
 			byte[] aAppoint = { 14, 1, 1, 4 };
-			Assert.Equal(6, aLeader.Ask(aGuildMsg, aAppoint, new byte[] { 4, 2, 2 })[4]);
+			Assert.Equal(6, aLeader.Ask(Msg(14, 1, 4, 2, 2), aAppoint)[4]);
 			lock (aState) aGuild.mMembers[1].mPlayer.mBase.LV = 50;
-			Assert.Equal(1, aLeader.Ask(aGuildMsg, aAppoint, new byte[] { 4, 2, 2 })[4]);
-			Assert.Equal(2, aLeader.Ask(aGuildMsg, new byte[] { 14, 1, 1, 7 }, new byte[] { 7, 2 })[4]);
+			Assert.Equal(1, aLeader.Ask(Msg(14, 1, 4, 2, 2), aAppoint)[4]);
+			Assert.Equal(2, aLeader.Ask(Msg(14, 1, 7, 2), new byte[] { 14, 1, 1, 7 })[4]);
 			Assert.Equal(2, aGuild.Members.Count());
 
-			Assert.Equal(3, aMember.Ask(aGuildMsg, new byte[] { 14, 1, 21 }, new byte[] { 21, 2 }, BitConverter.GetBytes(1))[3]);
+			Assert.Equal(3, aMember.Ask(new GameServer.Packet(14, 1).Put((byte)21).Put((byte)2).Put(1), 14, 1, 21)[3]);
 		}
 	}
 }

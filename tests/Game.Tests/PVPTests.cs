@@ -64,11 +64,15 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 3" }));
-			// Up to the practice battle's start (the battle board is the stage battle's job): its teams came (5/6).
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 60", "dump " + A + "PVP_5/Info" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			// The practice battle (its teams came, 5/6) played itself out on the board to the win the server sent,
+			// and the PVP screen came back with its data asked again.
 			int aPractice = aRun.mErr.LastIndexOf("Rec005_006@1");
 			Assert.True(aPractice > aRun.mErr.IndexOf("Rec005_006@1"));
-			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aPractice));
+			Assert.True(aRun.mErr.IndexOf("Client Result:Success", aPractice) > 0);
+			Assert.True(aRun.mErr.IndexOf("Rec_PVP_Msg", aRun.mErr.IndexOf("Client Result:Success", aPractice)) > 0);
+			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n1\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name text=\"Top\"", aScreen);
 			Assert.Contains("PlayerChoose/Frame/Word_Name#2 text=\"Next\"", aScreen);
 			Assert.Contains("Info/Word_Rank_Num text=\"My rank:\\n3\"", aScreen);
@@ -131,13 +135,45 @@ public class PVPTests
 				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
-				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox" }));
+				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
+				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "BossAttack_2/Blood" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
 			Assert.Contains("MainUi_Up/UpBtn/EventBtn", aScreen);
 			Assert.Contains("Rank/Word_Rank text=\"1. <color=#66FF00>Boss1</color> <color=#FF0000>100</color>", aScreen);
 			Assert.Equal(GameServer.State.BossMaxHp - 100, aState.mBossHp);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Skip the cooldown with", aScreen);
+			// The replay plays the player's team against the boss on the board (5/6, 5/7 from the boss's state), round
+			// by round; skipped, the boss screen is back with the server's hit points.
+			int aReplay = aRun.mErr.IndexOf("Rec005_007@99900/100000");
+			Assert.True(aReplay > 0);
+			Assert.Contains("BossHp:", aRun.mErr.Substring(aReplay));
+			Assert.Contains("BossAttack_2/Blood/Word_Num text=\"99.90%\"", aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")));
+		}
+	}
+
+	[Fact]
+	public void PVPAward_IsTakenFromTheLobbyButton()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			Rival(aState, "Top3", 1);
+			Rival(aState, "Next3", 1);
+			// Third on the ladder when the day's ranks are counted.
+			Grow(aRun, "Award1", 20, (s, p) => s.mPVP.Rank(p.mBase.ManID));
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpaward1", "Award1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "click " + A + "PVP_5/MainUi_Title/BackBtn", "wait 3",
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn",
+				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"dump " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Award1");
+			// The button showed the award; the second tap took the third rank's row.
+			Assert.Contains("sprite=BtnIconPic_0001", aScreen);
+			Assert.Contains("Rec008_003@1", aRun.mErr);
+			Assert.Equal(240u, aPlayer.mBase.Reputation);
+			Assert.Contains("sprite=BtnIconPic_0005", aScreen.Substring(aScreen.LastIndexOf("UpBtn/PVPBtn")));
 		}
 	}
 
@@ -189,24 +225,31 @@ public class PVPTests
 	}
 
 	[Fact]
-	public void Siege_RefusesAResetAtTheFirstStage_ThenEntersWithTheOwnTeam()
+	public void Siege_RefusesAResetAtTheFirstStage_ThenWinsItWithTheOwnTeam()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			Grow(aRun, "Siege1", 12);
+			int aSilver = 0;
+			Grow(aRun, "Siege1", 12, (s, p) => aSilver = p.mBase.SMoney);
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
 				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
-				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 8" }));
-			// Up to the siege battle's start (the battle board is the stage battle's job).
-			int aEntered = aRun.mErr.IndexOf("Rec005_003@1");
-			Assert.True(aEntered > 0);
-			Assert.DoesNotContain("Exception", aRun.mErr.Substring(0, aEntered));
+				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60",
+				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump " + A + "ClearReward" }));
+			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The siege is at its first", aScreen);
 			Assert.Contains("FriendSelect/Frame/Frame1/MainSoldier", aScreen);
-			Assert.Equal(40001, aRun.mServer.mState.mBattles.Values.Single().mWarID);
+			// The three rounds were won on the board (each started with its button); the server paid the enemies'
+			// silver, earned the stage's box and moved the siege to the next stage.
+			Assert.Contains("Send005_002@40001", aRun.mErr);
+			TBaseType aBase = aRun.mServer.mState.mPlayers.Single(p => p.mName == "Siege1").mBase;
+			Assert.Contains("ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aBase.SMoney - aSilver) + "<", aScreen);
+			Assert.Equal(40002, aBase.NPID);
+			Assert.Equal(40001, aBase.NPID2);
+			Assert.True(GMark.Is(aBase.PushMapTBoxMark, 0));
 		}
 	}
 
@@ -224,6 +267,28 @@ public class PVPTests
 		Assert.Equal(new uint[] { 1, 4, 2, 3 }, aArena.mRankAy);
 		Assert.Equal(new uint[] { 1, 2, 3 }, aArena.Rivals(4));
 		Assert.Equal(new uint[] { 1, 4, 2 }, aArena.Rivals(3));
+	}
+
+	// The award goes by the rank at the count (later moves don't change it), once; every ten tokens make an edict;
+	// a player not counted, or without a row for his rank, has none.
+	[Fact]
+	public void PVPAward_GoesByTheCountedRank_Once()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aFirst = Rival(aState, "First", 1), aSecond = Rival(aState, "Second", 9);
+		aState.CountPVPAward();
+		GameServer.State.Player aLate = Rival(aState, "Late", 1), aRival;
+		aState.Challenge(aState.mPVP, aSecond, 15, 1, -1, out aRival);
+		TPVPRankAwardData aRow;
+		ushort aEdicts = aSecond.mBase.Edicts;
+		Assert.Equal(1, aState.TakePVPAward(aSecond, out aRow));
+		Assert.Equal(2, aRow.Rank);
+		Assert.Equal(aEdicts + 2, aSecond.mBase.Edicts);
+		Assert.Equal(7, aSecond.mBase.GBrand);
+		Assert.Equal(2, aState.TakePVPAward(aSecond, out aRow));
+		Assert.Equal(3, aState.TakePVPAward(aLate, out aRow));
+		Assert.Equal(1, aState.TakePVPAward(aFirst, out aRow));
+		Assert.Equal(1, aRow.Rank);
 	}
 
 	// A challenge is refused below the level, in the cooldown and without the rival; the stronger team wins.

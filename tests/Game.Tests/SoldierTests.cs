@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using Xunit;
 
 // The soldier jobs, from the lobby's soldier button, against the stand-in server.
@@ -9,26 +7,11 @@ public class SoldierTests
 {
 	const string Anchor = "UIRoot/Camera/Anchor/";
 
-	// A player who has finished the tutorial, waiting on the server for this run's device, with a
-	// soldier of each id (Lv 3) besides the first one (the leader).
-	static GameServer.State.Player MakePlayer(GameRun iRun, params ushort[] iSoldiers)
-	{
-		string aDevice = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("device:" + Environment.MachineName + ":" + System.IO.Path.GetFullPath(iRun.mData).TrimEnd('/')))).ToLowerInvariant();
-		GameServer.State aState = iRun.mServer.mState;
-		lock (aState)
-		{
-			GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
-			GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-			foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(aPlayer.mBase, aID, 3);
-			return aPlayer;
-		}
-	}
-
-	// A bare client of the run's server, logged in as a player made on it (soldiers as in MakePlayer):
-	// Ask sends one request and returns the answer of the same main/sub.
+	// A player made on the run's server (soldiers as in GameRun.MakePlayer) on a link of its own: Ask sends one
+	// request and returns the answer of the same main/sub.
 	sealed class Client : IDisposable
 	{
-		readonly System.Net.Sockets.TcpClient mTcp;
+		readonly Link mLink;
 		public readonly GameServer.State.Player mPlayer;
 
 		public Client(GameRun iRun, string iLogin, params ushort[] iSoldiers)
@@ -39,29 +22,13 @@ public class SoldierTests
 				mPlayer = aState.CreatePlayer(aState.GetAccount(iLogin, "pw"), new TCreateRole { Name = iLogin, PlayerKind = 1 });
 				foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(mPlayer.mBase, aID, 3);
 			}
-			mTcp = new System.Net.Sockets.TcpClient("127.0.0.1", iRun.mGamePort);
-			Ask(new GameServer.Packet(1, 71).Put(DefineCenter.sBundleVer).Put(iLogin).Put("pw"));
+			mLink = new Link(iRun, iLogin, "pw");
 		}
 
 		public GameServer.Packet Ask(GameServer.Packet iPacket)
 		{
-			System.Net.Sockets.NetworkStream aStream = mTcp.GetStream();
-			byte[] aFrame = iPacket.Frame();
-			aStream.Write(aFrame, 0, aFrame.Length);
-			while (true)
-			{
-				byte[] aHead = Read(aStream, 2);
-				byte[] aBody = Read(aStream, BitConverter.ToUInt16(aHead, 0));
-				if (aBody[0] == iPacket.mMain && aBody[1] == iPacket.mSub) return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
-			}
-		}
-
-		static byte[] Read(System.IO.Stream iStream, int iLen)
-		{
-			byte[] aBuf = new byte[iLen];
-			for (int aGot = 0, n; aGot < iLen; aGot += n)
-				if ((n = iStream.Read(aBuf, aGot, iLen - aGot)) <= 0) throw new System.IO.EndOfStreamException();
-			return aBuf;
+			byte[] aBody = mLink.Ask(iPacket);
+			return new GameServer.Packet(aBody[0], aBody[1], aBody[2..]);
 		}
 
 		// The mix request of a main soldier and its materials (slots), as the client sends it.
@@ -74,21 +41,13 @@ public class SoldierTests
 			return Ask(aPacket);
 		}
 
-		public void Dispose() { mTcp.Close(); }
+		public void Dispose() { mLink.Dispose(); }
 	}
 
-	// From the start to the soldier menu: the device's account is registered, the server chosen, the
-	// welcome box closed and the lobby's soldier button pressed.
+	// From the start to the soldier menu: the made player's lobby, then the lobby's soldier button.
 	static string[] ToSoldierMenu(params string[] iThen)
 	{
-		return new[]
-		{
-			"wait 20", "click " + Anchor + "LoginMenu_4/StartBtn", "wait 5", "click " + Anchor + "IDSelect/MainFrame", "wait 5",
-			"click " + Anchor + "IDBind_2/Frame_1", "wait 5", "type " + Anchor + "IDSet/InputWordID tester1",
-			"type " + Anchor + "IDSet/InputWordPW secret1", "type " + Anchor + "IDSet/InputWordPW2 secret1",
-			"click " + Anchor + "IDSet/SetBtn", "wait 10", "click " + Anchor + "SeverSelect/Frame_1", "wait 40",
-			"click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8",
-		}.Concat(iThen).ToArray();
+		return GameRun.sMadePlayerToLobby.Concat(new[] { "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" }).Concat(iThen).ToArray();
 	}
 
 	// C1: the list shows the stored soldiers; a soldier's info opens from its icon, and locking it
@@ -98,7 +57,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", "dump " + Anchor + "SoldierList",
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/LockBtn", "wait 3",
@@ -120,7 +79,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			MakePlayer(aRun, 5);
+			aRun.MakePlayer(5);
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/1_TeamBuild", "wait 8", "dump " + Anchor + "TeamBuild",
 				"click " + Anchor + "TeamBuild/Team0/Soldier_1", "wait 5", "dump " + Anchor + "SoldierList"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
@@ -137,7 +96,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			MakePlayer(aRun, 5, 9);
+			aRun.MakePlayer(5, 9);
 			Func<string, string[]> aDetails = iIcon => new[] { "click " + Anchor + "SoldierList/Frame/Grid/" + iIcon, "wait 5",
 				"click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 8", "click " + Anchor + "SoldierInfoList/mFormationSkillPic", "wait 2",
 				"dump " + Anchor + "SoldierInfoList", "dump " + Anchor + "InfoBox" };
@@ -162,7 +121,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9, 9, 2);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9, 9, 2);
 			lock (aRun.mServer.mState) GMark.Is(ref aPlayer.mBase.ItemAy[1].Mark, 0, true);
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/8_LargeSell", "wait 8", "dump " + Anchor + "LargeSell",
 				"click " + Anchor + "LargeSell/Checkbox_4", "wait 1", "click " + Anchor + "LargeSell/OkBtn", "wait 5", "dump " + Anchor + "SoldierList",
@@ -310,7 +269,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 27999;
 			string aIcon = "click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier";
 			string[] aEvolve = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", aIcon, "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
@@ -336,7 +295,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
 			lock (aRun.mServer.mState) { aPlayer.mBase.LV = 10; aPlayer.mBase.LeadPower = 30; }
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/2_PowerMix", "wait 8",
 				"click " + Anchor + "PVPTeamBuild/Soldier_2", "wait 5", "click " + Anchor + "SoldierList/Frame/Grid/0002_252_4294967292_252_Soldier", "wait 5",
@@ -357,7 +316,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 714);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 714);
 			lock (aRun.mServer.mState)
 			{
 				ushort[] aTools = { 2001, 1001, 1001 };
@@ -402,7 +361,7 @@ public class SoldierTests
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = MakePlayer(aRun, 5, 2, 2, 9);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 2, 2, 9);
 			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
