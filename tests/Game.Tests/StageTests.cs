@@ -132,7 +132,7 @@ public class StageTests
 				Assert.Equal(aBefore.EXP + 50, aPlayer.mBase.EXP);
 				Assert.Equal(aBefore.Energy - 5, aPlayer.mBase.Energy);
 				Assert.Equal(102, aPlayer.mBase.NFID);
-				Assert.Equal(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) - aSoldiers, System.Text.RegularExpressions.Regex.Matches(aReward, "AllSoilder/Soilder(#\\d+)?\r?\n")
+				Assert.Equal(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) - aSoldiers, System.Text.RegularExpressions.Regex.Matches(aReward.Substring(aReward.LastIndexOf(A + "ClearReward\n")), "AllSoilder/Soilder(#\\d+)?\r?\n")
 					.Select(m => m.Value.Trim()).Distinct().Count());
 				if (aPlayer.mBase.EItemAy.Count(x => x.ID != 0) > aTools) Assert.Contains("Rec001_010@103_3", aLive.mErr.ToString());
 			}
