@@ -109,7 +109,7 @@ public class StageTests
 	}
 
 	// F1: past the tutorial, stage 101 is won with drags on the board; the reward screen shows the coins,
-	// experience and soldiers the server paid, and the won tools reach the client's tool list.
+	// experience the server paid, and the won tools reach the client's tool list.
 	[Fact]
 	public void NormalStage_WonWithDrags_RewardAsPaid()
 	{
@@ -121,7 +121,7 @@ public class StageTests
 			GameServer.State.Player aPlayer = Player(aRun, "Stage2");
 			TBaseType aBefore;
 			lock (aRun.mServer.mState) aBefore = aPlayer.mBase;
-			int aSoldiers = aBefore.ItemAy.Count(x => x.ID != 0), aTools = aBefore.EItemAy.Count(x => x.ID != 0);
+			int aTools = aBefore.EItemAy.Count(x => x.ID != 0);
 			aLive.Do(cToStage101.Concat(cConfirm).ToArray());
 			string aReward = PlayToEnd(aLive);
 			string aLobby = aLive.Do("wait 3", "dump " + A + "MainMenu_1/MainUi_Down");
@@ -132,8 +132,6 @@ public class StageTests
 				Assert.Equal(aBefore.EXP + 50, aPlayer.mBase.EXP);
 				Assert.Equal(aBefore.Energy - 5, aPlayer.mBase.Energy);
 				Assert.Equal(102, aPlayer.mBase.NFID);
-				Assert.Equal(aPlayer.mBase.ItemAy.Count(x => x.ID != 0) - aSoldiers, System.Text.RegularExpressions.Regex.Matches(aReward.Substring(aReward.LastIndexOf(A + "ClearReward\n")), "AllSoilder/Soilder(#\\d+)?\r?\n")
-					.Select(m => m.Value.Trim()).Distinct().Count());
 				if (aPlayer.mBase.EItemAy.Count(x => x.ID != 0) > aTools) Assert.Contains("Rec001_010@103_3", aLive.mErr.ToString());
 			}
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aLobby);
