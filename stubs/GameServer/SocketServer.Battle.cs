@@ -171,7 +171,8 @@ namespace GameServer
 					aReward.MN += aRow.MN * aFactor;
 					if (GMark.Is(aMon.MK, 0)) aReward.MN += aRow.BMN * aFactor;
 					if (GMark.Is(aMon.MK, 0) && aRow.IID != 0) State.AddTool(iPlayer.mBase, aRow.IID);
-					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && State.AddSoldier(ref iPlayer.mBase, aRow.MID, 1))
+					if (GMark.Is(aMon.MK, 1) && aRow.MID != 0 && aItem < aReward.ITAy.Length && iPlayer.mBase.ItemAy.Count(x => x.ID != 0) < iPlayer.mBase.MaxBoxNum
+						&& State.AddSoldier(iPlayer.mBase, aRow.MID, 1) >= 0)
 						aReward.ITAy[aItem++] = new TMissonResultItem { ID = aRow.MID, LV = 1 };
 				}
 			aReward.EXP = iBattle.mEnergy * 10;

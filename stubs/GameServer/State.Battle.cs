@@ -128,21 +128,5 @@ namespace GameServer
 			return GiveWeapon(iBase, iID).mKind == 2;
 		}
 
-		// A won soldier into the first free slot of the player's storage; false when storage is full.
-		public static bool AddSoldier(ref TBaseType ioBase, ushort iID, ushort iLV)
-		{
-			int aCount = ioBase.ItemAy.Count(x => x.ID != 0);
-			if (aCount >= ioBase.MaxBoxNum) return false;
-			for (int i = 0; i < ioBase.ItemAy.Length; i++)
-			{
-				if (ioBase.ItemAy[i].ID != 0) continue;
-				ioBase.ItemAy[i] = new TSaveItem(true);
-				ioBase.ItemAy[i].ID = iID;
-				ioBase.ItemAy[i].Lv = iLV;
-				ioBase.ItemAy[i].NumStack = 1;
-				return true;
-			}
-			return false;
-		}
 	}
 }

@@ -16,66 +16,6 @@ public class GuildTests
 
 	static string[] Join(params string[][] iParts) { return iParts.SelectMany(p => p).ToArray(); }
 
-	// The host run step by step: each Run sends its commands and returns what they printed once the host has run
-	// them, so that players can take turns.
-	sealed class Host : IDisposable
-	{
-		readonly Process mProcess;
-		readonly StringBuilder mOut = new StringBuilder(), mErr = new StringBuilder();
-		int mStep;
-
-		public Host(GameRun iRun)
-		{
-			ProcessStartInfo aStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\" --data \"" + iRun.mData + "\"");
-			aStart.WorkingDirectory = AppContext.BaseDirectory;
-			aStart.RedirectStandardInput = aStart.RedirectStandardOutput = aStart.RedirectStandardError = true;
-			aStart.Environment["GAME_WEB_URL"] = "http://127.0.0.1:" + iRun.mWebPort + "/";
-			mProcess = Process.Start(aStart);
-			mProcess.OutputDataReceived += (s, e) => { lock (mOut) mOut.AppendLine(e.Data); };
-			mProcess.ErrorDataReceived += (s, e) => { lock (mErr) mErr.AppendLine(e.Data); };
-			mProcess.BeginOutputReadLine();
-			mProcess.BeginErrorReadLine();
-		}
-
-		public string Err { get { lock (mErr) return mErr.ToString(); } }
-
-		public string Run(params string[] iCommands)
-		{
-			string aEnd = "no active object at end" + ++mStep;
-			int aFrom;
-			lock (mOut) aFrom = mOut.Length;
-			foreach (string aLine in iCommands) mProcess.StandardInput.WriteLine(aLine);
-			mProcess.StandardInput.WriteLine("dump end" + mStep);
-			mProcess.StandardInput.Flush();
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (mOut)
-				{
-					string aPrinted = mOut.ToString(aFrom, mOut.Length - aFrom);
-					if (aPrinted.Contains(aEnd)) return aPrinted;
-				}
-				Thread.Sleep(100);
-			}
-			throw new TimeoutException("host step " + mStep);
-		}
-
-		// Dumps iPath each game second until iSeen shows (a list the server fills may come late on a busy machine).
-		public string Until(string iSeen, string iPath)
-		{
-			string aDump = "";
-			for (int i = 0; i < 30 && !aDump.Contains(iSeen); i++) aDump = Run("wait 1", "dump " + iPath);
-			return aDump;
-		}
-
-		public void Dispose()
-		{
-			mProcess.StandardInput.WriteLine("quit");
-			mProcess.StandardInput.Close();
-			if (!mProcess.WaitForExit(60000)) mProcess.Kill(true);
-			mProcess.Dispose();
-		}
-	}
-
 	// As soon as the character named iName exists on the server: level 50, the money founding takes, and iThen.
 	static Task Prepare(GameRun iRun, string iName, Action<GameServer.State, GameServer.State.Player> iThen, Func<GameServer.State, bool> iReady = null)
 	{
@@ -181,8 +121,8 @@ public class GuildTests
 		{
 			Prepare(aRun, "Lead3", (s, p) => Lead(s, p));
 			Prepare(aRun, "Memb3", (s, p) => { });
-			using (Host aLeader = new Host(aRun))
-			using (Host aMember = new Host(aRun2))
+			using (LiveHost aLeader = new LiveHost(aRun))
+			using (LiveHost aMember = new LiveHost(aRun2))
 			{
 				Task<string> aLeaderIn = Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead3", "Lead3")));
 				aMember.Run(GameRun.ToLobby("guildmemb3", "Memb3"));
@@ -250,9 +190,9 @@ public class GuildTests
 			Prepare(aRun, "Lead7", (s, p) => Lead(s, p));
 			Prepare(aRun, "MembA", (s, p) => Enter(s.mGuildAy[0], p), aHasGuild);
 			Prepare(aRun, "MembB", (s, p) => Enter(s.mGuildAy[0], p), aHasGuild);
-			using (Host aLeader = new Host(aRun))
-			using (Host aMemberA = new Host(aRun2))
-			using (Host aMemberB = new Host(aRun3))
+			using (LiveHost aLeader = new LiveHost(aRun))
+			using (LiveHost aMemberA = new LiveHost(aRun2))
+			using (LiveHost aMemberB = new LiveHost(aRun3))
 			{
 				Task.WaitAll(Task.Run(() => aLeader.Run(GameRun.ToLobby("guildlead7", "Lead7"))), Task.Run(() => aMemberA.Run(GameRun.ToLobby("guildmembA", "MembA"))),
 					Task.Run(() => aMemberB.Run(GameRun.ToLobby("guildmembB", "MembB"))));
@@ -350,7 +290,7 @@ public class GuildTests
 		{
 			GameServer.State.Guild aGuild = null;
 			Prepare(aRun, "Lead10", (s, p) => { aGuild = Lead(s, p); aGuild.mGlory = 500; });
-			using (Host aLeader = new Host(aRun))
+			using (LiveHost aLeader = new LiveHost(aRun))
 			{
 				aLeader.Run(GameRun.ToLobby("guildlead10", "Lead10"));
 				string aList = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/FightBtn", "wait 6", "dump " + A + "GroupWar_List");

@@ -20,54 +20,13 @@ public class StageTests
 	static readonly string[] cConfirm = { "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
 		"click " + A + "PuzzleUI(Clone)/AutoFight(Clone)/FightBtn_2", "wait 3" };
 
-	// The host run live: the test sends commands as it goes and gets back what each batch printed.
-	sealed class Live : IDisposable
-	{
-		readonly Process mHost;
-		readonly BlockingCollection<string> mLines = new BlockingCollection<string>();
-		public readonly StringBuilder mErr = new StringBuilder();
-		int mMark;
-
-		public Live(GameRun iRun)
-		{
-			ProcessStartInfo aStart = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\" --data \"" + iRun.mData + "\"");
-			aStart.WorkingDirectory = AppContext.BaseDirectory;
-			aStart.RedirectStandardInput = aStart.RedirectStandardOutput = aStart.RedirectStandardError = true;
-			aStart.Environment["GAME_WEB_URL"] = "http://127.0.0.1:" + iRun.mWebPort + "/";
-			mHost = Process.Start(aStart);
-			mHost.OutputDataReceived += (s, e) => { if (e.Data != null) mLines.Add(e.Data); };
-			mHost.ErrorDataReceived += (s, e) => { lock (mErr) mErr.AppendLine(e.Data); };
-			mHost.BeginOutputReadLine();
-			mHost.BeginErrorReadLine();
-		}
-
-		public string Do(params string[] iCommands)
-		{
-			string aEnd = "unknown command: end" + (++mMark), aLine;
-			foreach (string aCommand in iCommands) mHost.StandardInput.WriteLine(aCommand);
-			mHost.StandardInput.WriteLine("end" + mMark);
-			mHost.StandardInput.Flush();
-			StringBuilder aOut = new StringBuilder();
-			while (mLines.TryTake(out aLine, 600000) && aLine != aEnd) aOut.AppendLine(aLine);
-			return aOut.ToString();
-		}
-
-		public void Dispose()
-		{
-			mHost.StandardInput.WriteLine("quit");
-			mHost.StandardInput.Close();
-			if (!mHost.WaitForExit(60000)) mHost.Kill(true);
-			mHost.Dispose();
-		}
-	}
-
 	// Drags on the board until the battle is over; returns every look at the reward screen.
-	static string PlayToEnd(Live iLive)
+	static string PlayToEnd(LiveHost iLive)
 	{
 		string aReward = "";
 		for (int i = 0; i < 90; i++)
 		{
-			string aScreen = iLive.Do(cSnakes[i % 2], "wait 2", "dump " + A + "ClearReward");
+			string aScreen = iLive.Run(cSnakes[i % 2], "wait 2", "dump " + A + "ClearReward");
 			if (aScreen.Contains(A + "ClearReward")) aReward += aScreen;
 			else if (aReward != "" || aScreen.Contains(A + "MainMenu_1")) break;
 		}
@@ -78,28 +37,15 @@ public class StageTests
 	// two wood soldiers beside his fire leader, and the evaluate gift taken.
 	static Task PastTutorial(GameRun iRun, string iName, Action<GameServer.State.Player> iMore = null)
 	{
-		GameServer.State aState = iRun.mServer.mState;
-		return Task.Run(() =>
+		return iRun.OnPlayer(iName, (s, p) =>
 		{
-			for (int i = 0; i < 6000; i++)
-			{
-				lock (aState)
-				{
-					GameServer.State.Player aPlayer = aState.mPlayers.FirstOrDefault(p => p.mName == iName);
-					if (aPlayer != null)
-					{
-						GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
-						GameServer.State.AddSoldier(ref aPlayer.mBase, 1, 1);
-						GameServer.State.AddSoldier(ref aPlayer.mBase, 5, 1);
-						aPlayer.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
-						aPlayer.mBase.LeadPower = 100;
-						GMark.Is(ref aPlayer.mBase.KeepData.EverMark, 3, true);
-						if (iMore != null) iMore(aPlayer);
-						return;
-					}
-				}
-				Thread.Sleep(20);
-			}
+			GMark.Is(ref p.mBase.GameMark, 1, true);
+			GameServer.State.AddSoldier(p.mBase, 1, 1);
+			GameServer.State.AddSoldier(p.mBase, 5, 1);
+			p.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
+			p.mBase.LeadPower = 100;
+			GMark.Is(ref p.mBase.KeepData.EverMark, 3, true);
+			if (iMore != null) iMore(p);
 		});
 	}
 
@@ -114,17 +60,17 @@ public class StageTests
 	public void NormalStage_WonWithDrags_RewardAsPaid()
 	{
 		using (GameRun aRun = new GameRun())
-		using (Live aLive = new Live(aRun))
+		using (LiveHost aLive = new LiveHost(aRun))
 		{
 			PastTutorial(aRun, "Stage2");
-			aLive.Do(GameRun.ToLobby("stagewin1", "Stage2"));
+			aLive.Run(GameRun.ToLobby("stagewin1", "Stage2"));
 			GameServer.State.Player aPlayer = Player(aRun, "Stage2");
 			TBaseType aBefore;
 			lock (aRun.mServer.mState) aBefore = aPlayer.mBase;
 			int aTools = aBefore.EItemAy.Count(x => x.ID != 0);
-			aLive.Do(cToStage101.Concat(cConfirm).ToArray());
+			aLive.Run(cToStage101.Concat(cConfirm).ToArray());
 			string aReward = PlayToEnd(aLive);
-			string aLobby = aLive.Do("wait 3", "dump " + A + "MainMenu_1/MainUi_Down");
+			string aLobby = aLive.Run("wait 3", "dump " + A + "MainMenu_1/MainUi_Down");
 			lock (aRun.mServer.mState)
 			{
 				Assert.Contains(A + "ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aPlayer.mBase.Money - aBefore.Money) + "</color>\"", aReward);
@@ -132,10 +78,10 @@ public class StageTests
 				Assert.Equal(aBefore.EXP + 50, aPlayer.mBase.EXP);
 				Assert.Equal(aBefore.Energy - 5, aPlayer.mBase.Energy);
 				Assert.Equal(102, aPlayer.mBase.NFID);
-				if (aPlayer.mBase.EItemAy.Count(x => x.ID != 0) > aTools) Assert.Contains("Rec001_010@103_3", aLive.mErr.ToString());
+				if (aPlayer.mBase.EItemAy.Count(x => x.ID != 0) > aTools) Assert.Contains("Rec001_010@103_3", aLive.Err);
 			}
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aLobby);
-			Assert.DoesNotContain("Exception", aLive.mErr.ToString());
+			Assert.DoesNotContain("Exception", aLive.Err);
 		}
 	}
 
