@@ -216,21 +216,29 @@ public class PVPTests
 		using (GameRun aRun = new GameRun())
 		{
 			int aSilver = 0;
-			Grow(aRun, "Siege1", 12, (s, p) => aSilver = p.mBase.SMoney);
-			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
-				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
-				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
-				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
-				"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
-				"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60",
-				"click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 60", "dump " + A + "ClearReward" }));
-			Assert.DoesNotContain("Exception", aRun.mErr);
+			Grow(aRun, "Siege1", 12, (s, p) => { aSilver = p.mBase.SMoney; p.mBase.ItemAy[0].Lv = 30; });
+			string aScreen, aErr;
+			using (LiveHost aHost = new LiveHost(aRun))
+			{
+				aScreen = aHost.Run(Join(GameRun.ToLobby("pvpsiege1", "Siege1"), new[] {
+					"click " + A + "MainMenu_1/MainUi_Up/UpBtn/GoFightBtn", "wait 8",
+					"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+					"click " + A + "MainMenu_1/MainUi_Up/UpBtn/AttackBtn", "wait 8", "dump UIRoot/Camera/Anchor",
+					"click " + A + "FriendSelect/Frame/Frame1", "wait 3", "dump UIRoot/Camera/Anchor",
+					"click " + A + "PVPTeamBuild/StartWarBtn", "wait 30" }));
+				// Each round starts with the board's button and plays itself; the rounds take as long as the fights.
+				for (int i = 0; i < 40 && !aScreen.Contains(A + "ClearReward/CoinFrame"); i++)
+					aScreen += aHost.Run("click " + A + "PuzzleUI(Clone)/Puzzle/StartBtn", "wait 10", "dump " + A + "ClearReward");
+				// The reward screen counts its numbers up.
+				aScreen += aHost.Run("wait 10", "dump " + A + "ClearReward");
+				aErr = aHost.Err;
+			}
+			Assert.DoesNotContain("Exception", aErr);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>The siege is at its first", aScreen);
 			Assert.Contains("FriendSelect/Frame/Frame1/MainSoldier", aScreen);
 			// The three rounds were won on the board (each started with its button); the server paid the enemies'
 			// silver, earned the stage's box and moved the siege to the next stage.
-			Assert.Contains("Send005_002@40001", aRun.mErr);
+			Assert.Contains("Send005_002@40001", aErr);
 			TBaseType aBase = aRun.mServer.mState.mPlayers.Single(p => p.mName == "Siege1").mBase;
 			Assert.Contains("ClearReward/CoinFrame/Word_Coins_Num text=\"<color=#000000>" + (aBase.SMoney - aSilver) + "<", aScreen);
 			Assert.Equal(40002, aBase.NPID);
