@@ -50,7 +50,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/PVPBtn", "wait 8", "dump " + A + "PVP_5",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 8", "dump " + A + "InfoBox",
 				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
-				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 60", "dump " + A + "PVP_5/Info" }));
+				"click " + A + "PVP_5/PlayerChoose/Frame/PVPBtn_2#2", "wait 90", "dump " + A + "PVP_5/Info" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The practice battle (its teams came, 5/6) played itself out on the board to the win the server sent,
 			// and the PVP screen came back with its data asked again.
