@@ -127,6 +127,5 @@ namespace GameServer
 		{
 			return GiveWeapon(iBase, iID).mKind == 2;
 		}
-
 	}
 }

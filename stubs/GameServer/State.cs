@@ -43,6 +43,9 @@ namespace GameServer
 		public static readonly ushort[] sFirstSoldier = { 1, 9, 5, 10028 };
 		// The GameMark bit of each player kind: the lobby shows the portrait of the role marked.
 		public static readonly int[] sRoleMark = { 4, 2, 3, 12 };
+		// The weapon of the tutorial's first prize pack, per first soldier (MNewUserGuide.CreatePrize); the pack
+		// is paid on the client only, so the server gives its weapon with the soldier of the same pack.
+		public static readonly ushort[] sFirstWeapon = { 2215, 2419, 2416, 2052 };
 		public const int MaxNameLength = 6;
 
 		public readonly List<Sever> mSeverAy = new List<Sever> { new Sever { Num = "1", Name = "Local", State = 1 } };
@@ -115,6 +118,7 @@ namespace GameServer
 			aBase.ItemAy[0].ID = FirstSoldier(iRole.PlayerKind);
 			aBase.ItemAy[0].Lv = 1;
 			aBase.ItemAy[0].NumStack = 1;
+			GiveWeapon(aBase, sFirstWeapon[RoleIndex(iRole.PlayerKind)]);
 			Player aPlayer = new Player { mBase = aBase, mName = iRole.Name };
 			mPlayers.Add(aPlayer);
 			iAccount.mPlayer = aPlayer;

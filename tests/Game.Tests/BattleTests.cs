@@ -9,9 +9,10 @@ public class BattleTests
 
 	// F1: a lone new player goes from the lobby into the first stage (his own leader as helper), wins it with a
 	// drag on the board, sees the clear reward screen, and back in the lobby the guide leads him through the award
-	// list (the tutorial's prize) and his main soldier's info and tools to the tool list for its weapon slot.
+	// list (the tutorial's prize) and his main soldier's info and tools to the prize's weapon, which it equips,
+	// then to the second stage.
 	[Fact]
-	public void Tutorial_FirstStageThenTheGuideToTheTools()
+	public void Tutorial_FirstStageThenTheGuideEquipsThePrizeWeapon()
 	{
 		using (GameRun aRun = new GameRun())
 		{
@@ -28,7 +29,10 @@ public class BattleTests
 				"click " + A + "SoldierMenu/Frame/3_ToolBtn", "wait 5",
 				"click " + A + "SoldierList/Frame/Grid/0001_0009_000_0000000001_000_Soldier", "wait 5",
 				"click " + A + "SoldierInfo/Page_1/ToolBtn", "wait 5", "click " + A + "SoldierTool/Tool_1", "wait 5",
-				"dump " + A + "ToolList/Word_Info_1", "dump " + A + "NewbieTeach",
+				"click " + A + "ToolList/Frame/Tool0", "wait 5", "dump " + A + "SoldierTool",
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 5", "click " + A + "MainWar/Frame/Frame", "wait 3",
+				"click " + A + "SecondWar/Frame/Frame", "wait 5", "click " + A + "SoldierHelp/Frame/Frame", "wait 3",
+				"click " + A + "WarConfirm/OkBtn", "wait 20",
 			}));
 			Assert.Contains("SoldierHelp/Frame/Frame/Word_PlayerName text=\"<color=#FFFF99>Stage1</color>\"", aScreen);
 			Assert.Contains("Send005_001@9001", aRun.mErr);
@@ -36,8 +40,32 @@ public class BattleTests
 			Assert.Contains("ClearReward/EXPFrame/Word_EXP_Num text=\"<color=#000000>16</color>\"", aScreen);
 			Assert.Contains(A + "MainMenu_1/MainUi_Down/FightBtn", aScreen);
 			Assert.Contains("Award/Frame/Frame/Word_PlayerName text=\"<color=#ffff99>Elite troop pack</color>\"", aScreen);
-			Assert.Contains(A + "ToolList/Word_Info_1 label=", aScreen);
-			Assert.Contains(A + "NewbieTeach/Finger", aScreen);
+			// the leader's attack 300 and the weapon's 150
+			Assert.Contains(A + "SoldierTool/Tool_1/SoldierFrame_1/Soldier sprite=Equip_2419", aScreen);
+			Assert.Contains(A + "SoldierTool/Word_ATK_Num text=\"450\"", aScreen);
+			Assert.Contains("Send005_001@9002", aRun.mErr);
+			Assert.DoesNotContain("Exception", aRun.mErr);
+		}
+	}
+
+	// F1 with a second player on the server: the helper list offers that player (his name, his leader), and the
+	// first stage is won with him.
+	[Fact]
+	public void Tutorial_AnotherPlayerIsOfferedAsHelper()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Link aHelper = new Link(aRun, "linkHelper0000", "linkpass", "Helper"))
+		{
+			string aScreen = aRun.Play(Join(GameRun.ToLobby("stagehelp1", "Help1"), new[] {
+				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 3", "click " + A + "MainWar/Frame/Frame", "wait 3",
+				"click " + A + "SecondWar/Frame/Frame", "wait 5", "click " + A + "NewbieTeach/FullMask", "wait 3",
+				"dump " + A + "SoldierHelp", "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
+				"dump " + A + "PuzzleUI(Clone)/Card", "click " + A + "NewbieTeach/FullMask", "wait 3", "click " + A + "NewbieTeach/FullMask", "wait 3",
+				"drag " + A + "PuzzleUI(Clone)/Puzzle/ElementBtn5 -107 0", "wait 8", "dump " + A + "ClearReward",
+			}));
+			Assert.Contains("SoldierHelp/Frame/Frame/Word_PlayerName text=\"<color=#FFFF99>Helper</color>\"", aScreen);
+			Assert.Contains("PuzzleUI(Clone)/Card/PetBtn5/SoldierFrame_1/Soldier sprite=Soldier_1", aScreen);
+			Assert.Contains("ClearReward/CoinFrame/Word_Coins", aScreen);
 			Assert.DoesNotContain("Exception", aRun.mErr);
 		}
 	}

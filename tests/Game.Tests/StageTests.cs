@@ -113,7 +113,7 @@ public class StageTests
 	}
 
 	// Tool drops: an enemy that dropped its treasure gives the tool its table row names (map monster 4:
-	// tool 2001); the same enemy without the treasure gives none.
+	// tool 2001) after the tutorial's weapon; the same enemy without the treasure gives none.
 	[Fact]
 	public void Reward_TreasureGivesTheRowsTool()
 	{
@@ -122,6 +122,6 @@ public class StageTests
 		GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] {
 			new GMsgWar.TWarMon { ID = 4, MK = 1 }, new GMsgWar.TWarMon { ID = 4 } } } } };
 		GameServer.SocketServer.PayBattle(aPlayer, new GameServer.State.Battle { mWarID = 101, mEnergy = 5, mData = aData });
-		Assert.Equal(new[] { 2001 }, aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray());
+		Assert.Equal(new[] { 2419, 2001 }, aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray());
 	}
 }
