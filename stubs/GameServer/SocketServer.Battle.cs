@@ -181,6 +181,9 @@ namespace GameServer
 			TFileWarDataC aWar;
 			if (iBattle.mWarID == iPlayer.mBase.NFID && State.WarAy.TryGetValue(iBattle.mWarID, out aWar) && aWar.WKD == 1)
 				iPlayer.mBase.NFID = (ushort)(aWar.NextWarID != 0 ? aWar.NextWarID : aWar.ID + 1);
+			// the Lubu route's progress is the furthest of its stages won (MLubuWarUI opens the cities after it)
+			if (State.WarAy.TryGetValue(iBattle.mWarID, out aWar) && aWar.WKD == 8 && iBattle.mWarID > iPlayer.mBase.RubuMID)
+				iPlayer.mBase.RubuMID = iBattle.mWarID;
 			return aReward;
 		}
 

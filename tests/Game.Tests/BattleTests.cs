@@ -104,4 +104,17 @@ public class BattleTests
 		Assert.Equal(1, aPlayer.mBase.ItemAy.Count(i => i.ID == 1));
 		Assert.Equal(102, aPlayer.mBase.NFID);
 	}
+
+	// Lubu route: its progress is the furthest of its stages won; a stage won again does not take it back.
+	[Fact]
+	public void LubuProgress_IsTheFurthestStageWon()
+	{
+		GameServer.State aState = new GameServer.State();
+		GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount("lubu2", "pw"), new TCreateRole { Name = "Lubu2", PlayerKind = 2 });
+		GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new GMsgWar.TWarRound[0] };
+		foreach (int aWarID in new[] { 50001, 50002, 50001 })
+			GameServer.SocketServer.PayBattle(aPlayer, new GameServer.State.Battle { mWarID = aWarID, mEnergy = 5, mData = aData });
+		Assert.Equal(50002, aPlayer.mBase.RubuMID);
+		Assert.Equal(101, aPlayer.mBase.NFID);
+	}
 }

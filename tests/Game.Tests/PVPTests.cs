@@ -190,23 +190,35 @@ public class PVPTests
 	}
 
 	[Fact]
-	public void LubuWar_ShowsElevenCities_AndRefusesALockedOne()
+	public void LubuWar_ShowsElevenCities_RefusesALockedOne_ThenWinsTheFirstStage()
 	{
 		using (GameRun aRun = new GameRun())
+		using (LiveHost aLive = new LiveHost(aRun))
 		{
-			Grow(aRun, "Lubu1", 12);
-			string aScreen = aRun.Play(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
+			Grow(aRun, "Lubu1", 12, (s, p) =>
+			{
+				GameServer.State.AddSoldier(p.mBase, 1, 1);
+				GameServer.State.AddSoldier(p.mBase, 5, 1);
+				p.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
+				p.mBase.LeadPower = 100;
+			});
+			string aScreen = aLive.Run(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
 				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",
 				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor",
-				"click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }));
-			Assert.DoesNotContain("Exception", aRun.mErr);
+				"click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }).Concat(StageTests.cConfirm).ToArray());
+			string aReward = StageTests.PlayToEnd(aLive);
+			Assert.DoesNotContain("Exception", aLive.Err);
 			Assert.Contains("MapWarSelect/MapFrame/Map/WarBtn_11", aScreen);
 			// Nothing of the route is cleared yet: the third city is locked, the first opens on its first stage.
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>This city is not open yet", aScreen);
 			Assert.Contains("City/Word_Energy text=\"<color=#66ff00>Stamina:5", aScreen);
 			Assert.Contains("UIRoot/Camera/Anchor/SoldierHelp", aScreen);
+			// The stage is won on the board; the route has come that far.
+			Assert.Contains("Send005_009@50001", aLive.Err);
+			Assert.Contains(A + "ClearReward/CoinFrame", aReward);
+			lock (aRun.mServer.mState) Assert.Equal(50001, aRun.mServer.mState.mPlayers.Single(p => p.mName == "Lubu1").mBase.RubuMID);
 		}
 	}
 

@@ -17,11 +17,11 @@ public class StageTests
 		cBoard + "0 -428 107 0 0 428 107 0 0 -428 107 0 0 428 107 0 0 -428 107 0 0 428" };
 	static readonly string[] cToStage101 = { "click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 3", "click " + A + "WarKind/NormalBtn", "wait 3",
 		"click " + A + "MainWar/Frame/Frame", "wait 3", "click " + A + "SecondWar/Frame/Frame", "wait 5" };
-	static readonly string[] cConfirm = { "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
+	internal static readonly string[] cConfirm = { "click " + A + "SoldierHelp/Frame/Frame", "wait 3", "click " + A + "WarConfirm/OkBtn", "wait 30",
 		"click " + A + "PuzzleUI(Clone)/AutoFight(Clone)/FightBtn_2", "wait 3" };
 
 	// Drags on the board until the battle is over; returns every look at the reward screen.
-	static string PlayToEnd(LiveHost iLive)
+	internal static string PlayToEnd(LiveHost iLive)
 	{
 		string aReward = "";
 		for (int i = 0; i < 90; i++)
