@@ -215,7 +215,8 @@ public class StoreTests
 		using (GameRun aRun = new GameRun())
 		{
 			GameServer.State aState = aRun.mServer.mState;
-			aState.mClockShift = System.DateTime.Today.AddHours(12).AddMinutes(10) - System.DateTime.Now;
+			// an odd day of the year: the world boss takes the evening window, the midday one keeps the timed event
+			aState.mClockShift = new System.DateTime(2026, 1, 3, 12, 10, 0) - System.DateTime.Now;
 			PastTutorial(aRun, "Novc").ContinueWith(t =>
 			{
 				lock (aState) GMark.Is(ref aState.mPlayers.First(p => p.mName == "Novc").mBase.KeepData.EverMark, 3, true);
