@@ -179,11 +179,14 @@ namespace GameServer
 			iPlayer.mBase.Money += aReward.MN;
 			State.AddExp(ref iPlayer.mBase, aReward.EXP);
 			TFileWarDataC aWar;
-			if (iBattle.mWarID == iPlayer.mBase.NFID && State.WarAy.TryGetValue(iBattle.mWarID, out aWar) && aWar.WKD == 1)
-				iPlayer.mBase.NFID = (ushort)(aWar.NextWarID != 0 ? aWar.NextWarID : aWar.ID + 1);
-			// the Lubu route's progress is the furthest of its stages won (MLubuWarUI opens the cities after it)
-			if (State.WarAy.TryGetValue(iBattle.mWarID, out aWar) && aWar.WKD == 8 && iBattle.mWarID > iPlayer.mBase.RubuMID)
-				iPlayer.mBase.RubuMID = iBattle.mWarID;
+			if (State.WarAy.TryGetValue(iBattle.mWarID, out aWar))
+			{
+				if (aWar.WKD == 1 && iBattle.mWarID == iPlayer.mBase.NFID)
+					iPlayer.mBase.NFID = (ushort)(aWar.NextWarID != 0 ? aWar.NextWarID : aWar.ID + 1);
+				// the Lubu route's progress is the furthest of its stages won (MLubuWarUI opens the cities after it)
+				if (aWar.WKD == 8 && iBattle.mWarID > iPlayer.mBase.RubuMID)
+					iPlayer.mBase.RubuMID = iBattle.mWarID;
+			}
 			return aReward;
 		}
 

@@ -195,13 +195,7 @@ public class PVPTests
 		using (GameRun aRun = new GameRun())
 		using (LiveHost aLive = new LiveHost(aRun))
 		{
-			Grow(aRun, "Lubu1", 12, (s, p) =>
-			{
-				GameServer.State.AddSoldier(p.mBase, 1, 1);
-				GameServer.State.AddSoldier(p.mBase, 5, 1);
-				p.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
-				p.mBase.LeadPower = 100;
-			});
+			StageTests.PastTutorial(aRun, "Lubu1", p => p.mBase.LV = 12);
 			string aScreen = aLive.Run(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
 				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
 				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",

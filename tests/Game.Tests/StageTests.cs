@@ -35,7 +35,7 @@ public class StageTests
 
 	// The player named iName, once the server has made it, is past the tutorial (GameMark bit 1), with
 	// two wood soldiers beside his fire leader, and the evaluate gift taken.
-	static Task PastTutorial(GameRun iRun, string iName, Action<GameServer.State.Player> iMore = null)
+	internal static Task PastTutorial(GameRun iRun, string iName, Action<GameServer.State.Player> iMore = null)
 	{
 		return iRun.OnPlayer(iName, (s, p) =>
 		{
