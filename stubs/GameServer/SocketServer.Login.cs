@@ -129,8 +129,10 @@ namespace GameServer
 				foreach (string aText in mState.mBulletinAy) aBulletin.Put(aText);
 				iSession.Send(aBulletin);
 			}
-			if (aKind == 4) OnlineGift(iSession);
-			ArenaData(iSession, aKind);
+			// The gifts come when the player asks for them (the gift button and its panel's get button: kind 4 sub 0),
+			// not with the other kind-4 refreshes (back in the lobby sub 3, the guild boss screen sub 1).
+			if (aKind == 4 && aSub == 0) OnlineGift(iSession);
+			ArenaData(iSession, aKind, aSub);
 			ushort[] aBlocks;
 			if (sBlocks.TryGetValue(aKind, out aBlocks))
 				foreach (ushort aBlock in aBlocks) SendBlock(iSession, aBlock, aSub);

@@ -332,12 +332,13 @@ namespace GameServer
 			iSession.Send(aAnswer);
 		}
 
-		// On each player data refresh, before its blocks: the boss day marks; on kind 4 (the activity gift panel)
-		// the evaluate gift once the online gifts are done (8/5: byte 1; reward kind 4 money), which sets EverMark bit 3.
-		void ArenaData(Session iSession, ushort iKind)
+		// On each player data refresh, before its blocks: the boss day marks; on kind 4 sub 0 (the activity gift button
+		// and panel) the evaluate gift once the online gifts are done (8/5: byte 1; reward kind 4 money), which sets
+		// EverMark bit 3.
+		void ArenaData(Session iSession, ushort iKind, byte iSub)
 		{
 			mState.MarkBossDay(iSession.mPlayer);
-			if (iKind != 4) return;
+			if (iKind != 4 || iSub != 0) return;
 			int aMoney = mState.TakeEvaluateGift(iSession.mPlayer);
 			if (aMoney != 0) iSession.Send(new Packet(8, 5).Put((byte)1).Put((byte)4).Put(aMoney));
 		}

@@ -83,10 +83,10 @@ namespace GameServer
 			return iPacket;
 		}
 
-		// On a player data refresh of kind 4 (the gift panel): the novice gift while it is offered (8/4: byte 1;
-		// byte next step; dword seconds to it; reward kind 3 diamonds; byte 2 when it was taken before), else the
-		// online gift when it is ready (8/4 as above with reward kind 4 gold), and the login gift mark when it
-		// changes (6/4).
+		// On a player data refresh of kind 4 sub 0 (the gift button and panel): the novice gift while it is offered
+		// (8/4: byte 1; byte next step; dword seconds to it; reward kind 3 diamonds; byte 2 when it was taken before),
+		// else the online gift when it is ready (8/4 as above with reward kind 4 gold), and the login gift mark when
+		// it changes (6/4).
 		void OnlineGift(Session iSession)
 		{
 			State.Player aPlayer = iSession.mPlayer;

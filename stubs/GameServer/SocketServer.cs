@@ -78,10 +78,14 @@ namespace GameServer
 
 		public Session(TcpClient iClient) { mClient = iClient; }
 
+		// A message to a player whose link has closed is dropped.
 		public void Send(Packet iPacket)
 		{
 			byte[] aFrame = iPacket.Frame();
-			lock (this) mClient.GetStream().Write(aFrame, 0, aFrame.Length);
+			try { lock (this) mClient.GetStream().Write(aFrame, 0, aFrame.Length); }
+			catch (IOException) { }
+			catch (ObjectDisposedException) { }
+			catch (InvalidOperationException) { }
 		}
 	}
 

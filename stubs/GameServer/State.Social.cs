@@ -136,7 +136,7 @@ namespace GameServer
 		}
 
 		// 1 a gift (with its effect: 1 bullions, 2 red envelope), 2 no gift, 3 already shaken today. The day is
-		// kept here; the client marks it (GameMark bit 8) for the rest of its session.
+		// kept here; a gift marks it in the player's record (GameMark bit 8), as the client does.
 		public byte Shake(Player iPlayer, out byte oLuck)
 		{
 			oLuck = 0;
@@ -144,6 +144,7 @@ namespace GameServer
 			if (mShakeDay.TryGetValue(iPlayer.mBase.ManID, out aDay) && aDay == DateTime.Today) return 3;
 			if (!mWeatherOpen || mShakeGift == 0) return 2;
 			mShakeDay[iPlayer.mBase.ManID] = DateTime.Today;
+			GMark.Is(ref iPlayer.mBase.GameMark, 8, true);
 			oLuck = mShakeGift;
 			if (oLuck == 1) iPlayer.mBase.Money += 1000;
 			else iPlayer.mBase.KeepData.Diamond += 1;

@@ -256,11 +256,38 @@ public class SocialTests
 			{
 				State.Player aAnn = aState.mPlayers.First(p => p.mName == "Ann");
 				Assert.True(aState.mShakeDay.ContainsKey(aAnn.mBase.ManID));
-				// One gift of bullions only, though the phone was shaken twice; the coins shown rise with it.
+				// One gift of bullions only, though the phone was shaken twice: the day's mark (GameMark bit 8) came with
+				// the gift's money, so the second shake was not sent; the coins shown rise with it.
+				Assert.Equal(1, aRun.mErr.Split("Rec_PhoneShake_Msg").Length - 1);
+				Assert.True(GMark.Is(aAnn.mBase.GameMark, 8));
 				Assert.True(aBefore.IsCompleted);
 				Assert.Equal(aMoney + 1000, aAnn.mBase.Money);
 				Assert.Contains("Word_Coin_Num label=\"" + aMoney + "\"", aScreen);
 				Assert.Contains("Word_Coin_Num label=\"" + (aMoney + 1000) + "\"", aScreen);
+			}
+		}
+	}
+
+	// Three players leave the lobby at the same moment: the messages to the ones already gone are dropped, the server
+	// goes on and a fourth comes in.
+	[Fact]
+	public void ClosedLinks_AreDropped_AndTheServerGoesOn()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			State aState = aRun.mServer.mState;
+			Bot[] aBots = new[] { "Cid", "Dan", "Eve" }.Select(n => new Bot(aRun, n)).ToArray();
+			Session aGone;
+			lock (aState) aGone = aState.FindPlayer("Cid").mSession;
+			Parallel.ForEach(aBots, b => b.Dispose());
+			Thread.Sleep(500);
+			aGone.Send(new Packet(2, 8).Put(0u));
+			aGone.Send(new Packet(2, 8).Put(0u));
+			using (Bot aFay = new Bot(aRun, "Fay"))
+			lock (aState)
+			{
+				Assert.True(aState.FindPlayer("Fay").mSession.mInLobby);
+				Assert.All(new[] { "Cid", "Dan", "Eve" }, n => Assert.Null(aState.FindPlayer(n).mSession));
 			}
 		}
 	}

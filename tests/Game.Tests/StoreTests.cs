@@ -208,7 +208,8 @@ public class StoreTests
 	}
 
 	// E9: past the tutorial and the evaluate gift (EverMark bit 3, set here), at 12:10 server time the lobby's gift
-	// button offers the new-player welfare gift; opening its panel claims it once, its get button is refused.
+	// button offers the new-player welfare gift; two returns from the store to the lobby give nothing; opening its
+	// panel claims it once, its get button is refused.
 	[Fact]
 	public void NoviceGift_IsClaimedOnce_AndASecondClaimIsRefused()
 	{
@@ -221,11 +222,15 @@ public class StoreTests
 			{
 				lock (aState) GMark.Is(ref aState.mPlayers.First(p => p.mName == "Novc").mBase.KeepData.EverMark, 3, true);
 			});
-			string aScreen = aRun.Play(GameRun.ToLobby("storenovice1", "Novc").Concat(new[] { "dump " + Lobby + "MainUi_Up/UpBtn/GiftBtn2",
+			string[] aStoreTrip = { "click " + Lobby + "MainUi_Down/StoreBtn", "wait 8", "click " + Lobby + "MainUi_Title/BackBtn", "wait 5" };
+			string aScreen = aRun.Play(GameRun.ToLobby("storenovice1", "Novc").Concat(aStoreTrip).Concat(aStoreTrip).Concat(new[] {
+				"dump " + Lobby + "MainUi_Up/UpFrame/Jewel", "dump " + Lobby + "MainUi_Up/UpBtn/GiftBtn2",
 				"click " + Lobby + "MainUi_Up/UpBtn/GiftBtn2", "wait 5", "dump " + A + "NoviceTeach", "dump " + A + "InfoBox",
 				"click " + A + "InfoBox/SystemFrame/Button_2", "wait 1", "click " + A + "NoviceTeach/GetBtn", "wait 3", "dump " + A + "InfoBox",
 				"dump " + Lobby + "MainUi_Up/UpFrame/Jewel" }).ToArray());
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains("Jewel/Word_Jewel_Num label=\"10\"", aScreen);
+			Assert.True(Count(aRun.mErr, "Send001_010@4_3") >= 2);
 			Assert.Contains(Lobby + "MainUi_Up/UpBtn/GiftBtn2/Light", aScreen);
 			Assert.Contains(A + "NoviceTeach/LimitActivity", aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Diamonds received</color>\"", aScreen);
@@ -233,6 +238,46 @@ public class StoreTests
 			Assert.Equal(1, Count(aRun.mErr, "Rec008_004@1"));
 			Assert.Contains("Jewel/Word_Jewel_Num label=\"60\"", aScreen);
 			Assert.Equal(60u, aState.mPlayers[0].mBase.KeepData.Diamond);
+		}
+	}
+
+	// The activity gifts come only when asked for (kind 4 sub 0: the gift button, its panel's get button), not with
+	// the refreshes back in the lobby (sub 3) or on the guild boss screen (sub 1): the online gift while a login gift
+	// waits, then the evaluate gift, once.
+	[Fact]
+	public void ActivityGifts_AreGivenOnlyWhenAsked()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			System.Collections.Generic.List<byte> aGifts = new System.Collections.Generic.List<byte>();
+			using (Link aLink = new Link(aRun, "linkGift00000", "linkpass", "Gifty", (l, b) => { if (b[0] == 8) lock (aGifts) aGifts.Add(b[1]); }))
+			{
+				GameServer.State aState = aRun.mServer.mState;
+				GameServer.State.Player aPlayer;
+				lock (aState)
+				{
+					// 10:00, outside the midday window of the new-player gift
+					aState.mClockShift = new System.DateTime(2026, 1, 3, 10, 0, 0) - System.DateTime.Now;
+					aPlayer = aState.mPlayers.Single(p => p.mName == "Gifty");
+					aPlayer.mBase.KeepData.LoginGiftMark = 1;
+				}
+				int aMoney = aPlayer.mBase.Money;
+				System.Func<byte, byte[]> aAsk = iSub =>
+				{
+					lock (aGifts) aGifts.Clear();
+					aLink.Ask(new GameServer.Packet(1, 10).Put((ushort)4).Put(iSub), 1, 10, 1, 4, 0, iSub);
+					lock (aGifts) return aGifts.ToArray();
+				};
+				Assert.Empty(aAsk(3));
+				Assert.Empty(aAsk(1));
+				Assert.Equal(new byte[] { 4 }, aAsk(0));
+				Assert.Equal(aMoney + GameServer.State.OnlineMoney, aPlayer.mBase.Money);
+				lock (aState) aPlayer.mBase.KeepData.LoginGiftMark = 0;
+				Assert.Empty(aAsk(3));
+				Assert.Equal(new byte[] { 5 }, aAsk(0));
+				Assert.Empty(aAsk(0));
+				Assert.Equal(aMoney + GameServer.State.OnlineMoney + GameServer.State.EvaluateMoney, aPlayer.mBase.Money);
+			}
 		}
 	}
 }
