@@ -90,6 +90,7 @@ public class GMsgStore
 				break;
 			case 7:
 			case 8:
+				GManData.mPlayer.RFCTN++;
 				if (TWarPrizeDetailManager.Self != null && TWarPrizeDetailManager.Self.mUI != null)
 				{
 					TWarPrizeDetailManager.Self.mUI.Rcv_ResetBox(aKind);

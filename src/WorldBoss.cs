@@ -474,7 +474,7 @@ public class MBossUI : MBaseUI
 	    {
 	        return;
 	    }
-	    if(MNpcManager.Self == null)
+	    if(MNpcManager.Self == null || MNpcManager.Self.mBossAvatar == null)
         {
             return ;
         }

@@ -122,6 +122,7 @@ public class PVPTests
 				"click " + A + "MainMenu_1/MainUi_Up/UpBtn/EventBtn", "wait 10", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 5", "dump " + A + "BossAttack_2",
 				"click " + A + "BossAttack_2/BCBtn", "wait 3", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_1", "wait 1",
+				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "BossAttack_2/Blood",
 				"click " + A + "BossAttack_2/BtnReplay", "wait 30", "click " + A + "PuzzleUI(Clone)/Skip", "wait 15", "dump " + A + "BossAttack_2/Blood" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			// The boss button shows in the midday window once the evaluate gift is taken; one hit ranks the player.
@@ -134,7 +135,8 @@ public class PVPTests
 			int aReplay = aRun.mErr.IndexOf("Rec005_007@99900/100000");
 			Assert.True(aReplay > 0);
 			Assert.Contains("BossHp:", aRun.mErr.Substring(aReplay));
-			Assert.Contains("BossAttack_2/Blood/Word_Num text=\"99.90%\"", aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")));
+			// Twice in a row.
+			Assert.Equal(2, aScreen.Substring(aScreen.LastIndexOf("Skip the cooldown with")).Split("BossAttack_2/Blood/Word_Num text=\"99.90%\"").Length - 1);
 		}
 	}
 
@@ -176,43 +178,52 @@ public class PVPTests
 				"click " + A + "WarPrize/Frame/Frame", "wait 5", "dump " + A + "WarPrizeDetail",
 				"click " + A + "WarPrizeDetail/BoxBtn_2", "wait 5", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
 				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 5",
-				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 3", "dump " + A + "InfoBox" }));
+				"click " + A + "MainMenu_1/MainUi_Title/RightBtn", "wait 2", "dump " + A + "InfoBox" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			GameServer.State.Player aPlayer = aState.mPlayers.Single(p => p.mName == "Prize1");
 			Assert.Contains("WarPrize/Frame/Frame/Word_Title text=\"<color=#ffff99>Wei castle boxes", aScreen);
 			Assert.Contains("Rec006_005@1_2", aRun.mErr);
-			// The second reset of the day cost 50 diamonds and filled the five boxes again; a third is refused.
+			// The second reset of the day cost 50 diamonds and filled the five boxes again; a third is refused on the
+			// client with the count of resets used, and not sent.
 			Assert.Contains("Reset the boxes for 50", aScreen);
 			Assert.Equal(0x1F, aPlayer.mBase.PushMapTBoxMark[0]);
 			Assert.Equal(450u, aPlayer.mBase.KeepData.Diamond);
-			Assert.Contains("Rec006_001@3_7", aRun.mErr);
+			Assert.Contains("Resets used today: 2, left: \\n0. No resets left today.", aScreen);
+			Assert.Single(aRun.mErr.Split('\n'), l => l.Contains("Send006_001@7"));
 		}
 	}
 
+	// F2: the route's first stage was won before. The second and third cities are locked; the first city's second
+	// (last) stage is won on the board, and the second city opens.
 	[Fact]
-	public void LubuWar_ShowsElevenCities_RefusesALockedOne_ThenWinsTheFirstStage()
+	public void LubuWar_ShowsElevenCities_TheFirstCityWonOpensTheSecond()
 	{
 		using (GameRun aRun = new GameRun())
 		using (LiveHost aLive = new LiveHost(aRun))
 		{
-			StageTests.PastTutorial(aRun, "Lubu1", p => p.mBase.LV = 12);
-			string aScreen = aLive.Run(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), new[] {
-				"click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "dump UIRoot/Camera/Anchor",
-				"click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor",
-				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
-				"click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 2", "click " + A + "MapWarSelect/MapFrame/Map/WarBtn_1", "wait 5", "dump UIRoot/Camera/Anchor",
-				"click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }).Concat(StageTests.cConfirm).ToArray());
+			const string Map = A + "MapWarSelect/MapFrame/Map/";
+			StageTests.PastTutorial(aRun, "Lubu1", p => { p.mBase.LV = 12; p.mBase.RubuMID = 50001; });
+			string[] aToMap = { "click " + A + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "click " + A + "WarKind/LubuBtn", "wait 5", "dump UIRoot/Camera/Anchor" };
+			string aScreen = aLive.Run(Join(GameRun.ToLobby("pvplubu1", "Lubu1"), aToMap, new[] {
+				"click " + Map + "WarBtn_2", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + Map + "WarBtn_3", "wait 2", "dump " + A + "InfoBox", "click " + A + "InfoBox/SystemFrame/Button_2", "wait 1",
+				"click " + Map + "WarBtn_1", "wait 2", "click " + Map + "WarBtn_1", "wait 5", "click " + Map + "WarBtn_1/Frame/War/War/Btn_2", "wait 2",
+				"dump UIRoot/Camera/Anchor", "click " + A + "City/FightBtn", "wait 8", "dump UIRoot/Camera/Anchor" }).Concat(StageTests.cConfirm).ToArray());
 			string aReward = StageTests.PlayToEnd(aLive);
+			string aCity = aLive.Run(Join(new[] { "wait 5", "dump UIRoot/Camera/Anchor" }, aToMap, new[] {
+				"click " + Map + "WarBtn_2", "wait 2", "dump " + A + "InfoBox", "click " + Map + "WarBtn_2", "wait 5", "dump UIRoot/Camera/Anchor" }));
 			Assert.DoesNotContain("Exception", aLive.Err);
-			Assert.Contains("MapWarSelect/MapFrame/Map/WarBtn_11", aScreen);
-			// Nothing of the route is cleared yet: the third city is locked, the first opens on its first stage.
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>This city is not open yet", aScreen);
+			Assert.Contains(Map + "WarBtn_11", aScreen);
+			// The second and third cities are locked; the first opens, on its second stage as picked.
+			Assert.Equal(2, aScreen.Split("Main_Word text=\"<color=#FFFFFF>This city is not open yet").Length - 1);
 			Assert.Contains("City/Word_Energy text=\"<color=#66ff00>Stamina:5", aScreen);
 			Assert.Contains("UIRoot/Camera/Anchor/SoldierHelp", aScreen);
-			// The stage is won on the board; the route has come that far.
-			Assert.Contains("Send005_009@50001", aLive.Err);
+			// The stage is won on the board; the route has come that far, and the second city opens.
+			Assert.Contains("Send005_009@50002", aLive.Err);
 			Assert.Contains(A + "ClearReward/CoinFrame", aReward);
-			lock (aRun.mServer.mState) Assert.Equal(50001, aRun.mServer.mState.mPlayers.Single(p => p.mName == "Lubu1").mBase.RubuMID);
+			lock (aRun.mServer.mState) Assert.Equal(50002, aRun.mServer.mState.mPlayers.Single(p => p.mName == "Lubu1").mBase.RubuMID);
+			Assert.DoesNotContain("This city is not open yet", aCity);
+			Assert.Contains("City/Word_Energy text=\"<color=#66ff00>Stamina:5", aCity);
 		}
 	}
 
