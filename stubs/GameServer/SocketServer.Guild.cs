@@ -68,10 +68,10 @@ namespace GameServer
 		}
 
 		// 14/1 kind 2 sub 4: a member slot (1-based), its name and record (an empty record clears it).
-		static Packet MemberSlot(State.Guild iGuild, int iIndex)
+		Packet MemberSlot(State.Guild iGuild, int iIndex)
 		{
 			State.GuildMember aMember = iGuild.mMembers[iIndex];
-			return GuildMsg(2).Put((byte)4).Put((byte)(iIndex + 1)).Put(aMember == null ? "" : aMember.mPlayer.mName).PutJson(State.MemberType(aMember));
+			return GuildMsg(2).Put((byte)4).Put((byte)(iIndex + 1)).Put(aMember == null ? "" : aMember.mPlayer.mName).PutJson(mState.MemberType(aMember));
 		}
 
 		static Packet ApplySlot(State.Guild iGuild, int iIndex)
@@ -157,6 +157,7 @@ namespace GameServer
 		}
 
 		// Kind 3: 1 start, 2 call off the dismissal (the leader only). Codes: 1 done, 2 not allowed, 6 nothing to call off.
+		// The days left (14/1 kind 2 sub 6) come before the result: the client's text for it reads them.
 		void DismissGuild(Session iSession, byte iStart)
 		{
 			State.Guild aGuild = mState.GuildOf(iSession.mPlayer);
@@ -297,7 +298,16 @@ namespace GameServer
 			iSession.Send(GuildMsg(3).Put((byte)4).Put(aPlayer.mBase.Gang.DayDiamond));
 			ToMembers(aGuild, GuildMsg(2).Put((byte)3).Put(aGuild.mContribution));
 			ToMembers(aGuild, MemberSlot(aGuild, aGuild.Place(aPlayer)));
+			RaiseLevel(aGuild);
 			iSession.Send(Result(iKind, 1).Put(iCount));
+		}
+
+		// After the guild's contribution or granary grew: the levels it reached (14/1 kind 2 sub 1 to the members).
+		void RaiseLevel(State.Guild iGuild)
+		{
+			byte aLV = iGuild.mLV;
+			while (State.CanRise(iGuild)) iGuild.mLV++;
+			if (iGuild.mLV != aLV) ToMembers(iGuild, GuildMsg(2).Put((byte)1).Put(iGuild.mLV));
 		}
 
 		static void GiveDiamonds(State.Guild iGuild, State.GuildMember iMember, int iCount)
@@ -336,6 +346,8 @@ namespace GameServer
 				GiveDiamonds(aGuild, aMe, iCount);
 				SendBlock(iSession, 101, 0);
 				iSession.Send(GuildMsg(3).Put((byte)4).Put(aPlayer.mBase.Gang.DayDiamond));
+				ToMembers(aGuild, GuildMsg(2).Put((byte)3).Put(aGuild.mContribution));
+				ToMembers(aGuild, MemberSlot(aGuild, aGuild.Place(aPlayer)));
 			}
 			else if (iWhat == 2)
 			{
@@ -348,6 +360,7 @@ namespace GameServer
 				aGuild.mGranary += iCount;
 				ToMembers(aGuild, GuildMsg(2).Put((byte)2).Put(aGuild.mGranary));
 			}
+			RaiseLevel(aGuild);
 			iSession.Send(GuildMsg(21).Put((byte)1).Put(aGuild.mGlory).Put(aGuild.mRes).Put(aMe.mContribution).Put(aMe.mAllGranary).Put((int)aPlayer.mBase.ManID));
 		}
 
@@ -383,7 +396,7 @@ namespace GameServer
 			Packet aPacket = GuildMsg(14).Put((byte)aPlaces.Count);
 			foreach (int i in aPlaces)
 			{
-				TMemberType m = State.MemberType(aGuild.mMembers[i]);
+				TMemberType m = mState.MemberType(aGuild.mMembers[i]);
 				aPacket.Put((byte)(i + 1)).Put(m.mManID).Put(m.mLevel).PutJson(m.mMData).PutJson(m.mDateTime).Put(m.mAllGranary)
 					.Put(m.mContribution).Put(m.mMonContribution).Put(m.mDayContribution).Put(m.mName).Put(m.mOnline);
 			}
@@ -399,7 +412,7 @@ namespace GameServer
 			foreach (int i in aPlaces)
 			{
 				State.Player p = aGuild.mApplicants[i];
-				aPacket.Put((byte)(i + 1)).Put((int)p.mBase.ManID).Put(p.mBase.LV).PutJson(State.Leader(p)).PutJson(new TDateTime(DateTime.Now)).Put(p.mName);
+				aPacket.Put((byte)(i + 1)).Put((int)p.mBase.ManID).Put(p.mBase.LV).PutJson(State.Leader(p)).PutJson(new TDateTime(mState.LastOnline(p))).Put(p.mName);
 			}
 			iSession.Send(aPacket);
 		}
@@ -464,7 +477,8 @@ namespace GameServer
 					else if (aPlayer.mBase.KeepData.Diamond < aCost.Diamond) aCode = 5;
 					else
 					{
-						// Each investment turns its price into experience (1 a hundred money, 1 a diamond) and contribution.
+						// Each investment turns its price into experience (1 a hundred money, 1 a diamond), contribution and
+						// the member's granary (the answer's granary, what the member may give the guild).
 						int aExp = aCost.Money / 100 + aCost.Diamond;
 						aPlayer.mBase.Money -= aCost.Money;
 						aPlayer.mBase.KeepData.Diamond -= (uint)aCost.Diamond;
@@ -473,6 +487,8 @@ namespace GameServer
 						aMe.mContribution += aExp;
 						aMe.mDayContribution += aExp;
 						aMe.mMonContribution += aExp;
+						aMe.mAllGranary += aExp;
+						aMe.mDayGranary += aExp;
 						iSession.Send(new Packet(14, 2).Put((byte)1).Put((byte)1).Put(aBuild).Put(aBuilding.mCount[aBuild]).Put(aBuilding.mExp[aBuild])
 							.Put(aPlayer.mBase.Money).Put((int)aPlayer.mBase.KeepData.Diamond).Put(aMe.mAllGranary).Put(aMe.mDayContribution)
 							.Put(aMe.mMonContribution).Put(aMe.mContribution));
@@ -482,11 +498,12 @@ namespace GameServer
 			}
 			else
 			{
-				// The next level needs the experience and the guild granary of that level's row; no building outgrows the guild.
+				// A level's row holds what rising from it takes (experience and the guild's granary), as for the guild;
+				// the next level needs a row, and no building outgrows the guild.
 				byte aLV = BuildingLV(aPlayer, aBuild);
 				TGuildUpgradeData[] aTable = State.Table<TGuildUpgradeData>("SangoGemGuildUpgrade");
-				int aRow = Array.FindIndex(aTable, r => r.LV == aLV + 1);
-				if (aRow < 0) aCode = 7;
+				int aRow = Array.FindIndex(aTable, r => r.LV == aLV);
+				if (aRow < 0 || !aTable.Any(r => r.LV == aLV + 1)) aCode = 7;
 				else if (aLV + 1 > aGuild.mLV) aCode = 10;
 				else if (aBuilding.mExp[aBuild] < aTable[aRow].Active) aCode = 11;
 				else if (aGuild.mGranary < aTable[aRow].Granary) aCode = 6;

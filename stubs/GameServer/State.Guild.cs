@@ -110,6 +110,15 @@ namespace GameServer
 			return GuildMemberSlots;
 		}
 
+		// A guild rises a level once its contribution (its activity) and granary reach what its level's row asks
+		// (the guild info shows them as the needs), while the table has a next level.
+		public static bool CanRise(Guild iGuild)
+		{
+			TGuildUpgradeData[] aTable = Table<TGuildUpgradeData>("SangoGemGuildUpgrade");
+			int aRow = Array.FindIndex(aTable, r => r.LV == iGuild.mLV);
+			return aRow >= 0 && aTable.Any(r => r.LV == iGuild.mLV + 1) && iGuild.mContribution >= aTable[aRow].Active && iGuild.mGranary >= aTable[aRow].Granary;
+		}
+
 		// The guild as the client keeps it (GManData.GuildData).
 		public TGangDataType GangData(Guild iGuild)
 		{
@@ -129,7 +138,7 @@ namespace GameServer
 			return aData;
 		}
 
-		public static TMemberType MemberType(GuildMember iMember)
+		public TMemberType MemberType(GuildMember iMember)
 		{
 			TMemberType aType = new TMemberType();
 			if (iMember == null) return aType;
@@ -146,7 +155,7 @@ namespace GameServer
 			aType.mExchange = iMember.mExchange;
 			aType.mOnline = (byte)(iMember.mPlayer.mSession != null ? 1 : 0);
 			aType.mMData = Leader(iMember.mPlayer);
-			aType.mDateTime = new TDateTime(DateTime.Now);
+			aType.mDateTime = new TDateTime(LastOnline(iMember.mPlayer));
 			return aType;
 		}
 

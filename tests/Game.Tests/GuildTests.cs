@@ -227,34 +227,99 @@ public class GuildTests
 		}
 	}
 
+	// G7: the leader starts a dismissal and calls it off, each with its text; the posts and recruit lists read a member
+	// and an applicant online now as just online, though the leader's clock came with a login two minutes back.
 	[Fact]
-	public void DonatesEachKind_AndIsRefusedForTooLittle()
+	public void DismissesAndCallsOff_ListsShowOnlinePlayersJustOnline()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Link aMember = new Link(aRun, "linkMembD0000", "linkpass", "MembD"))
+		using (Link aApplicant = new Link(aRun, "linkApplD0000", "linkpass", "ApplD"))
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			GameServer.State.Guild aGuild = null;
+			Prepare(aRun, "Lead11", (s, p) =>
+			{
+				aGuild = Lead(s, p);
+				Enter(aGuild, s.mPlayers.Single(x => x.mName == "MembD"));
+				aGuild.mApplicants[0] = s.mPlayers.Single(x => x.mName == "ApplD");
+				aGuild.mApplicants[0].mBase.Gang.ApplyID = aGuild.mID;
+			});
+			using (LiveHost aLeader = new LiveHost(aRun))
+			{
+				lock (aState) aState.mClockShift = TimeSpan.FromMinutes(-2);
+				aLeader.Run(GameRun.ToLobby("guildlead11", "Lead11"));
+				lock (aState) aState.mClockShift = TimeSpan.Zero;
+				string aLists = aLeader.Run("click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/ManageBtn", "wait 4", "click " + A + "Group/Frame/Frame_1",
+					"wait 4", "click " + A + "Group/Frame/Frame_1", "wait 4", "click " + A + "Group/Frame/Frame", "wait 5", "dump " + A + "Member",
+					"click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_2", "wait 5", "dump " + A + "Member");
+				string aStart = aLeader.Run("click " + cBack, "wait 2", "click " + A + "Group/Frame/Frame_4", "wait 3",
+					"click " + A + "DissolveGroup/DissolveBtn", "wait 4", "dump " + cBox, "click " + cOk, "wait 1");
+				int aDays = aGuild.mDismissDay;
+				string aCallOff = aLeader.Run("click " + A + "DissolveGroup/DissolveBtn", "wait 4", "dump " + cBox, "click " + cOk);
+				Assert.DoesNotContain("Exception", aLeader.Err);
+				Assert.Contains("Word_PlayerName text=\"MembD\"", aLists);
+				Assert.Contains("Word_PlayerName text=\"ApplD\"", aLists);
+				Assert.Equal(2, Regex.Matches(aLists, "Word_Rank text=\"<color=#66ffff>Last online:0 min<").Count);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The guild will be dismissed.", aStart);
+				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The dismissal was called off", aCallOff);
+				Assert.Equal(GameServer.State.GuildDismissDays, aDays);
+				Assert.Equal(0, aGuild.mDismissDay);
+			}
+		}
+	}
+
+	// G8: investing in the armoury gives granary, which is given once (more is refused); the diamonds given show in the
+	// guild info at once, and the granary lifts the guild to level 2, so the armoury rises to level 2.
+	[Fact]
+	public void DonatesEachKind_GranaryFromInvesting_TheGuildAndABuildingRise()
 	{
 		using (GameRun aRun = new GameRun())
 		{
 			GameServer.State.Guild aGuild = null;
-			Prepare(aRun, "Lead8", (s, p) => { aGuild = Lead(s, p); aGuild.Leader.mAllGranary = 300; });
-			string aDonate = "click " + A + "DonatuinGroup_List/Frame/Frame_1";
+			GameServer.State.Player aLeader = null;
+			Prepare(aRun, "Lead8", (s, p) =>
+			{
+				aGuild = Lead(s, p);
+				aGuild.mContribution = 900;
+				aGuild.mGranary = 4900;
+				p.mBase.ATKLV = 1;
+				s.BuildingOf(p).mExp[1] = 900;
+				aLeader = p;
+			});
+			string aDonate = "click " + A + "DonatuinGroup_List/Frame/Frame_1", aArmoury = "click " + A + "BuildingCreate/Frame/Frame_2";
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead8", "Lead8"), new[] {
-				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/BuildBtn", "wait 5", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
+				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/BuildBtn", "wait 5",
+				aArmoury, "wait 5", "click " + A + "BuildingDetail/BuildBtn", "wait 4", "click " + cBack, "wait 2", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
 				// Diamonds: 100 given (they become contribution), then more than the 1900 left.
 				aDonate, "wait 4", "type " + A + "DonationGroup/InputInfo 100", "click " + A + "DonationGroup/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
 				aDonate, "wait 2", "type " + A + "DonationGroup/InputInfo 5000", "click " + A + "DonationGroup/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
-				// Contribution: 50 of the 100, then 500.
+				// Contribution: 50 of the 200, then 500.
 				aDonate + "#2", "wait 4", "type " + A + "DonationGroup_Items/InputInfo 50", "click " + A + "DonationGroup_Items/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
 				aDonate + "#2", "wait 2", "type " + A + "DonationGroup_Items/InputInfo 500", "click " + A + "DonationGroup_Items/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
-				// Granary: 100 of the 300, then 500.
+				// Granary: the 100 the investment gave, then 500.
 				aDonate + "#3", "wait 4", "type " + A + "DonationGroup_Foods/InputInfo 100", "click " + A + "DonationGroup_Foods/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
-				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 500", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox }));
+				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 500", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox, "click " + cOk,
+				"click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + cBack, "wait 3", "click " + A + "MainGroup_1/Up/GroupInfoBth", "wait 4", "dump " + A + "GroupInfo",
+				"click " + A + "GroupInfo/BackBtn", "wait 1", "click " + A + "MainGroup_1/BuildBtn", "wait 5", aArmoury, "wait 5",
+				"click " + A + "BuildingDetail/UpgradeBtn", "wait 4", "dump " + cBox, "click " + cOk, "wait 1", "dump " + A + "BuildingDetail/Word_LV" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Equal(3, Regex.Matches(aScreen, "Thank you for your").Count);
 			Assert.Contains("You don't have that many di", aScreen);
 			Assert.Contains("You don't have that much con", aScreen);
 			Assert.Contains("You don't have that much gra", aScreen);
+			Assert.Contains("GroupInfo/Word_LV label=\"Level:2\"", aScreen);
+			Assert.Contains("GroupInfo/Word_Active text=\"<color=#000000>Contribution:1000</color>\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Done.", aScreen);
+			Assert.Contains("BuildingDetail/Word_LV text=\"LV2\"", aScreen);
 			Assert.Equal(100, aGuild.mGlory);
 			Assert.Equal(50, aGuild.mRes);
-			Assert.Equal(100, aGuild.mGranary);
-			Assert.Equal(1900u, aGuild.Leader.mPlayer.mBase.KeepData.Diamond);
+			Assert.Equal(2, aGuild.mLV);
+			// The armoury's level 2 took the guild's 5000 granary.
+			Assert.Equal(0, aGuild.mGranary);
+			Assert.Equal(0, aGuild.Leader.mAllGranary);
+			Assert.Equal(2, aLeader.mBase.ATKLV);
+			Assert.Equal(1900u, aLeader.mBase.KeepData.Diamond);
 		}
 	}
 
@@ -267,18 +332,23 @@ public class GuildTests
 			Prepare(aRun, "Lead9", (s, p) => { aGuild = Lead(s, p); aGuild.mLV = 2; aGuild.Leader.mContribution = 150; });
 			string aBuy = "click " + A + "LuckyBagStore/Frame/Frame/Btn", aCount = "dump " + A + "LuckyBagStore/Frame/Frame/Word_Num";
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead9", "Lead9"), new[] {
-				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/StoreBtn", "wait 6", "click " + A + "GroupStore/Frame/Frame_4", "wait 6", aCount,
+				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/StoreBtn", "wait 6", "click " + A + "GroupStore/Frame/Frame_4", "wait 6", aCount, aCount + "#2",
 				aBuy, "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk, "wait 1", aCount,
 				aBuy, "wait 1", "click " + cOk, "wait 4", "click " + cOk, "wait 1", aCount,
 				aBuy, "wait 1", "dump " + cBox, "click " + cOk,
-				aBuy + "#2", "wait 1", "click " + cOk, "wait 4", "dump " + cBox }));
+				aBuy + "#2", "wait 1", "click " + cOk, "wait 4", "dump " + cBox, "click " + cOk, "wait 1", aCount + "#2",
+				aBuy + "#2", "wait 1", "dump " + cBox }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			int aAt = aScreen.IndexOf("0/2");
 			Assert.True(aAt >= 0 && aScreen.IndexOf("1/2", aAt) > aAt && aScreen.IndexOf("2/2", aAt) > aScreen.IndexOf("1/2", aAt), aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Small lucky bag.", aScreen);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You have bought as many", aScreen);
 			Assert.Contains("Main_Word text=\"<color=#FFFFFF>You bought Large lucky bag.", aScreen);
+			// The large bag's own counter, then its limit.
+			aAt = aScreen.IndexOf("0/1");
+			Assert.True(aAt >= 0 && aScreen.IndexOf("1/1", aAt) > aAt, aScreen);
+			Assert.Equal(2, Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>You have bought as many").Count);
 			Assert.Equal(2, aRun.mServer.mState.GuildStoreBuys(aGuild.Leader.mPlayer)[0]);
+			Assert.Equal(1, aRun.mServer.mState.GuildStoreBuys(aGuild.Leader.mPlayer)[1]);
 			Assert.Equal(50, aGuild.Leader.mContribution);
 		}
 	}
@@ -361,6 +431,58 @@ public class GuildTests
 			Assert.Equal(2, aGuild.Members.Count());
 
 			Assert.Equal(3, aMember.Ask(new GameServer.Packet(14, 1).Put((byte)21).Put((byte)2).Put(1), 14, 1, 21)[3]);
+		}
+	}
+
+	// What gives a member granary: an investment in a building, as much as the experience it makes (a diamond donation
+	// gives none). A guild rises once its contribution and granary reach its level's row, up to the table's last level;
+	// a building can't pass the guild's level, and rising from level 1 spends that row's experience and the guild's granary.
+	[Fact]
+	public void GranaryAndGuildLevelRules()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Link aLeader = new Link(aRun, "linkLeadG0000", "linkpass", "LeadG"))
+		{
+			GameServer.State aState = aRun.mServer.mState;
+			GameServer.State.Guild aGuild;
+			GameServer.State.Player aPlayer;
+			lock (aState)
+			{
+				aPlayer = aState.mPlayers.Single(p => p.mName == "LeadG");
+				aGuild = Lead(aState, aPlayer);
+				aPlayer.mBase.Money = 100000;
+				aPlayer.mBase.KeepData.Diamond = 100;
+				aPlayer.mBase.ATKLV = 1;
+				aGuild.mContribution = 999;
+				aGuild.mGranary = 4900;
+			}
+			aLeader.Ask(Msg(14, 1, 20), new byte[] { 14, 1, 13 });
+			aLeader.Ask(Msg(14, 2, 1, 1), 14, 2, 1, 1);
+			aLeader.Ask(Msg(14, 2, 1, 1), 14, 2, 1, 1);
+			Assert.Equal(310, aGuild.Leader.mAllGranary);
+			Assert.Equal(10, aLeader.Ask(Msg(14, 2, 2, 1), 14, 2, 2)[3]);
+
+			aLeader.Ask(new GameServer.Packet(14, 1).Put((byte)21).Put((byte)3).Put(100), 14, 1, 21);
+			Assert.Equal(1, aGuild.mLV);
+			Assert.Equal(2, aLeader.Ask(new GameServer.Packet(14, 1).Put((byte)21).Put((byte)1).Put(1), 14, 1, 2, 1)[4]);
+			Assert.Equal(210, aGuild.Leader.mAllGranary);
+
+			Assert.Equal(11, aLeader.Ask(Msg(14, 2, 2, 1), 14, 2, 2)[3]);
+			lock (aState) aState.BuildingOf(aPlayer).mExp[1] = 1000;
+			aLeader.Ask(Msg(14, 2, 2, 1), 14, 2, 1, 2);
+			Assert.Equal(2, aPlayer.mBase.ATKLV);
+			Assert.Equal(0, aGuild.mGranary);
+
+			lock (aState)
+			{
+				aGuild.mContribution = 3000;
+				aGuild.mGranary = 14999;
+				Assert.False(GameServer.State.CanRise(aGuild));
+				aGuild.mGranary = 15000;
+				Assert.True(GameServer.State.CanRise(aGuild));
+				aGuild.mLV = 3;
+				Assert.False(GameServer.State.CanRise(aGuild));
+			}
 		}
 	}
 }
