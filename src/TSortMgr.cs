@@ -2,9 +2,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Table rows kept in order of their id, found by id with a binary search. Items(i) walks them in
-/// id order; FindData of an id not there gives default(T).
+/// id order; FindData of an id not there gives an empty row (a stage of the limited war table is no row
+/// of the war table, yet the battle reads its war row).
 /// </summary>
-public class TSortMgr<T>
+public class TSortMgr<T> where T : new()
 {
 	List<int> mIDAy = new List<int>();
 	List<T> mDataAy = new List<T>();
@@ -48,7 +49,7 @@ public class TSortMgr<T>
 	public T FindData(int iID)
 	{
 		int aIdx = mIDAy.BinarySearch(iID);
-		return aIdx >= 0 ? mDataAy[aIdx] : default(T);
+		return aIdx >= 0 ? mDataAy[aIdx] : new T();
 	}
 
 	/// <summary>

@@ -94,6 +94,7 @@ namespace GameServer
 			}
 			oItem.ID = aPool[mKachaRandom.Next(aPool.Count)];
 			oItem.Lv = 1;
+			oItem.EMK = WeaponKinds(oItem.ID);
 			oItem.NumStack = iPlayer.mBase.ItemAy.Max(x => x.NumStack) + 1;
 			int aSlot = Array.FindIndex(iPlayer.mBase.ItemAy, x => x.ID == 0);
 			if (aSlot < 0)

@@ -84,7 +84,28 @@ namespace GameServer
 			return GMark.Is(iItem.Mark, 0);
 		}
 
-		// A new soldier in the first free slot, with the next serial; -1 when storage is full.
+		// The weapon kind (AKind) the first soldiers wield of their own, as the guide marks a new one of them
+		// (MNewUserGuide.LobbyStep_Run3_1; 10028 as GManData.SetBeginnerData marks it).
+		static readonly Dictionary<ushort, int> sOwnKind = new Dictionary<ushort, int> { { 1, 1 }, { 5, 5 }, { 9, 8 }, { 10028, 8 } };
+
+		// The EMK bit of a weapon's kind (AKind - 1, MToolList.SetSingleContent); none for a tool that is no weapon.
+		public static byte KindBit(int iEquipID)
+		{
+			int aKind = Equip(iEquipID)?.AKind ?? 0;
+			return aKind >= 1 && aKind <= 8 ? (byte)(1 << (aKind - 1)) : (byte)0;
+		}
+
+		// The weapon kinds (EMK bits) a soldier wields when it joins: a first soldier its own, any other the kind
+		// of the weapon it carries (the monster's WID).
+		public static byte WeaponKinds(ushort iID)
+		{
+			int aKind;
+			if (sOwnKind.TryGetValue(iID, out aKind)) return (byte)(1 << (aKind - 1));
+			return KindBit(Monster(iID)?.WID ?? 0);
+		}
+
+		// A new soldier in the first free slot, with the next serial and the weapon kinds it wields; -1 when
+		// storage is full.
 		public static int AddSoldier(TBaseType iBase, ushort iID, ushort iLv)
 		{
 			int aFree = Array.FindIndex(iBase.ItemAy, x => x.ID == 0);
@@ -92,6 +113,7 @@ namespace GameServer
 			TSaveItem aItem = new TSaveItem(true);
 			aItem.ID = iID;
 			aItem.Lv = iLv;
+			aItem.EMK = WeaponKinds(iID);
 			aItem.NumStack = iBase.ItemAy.Max(x => x.NumStack) + 1;
 			aItem.No2 = aItem.NumStack;
 			aItem.No3 = aItem.NumStack;

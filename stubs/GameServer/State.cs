@@ -118,6 +118,8 @@ namespace GameServer
 			aBase.ItemAy[0].ID = FirstSoldier(iRole.PlayerKind);
 			aBase.ItemAy[0].Lv = 1;
 			aBase.ItemAy[0].NumStack = 1;
+			// the leader wields its own weapon kind and its prize weapon's (GManData.SetBeginnerData)
+			aBase.ItemAy[0].EMK = (byte)(WeaponKinds(aBase.ItemAy[0].ID) | KindBit(sFirstWeapon[RoleIndex(iRole.PlayerKind)]));
 			GiveWeapon(aBase, sFirstWeapon[RoleIndex(iRole.PlayerKind)]);
 			Player aPlayer = new Player { mBase = aBase, mName = iRole.Name };
 			mPlayers.Add(aPlayer);

@@ -256,6 +256,40 @@ public class SoldierTests
 	}
 
 
+	// A battle of the hero history stage iWarID won with its boss group (group 1000 + soldier) captured.
+	static void WinCapturing(GameServer.State.Player iPlayer, int iWarID, int iGroup)
+	{
+		GameServer.SocketServer.PayBattle(iPlayer, new GameServer.State.Battle { mWarID = iWarID, mData = new GMsgWar.TWarData {
+			DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = (ushort)iGroup, MK = 2 } } } } } });
+	}
+
+	// Weapon kinds (EMK bit AKind - 1): each first soldier wields its own kind and its prize weapon's (the bits
+	// GManData.SetBeginnerData gives), so it can wear that weapon; a soldier gained later wields its own kind
+	// (the guide's bit for a first soldier, else its monster's weapon): a drawn one, a forge spirit captured on
+	// its stage (one kind: strong enough for a 1-star tool upgrade), none for a soul soldier.
+	[Fact]
+	public void WeaponKinds_FirstSoldierWearsItsPrize_LaterSoldiersTheirOwnKind()
+	{
+		GameServer.State aState = new GameServer.State();
+		byte[][] aBits = { new byte[] { 0, 1 }, new byte[] { 7, 2 }, new byte[] { 4, 2 }, new byte[] { 7, 2 } };
+		for (byte aKind = 1; aKind <= 4; aKind++)
+		{
+			TBaseType aBase = aState.CreatePlayer(aState.GetAccount("kind" + aKind, "pw"), new TCreateRole { Name = "Kind" + aKind, PlayerKind = aKind }).mBase;
+			Assert.Equal(aBits[aKind - 1].Aggregate(0, (b, i) => b | 1 << i), aBase.ItemAy[0].EMK);
+			Assert.True(GMark.Is(aBase.ItemAy[0].EMK, GameServer.State.Equip(aBase.EItemAy[0].ID).Value.AKind - 1));
+		}
+		GameServer.State.Player aPlayer = aState.mPlayers[0];
+		foreach (ushort aID in new ushort[] { 1, 5, 9, 2 }) GameServer.State.AddSoldier(aPlayer.mBase, aID, 1);
+		Assert.Equal(new[] { 1, 16, 128, 0 }, aPlayer.mBase.ItemAy.Skip(1).Take(4).Select(x => (int)x.EMK).ToArray());
+		TSaveItem aDrawn;
+		Assert.Equal(GameServer.State.DrawOk, aState.Draw(aPlayer, 1, out aDrawn));
+		Assert.Equal(aDrawn.ID == 1 ? 1 : aDrawn.ID == 5 ? 16 : 128, aDrawn.EMK);
+		WinCapturing(aPlayer, 30201, 1714);
+		TSaveItem aSpirit = aPlayer.mBase.ItemAy.Last(x => x.ID != 0);
+		Assert.Equal(714, aSpirit.ID);
+		Assert.Equal(new MToolUpgradeUI().mUpgradeInfo[0].MatSoldierExtend, GManData.GetStrengthLv(aSpirit.EMK));
+	}
+
 	// Back in from the login menu on the same device, to the soldier menu.
 	static readonly string[] cRelogin = { "wait 20", "click " + Anchor + "Reminder/CancelBtn", "wait 20", "click " + Anchor + "LoginMenu_4/StartBtn",
 		"wait 25", "click " + Anchor + "Welcome/OkBtn", "wait 3", "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" };
@@ -288,6 +322,41 @@ public class SoldierTests
 		}
 	}
 
+	// C5: the icon of Liu Bei's missing evolution material (Sun Quan) opens its source screen, which names the
+	// hero history stage giving it and leads to that stage's list; the stage is entered and won (its battle
+	// fights by itself), and it gives the material: its boss, captured (by chance in play, so here once the
+	// battle is on).
+	[Fact]
+	public void MaterialSource_LeadsToTheStageThatGivesIt()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5);
+			using (LiveHost aLive = new LiveHost(aRun))
+			{
+				string aScreen = aLive.Run(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+					"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+					"click " + Anchor + "PowerMixPro/SoldierSubIcon_0/SoldierFrame_1", "wait 5", "dump " + Anchor + "FindSource",
+					"click " + Anchor + "FindSource/Source_1", "wait 8", "dump " + Anchor + "SecondWar", "click " + Anchor + "SecondWar/Frame/Frame", "wait 5",
+					"click " + Anchor + "SoldierHelp/Frame/Frame", "wait 3"));
+				aRun.OnPlayer("Tester", (s, p) => { foreach (GMsgWar.TWarMon m in s.mBattles[p.mBase.ManID].mData.DataAy.Last().DataAy) m.MK |= 2; },
+					(s, p) => s.mBattles.ContainsKey(p.mBase.ManID));
+				aScreen += aLive.Run("click " + Anchor + "WarConfirm/OkBtn");
+				Assert.Contains(Anchor + "FindSource/Word_Title text=\"<color=#000000>Sun Quan</color>\"", aScreen);
+				Assert.Contains(Anchor + "FindSource/Source_1/Word text=\"<color=#000000>Wu trial Sun Quan's camp</color>\"", aScreen);
+				Assert.Contains(Anchor + "SecondWar/Frame/Frame/Word_WarName text=\"<color=#ffff99>Sun Quan's camp</color>\"", aScreen);
+				// The reward screen goes on by itself two seconds after its last look.
+				string aSoldier = "ClearReward/AllSoilder/.* sprite=Soldier_9\n";
+				for (int i = 0; i < 150 && !System.Text.RegularExpressions.Regex.IsMatch(aScreen, aSoldier); i++)
+					aScreen = aLive.Run("wait 1", "dump " + Anchor + "ClearReward");
+				Assert.Matches(aSoldier, aScreen);
+				Assert.Contains(Anchor + "ClearReward/Word_MainWar text=\"<color=#000000>~Wu trial</color>\"", aScreen);
+				Assert.DoesNotContain("Exception", aLive.Err);
+				lock (aRun.mServer.mState) Assert.Contains(aPlayer.mBase.ItemAy, x => x.ID == 9);
+			}
+		}
+	}
+
 	// C3: at level 10 (grown on the server with the leadership its level-ups give) the player puts
 	// Sun Quan beside the leader in PVP team 1; the server keeps it, and it is shown after a new login.
 	[Fact]
@@ -307,24 +376,48 @@ public class SoldierTests
 		}
 	}
 
+	// C8: past the tutorial the leader wears the prize weapon it was made with (the tool list offers it, his
+	// attack goes up by the weapon's); the server keeps it worn after a new login, and it is taken off.
+	[Fact]
+	public void PrizeWeapon_WornPastTheTutorial_KeptAfterANewLogin_TakenOff()
+	{
+		using (GameRun aRun = new GameRun())
+		{
+			GameServer.State.Player aPlayer = aRun.MakePlayer();
+			string[] aToTools = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", "click " + Anchor + "SoldierList/Frame/Grid/0001_255_4294967294_255_Soldier",
+				"wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8", "dump " + Anchor + "SoldierTool" };
+			string aScreen = aRun.Play(ToSoldierMenu(aToTools.Concat(new[] { "click " + Anchor + "SoldierTool/Tool_1", "wait 8", "dump " + Anchor + "ToolList",
+				"click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump " + Anchor + "SoldierTool" }).ToArray()));
+			Assert.Contains(Anchor + "ToolList/Frame/Tool0/SoldierFrame_1/Soldier sprite=Equip_2215", aScreen);
+			Assert.DoesNotContain("Can't use", aScreen);
+			Assert.Contains(Anchor + "SoldierTool/Word_ATK_Num text=\"300\"", aScreen);
+			Assert.Contains(Anchor + "SoldierTool/Word_ATK_Num text=\"450\"", aScreen);
+			lock (aRun.mServer.mState) Assert.Equal(1, aPlayer.mBase.ItemAy[0].EquipAy[0]);
+			aScreen = aRun.Play(cRelogin.Concat(aToTools).Concat(new[] { "click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool" }).ToArray());
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.Contains(Anchor + "SoldierTool/Tool_1/SoldierFrame_1/Soldier sprite=Equip_2215", aScreen);
+			Assert.Matches("Word_ATK_Num text=\"450\"(.|\n)*Word_ATK_Num text=\"300\"", aScreen);
+			lock (aRun.mServer.mState) Assert.Equal(new[] { 0, 0 }, new[] { (int)aPlayer.mBase.ItemAy[0].EquipAy[0], aPlayer.mBase.EItemAy[0].Mark });
+		}
+	}
+
 	// C8: tools won in play (placed as a stage reward leaves them) are worn by Liu Bei (his HP goes up
 	// by the armour's) and taken off; an upgrade short of crystals is refused, breaking a sword down
-	// gives the crystals, then the upgrade eats the table's soldier, crystals and money; the last
-	// sword goes by mass decompose.
+	// gives the crystals, then the upgrade eats the forge spirit won on its stage, the crystals and
+	// money; the last sword goes by mass decompose.
 	[Fact]
 	public void Tools_EquipTakeOffUpgradeAndDecompose()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 714);
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5);
 			lock (aRun.mServer.mState)
 			{
 				ushort[] aTools = { 2001, 1001, 1001 };
 				for (int i = 0; i < 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i], No = (uint)(i + 1) };
+				WinCapturing(aPlayer, 30201, 1714);
 				aPlayer.mBase.Money = 200000;
 				aPlayer.mBase.MtarialAy[0] = 50;
-				// The upgrade of a 1-star tool takes a forge spirit strengthened once.
-				aPlayer.mBase.ItemAy[2].EMK = 1;
 			}
 			string aTool = "click " + Anchor + "ToolList/Frame/Tool";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
@@ -354,24 +447,33 @@ public class SoldierTests
 		}
 	}
 
-	// C6: Liu Bei's soul screen shows his awake skills; the soul mix eats the two soul soldiers (SKD 10)
-	// picked, takes the fodder cost and opens his first soul skill: his picture gets the awake mark.
+	// C6: Liu Bei's soul screen shows his awake skills; a soldier that is no soul soldier is refused with
+	// its text; the soul mix eats the two soul soldiers (SKD 10) won on the soul stage, takes the fodder
+	// cost and opens his first soul skill: his picture gets the awake mark.
 	[Fact]
 	public void SoulMix_FeedsSoulSoldiers_OpensTheFirstSkill()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 2, 2, 9);
-			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5);
+			lock (aRun.mServer.mState)
+			{
+				WinCapturing(aPlayer, 30301, 1002);
+				WinCapturing(aPlayer, 30301, 1002);
+				GameServer.State.AddSoldier(aPlayer.mBase, 9, 3);
+				aPlayer.mBase.Money = 50000;
+			}
 			string aGrid = Anchor + "SoldierList/Frame/Grid/";
 			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
 				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
-				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
+				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "dump " + Anchor + "SoldierList", "click " + aGrid + "0001_0002_0001_0002_0002_0002_0002_0009_005_0000000005_005_Soldier", "wait 2", "dump " + Anchor + "InfoBox",
+				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
 				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
 				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
 				"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
+			Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Only soul soldiers can be fe", aScreen);
 			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(aScreen, "SoldierSoulMix/SoldierPic/SoldierFrame_1/Awake\n"));
 			lock (aRun.mServer.mState)

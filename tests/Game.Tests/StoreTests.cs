@@ -50,7 +50,7 @@ public class StoreTests
 			Assert.Contains("Store/Frame/Frame_1/Word_TitleName text=\"<color=#FFFF99>Awards</color>\"", aScreen);
 			Assert.Contains("Store/Frame/Frame_1/Word_1 label=\"4\"", aScreen);
 			Assert.Contains("Store/Frame/Frame_VIP/Word_Num text=\"<color=#000000>0/60</color>\"", aScreen);
-			Assert.Contains("MyCard card top-up", aScreen);
+			Assert.Contains("MyCard Top up", aScreen);
 			Assert.Contains("Award/Frame/Frame/Word_Num text=\"<color=#66FFFF>Progress:", aScreen);
 		}
 	}
@@ -228,7 +228,7 @@ public class StoreTests
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Lobby + "MainUi_Up/UpBtn/GiftBtn2/Light", aScreen);
 			Assert.Contains(A + "NoviceTeach/LimitActivity", aScreen);
-			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Diamonds received</color>\"", aScreen);
+			Assert.Contains("Main_Word text=\"<color=#FFFFFF>Received.</color>\"", aScreen);
 			Assert.Contains("gh.(2)</color>", aScreen);
 			Assert.Equal(1, Count(aRun.mErr, "Rec008_004@1"));
 			Assert.Contains("Jewel/Word_Jewel_Num label=\"60\"", aScreen);
