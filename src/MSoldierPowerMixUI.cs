@@ -288,7 +288,7 @@ public class MSoldierPowerMixUI : MBaseUI
     public override void Show()
     {
         SetUiVipLevel();
-        base.Show();
+        base.Show(gameObject, "ShowFinish");
     }
 
     public override void Show(GameObject iObj, string iFuntionName)

@@ -80,7 +80,7 @@ namespace GameServer
 			int aRounds, aBoss;
 			FindStage(iWarID, out aEnergy, out aRounds, out aBoss);
 			aPlayer.mBase.Energy -= aEnergy;
-			State.Battle aBattle = new State.Battle { mWarID = iWarID, mEnergy = aEnergy, mData = mState.RollStage(aRounds, aBoss) };
+			State.Battle aBattle = new State.Battle { mWarID = iWarID, mEnergy = aEnergy, mData = mState.RollStage(aRounds, aBoss, State.IsGuided(iWarID)) };
 			if (iBuyClear == 1)
 			{
 				iSession.Send(QuickClear(aPlayer, new[] { aBattle }));

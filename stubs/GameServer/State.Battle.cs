@@ -66,6 +66,13 @@ namespace GameServer
 			get { return sDMMonAy ??= LoadTable<TFileDMMonsterDataC>("SangoGemDMMon", "SangoGemDMMon"); }
 		}
 
+		// The tutorial's stages (war kind 2, the kind the guide opens: MMainWarUI.MoveToSecondWar) are guided.
+		public static bool IsGuided(int iWarID)
+		{
+			TFileWarDataC aWar;
+			return WarAy.TryGetValue(iWarID, out aWar) && aWar.WKD == 2;
+		}
+
 		public static TFileMMonDataC FindMMon(int iID)
 		{
 			return MMonAy.FirstOrDefault(m => m.ID == iID);
@@ -73,8 +80,10 @@ namespace GameServer
 
 		// The enemies of a stage, per round: one to three map monsters in each of iRounds rounds, the last round
 		// being the boss group whose middle soldier is the stage's boss (iBoss; else the monsters of that soldier);
-		// each drops a treasure (mark bit 0) or is captured (bit 1) by chance.
-		public GMsgWar.TWarData RollStage(int iRounds, int iBoss)
+		// each drops a treasure (mark bit 0) or is captured (bit 1) by chance. A guided stage (iGuided) is made for its
+		// guide and leaves nothing to chance: its boss round is the boss's first group, each other round all the
+		// map monsters of the boss in table order, and nothing drops.
+		public GMsgWar.TWarData RollStage(int iRounds, int iBoss, bool iGuided = false)
 		{
 			TFileMMonDataC[] aBossAy = MMonAy.Where(m => iBoss != 0 && m.MID == iBoss).ToArray();
 			TFileDMMonsterDataC[] aGroupAy = DMMonAy.Where(g => g.MDataAy != null && g.MDataAy.Length > 0 && g.MDataAy[(g.MDataAy.Length - 1) / 2].MID == iBoss).ToArray();
@@ -84,20 +93,20 @@ namespace GameServer
 				if (r == aData.DataAy.Length - 1 && aGroupAy.Length > 0)
 				{
 					// one place per monster of the group, each naming the group, with its own drop
-					TFileDMMonsterDataC aGroup = aGroupAy[mRandom.Next(aGroupAy.Length)];
+					TFileDMMonsterDataC aGroup = aGroupAy[iGuided ? 0 : mRandom.Next(aGroupAy.Length)];
 					aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = aGroup.MDataAy.Select(m => new GMsgWar.TWarMon { ID = (ushort)aGroup.ID,
-						MK = (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0)) }).ToArray() };
+						MK = iGuided ? (byte)0 : (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0)) }).ToArray() };
 					continue;
 				}
-				TFileMMonDataC[] aMonAy = r == aData.DataAy.Length - 1 && aBossAy.Length > 0 ? aBossAy : MMonAy;
-				int aCount = aMonAy.Length == 0 ? 0 : mRandom.Next(1, 4);
+				TFileMMonDataC[] aMonAy = (r == aData.DataAy.Length - 1 || iGuided) && aBossAy.Length > 0 ? aBossAy : MMonAy;
+				int aCount = aMonAy.Length == 0 ? 0 : iGuided ? aMonAy.Length : mRandom.Next(1, 4);
 				aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new GMsgWar.TWarMon[aCount] };
 				for (int i = 0; i < aCount; i++)
 				{
 					byte aMark = 0;
-					if (mRandom.Next(100) < 30) aMark |= 1;
-					if (mRandom.Next(100) < 20) aMark |= 2;
-					aData.DataAy[r].DataAy[i] = new GMsgWar.TWarMon { ID = (ushort)aMonAy[mRandom.Next(aMonAy.Length)].ID, MK = aMark };
+					if (!iGuided && mRandom.Next(100) < 30) aMark |= 1;
+					if (!iGuided && mRandom.Next(100) < 20) aMark |= 2;
+					aData.DataAy[r].DataAy[i] = new GMsgWar.TWarMon { ID = (ushort)aMonAy[iGuided ? i : mRandom.Next(aMonAy.Length)].ID, MK = aMark };
 				}
 			}
 			return aData;

@@ -46,6 +46,12 @@ namespace GameServer
 		// The weapon of the tutorial's first prize pack, per first soldier (MNewUserGuide.CreatePrize); the pack
 		// is paid on the client only, so the server gives its weapon with the soldier of the same pack.
 		public static readonly ushort[] sFirstWeapon = { 2215, 2419, 2416, 2052 };
+		// The first soldier's companions (GManData.SetBeginnerData), per player kind: four in the first team beside
+		// it, each wearing the weapon of the same place, then a spare.
+		public static readonly ushort[][] sFirstMates = { new ushort[] { 238, 238, 238, 238, 239 }, new ushort[] { 232, 232, 232, 232, 233 },
+			new ushort[] { 235, 235, 235, 235, 236 }, new ushort[] { 244, 244, 244, 244, 246 } };
+		public static readonly ushort[][] sMateWeapons = { new ushort[] { 2402, 3001, 2602, 3402 }, new ushort[] { 2201, 2002, 2602, 3402 },
+			new ushort[] { 3203, 2801, 2602, 3402 }, new ushort[] { 2201, 2002, 2602, 3402 } };
 		public const int MaxNameLength = 6;
 
 		public readonly List<Sever> mSeverAy = new List<Sever> { new Sever { Num = "1", Name = "Local", State = 1 } };
@@ -119,10 +125,30 @@ namespace GameServer
 			aBase.ItemAy[0].Lv = 1;
 			aBase.ItemAy[0].NumStack = 1;
 			GiveWeapon(aBase, sFirstWeapon[RoleIndex(iRole.PlayerKind)]);
+			GiveMates(aBase, iRole.PlayerKind);
 			Player aPlayer = new Player { mBase = aBase, mName = iRole.Name };
 			mPlayers.Add(aPlayer);
 			iAccount.mPlayer = aPlayer;
 			return aPlayer;
+		}
+
+		// The companions of the first soldier: each worn weapon's kind is one the companion may wield (EMK, FWP).
+		static void GiveMates(TBaseType iBase, byte iPlayerKind)
+		{
+			ushort[] aMates = sFirstMates[RoleIndex(iPlayerKind)], aWeapons = sMateWeapons[RoleIndex(iPlayerKind)];
+			for (int i = 0; i < aMates.Length; i++)
+			{
+				int aIdx = AddSoldier(iBase, aMates[i], 1);
+				if (i >= aWeapons.Length) continue;
+				uint aNo = GiveWeapon(iBase, aWeapons[i]).mEItem.No;
+				int aSlot = Array.FindIndex(iBase.EItemAy, x => x.ID != 0 && x.No == aNo);
+				GMark.Is(ref iBase.EItemAy[aSlot].Mark, 0, true);
+				iBase.ItemAy[aIdx].EquipAy[0] = (ushort)(aSlot + 1);
+				int aKind = Equip(aWeapons[i]).Value.AKind;
+				GMark.Is(ref iBase.ItemAy[aIdx].EMK, aKind - 1, true);
+				GMark.Is(ref iBase.ItemAy[aIdx].FWP, aKind - 1, true);
+			}
+			iBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 4, 5 };
 		}
 
 		public static ushort FirstSoldier(byte iPlayerKind)

@@ -96,9 +96,19 @@ public class GameRun : IDisposable
 		{
 			GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount(aDevice, new string(aDevice.Reverse().ToArray())), new TCreateRole { Name = "Tester", PlayerKind = 1 });
 			GMark.Is(ref aPlayer.mBase.GameMark, 1, true);
+			LeaderOnly(aPlayer.mBase);
 			foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(aPlayer.mBase, aID, 3);
 			return aPlayer;
 		}
+	}
+
+	// The made players hold just the soldiers the tests name beside the leader and his first weapon: the new
+	// player's companions (GameServer.State.sFirstMates) and their weapons are gone.
+	public static void LeaderOnly(TBaseType iBase)
+	{
+		for (int i = 1; i < iBase.ItemAy.Length; i++) iBase.ItemAy[i] = new TSaveItem(true);
+		for (int i = 1; i < iBase.EItemAy.Length; i++) iBase.EItemAy[i] = new TSaveEItem();
+		iBase.TeamDataAy[0].DataAy = new ushort[] { 1, 0, 0, 0, 0 };
 	}
 
 	public static readonly string[] sMadePlayerToLobby =

@@ -29,8 +29,9 @@ public class KachaTests
 			TBaseType aBase = aRun.mServer.mState.mPlayers.Single().mBase;
 			Assert.Equal(0, aBase.Edicts);
 			TSaveItem[] aSoldiers = aBase.ItemAy.Where(x => x.ID != 0).ToArray();
-			Assert.Equal(2, aSoldiers.Length);
-			string aName = new[] { "Cao Cao", "Liu Bei", "Sun Quan", "Lu Bu" }[new ushort[] { 1, 5, 9, 10028 }.ToList().IndexOf(aSoldiers[1].ID)];
+			// the new player's six and the one drawn
+			Assert.Equal(7, aSoldiers.Length);
+			string aName = new[] { "Cao Cao", "Liu Bei", "Sun Quan", "Lu Bu" }[new ushort[] { 1, 5, 9, 10028 }.ToList().IndexOf(aSoldiers[6].ID)];
 			Assert.Contains(A + "KachaLobby/KachaOpen/Word text=\"<color=#000000>" + aName + "</color>\"", aScreen);
 
 			// The second draw has nothing to pay with: refused, no soldier given.
@@ -59,7 +60,7 @@ public class KachaTests
 
 			TBaseType aBase = aRun.mServer.mState.mPlayers.Single().mBase;
 			Assert.Equal(10u - GameServer.State.DiamondPrice, aBase.KeepData.Diamond);
-			Assert.Equal(2, aBase.ItemAy.Count(x => x.ID != 0));
+			Assert.Equal(7, aBase.ItemAy.Count(x => x.ID != 0));
 		}
 	}
 }

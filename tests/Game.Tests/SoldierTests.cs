@@ -20,6 +20,7 @@ public class SoldierTests
 			lock (aState)
 			{
 				mPlayer = aState.CreatePlayer(aState.GetAccount(iLogin, "pw"), new TCreateRole { Name = iLogin, PlayerKind = 1 });
+				GameRun.LeaderOnly(mPlayer.mBase);
 				foreach (ushort aID in iSoldiers) GameServer.State.AddSoldier(mPlayer.mBase, aID, 3);
 			}
 			mLink = new Link(iRun, iLogin, "pw");

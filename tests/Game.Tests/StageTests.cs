@@ -40,9 +40,8 @@ public class StageTests
 		return iRun.OnPlayer(iName, (s, p) =>
 		{
 			GMark.Is(ref p.mBase.GameMark, 1, true);
-			GameServer.State.AddSoldier(p.mBase, 1, 1);
-			GameServer.State.AddSoldier(p.mBase, 5, 1);
-			p.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 0, 0 };
+			int aWood1 = GameServer.State.AddSoldier(p.mBase, 1, 1), aWood2 = GameServer.State.AddSoldier(p.mBase, 5, 1);
+			p.mBase.TeamDataAy[0].DataAy = new ushort[] { 1, (ushort)(aWood1 + 1), (ushort)(aWood2 + 1), 0, 0 };
 			p.mBase.LeadPower = 100;
 			GMark.Is(ref p.mBase.KeepData.EverMark, 3, true);
 			if (iMore != null) iMore(p);
@@ -113,7 +112,7 @@ public class StageTests
 	}
 
 	// Tool drops: an enemy that dropped its treasure gives the tool its table row names (map monster 4:
-	// tool 2001) after the tutorial's weapon; the same enemy without the treasure gives none.
+	// tool 2001) after the new player's weapons; the same enemy without the treasure gives none.
 	[Fact]
 	public void Reward_TreasureGivesTheRowsTool()
 	{
@@ -121,7 +120,8 @@ public class StageTests
 		GameServer.State.Player aPlayer = aState.CreatePlayer(aState.GetAccount("tool1", "pw"), new TCreateRole { Name = "Tool1", PlayerKind = 2 });
 		GMsgWar.TWarData aData = new GMsgWar.TWarData { DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] {
 			new GMsgWar.TWarMon { ID = 4, MK = 1 }, new GMsgWar.TWarMon { ID = 4 } } } } };
+		int[] aBefore = aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray();
 		GameServer.SocketServer.PayBattle(aPlayer, new GameServer.State.Battle { mWarID = 101, mEnergy = 5, mData = aData });
-		Assert.Equal(new[] { 2419, 2001 }, aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray());
+		Assert.Equal(aBefore.Append(2001), aPlayer.mBase.EItemAy.Where(x => x.ID != 0).Select(x => (int)x.ID).ToArray());
 	}
 }

@@ -169,7 +169,8 @@ public class StoreTests
 			Assert.Contains("Progress:1/5", aScreen);
 			GameServer.State.Player aPlayer = aRun.mServer.mState.mPlayers[0];
 			Assert.Equal(30u, aPlayer.mBase.KeepData.Diamond);
-			Assert.Equal(2, aPlayer.mBase.ItemAy.Count(x => x.ID != 0));
+			// the new player's six and the gift's
+			Assert.Equal(7, aPlayer.mBase.ItemAy.Count(x => x.ID != 0));
 		}
 	}
 
