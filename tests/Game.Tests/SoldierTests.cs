@@ -280,8 +280,8 @@ public class SoldierTests
 			Assert.True(GMark.Is(aBase.ItemAy[0].EMK, GameServer.State.Equip(aBase.EItemAy[0].ID).Value.AKind - 1));
 		}
 		GameServer.State.Player aPlayer = aState.mPlayers[0];
-		foreach (ushort aID in new ushort[] { 1, 5, 9, 2 }) GameServer.State.AddSoldier(aPlayer.mBase, aID, 1);
-		Assert.Equal(new[] { 1, 16, 128, 0 }, aPlayer.mBase.ItemAy.Skip(1).Take(4).Select(x => (int)x.EMK).ToArray());
+		int[] aAdded = new ushort[] { 1, 5, 9, 2 }.Select(id => GameServer.State.AddSoldier(aPlayer.mBase, id, 1)).ToArray();
+		Assert.Equal(new[] { 1, 16, 128, 0 }, aAdded.Select(i => (int)aPlayer.mBase.ItemAy[i].EMK).ToArray());
 		TSaveItem aDrawn;
 		Assert.Equal(GameServer.State.DrawOk, aState.Draw(aPlayer, 1, out aDrawn));
 		Assert.Equal(aDrawn.ID == 1 ? 1 : aDrawn.ID == 5 ? 16 : 128, aDrawn.EMK);
