@@ -88,6 +88,8 @@ namespace GameServer
 			TFileMMonDataC[] aBossAy = MMonAy.Where(m => iBoss != 0 && m.MID == iBoss).ToArray();
 			TFileDMMonsterDataC[] aGroupAy = DMMonAy.Where(g => g.MDataAy != null && g.MDataAy.Length > 0 && g.MDataAy[(g.MDataAy.Length - 1) / 2].MID == iBoss).ToArray();
 			GMsgWar.TWarData aData = new GMsgWar.TWarData { Bonus = 0, DataAy = new GMsgWar.TWarRound[Math.Max(1, iRounds)] };
+			// an enemy's treasure (bit 0) and capture (bit 1)
+			byte Mark() { return iGuided ? (byte)0 : (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0)); }
 			for (int r = 0; r < aData.DataAy.Length; r++)
 			{
 				if (r == aData.DataAy.Length - 1 && aGroupAy.Length > 0)
@@ -95,19 +97,14 @@ namespace GameServer
 					// one place per monster of the group, each naming the group, with its own drop
 					TFileDMMonsterDataC aGroup = aGroupAy[iGuided ? 0 : mRandom.Next(aGroupAy.Length)];
 					aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = aGroup.MDataAy.Select(m => new GMsgWar.TWarMon { ID = (ushort)aGroup.ID,
-						MK = iGuided ? (byte)0 : (byte)((mRandom.Next(100) < 30 ? 1 : 0) | (mRandom.Next(100) < 20 ? 2 : 0)) }).ToArray() };
+						MK = Mark() }).ToArray() };
 					continue;
 				}
 				TFileMMonDataC[] aMonAy = (r == aData.DataAy.Length - 1 || iGuided) && aBossAy.Length > 0 ? aBossAy : MMonAy;
 				int aCount = aMonAy.Length == 0 ? 0 : iGuided ? aMonAy.Length : mRandom.Next(1, 4);
 				aData.DataAy[r] = new GMsgWar.TWarRound { DataAy = new GMsgWar.TWarMon[aCount] };
 				for (int i = 0; i < aCount; i++)
-				{
-					byte aMark = 0;
-					if (!iGuided && mRandom.Next(100) < 30) aMark |= 1;
-					if (!iGuided && mRandom.Next(100) < 20) aMark |= 2;
-					aData.DataAy[r].DataAy[i] = new GMsgWar.TWarMon { ID = (ushort)aMonAy[iGuided ? i : mRandom.Next(aMonAy.Length)].ID, MK = aMark };
-				}
+					aData.DataAy[r].DataAy[i] = new GMsgWar.TWarMon { ID = (ushort)aMonAy[iGuided ? i : mRandom.Next(aMonAy.Length)].ID, MK = Mark() };
 			}
 			return aData;
 		}

@@ -146,9 +146,8 @@ namespace GameServer
 				int aSlot = Array.FindIndex(iBase.EItemAy, x => x.ID != 0 && x.No == aNo);
 				GMark.Is(ref iBase.EItemAy[aSlot].Mark, 0, true);
 				iBase.ItemAy[aIdx].EquipAy[0] = (ushort)(aSlot + 1);
-				int aKind = Equip(aWeapons[i]).Value.AKind;
-				GMark.Is(ref iBase.ItemAy[aIdx].EMK, aKind - 1, true);
-				GMark.Is(ref iBase.ItemAy[aIdx].FWP, aKind - 1, true);
+				iBase.ItemAy[aIdx].EMK |= KindBit(aWeapons[i]);
+				iBase.ItemAy[aIdx].FWP |= KindBit(aWeapons[i]);
 			}
 			iBase.TeamDataAy[0].DataAy = new ushort[] { 1, 2, 3, 4, 5 };
 		}
