@@ -215,7 +215,7 @@ public class MDeleteMemberUI : MBaseUI
 				}
 				else if (vTime.Hours < 1)
 				{
-                    mLastTimeAy[vCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + System.Math.Max(0, vTime.Minutes) + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
+                    mLastTimeAy[vCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + vTime.Minutes + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
 				}
 				else
 				{

@@ -229,7 +229,7 @@ public class MGuildAppointUI : MBaseUI
 						}
 						else if (aTime.Hours < 1)
 						{
-							this.mLastTimeAy[Count].text = (TUITextManager.Self.GetUIText(200268) + ":" + Math.Max(0, aTime.Minutes).ToString() + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
+							this.mLastTimeAy[Count].text = (TUITextManager.Self.GetUIText(200268) + ":" + aTime.Minutes.ToString() + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
 						}
 						else
 						{

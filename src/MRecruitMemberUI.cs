@@ -197,7 +197,7 @@ public class MRecruitMemberUI : MBaseUI
                 if (tTime.Days > 1)
                     this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + tTime.Days.ToString() + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
                 else if (tTime.Hours < 1)
-                    this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + System.Math.Max(0, tTime.Minutes).ToString() + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
+                    this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + tTime.Minutes.ToString() + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
                 else
                     this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + tTime.Hours.ToString() + TUITextManager.Self.GetUIText(200030)).ToHtmlColor("#66ffff");
                 // Each picture load is awaited, so rows fill one after another. If there is no

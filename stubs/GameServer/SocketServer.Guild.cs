@@ -46,7 +46,7 @@ namespace GameServer
 				State.Guild aGuild = mState.GuildOf(aMe);
 				if (aGuild == null) break;
 				mGuildLoaded.Add(iSession);
-				iSession.Send(GuildMsg(13).PutJson(mState.GangData(aGuild)));
+				iSession.Send(GuildMsg(13).PutJson(mState.GangData(aGuild, iSession.mClock)));
 				iSession.Send(Activity(aGuild));
 				break;
 			case 21: Donate(iSession, iPacket.Byte(), iPacket.Int()); break;
@@ -63,15 +63,21 @@ namespace GameServer
 		// The guild's online members that have its data.
 		void ToMembers(State.Guild iGuild, Packet iPacket)
 		{
+			ToMembers(iGuild, s => iPacket);
+		}
+
+		// The same, made for each of them (a member's record reads its times by that member's clock).
+		void ToMembers(State.Guild iGuild, Func<Session, Packet> iPacket)
+		{
 			foreach (State.GuildMember m in iGuild.Members)
-				if (m.mPlayer.mSession != null && mGuildLoaded.Contains(m.mPlayer.mSession)) m.mPlayer.mSession.Send(iPacket);
+				if (m.mPlayer.mSession != null && mGuildLoaded.Contains(m.mPlayer.mSession)) m.mPlayer.mSession.Send(iPacket(m.mPlayer.mSession));
 		}
 
 		// 14/1 kind 2 sub 4: a member slot (1-based), its name and record (an empty record clears it).
-		Packet MemberSlot(State.Guild iGuild, int iIndex)
+		Func<Session, Packet> MemberSlot(State.Guild iGuild, int iIndex)
 		{
 			State.GuildMember aMember = iGuild.mMembers[iIndex];
-			return GuildMsg(2).Put((byte)4).Put((byte)(iIndex + 1)).Put(aMember == null ? "" : aMember.mPlayer.mName).PutJson(mState.MemberType(aMember));
+			return s => GuildMsg(2).Put((byte)4).Put((byte)(iIndex + 1)).Put(aMember == null ? "" : aMember.mPlayer.mName).PutJson(mState.MemberType(aMember, s.mClock));
 		}
 
 		static Packet ApplySlot(State.Guild iGuild, int iIndex)
@@ -396,7 +402,7 @@ namespace GameServer
 			Packet aPacket = GuildMsg(14).Put((byte)aPlaces.Count);
 			foreach (int i in aPlaces)
 			{
-				TMemberType m = mState.MemberType(aGuild.mMembers[i]);
+				TMemberType m = mState.MemberType(aGuild.mMembers[i], iSession.mClock);
 				aPacket.Put((byte)(i + 1)).Put(m.mManID).Put(m.mLevel).PutJson(m.mMData).PutJson(m.mDateTime).Put(m.mAllGranary)
 					.Put(m.mContribution).Put(m.mMonContribution).Put(m.mDayContribution).Put(m.mName).Put(m.mOnline);
 			}
@@ -412,7 +418,7 @@ namespace GameServer
 			foreach (int i in aPlaces)
 			{
 				State.Player p = aGuild.mApplicants[i];
-				aPacket.Put((byte)(i + 1)).Put((int)p.mBase.ManID).Put(p.mBase.LV).PutJson(State.Leader(p)).PutJson(new TDateTime(mState.LastOnline(p))).Put(p.mName);
+				aPacket.Put((byte)(i + 1)).Put((int)p.mBase.ManID).Put(p.mBase.LV).PutJson(State.Leader(p)).PutJson(new TDateTime(mState.LastOnline(p, iSession.mClock))).Put(p.mName);
 			}
 			iSession.Send(aPacket);
 		}

@@ -44,7 +44,7 @@ namespace GameServer
 		// On a new link: the server time.
 		void Greet(Session iSession)
 		{
-			iSession.Send(new Packet(1, 1).PutJson(new TDateTime(mState.Now)));
+			iSession.Send(new Packet(1, 1).PutJson(new TDateTime(iSession.mClock = mState.Now)));
 		}
 
 		// 1/71: ver, account, password, md5, kind[, time, mixkey]. 1 known character, 3 new account or no character,
@@ -164,7 +164,7 @@ namespace GameServer
 				iSession.Send(Block(iKind, iSub).Put((byte)1).Put((byte)0));
 				break;
 			case 105:
-				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(mState.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
+				iSession.Send(Block(iKind, iSub).PutJson(new TDateTime(iSession.mClock = mState.Now)).Put((byte)1).Put(mState.StoredValue(4)).Put(mState.Online(iSession.mPlayer).mStep).Put(mState.OnlineSeconds(iSession.mPlayer))
 					.Put((byte)0).Put((byte)5).Put(mState.mCrossServerPVPOpen).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(iSession.mPlayer.mHadCollect).PutBytes(new byte[200])
 					.PutBytes(new byte[0]).PutBytes(new byte[10]));
 				break;

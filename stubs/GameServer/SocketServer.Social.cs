@@ -40,7 +40,7 @@ namespace GameServer
 		{
 			State.Player aPlayer = iSession.mPlayer;
 			if (aPlayer == null) return;
-			mState.mLastOnline[aPlayer.mBase.ManID] = DateTime.Now;
+			mState.mLastOnline[aPlayer.mBase.ManID] = mState.Now;
 			iSession.Send(new Packet(1, 13).Put(mState.mWeatherOpen).Put((byte)(mState.mWeatherOpen ? mState.mWeather : eWeatherParticle.WP_Null)));
 			foreach (uint aID in mState.Asks(aPlayer.mBase.ManID))
 			{
@@ -78,7 +78,7 @@ namespace GameServer
 			string aText = iPacket.Str();
 			byte aChannel = iPacket.Byte();
 			if (aPlayer == null) return;
-			mState.mLastOnline[aPlayer.mBase.ManID] = DateTime.Now;
+			mState.mLastOnline[aPlayer.mBase.ManID] = mState.Now;
 			switch (aChannel)
 			{
 			case (byte)eChatChannel.World:
@@ -124,7 +124,7 @@ namespace GameServer
 			{
 				State.Player aFriend = aSlots[i] == 0 ? null : mState.FindPlayer(aSlots[i]);
 				if (aFriend == null) continue;
-				aPacket.Put((byte)i).PutJson(State.FriendInfo(aFriend)).PutJson(new TDateTime(mState.LastOnline(aFriend)));
+				aPacket.Put((byte)i).PutJson(State.FriendInfo(aFriend)).PutJson(new TDateTime(mState.LastOnline(aFriend, iSession.mClock)));
 			}
 			iSession.Send(aPacket);
 		}

@@ -75,6 +75,8 @@ namespace GameServer
 		public State.Player mPlayer;
 		public State.Account mAccount;
 		public bool mInLobby, mShowOthers = true;
+		// The server time this client holds: what it was last told (1/1 on the link, 4/105 at login).
+		public DateTime mClock;
 
 		public Session(TcpClient iClient) { mClient = iClient; }
 

@@ -120,7 +120,7 @@ namespace GameServer
 		}
 
 		// The guild as the client keeps it (GManData.GuildData).
-		public TGangDataType GangData(Guild iGuild)
+		public TGangDataType GangData(Guild iGuild, DateTime iClock)
 		{
 			TGangDataType aData = new TGangDataType();
 			aData.ID = iGuild.mID;
@@ -133,12 +133,12 @@ namespace GameServer
 			aData.LowMemDay = iGuild.mLowMemDay;
 			aData.Manifesto = (WideChar100)iGuild.mManifesto;
 			aData.Billboard = (WideChar200)iGuild.mBillboard;
-			aData.Member = iGuild.mMembers.Select(MemberType).ToArray();
+			aData.Member = iGuild.mMembers.Select(m => MemberType(m, iClock)).ToArray();
 			aData.ApplyManID = iGuild.mApplicants.Select(p => p == null ? 0 : (int)p.mBase.ManID).ToArray();
 			return aData;
 		}
 
-		public TMemberType MemberType(GuildMember iMember)
+		public TMemberType MemberType(GuildMember iMember, DateTime iClock)
 		{
 			TMemberType aType = new TMemberType();
 			if (iMember == null) return aType;
@@ -155,7 +155,7 @@ namespace GameServer
 			aType.mExchange = iMember.mExchange;
 			aType.mOnline = (byte)(iMember.mPlayer.mSession != null ? 1 : 0);
 			aType.mMData = Leader(iMember.mPlayer);
-			aType.mDateTime = new TDateTime(LastOnline(iMember.mPlayer));
+			aType.mDateTime = new TDateTime(LastOnline(iMember.mPlayer, iClock));
 			return aType;
 		}
 

@@ -105,11 +105,13 @@ namespace GameServer
 			iPlayer.mBase.NowFNum = (byte)aSlots.Count(x => x != 0);
 		}
 
-		public DateTime LastOnline(Player iPlayer)
+		// When the player was last seen, as a client whose clock reads iClock (the server time it was last told):
+		// a player online now is seen at that time, and none later.
+		public DateTime LastOnline(Player iPlayer, DateTime iClock)
 		{
-			if (iPlayer.mSession != null) return DateTime.Now;
 			DateTime aTime;
-			return mLastOnline.TryGetValue(iPlayer.mBase.ManID, out aTime) ? aTime : DateTime.Now;
+			if (iPlayer.mSession != null || !mLastOnline.TryGetValue(iPlayer.mBase.ManID, out aTime) || aTime > iClock) return iClock;
+			return aTime;
 		}
 
 		// The player as another player's list shows them: id, name, level and their lead soldier.
