@@ -269,8 +269,9 @@ public class GuildTests
 		}
 	}
 
-	// G8: investing in the armoury gives granary, which is given once (more is refused); the diamonds given show in the
-	// guild info at once, and the granary lifts the guild to level 2, so the armoury rises to level 2.
+	// G8: the armoury's three investments make the 1000 experience its level 1 row asks and give as much granary, of
+	// which some is given (more than is left is refused); the diamonds given show in the guild info at once, and the
+	// granary lifts the guild to level 2, so the armoury rises to level 2.
 	[Fact]
 	public void DonatesEachKind_GranaryFromInvesting_TheGuildAndABuildingRise()
 	{
@@ -284,22 +285,23 @@ public class GuildTests
 				aGuild.mContribution = 900;
 				aGuild.mGranary = 4900;
 				p.mBase.ATKLV = 1;
-				s.BuildingOf(p).mExp[1] = 900;
 				aLeader = p;
 			});
 			string aDonate = "click " + A + "DonatuinGroup_List/Frame/Frame_1", aArmoury = "click " + A + "BuildingCreate/Frame/Frame_2";
+			string aInvest = "click " + A + "BuildingDetail/BuildBtn";
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead8", "Lead8"), new[] {
 				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/BuildBtn", "wait 5",
-				aArmoury, "wait 5", "click " + A + "BuildingDetail/BuildBtn", "wait 4", "click " + cBack, "wait 2", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
-				// Diamonds: 100 given (they become contribution), then more than the 1900 left.
+				// The three investments: 10000, 20000 and 60000 money, 0, 10 and 90 diamonds, for 100 + 210 + 690 experience.
+				aArmoury, "wait 5", aInvest, "wait 4", aInvest, "wait 4", aInvest, "wait 4", "click " + cBack, "wait 2", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
+				// Diamonds: 100 given (they become contribution), then more than the 1800 left.
 				aDonate, "wait 4", "type " + A + "DonationGroup/InputInfo 100", "click " + A + "DonationGroup/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
 				aDonate, "wait 2", "type " + A + "DonationGroup/InputInfo 5000", "click " + A + "DonationGroup/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
-				// Contribution: 50 of the 200, then 500.
+				// Contribution: 50 of the 1100 (1000 from investing, 100 from the diamonds), then more than the 1050 left.
 				aDonate + "#2", "wait 4", "type " + A + "DonationGroup_Items/InputInfo 50", "click " + A + "DonationGroup_Items/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
-				aDonate + "#2", "wait 2", "type " + A + "DonationGroup_Items/InputInfo 500", "click " + A + "DonationGroup_Items/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
-				// Granary: the 100 the investment gave, then 500.
+				aDonate + "#2", "wait 2", "type " + A + "DonationGroup_Items/InputInfo 5000", "click " + A + "DonationGroup_Items/Btn", "wait 2", "dump " + cBox, "click " + cOk, "click " + cBack, "wait 2",
+				// Granary: 100 of the 1000 the investments gave, then more than the 900 left.
 				aDonate + "#3", "wait 4", "type " + A + "DonationGroup_Foods/InputInfo 100", "click " + A + "DonationGroup_Foods/Btn", "wait 4", "dump " + cBox, "click " + cOk, "wait 2",
-				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 500", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox, "click " + cOk,
+				aDonate + "#3", "wait 2", "type " + A + "DonationGroup_Foods/InputInfo 5000", "click " + A + "DonationGroup_Foods/Btn", "wait 2", "dump " + cBox, "click " + cOk,
 				"click " + cBack, "wait 2", "click " + cBack, "wait 2", "click " + cBack, "wait 3", "click " + A + "MainGroup_1/Up/GroupInfoBth", "wait 4", "dump " + A + "GroupInfo",
 				"click " + A + "GroupInfo/BackBtn", "wait 1", "click " + A + "MainGroup_1/BuildBtn", "wait 5", aArmoury, "wait 5",
 				"click " + A + "BuildingDetail/UpgradeBtn", "wait 4", "dump " + cBox, "click " + cOk, "wait 1", "dump " + A + "BuildingDetail/Word_LV" }));
@@ -317,9 +319,9 @@ public class GuildTests
 			Assert.Equal(2, aGuild.mLV);
 			// The armoury's level 2 took the guild's 5000 granary.
 			Assert.Equal(0, aGuild.mGranary);
-			Assert.Equal(0, aGuild.Leader.mAllGranary);
+			Assert.Equal(900, aGuild.Leader.mAllGranary);
 			Assert.Equal(2, aLeader.mBase.ATKLV);
-			Assert.Equal(1900u, aLeader.mBase.KeepData.Diamond);
+			Assert.Equal(1800u, aLeader.mBase.KeepData.Diamond);
 		}
 	}
 

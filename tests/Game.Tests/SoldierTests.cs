@@ -51,7 +51,7 @@ public class SoldierTests
 		return GameRun.sMadePlayerToLobby.Concat(new[] { "click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8" }).Concat(iThen).ToArray();
 	}
 
-	// C1: the list shows the stored soldiers; a soldier's info opens from its icon, and locking it
+	// C1: the list shows the stored soldiers, the team's marked in use; a soldier's info opens from its icon, and locking it
 	// reaches the server (Mark bit 0) and marks the icon.
 	[Fact]
 	public void SoldierList_InfoAndLock()
@@ -66,6 +66,7 @@ public class SoldierTests
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "SoldierList/Word_Info_2 label=\"3 / 20\"", aScreen);
 			Assert.Contains(aGrid + "0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_5", aScreen);
+			Assert.Contains(aGrid + "0001_255_4294967294_255_Soldier/USE label=\"In use\"", aScreen);
 			Assert.Contains(Anchor + "SoldierInfo/Page_1/Word_SoldierName text=", aScreen);
 			Assert.Contains(Anchor + "SoldierInfo/Page_1/LockBtn/Word text=\"Unlock\"", aScreen);
 			Assert.Contains(aGrid + "0002_253_4294967293_253_Soldier/Lock", aScreen);
@@ -264,6 +265,27 @@ public class SoldierTests
 			DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = (ushort)iGroup, MK = 2 } } } } } });
 	}
 
+	// From the lobby, the war kinds' hero history list (rows from the table's last trial up) to the stage of row iRow,
+	// with the first helper; its boss group is captured and nothing else is captured or drops a treasure (by chance in
+	// play, so here once the battle is on), and the battle fights by itself to the reward screen, then the lobby.
+	// Returns the list and the reward screen.
+	static string WinTrial(GameRun iRun, LiveHost iLive, string iRow)
+	{
+		string aScreen = iLive.Run("click " + Anchor + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "click " + Anchor + "WarKind/YYBtn", "wait 8",
+			"dump " + Anchor + "MainWar", "click " + Anchor + "MainWar/Frame/" + iRow, "wait 8", "click " + Anchor + "SecondWar/Frame/Frame", "wait 5",
+			"click " + Anchor + "SoldierHelp/Frame/Frame", "wait 3");
+		iRun.OnPlayer("Tester", (s, p) =>
+		{
+			GMsgWar.TWarRound[] aRounds = s.mBattles[p.mBase.ManID].mData.DataAy;
+			foreach (GMsgWar.TWarRound r in aRounds) foreach (GMsgWar.TWarMon m in r.DataAy) m.MK = (byte)(r == aRounds.Last() ? 2 : 0);
+		}, (s, p) => s.mBattles.ContainsKey(p.mBase.ManID));
+		aScreen += iLive.Run("click " + Anchor + "WarConfirm/OkBtn");
+		string aLobby = "";
+		for (int i = 0; i < 150 && !aLobby.Contains(Anchor + "MainMenu_1/MainUi_Down/SoldierBtn/Word_2"); i++)
+			aScreen += aLobby = iLive.Run("wait 1", "dump " + Anchor + "ClearReward", "dump " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn");
+		return aScreen;
+	}
+
 	// Weapon kinds (EMK bit AKind - 1): each first soldier wields its own kind and its prize weapon's (the bits
 	// GManData.SetBeginnerData gives), so it can wear that weapon; a soldier gained later wields its own kind
 	// (the guide's bit for a first soldier, else its monster's weapon): a drawn one, a forge spirit captured on
@@ -402,12 +424,13 @@ public class SoldierTests
 		}
 	}
 
-	// C8: tools won in play (placed as a stage reward leaves them) are worn by Liu Bei (his HP goes up
-	// by the armour's) and taken off; an upgrade short of crystals is refused, breaking a sword down
-	// gives the crystals, then the upgrade eats the forge spirit won on its stage, the crystals and
-	// money; the last sword goes by mass decompose.
+	// C8: the forge trial, second in the hero history list, is won and gives its boss, the forge spirit. Tools won in play
+	// (placed as a stage reward leaves them) beside the leader's prize weapon (worn, so marked in use in the list) are worn
+	// by Liu Bei (his HP goes up by the armour's) and taken off; the prize weapon's upgrade short of crystals is
+	// refused, breaking a sword down gives the crystals, then the upgrade eats the forge spirit, the crystals and money;
+	// the last sword goes by mass decompose.
 	[Fact]
-	public void Tools_EquipTakeOffUpgradeAndDecompose()
+	public void Tools_PrizeWeaponUpgradeEatsTheForgeSpiritWonOnTheForgeTrial()
 	{
 		using (GameRun aRun = new GameRun())
 		{
@@ -415,73 +438,83 @@ public class SoldierTests
 			lock (aRun.mServer.mState)
 			{
 				ushort[] aTools = { 2001, 1001, 1001 };
-				for (int i = 0; i < 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i], No = (uint)(i + 1) };
-				WinCapturing(aPlayer, 30201, 1714);
+				for (int i = 1; i <= 3; i++) aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = aTools[i - 1], No = (uint)(i + 1) };
+				aPlayer.mBase.ItemAy[0].EquipAy[0] = 1;
+				GMark.Is(ref aPlayer.mBase.EItemAy[0].Mark, 0, true);
 				aPlayer.mBase.Money = 200000;
 				aPlayer.mBase.MtarialAy[0] = 50;
 			}
 			string aTool = "click " + Anchor + "ToolList/Frame/Tool";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
-				"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
-				"click " + Anchor + "SoldierTool/Tool_2", "wait 8", aTool + "0", "wait 8", "dump " + Anchor + "SoldierTool",
-				"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5", cBack, "wait 5",
-				"click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8",
-				"click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
-				aTool + "1", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
-				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
-				aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
-				"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
-				"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "2", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
-				"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox"));
-			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
-			Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
-			Assert.Contains("Not enough materials.", aScreen);
-			Assert.Contains("The tool was upgraded.", aScreen);
-			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
-			lock (aRun.mServer.mState)
+			using (LiveHost aLive = new LiveHost(aRun))
 			{
-				Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
-				Assert.Equal(new[] { 2001, 0, 0, 70, 100000, 0 }, new[] { aPlayer.mBase.EItemAy[0].ID, aPlayer.mBase.EItemAy[1].ID, aPlayer.mBase.EItemAy[2].ID,
-					aPlayer.mBase.MtarialAy[0], aPlayer.mBase.Money, aPlayer.mBase.ItemAy[2].ID });
+				aLive.Run(GameRun.sMadePlayerToLobby);
+				string aScreen = WinTrial(aRun, aLive, "Frame00000001");
+				int aMoney;
+				lock (aRun.mServer.mState) aMoney = aPlayer.mBase.Money;
+				aScreen += aLive.Run("click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8", "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8",
+					"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
+					"click " + Anchor + "SoldierTool/Tool_2", "wait 8", aTool + "1", "wait 8", "dump " + Anchor + "SoldierTool",
+					"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5", cBack, "wait 5");
+				aScreen += aLive.Run("click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "dump " + Anchor + "ToolList", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+					"click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
+					aTool + "2", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
+					"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
+					aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
+					"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
+					"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "3", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
+					"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox");
+				Assert.DoesNotContain("Exception", aLive.Err);
+				Assert.Contains(Anchor + "MainWar/Frame/Frame00000001/Word_WarName text=\"<color=#ffff99>Forge trial</color>\"", aScreen);
+				Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
+				Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
+				Assert.Contains(Anchor + "ToolList/Frame/Tool0/SoldierFrame_1/USE label=\"In use\"", aScreen);
+				Assert.Contains("Not enough materials.", aScreen);
+				Assert.Contains("The tool was upgraded.", aScreen);
+				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
+				lock (aRun.mServer.mState)
+				{
+					Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
+					Assert.Equal(new[] { 2215, 2001, 0, 0, 70, 100000, 0 }, new[] { aPlayer.mBase.EItemAy[0].ID, aPlayer.mBase.EItemAy[1].ID, aPlayer.mBase.EItemAy[2].ID,
+						aPlayer.mBase.EItemAy[3].ID, aPlayer.mBase.MtarialAy[0], aMoney - aPlayer.mBase.Money, aPlayer.mBase.ItemAy[2].ID });
+				}
 			}
 		}
 	}
 
-	// C6: Liu Bei's soul screen shows his awake skills; a soldier that is no soul soldier is refused with
-	// its text; the soul mix eats the two soul soldiers (SKD 10) won on the soul stage, takes the fodder
-	// cost and opens his first soul skill: his picture gets the awake mark.
+	// C6: the soul trial, first in the hero history list, is won and gives its boss, a soul soldier (SKD 10). Liu Bei's
+	// soul screen shows his awake skills; Sun Quan, no soul soldier, is refused with its text; the soul mix eats the
+	// soul soldier won, takes the fodder cost and opens his first soul skill: his picture gets the awake mark.
 	[Fact]
-	public void SoulMix_FeedsSoulSoldiers_OpensTheFirstSkill()
+	public void SoulMix_FeedsTheSoulSoldierWonOnTheSoulTrial()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = aRun.MakePlayer(5);
-			lock (aRun.mServer.mState)
+			GameServer.State.Player aPlayer = aRun.MakePlayer(5, 9);
+			lock (aRun.mServer.mState) aPlayer.mBase.Money = 50000;
+			using (LiveHost aLive = new LiveHost(aRun))
 			{
-				WinCapturing(aPlayer, 30301, 1002);
-				WinCapturing(aPlayer, 30301, 1002);
-				GameServer.State.AddSoldier(aPlayer.mBase, 9, 3);
-				aPlayer.mBase.Money = 50000;
-			}
-			string aGrid = Anchor + "SoldierList/Frame/Grid/";
-			string aScreen = aRun.Play(ToSoldierMenu("click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
-				"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
-				"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "dump " + Anchor + "SoldierList", "click " + aGrid + "0001_0002_0001_0002_0002_0002_0002_0009_005_0000000005_005_Soldier", "wait 2", "dump " + Anchor + "InfoBox",
-				"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_003_0000000003_003_Soldier", "wait 1",
-				"click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
-				cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
-				"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix"));
-			Assert.DoesNotContain("Exception", aRun.mErr);
-			Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
-			Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Only soul soldiers can be fe", aScreen);
-			Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic1/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
-			Assert.Single(System.Text.RegularExpressions.Regex.Matches(aScreen, "SoldierSoulMix/SoldierPic/SoldierFrame_1/Awake\n"));
-			lock (aRun.mServer.mState)
-			{
-				Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark2, 0));
-				Assert.Equal(new[] { 0, 0, 9, 50000 - 2 * Puzzle.CalcEatCost(3, 4, 0) }, new[] { aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.ItemAy[3].ID,
-					aPlayer.mBase.ItemAy[4].ID, aPlayer.mBase.Money });
+				aLive.Run(GameRun.sMadePlayerToLobby);
+				string aScreen = WinTrial(aRun, aLive, "Frame");
+				int aMoney;
+				lock (aRun.mServer.mState) aMoney = aPlayer.mBase.Money;
+				string aGrid = Anchor + "SoldierList/Frame/Grid/";
+				aScreen += aLive.Run("click " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn", "wait 8", "click " + Anchor + "SoldierMenu/Frame/4_OpenSoldierSoul", "wait 8",
+					"click " + aGrid + "0002_253_4294967293_253_Soldier", "wait 5", "dump " + Anchor + "OpenSoldierSoul", "click " + Anchor + "OpenSoldierSoul/OpenBtn", "wait 8",
+					"click " + Anchor + "SoldierSoulMix/AddBtn", "wait 8", "dump " + Anchor + "SoldierList", "click " + aGrid + "0001_0002_0001_0002_0002_0002_0002_0009_003_0000000003_003_Soldier", "wait 2", "dump " + Anchor + "InfoBox",
+					"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", "click " + aGrid + "0001_0001_0001_0002_0002_0001_0001_0002_004_0000000004_004_Soldier", "wait 1",
+					cBack, "wait 5", "dump " + Anchor + "SoldierSoulMix", "click " + Anchor + "SoldierSoulMix/OpenBtn", "wait 20",
+					"click " + Anchor + "MixAnimation", "wait 3", "click " + Anchor + "MixAnimation", "wait 3", "dump " + Anchor + "SoldierSoulMix");
+				Assert.DoesNotContain("Exception", aLive.Err);
+				Assert.Contains(Anchor + "MainWar/Frame/Frame/Word_WarName text=\"<color=#ffff99>Soul trial</color>\"", aScreen);
+				Assert.Contains(Anchor + "OpenSoldierSoul/Frame_1/Word text=\"Raises HP a little.\"", aScreen);
+				Assert.Contains("InfoBox/SystemFrame/Main_Word text=\"<color=#FFFFFF>Only soul soldiers can be fe", aScreen);
+				Assert.Contains(Anchor + "SoldierSoulMix/mSelectPic0/SoldierFrame_1/Soldier sprite=Soldier_2", aScreen);
+				Assert.Single(System.Text.RegularExpressions.Regex.Matches(aScreen, "SoldierSoulMix/SoldierPic/SoldierFrame_1/Awake\n"));
+				lock (aRun.mServer.mState)
+				{
+					Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark2, 0));
+					Assert.Equal(new[] { 9, 0, aMoney - Puzzle.CalcEatCost(3, 4, 0) }, new[] { aPlayer.mBase.ItemAy[2].ID, aPlayer.mBase.ItemAy[3].ID, aPlayer.mBase.Money });
+				}
 			}
 		}
 	}
