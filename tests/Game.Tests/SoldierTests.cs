@@ -265,25 +265,32 @@ public class SoldierTests
 			DataAy = new[] { new GMsgWar.TWarRound { DataAy = new[] { new GMsgWar.TWarMon { ID = (ushort)iGroup, MK = 2 } } } } } });
 	}
 
-	// From the lobby, the war kinds' hero history list (rows from the table's last trial up) to the stage of row iRow,
-	// with the first helper; its boss group is captured and nothing else is captured or drops a treasure (by chance in
-	// play, so here once the battle is on), and the battle fights by itself to the reward screen, then the lobby.
-	// Returns the list and the reward screen.
-	static string WinTrial(GameRun iRun, LiveHost iLive, string iRow)
+	// Once the made player's next battle is on, its last round (the boss group) is captured and nothing else is
+	// captured or drops a treasure: by chance in play.
+	static void CaptureTheBossOnly(GameRun iRun)
 	{
-		string aScreen = iLive.Run("click " + Anchor + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "click " + Anchor + "WarKind/YYBtn", "wait 8",
-			"dump " + Anchor + "MainWar", "click " + Anchor + "MainWar/Frame/" + iRow, "wait 8", "click " + Anchor + "SecondWar/Frame/Frame", "wait 5",
-			"click " + Anchor + "SoldierHelp/Frame/Frame", "wait 3");
 		iRun.OnPlayer("Tester", (s, p) =>
 		{
 			GMsgWar.TWarRound[] aRounds = s.mBattles[p.mBase.ManID].mData.DataAy;
 			foreach (GMsgWar.TWarRound r in aRounds) foreach (GMsgWar.TWarMon m in r.DataAy) m.MK = (byte)(r == aRounds.Last() ? 2 : 0);
 		}, (s, p) => s.mBattles.ContainsKey(p.mBase.ManID));
+	}
+
+	// From the lobby, the war kinds' hero history list (rows from the table's last trial up) to the stage of row iRow,
+	// with the first helper; only its boss group is captured (CaptureTheBossOnly), and the battle fights by itself to
+	// the reward screen, then the lobby, and lets the lobby settle. Returns the list and the reward screen.
+	static string WinTrial(GameRun iRun, LiveHost iLive, string iRow)
+	{
+		string aScreen = iLive.Run("click " + Anchor + "MainMenu_1/MainUi_Down/FightBtn", "wait 10", "click " + Anchor + "WarKind/YYBtn", "wait 8",
+			"dump " + Anchor + "MainWar", "click " + Anchor + "MainWar/Frame/" + iRow, "wait 8", "click " + Anchor + "SecondWar/Frame/Frame", "wait 5",
+			"click " + Anchor + "SoldierHelp/Frame/Frame", "wait 3");
+		CaptureTheBossOnly(iRun);
 		aScreen += iLive.Run("click " + Anchor + "WarConfirm/OkBtn");
 		string aLobby = "";
 		for (int i = 0; i < 150 && !aLobby.Contains(Anchor + "MainMenu_1/MainUi_Down/SoldierBtn/Word_2"); i++)
 			aScreen += aLobby = iLive.Run("wait 1", "dump " + Anchor + "ClearReward", "dump " + Anchor + "MainMenu_1/MainUi_Down/SoldierBtn");
-		return aScreen;
+		// the lobby's buttons take taps once its data refresh (4/3) is answered
+		return aScreen + iLive.Run("wait 5");
 	}
 
 	// Weapon kinds (EMK bit AKind - 1): each first soldier wields its own kind and its prize weapon's (the bits
@@ -362,8 +369,7 @@ public class SoldierTests
 					"click " + Anchor + "PowerMixPro/SoldierSubIcon_0/SoldierFrame_1", "wait 5", "dump " + Anchor + "FindSource",
 					"click " + Anchor + "FindSource/Source_1", "wait 8", "dump " + Anchor + "SecondWar", "click " + Anchor + "SecondWar/Frame/Frame", "wait 5",
 					"click " + Anchor + "SoldierHelp/Frame/Frame", "wait 3"));
-				aRun.OnPlayer("Tester", (s, p) => { foreach (GMsgWar.TWarMon m in s.mBattles[p.mBase.ManID].mData.DataAy.Last().DataAy) m.MK |= 2; },
-					(s, p) => s.mBattles.ContainsKey(p.mBase.ManID));
+				CaptureTheBossOnly(aRun);
 				aScreen += aLive.Run("click " + Anchor + "WarConfirm/OkBtn");
 				Assert.Contains(Anchor + "FindSource/Word_Title text=\"<color=#000000>Sun Quan</color>\"", aScreen);
 				Assert.Contains(Anchor + "FindSource/Source_1/Word text=\"<color=#000000>Wu trial Sun Quan's camp</color>\"", aScreen);
