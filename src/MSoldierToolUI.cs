@@ -125,37 +125,18 @@ public class MSoldierToolUI : MBaseUI
 	}
 
 	/// <summary>
-	/// The soldier's index among the player's soldiers: the one picked on the soldier or tool list
-	/// when it is the same soldier, otherwise the first equal entry.
+	/// The soldier's index among the player's soldiers, found by its serial (NumStack).
 	/// </summary>
-	int FindItemIdx(TSaveItem iItem)
+	static int FindItemIdx(TSaveItem iItem)
 	{
-		if (TSoldierListManager.Self != null && IsSame(TSoldierListManager.Self.mUI.mSelectedItemIdx, iItem))
-		{
-			return TSoldierListManager.Self.mUI.mSelectedItemIdx;
-		}
-		if (TToolListManager.Self != null && IsSame(TToolListManager.Self.mUI.mNowSoldierItemIdx, iItem))
-		{
-			return TToolListManager.Self.mUI.mNowSoldierItemIdx;
-		}
 		for (int i = 0; i < GManData.mPlayer.ItemAy.Length; i++)
 		{
-			if (IsSame(i, iItem))
+			if (GManData.mPlayer.ItemAy[i].ID != 0 && GManData.mPlayer.ItemAy[i].NumStack == iItem.NumStack)
 			{
 				return i;
 			}
 		}
 		return -1;
-	}
-
-	static bool IsSame(int iIdx, TSaveItem iItem)
-	{
-		if (iIdx < 0 || iIdx >= GManData.mPlayer.ItemAy.Length)
-		{
-			return false;
-		}
-		TSaveItem aItem = GManData.mPlayer.ItemAy[iIdx];
-		return aItem.ID == iItem.ID && aItem.Lv == iItem.Lv && aItem.Experience == iItem.Experience && aItem.Mark == iItem.Mark;
 	}
 
 	/// <summary>

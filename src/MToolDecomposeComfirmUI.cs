@@ -71,7 +71,7 @@ public class MToolDecomposeComfirmUI : MBaseUI
 	public void SetInfo()
 	{
 		int[] aGet = TToolListManager.Self.mUI.mMaterialGet;
-		string aText = TUITextManager.Self.GetUIText(200323) + " x" + mCount.ToString() + "\n" + TUITextManager.Self.GetUIText(10038) + ":";
+		string aText = TUITextManager.Self.GetUIText(200323) + " x" + mCount.ToString() + "\n" + TUITextManager.Self.GetUIText(200321) + ":";
 		for (int i = 0; i < aGet.Length; i++)
 		{
 			aText += (i == 0 ? " " : "/") + aGet[i].ToString();

@@ -22,7 +22,7 @@ public class MToolListPanelUI : MonoBehaviour
 			Destroy(aPanel);
 		}
 
-		SetTitle("Word_Coins", TUITextManager.Self.GetUIText(10038));
+		SetTitle("Word_Coins", TUITextManager.Self.GetUIText(200321));
 		SetTitle("Word_Own", TUITextManager.Self.GetUIText(10040));
 		SetTitle("Word_Select", TUITextManager.Self.GetUIText(10039));
 

@@ -406,15 +406,26 @@ public class SoldierTests
 	}
 
 	// C8: past the tutorial the leader wears the prize weapon it was made with (the tool list offers it, his
-	// attack goes up by the weapon's); the server keeps it worn after a new login, and it is taken off.
+	// attack goes up by the weapon's); the server keeps it worn after a new login, and it is taken off. Two equal
+	// soldiers' swords are taken off one after the other from their tool screens.
 	[Fact]
 	public void PrizeWeapon_WornPastTheTutorial_KeptAfterANewLogin_TakenOff()
 	{
 		using (GameRun aRun = new GameRun())
 		{
-			GameServer.State.Player aPlayer = aRun.MakePlayer();
-			string[] aToTools = { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8", "click " + Anchor + "SoldierList/Frame/Grid/0001_255_4294967294_255_Soldier",
-				"wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8", "dump " + Anchor + "SoldierTool" };
+			GameServer.State.Player aPlayer = aRun.MakePlayer(235, 235);
+			lock (aRun.mServer.mState)
+			{
+				for (int i = 1; i <= 2; i++)
+				{
+					aPlayer.mBase.EItemAy[i] = new TSaveEItem { ID = 1001, No = (uint)(i + 1) };
+					GMark.Is(ref aPlayer.mBase.EItemAy[i].Mark, 0, true);
+					aPlayer.mBase.ItemAy[i].EquipAy[0] = (ushort)(i + 1);
+				}
+			}
+			Func<string, string[]> aToolsOf = iIcon => new[] { "click " + Anchor + "SoldierList/Frame/Grid/" + iIcon, "wait 5",
+				"click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8", "dump " + Anchor + "SoldierTool" };
+			string[] aToTools = new[] { "click " + Anchor + "SoldierMenu/Frame/3_ToolBtn", "wait 8" }.Concat(aToolsOf("0001_255_4294967294_255_Soldier")).ToArray();
 			string aScreen = aRun.Play(ToSoldierMenu(aToTools.Concat(new[] { "click " + Anchor + "SoldierTool/Tool_1", "wait 8", "dump " + Anchor + "ToolList",
 				"click " + Anchor + "ToolList/Frame/Tool0", "wait 8", "dump " + Anchor + "SoldierTool" }).ToArray()));
 			Assert.Contains(Anchor + "ToolList/Frame/Tool0/SoldierFrame_1/Soldier sprite=Equip_2215", aScreen);
@@ -422,11 +433,15 @@ public class SoldierTests
 			Assert.Contains(Anchor + "SoldierTool/Word_ATK_Num text=\"300\"", aScreen);
 			Assert.Contains(Anchor + "SoldierTool/Word_ATK_Num text=\"450\"", aScreen);
 			lock (aRun.mServer.mState) Assert.Equal(1, aPlayer.mBase.ItemAy[0].EquipAy[0]);
-			aScreen = aRun.Play(cRelogin.Concat(aToTools).Concat(new[] { "click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool" }).ToArray());
+			string[] aRemove = { "click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5" };
+			aScreen = aRun.Play(cRelogin.Concat(aToTools).Concat(aRemove).Concat(aToolsOf("0002_253_4294967293_253_Soldier")).Concat(aRemove)
+				.Concat(aToolsOf("0002_252_4294967292_252_Soldier")).Concat(aRemove).ToArray());
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.Contains(Anchor + "SoldierTool/Tool_1/SoldierFrame_1/Soldier sprite=Equip_2215", aScreen);
 			Assert.Matches("Word_ATK_Num text=\"450\"(.|\n)*Word_ATK_Num text=\"300\"", aScreen);
-			lock (aRun.mServer.mState) Assert.Equal(new[] { 0, 0 }, new[] { (int)aPlayer.mBase.ItemAy[0].EquipAy[0], aPlayer.mBase.EItemAy[0].Mark });
+			lock (aRun.mServer.mState)
+				Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, new[] { (int)aPlayer.mBase.ItemAy[0].EquipAy[0], aPlayer.mBase.EItemAy[0].Mark, aPlayer.mBase.ItemAy[1].EquipAy[0],
+					aPlayer.mBase.EItemAy[1].Mark, aPlayer.mBase.ItemAy[2].EquipAy[0], aPlayer.mBase.EItemAy[2].Mark });
 		}
 	}
 
@@ -468,7 +483,7 @@ public class SoldierTests
 					aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
 					"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
 					"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "3", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
-					"click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox");
+					"dump " + Anchor + "ToolDecomposeComfirm", "click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox");
 				Assert.DoesNotContain("Exception", aLive.Err);
 				Assert.Contains(Anchor + "MainWar/Frame/Frame00000001/Word_WarName text=\"<color=#ffff99>Forge trial</color>\"", aScreen);
 				Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"1273\"", aScreen);
@@ -476,6 +491,7 @@ public class SoldierTests
 				Assert.Contains(Anchor + "ToolList/Frame/Tool0/SoldierFrame_1/USE label=\"In use\"", aScreen);
 				Assert.Contains("Not enough materials.", aScreen);
 				Assert.Contains("The tool was upgraded.", aScreen);
+				Assert.Contains(Anchor + "ToolDecomposeComfirm/Word_Info text=\"<color=#000000>Break down x1\\nCrystals: 60/0/0/0/0</color>\"", aScreen);
 				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
 				lock (aRun.mServer.mState)
 				{
