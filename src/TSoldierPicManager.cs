@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// "SoldierFrame_1": "Soldier" is the picture itself, "BG" the background plate, "Element" the
 /// element mark, "LV" the level, "Strength" and "Bonus" the strength and bonus-point labels,
 /// "Weapon"/"Weapon2" the equipped weapons, "Lock" the lock mark, "Flash" the blinking flash mark
-/// and "Awake" the awakening mark; "USE", "Num" and "Lock_2" start hidden for the callers to use.
+/// and "Awake" the awakening mark; "USE" and "Lock_2" start hidden for the callers to use.
 /// Soldier and skill pictures come from the atlases "SoldierPic_{n}" of the SoldierPic bundle,
 /// 100 pictures to an atlas ("Soldier_{id}", "Skill_{id}" in atlas id/100); equipment pictures
 /// ("Equip_{id}") from the atlases "WeaponPic_{n}" of the WeaponPic bundle, loaded when first
@@ -270,7 +270,6 @@ public class TSoldierPicManager
 		aFrame.LocalScale(Vector3.one);
 
 		aFrame.GetComponent<UILabel>("USE").gameObject.SetActive(false);
-		aFrame.GetComponent<UILabel>("Num").gameObject.SetActive(false);
 		aFrame.FindChild("Lock_2").gameObject.SetActive(false);
 		return aFrame;
 	}

@@ -476,7 +476,7 @@ public class SoldierTests
 					"click " + Anchor + "SoldierList/Frame/Grid/0002_253_4294967293_253_Soldier", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/ToolBtn", "wait 8",
 					"click " + Anchor + "SoldierTool/Tool_2", "wait 8", aTool + "1", "wait 8", "dump " + Anchor + "SoldierTool",
 					"click " + Anchor + "SoldierTool/RemoveBtn", "wait 5", "dump " + Anchor + "SoldierTool", cBack, "wait 5", cBack, "wait 5");
-				aScreen += aLive.Run("click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "dump " + Anchor + "ToolList", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8",
+				aScreen += aLive.Run("click " + Anchor + "SoldierMenu/Frame/5_SellSoldier", "wait 8", "dump " + Anchor + "ToolList", aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8", "dump " + Anchor + "ToolUpgrade/SoldierSubIcon_0",
 					"click " + Anchor + "ToolUpgrade/MixBtn", "wait 3", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
 					aTool + "2", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
 					"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
@@ -490,6 +490,7 @@ public class SoldierTests
 				Assert.Contains(Anchor + "SoldierTool/Word_HP_Num text=\"973\"", aScreen);
 				Assert.Contains(Anchor + "ToolList/Frame/Tool0/SoldierFrame_1/USE label=\"In use\"", aScreen);
 				Assert.Contains("Not enough materials.", aScreen);
+				Assert.Contains(Anchor + "ToolUpgrade/SoldierSubIcon_0/SoldierFrame_1/Num label=\"100/50\"", aScreen);
 				Assert.Contains("The tool was upgraded.", aScreen);
 				Assert.Contains(Anchor + "ToolDecomposeComfirm/Word_Info text=\"<color=#000000>Break down x1\\nCrystals: 60/0/0/0/0</color>\"", aScreen);
 				Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(aScreen, "Main_Word text=\"<color=#FFFFFF>Tools broken down").Count);
