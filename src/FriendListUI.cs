@@ -16,6 +16,7 @@ public partial class MFriendListUI : MBaseUI
     private TextMesh[] mChatBtnWord;
     private TextMesh[] mSimulatePVPBtnWord;
     private UIButtonMessage mDelBtnEvent;
+    private uint mDelManID;
 
     void Update()
     {
@@ -271,6 +272,7 @@ public partial class MFriendListUI : MBaseUI
     {
         MItem tmpItem = iBtnObj.transform.parent.GetComponent<MItem>();
         mSelectIndex = tmpItem.mIdx;
+        mDelManID = GManData.mFriendData[mSelectIndex].Friend.ManID;
 
         // Confirming runs DeleteFriend. The message send itself is deferred until the close
         // transition finishes.
@@ -290,10 +292,9 @@ public partial class MFriendListUI : MBaseUI
 
     private void Send_DelFriend_Msg()
     {
-        // The delete uses the index saved when the box was opened. If the list is rebuilt before
-        // confirmation, that index may point at a different friend.
-        TFMonsterInfoData toDelData = GManData.mFriendData[mSelectIndex];
-        GMsgFriend.Send_DelFriend_Msg(toDelData.Friend.ManID);
+        // The delete uses the ManID saved when the box was opened, so a list rebuilt before
+        // confirmation still targets the same friend.
+        GMsgFriend.Send_DelFriend_Msg(mDelManID);
     }
 
     #region RightTopBtn
