@@ -153,7 +153,7 @@ public static class GManData
 			return new TSaveItem(true);
 		}
 		
-		if (mPlayer.TeamDataAy[iTeamCnt].DataAy[iIdx] < 0 ||
+		if (mPlayer.TeamDataAy[iTeamCnt].DataAy[iIdx] == 0 ||
 		    mPlayer.TeamDataAy[iTeamCnt].DataAy[iIdx] - 1 >= mPlayer.ItemAy.Length) {
 			return new TSaveItem(true);
 		}
@@ -742,7 +742,7 @@ public static class GManData
 	public static void SetExp(int iAddExp)
 	{
 		// 已是最高等級
-		if (mPlayer.LV > TPlayerStateAddData.Self.mData.Items(TPlayerStateAddData.Self.mData.Count-1).LV) {
+		if (mPlayer.LV >= TPlayerStateAddData.Self.mData.Items(TPlayerStateAddData.Self.mData.Count-1).LV) {
 			return;
 		}
 		
