@@ -278,11 +278,13 @@ public class GMsgChat {
             //密語失敗，密語對象不在線上
             case 2: {
                 Debug.Log("無此玩家");
+                TConnectManager.Self.Open(false, 0);
                 break;
             }
             //密GM不顯示
             case 4: {
                 Debug.Log("不能密GM");
+                TConnectManager.Self.Open(false, 0);
                 break;
             }
             default: {
