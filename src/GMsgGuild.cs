@@ -1079,7 +1079,8 @@ public class GMsgGuild
                     // setup, then the normal member-mode screens.
                     if (MGuildDonateDiamondUI.sHasDonate)
                     {
-                        TGuildMainManager.Self.mUI.SetData();
+                        if (TGuildMainManager.Self != null)
+                            TGuildMainManager.Self.mUI.SetData();
                         // Reset after one use so the next member-data reply opens its screen
                         // normally.
                         MGuildDonateDiamondUI.sHasDonate = false;
@@ -1278,7 +1279,8 @@ public class GMsgGuild
                                         break;
                                     }
                                 }
-                                TGuildMainManager.Self.mUI.SetData();
+                                if (TGuildMainManager.Self != null)
+                                    TGuildMainManager.Self.mUI.SetData();
 
                                 // Only the donating player gets the confirmation message. Others
                                 // just see the refreshed data.
