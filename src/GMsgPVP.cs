@@ -823,6 +823,7 @@ public class GMsgPVP
 			// Kind 5 needs both a boss ID and an open kind; a zero in either stops the send.
 			if( iBossID == 0 || iOpenKind == 0 )
 			{
+				TConnectManager.Self.Open( false, 0 );
 				return;
 			}
 		}
