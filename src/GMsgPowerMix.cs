@@ -38,13 +38,16 @@ public class GMsgPowerMix
 		// The stack count is sent next to each index, so the request describes the units as the
 		// client holds them at the moment of sending.
 		TPacket.PushDWord(GManData.mPlayer.ItemAy[TSoldierPowerMixManager.Self.mUI.mSoldierIndexMain].NumStack);
-		// b only counts filled slots and does not say where they are, so the loop below reads
-		// slots 0 to b-1. This assumes the selected sub units fill the front of mSoldierIndexSub
-		// with no -1 gaps; with slots {5, -1, 7, -1, -1}, b is 2 and the packet holds slot 0 and
-		// the -1 in slot 1.
+		// b counts the filled slots, and the loop below sends only those, skipping -1 entries
+		// wherever they are; with slots {5, -1, 7, -1, -1}, b is 2 and the packet holds slots 0
+		// and 2.
 		TPacket.PushByte(b);
-		for (int j = 0; j < (int)b; j++)
+		for (int j = 0; j < 5; j++)
 		{
+			if (TSoldierPowerMixManager.Self.mUI.mSoldierIndexSub[j] == -1)
+			{
+				continue;
+			}
 			TPacket.PushWord(Convert.ToUInt16(TSoldierPowerMixManager.Self.mUI.mSoldierIndexSub[j]));
 			TPacket.PushDWord(GManData.mPlayer.ItemAy[TSoldierPowerMixManager.Self.mUI.mSoldierIndexSub[j]].NumStack);
 		}
@@ -538,8 +541,7 @@ public class GMsgPowerMix
 
     /// <summary>
     /// Pro fusion uses the same packet layout as Send_PowerMix_Msg without the leading type byte,
-    /// and it takes its slots from mMixProUI.mSubIndexAy. The same front-packed-slot assumption
-    /// applies.
+    /// and it takes its slots from mMixProUI.mSubIndexAy. Empty slots are skipped the same way.
     /// </summary>
     public static void Send_PowerMixPro_Msg()
 	{
@@ -562,8 +564,12 @@ public class GMsgPowerMix
 		TPacket.PushWord(Convert.ToUInt16(TSoldierPowerMixManager.Self.mMixProUI.mSoldierIndexMain));
 		TPacket.PushDWord(GManData.mPlayer.ItemAy[TSoldierPowerMixManager.Self.mMixProUI.mSoldierIndexMain].NumStack);
 		TPacket.PushByte(b);
-		for (int j = 0; j < (int)b; j++)
+		for (int j = 0; j < 5; j++)
 		{
+			if (TSoldierPowerMixManager.Self.mMixProUI.mSubIndexAy[j] == -1)
+			{
+				continue;
+			}
 			TPacket.PushWord(Convert.ToUInt16(TSoldierPowerMixManager.Self.mMixProUI.mSubIndexAy[j]));
 			TPacket.PushDWord(GManData.mPlayer.ItemAy[TSoldierPowerMixManager.Self.mMixProUI.mSubIndexAy[j]].NumStack);
 		}
