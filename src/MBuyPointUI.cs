@@ -387,9 +387,9 @@ public class MBuyPointUI : MBaseUI
         if (MStoreUI.mCardKind == PointKind.MyCard)
         {
 
-            // For MyCard, leaving page 2 goes to the extra page -1 instead of wrapping, and from
-            // -1 the formula below gives 0, so the order is -1, 0, 1, 2, -1.
-            if (mNowPage == 2)
+            // For MyCard, leaving the last page goes to the extra page -1 instead of wrapping, and
+            // from -1 the formula below gives 0, so the order is -1, 0, ..., last, -1.
+            if (mNowPage == (GetDataLength() - 1) / mMaxEachPageCount)
             {
                 mNowPage = -1;
             }
