@@ -111,6 +111,7 @@ public class MChatUI : MonoBehaviour
 	private int GMHeadPicID = 10023;
 
 	private bool bWaitDeleteGroupPlayer = false;
+	private bool bWorldMsgRunning = false;						//世界頻道訊息繪製中
 
 	public void Init()
 	{
@@ -856,6 +857,8 @@ public class MChatUI : MonoBehaviour
 
 	private IEnumerator SetWorldMsg()
 	{
+		if(bWorldMsgRunning) yield break;
+		bWorldMsgRunning = true;
 		// Only entries added since the last pass are drawn; mPreWorldMsgCount marks how far the
 		// data list has already been copied into display slots.
 		for(int i = mPreWorldMsgCount; i < mWorldDataList.Count; i++)
@@ -918,6 +921,9 @@ public class MChatUI : MonoBehaviour
 			if(MGameSys.Self.mMemoryLevel == 1 && TFileMonster.Self != null && TFileMonster.Self.mMonster != null && TFileMonster.Self.mMonster.IsHave(mWorldDataList[i].HeadPicID) && TSoldierPicManager.Self != null)
 			{
 				Extension.FindChild(mWorldMsgAy[mWorldMsgEnd].HandleFriendEvent, "Background").gameObject.SetActive(false);
+				Transform lOldHeadObj = mWorldMsgAy[mWorldMsgEnd].HandleFriendEvent.transform.Find("Soldier");
+				if(lOldHeadObj != null)
+					Destroy(lOldHeadObj.gameObject);
 				GameObject mPlayerHeadObj = new GameObject("Soldier");
 				mPlayerHeadObj.transform.parent = mWorldMsgAy[mWorldMsgEnd].HandleFriendEvent.transform;
 				mPlayerHeadObj.LocalScale(new Vector3(0.65f , 0.65f , 0.65f ));
@@ -940,6 +946,7 @@ public class MChatUI : MonoBehaviour
 		// This must be set after the loop, because a message arriving while the coroutine waits on
 		// a head picture is picked up on the next pass rather than lost.
 		mPreWorldMsgCount = mWorldDataList.Count;				//紀錄最後個數
+		bWorldMsgRunning = false;
 		SetWorldMsgPos();										//顯示對話物件
 	}
 
@@ -1849,11 +1856,10 @@ public class MChatUI : MonoBehaviour
 					}
 				}
 
-				if(mIsSame == false)
+				if(mIsSame == false && (mIsMe ? mPrivateDataList[i].Target : mPrivateDataList[i].Speaker) != string.Empty)
 				{
 					ReSizePrivateNameAy();
-					// The array is grown before an empty name is skipped, so a skipped entry still
-					// uses a slot left as null.
+					// Entries with an empty name are skipped before the array is grown.
 					if(mIsMe &&mPrivateDataList[i].Target!=string.Empty)
 						mPrivateNameAy[mArrayCount] = mPrivateDataList[i].Target;
 					else if(!mIsMe&&mPrivateDataList[i].Speaker!=string.Empty)
