@@ -212,7 +212,7 @@ public class MClearRewardUI : MBaseUI { //View
         mWordObj_FriendNum = this.gameObject.FindChild("Word_4").gameObject;
         // Swaps the on-screen positions of the Word_5 and Word_4 panels. mWordObj_Leadership and
         // mWordObj_FriendNum end up in each other's layout spots.
-        Vector3 aTmp = mWordObj_Leadership.transform.position;
+        Vector3 aTmp = mWordObj_FriendNum.transform.position;
         mWordObj_FriendNum.transform.position = mWordObj_Leadership.transform.position;
         mWordObj_Leadership.transform.position = aTmp;
 
