@@ -218,10 +218,10 @@ public class MContributionRankUI : MBaseUI
 
 				mGranaryAy[vCount].text = TUITextManager.Self.GetUIText(200864) + ":" + GManData.GuildData.Member[i].mAllGranary;
 				System.TimeSpan vTime = (GManData.mSeverTime.DotNETDateTime).Subtract(GManData.GuildData.Member[i].mDateTime.DotNETDateTime);
-				// Above one full day it shows days. Below one hour it shows minutes, otherwise
-				// hours. At exactly one day plus some hours, Days is 1, so only the hour part is
+				// From one full day on it shows days. Below one hour it shows minutes, otherwise
+				// hours. At exactly one day plus some hours, Days is 1, so the day count is
 				// shown.
-				if (vTime.Days > 1)
+				if (vTime.Days >= 1)
 				{
 					mLastTimeAy[vCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + vTime.Days + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
 				}
