@@ -209,7 +209,7 @@ public class MDeleteMemberUI : MBaseUI
 				mGranaryAy[vCount].text = TUITextManager.Self.GetUIText(200864) + ":" + GManData.GuildData.Member[i].mAllGranary;
 
 				System.TimeSpan vTime = (GManData.mSeverTime.DotNETDateTime).Subtract(GManData.GuildData.Member[i].mDateTime.DotNETDateTime);
-				if (vTime.Days > 1)
+				if (vTime.Days >= 1)
 				{
 					mLastTimeAy[vCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + vTime.Days + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
 				}
