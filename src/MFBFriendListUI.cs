@@ -5,6 +5,7 @@ public class MFBFriendListUI : MBaseUI
 {
     GameObject mFriendFrameObjOri;
     MFBFriendFrame[] mFrameList;
+    int mRefreshId;
     UIGrid mGrid;
 
     public void Init()
@@ -28,6 +29,8 @@ public class MFBFriendListUI : MBaseUI
 
     public IEnumerator RefreshListRoutine()
     {
+        int aRefreshId = ++mRefreshId;
+
         // Old rows are destroyed before the friend list is fetched again.
         if (mFrameList != null)
         {
@@ -35,9 +38,13 @@ public class MFBFriendListUI : MBaseUI
             {
                 Destroy(mFrameList[i].gameObject);
             }
+            mFrameList = null;
         }
 
         yield return MGameSys.DoStartCoroutine(FacebookFun.Self.GetAppFriends());
+
+        if (aRefreshId != mRefreshId)
+            yield break;
 
         mFrameList = new MFBFriendFrame[FacebookFun.Self.mFriendData.Length];
 
