@@ -216,9 +216,9 @@ public class MGranaryRankUI:MBaseUI
 					// one after another.
 					yield return MGameSys.DoStartCoroutine(TSoldierPicManager.Self.SetMonterPic(mSoldierAy[zCount],GManData.GuildData.Member[i].mMData.ID,true,true,GManData.GuildData.Member[i].mMData.LV,GManData.GuildData.Member[i].mMData.EDataAy[0].ID,GManData.GuildData.Member[i].mMData.Equip2.ID,GManData.GuildData.Member[i].mMData.FWP,GManData.GuildData.Member[i].mMData.EMK,GManData.GuildData.Member[i].mMData.Mark,GManData.GuildData.Member[i].mMData.Mark2,GManData.GuildData.Member[i].mMData.HpBonus+GManData.GuildData.Member[i].mMData.AtkBonus+GManData.GuildData.Member[i].mMData.RhpBonus));
 				}
-				// Stores the row position, not the member index i. If empty slots come before a
-				// member, the comparer reads a different member.
-				mMemberAy[zCount].Index = zCount;
+				// Stores the member index i, not the row position, so the comparer reads this
+				// row's own member even when empty slots come before it.
+				mMemberAy[zCount].Index = i;
 				int zMarkEme  = TFileMonster.Self.mMonster.FindData(GManData.GuildData.Member[i].mMData.ID).EME;
 				mPropertyPicAy[zCount].spriteName = CSystem.mMarkEMEAy[zMarkEme];
 				mMemberAy[zCount].Obj.SetActive(true);
