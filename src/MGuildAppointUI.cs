@@ -220,10 +220,10 @@ public class MGuildAppointUI : MBaseUI
 							this.mClassAy[Count].text = TUITextManager.Self.GetUIText(200855) + ":" + TUITextManager.Self.GetUIText(200861);
 						}
 						TimeSpan aTime = GManData.mSeverTime.DotNETDateTime.Subtract(GManData.GuildData.Member[i].mDateTime.DotNETDateTime);
-						// More than one day shows whole days. Under one hour shows minutes.
-						// Anything else shows hours, so an age of 1 day and 5 hours shows "5" with
-						// the hours unit.
-						if (aTime.Days > 1)
+						// One day or more shows whole days. Under one hour shows minutes.
+						// Anything else shows hours, so an age of 1 day and 5 hours shows "1" with
+						// the days unit.
+						if (aTime.Days >= 1)
 						{
 							this.mLastTimeAy[Count].text = (TUITextManager.Self.GetUIText(200268) + ":" + aTime.Days.ToString() + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
 						}
