@@ -16,8 +16,8 @@ public class MGuildDonateGranaryUI : MBaseUI
 	}
 	
 	/// <summary>
-	/// A snapshot of this player's guild member entry taken in Init; it does not change when guild
-	/// data changes later.
+	/// This player's guild member entry, read in Init and read again from the guild data before each
+	/// donation.
 	/// </summary>
 	TMemberType mMyData;
 	
@@ -60,7 +60,14 @@ public class MGuildDonateGranaryUI : MBaseUI
 	
 		this.mCursorBlinkTime = 0;
 
-		// If the player is missing from the member list, mMyData keeps its default value.
+		RefreshMyData();
+	}
+
+	// If the player is missing from the member list, mMyData keeps its current value.
+	private void RefreshMyData()
+	{
+		if (GManData.GuildData.Member == null)
+			return;
 		for (int i = 0; i < GManData.GuildData.Member.Length; ++i)
 		{
 			if (GManData.GuildData.Member[i].mManID == GManData.mPlayer.ManID)
@@ -144,7 +151,8 @@ public class MGuildDonateGranaryUI : MBaseUI
 			return;
 		}
 
-		// Checked against the cached mMyData.mAllGranary, not against live data.
+		// Checked against mMyData.mAllGranary, read again from the current guild data.
+		RefreshMyData();
 		if(mMyData.mAllGranary < mInput.text.ToInt())
 		{
 			MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(101245), TUITextManager.Self.GetUIText(200088), null); //보유하고있는 컨트리뷰션보다 기부하려는 컨트리뷰션이 많습니다.
