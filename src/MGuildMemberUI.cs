@@ -196,11 +196,11 @@ public class MGuildMemberUI : MBaseUI
 				mNameAy[_count].text = GManData.GuildData.Member[i].mName;
 				mLevelAy[_count].text = TUITextManager.Self.GetUIText(200162) + ":" + GManData.GuildData.Member[i].mLevel.ToString();
 
-				// Elapsed time since last login. Two days or more shows whole days, for example 3d
+				// Elapsed time since last login. One day or more shows whole days, for example 3d
 				// 5h shows 3. Otherwise only the Hours component is shown, or minutes when it is
 				// under one hour.
 				System.TimeSpan time = GManData.mSeverTime.DotNETDateTime.Subtract(GManData.GuildData.Member[i].mDateTime.DotNETDateTime);
-				if (time.Days > 1)
+				if (time.Days >= 1)
 				{
 					mLastTimeAy[_count].text = (TUITextManager.Self.GetUIText(200268) + ":" + time.Days.ToString() + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
 				}
