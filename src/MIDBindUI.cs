@@ -278,6 +278,7 @@ public class MIDBindUI : MBaseUI
     {
         FacebookManager.sessionOpenedEvent -= FBLoginSucessEvent;
         FacebookManager.loginFailedEvent -= FBLoginFailEvent;
+        MDaldarioConnector.OnLoginSuccess -= DaldarioLoginSuccess;
 
 		GameObject.Destroy(gameObject);
     }
@@ -504,8 +505,9 @@ public class MIDBindUI : MBaseUI
             return;
         }
 
-        // The handler unsubscribes itself on success, so repeated clicks do not leave it attached
-        // more than once.
+        // Any earlier subscription is removed first, so repeated clicks do not leave the handler
+        // attached more than once.
+        MDaldarioConnector.OnLoginSuccess -= DaldarioLoginSuccess;
         MDaldarioConnector.OnLoginSuccess += DaldarioLoginSuccess;
         MDaldarioConnector.Login();
     }
