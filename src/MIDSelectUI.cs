@@ -210,8 +210,8 @@ public class MIDSelectUI : MBaseUI
 
     private void ToBind()
     {
-        // This sets the current UI to the input panel even though the bind panel is the one shown.
-        TLoginManager.Self.mUI.mNowUI = TIDInputManager.Self.mUI;
+        // This sets the current UI to the bind panel, which is the one shown.
+        TLoginManager.Self.mUI.mNowUI = TIDBindMgr.Self.mUI;
 
         TIDBindMgr.Self.mUI.Show();
 
