@@ -297,7 +297,7 @@ public class MLoadUI : MonoBehaviour
 	{
 		// The stored step count is one less than iCount. StartLoad with three routines stores 2
 		// steps of 0.5 each, so the limit reaches 1 before the third routine starts.
-		if (iCount <= 0) return;
+		if (iCount <= 1) return;
 		iCount--;
 
 		// Pushing onto an active level counts as nesting, so popping it later uses up one outer
@@ -583,8 +583,11 @@ public class MLoadUI : MonoBehaviour
     {
         if (iVisible)
         {
-            // A new open cancels any pending close event before rebuilding the screen.
+            // A new open cancels any pending close event before rebuilding the screen, and removes
+            // the screen that close would have removed.
             MGameSys.Self.mTimeEvent.Remove(ref mCloseEvtID);
+            CancelInvoke();
+            if (mLoadPic != null) Destroy(mLoadPic.transform.parent.gameObject);
             mLimitLoadValue = 0;
             GameObject aObj = GBuild.BuildPrefab("Loading/Load");
             mLoadPic = aObj.GetComponent<UISprite>("Load");

@@ -20,7 +20,7 @@ namespace UnityEngine
 			sEntries.Add(new Entry { Owner = iOwner, Name = iName, Due = Time.time + iTime });
 		}
 
-		// the owner is destroyed
+		// the owner is destroyed or cancels its calls
 		internal static void Cancel(MonoBehaviour iOwner)
 		{
 			foreach (Entry e in sEntries)

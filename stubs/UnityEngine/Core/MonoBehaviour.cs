@@ -25,5 +25,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
 		public void Invoke(string iMethodName, float iTime) { Invokes.Add(this, iMethodName, iTime); }
+		public void CancelInvoke() { Invokes.Cancel(this); }
 	}
 }
