@@ -169,7 +169,7 @@ public class MLobbyMap : MonoBehaviour
         mMapObj.gameObject.transform.position = new Vector3(-1.428215f, -98.80952f, 35.35553f);
 
         //攝影機設定
-        SetLobbyCamera();
+        SetCastleCamera();
 
         TCutsceneMgr.Self.StartCutscene(TCutsceneType.CY_CASTLE);
     }
@@ -508,7 +508,13 @@ public class MLobbyMap : MonoBehaviour
         // Shares PuzzleConst.mBundleRoom with every other load. BuildGuild starts all five
         // building coroutines without waiting, so each must take the loaded bundle before another
         // load can write to it.
+        GameObject aMapObj = this.mMapObj;
         yield return StartCoroutine(PuzzleConst.LoadRoom(aBldResName));
+        if (MLobbyMap.sNowMapState != eMap.Guild || this.mMapObj == null || this.mMapObj != aMapObj)
+        {
+            PuzzleConst.mBundleRoom = null;
+            yield break;
+        }
         mGuildBuildingAy[(int)iBuildingKind] = GBuild.BuildGameObject(PuzzleConst.mBundleRoom);
         PuzzleConst.mBundleRoom = null;
         Resources.UnloadUnusedAssets();
