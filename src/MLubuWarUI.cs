@@ -267,6 +267,11 @@ public class MLubuWarUI : MBaseUI
             }
 
         // Each city opens on its first battle, which drives the story and stamina text.
+        if (mSelectDistrict != 0)
+        {
+            mStoryStrCount      = 0;
+            mCityStoryStr       = string.Empty;
+        }
         mSelectDistrict = 0;
 
         if (mCityID == (aID + 1))
@@ -415,8 +420,14 @@ public class MLubuWarUI : MBaseUI
     /// </summary>
     void SetMainWarSchedule()
     {
+        if (mWarKind < 0)
+            return;
+
         for (int i = 1; i < mCityCount; i ++)
         {
+            if (mCity[i].CityPic == null)
+                continue;
+
             if (CheckMainWarSchedule(i))
             {
                 mCity[i].CityPic.color = new Color(1f, 1f, 1f);
@@ -530,6 +541,11 @@ public class MLubuWarUI : MBaseUI
 
         // Stored only after the check passes, so a locked tap leaves the current selection
         // unchanged.
+        if (mSelectDistrict != aID)
+        {
+            mStoryStrCount      = 0;
+            mCityStoryStr       = string.Empty;
+        }
         mSelectDistrict = aID;
 
         #region Content
