@@ -268,6 +268,7 @@ public class MMapChanSys : MonoBehaviour
     IEnumerator LoginToLobby()
     {
         this.mScene = EScene.ToLobby;
+        this.mIsToLobbyFinish = false;
 
         while (mUnloadUnuseing)
         {
