@@ -28,6 +28,7 @@ public class MObjectShake_2 : MonoBehaviour
             case 0:
                 break;
             case 1:
+                mState = 2;
                 StartCoroutine(DoState_1());
                 break;
             case 2:
@@ -49,10 +50,13 @@ public class MObjectShake_2 : MonoBehaviour
     private IEnumerator DoState_1()
     {
         if (MNpcManager.Self == null)
+        {
+            mState = 1;
             yield break;
+        }
 
         float aTime = 0;
-        while (aTime < mShakeTime)
+        while (aTime < mShakeTime && MNpcManager.Self != null)
         {
             aTime += Time.deltaTime;
             mdegree += mShakeSpeed;
@@ -62,6 +66,7 @@ public class MObjectShake_2 : MonoBehaviour
                 mPosY,
                 mOriPos.z
             );
+            yield return null;
         }
 
         yield return new WaitForSeconds(mShakeTime);
