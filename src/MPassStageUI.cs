@@ -94,8 +94,8 @@ public class MPassStageUI:MBaseUI {
         mPassSatgePlayerData[i].Player.LocalPostion(new Vector3(0,-1440,0));
       }
       else if (i==6) {
-        // Row 6 sits at -240, between rows 0 and 1, since row 1 starts at -480.
-        mPassSatgePlayerData[i].Player.LocalPostion(new Vector3(0,-240,0));
+        // Row 6 sits at -1680, one step below row 5.
+        mPassSatgePlayerData[i].Player.LocalPostion(new Vector3(0,-1680,0));
       }
     }
   }
