@@ -213,7 +213,7 @@ public class MPointWebUI : MonoBehaviour
                 }
             }
         }
-        mMItem = new MItem[aSpecialGiftCount];
+        mMItem = new MItem[Mathf.Max(aSpecialGiftCount, 1)];
         //給主角的怪物圖先獨立處理
         //創造一個主角怪物圖組
         GameObject aMasterSoldierPic = new GameObject("MasterSoldierPic");
@@ -357,7 +357,10 @@ public class MPointWebUI : MonoBehaviour
         // Slot 0 is the scene template, and the other slots are cloned from it in the loop. The
         // slot index is also the data index and the exchange-count index.
         mPointGiftObj = new GameObject[aMaxCount];
-        mPointGiftObj[0] = mPage[2].FindChild("Frame/Frame").gameObject;
+        if (aMaxCount > 0)
+        {
+            mPointGiftObj[0] = mPage[2].FindChild("Frame/Frame").gameObject;
+        }
         {
             for (int i = 0; i < aMaxCount; i++)
             {
@@ -748,6 +751,10 @@ public class MPointWebUI : MonoBehaviour
         mTotalPoint = iTotalPoint.ToInt();
         mTotalPointText.text = (TUITextManager.Self.GetUIText(310009) + iTotalPoint).ToHtmlColor("#000000");
         string[] aAy = iExchangeNumber.Split(',');
+        if (mExchangeNumber != null)
+        {
+            mExchangeNumber.Clear();
+        }
         for (int i = 0; i < aAy.Length; i++)
         {
             if (mExchangeNumber == null)
