@@ -494,7 +494,7 @@ public class MSecondWarUI : MBaseUI
                 mNewClearAy[aCount].gameObject.SetActive(false);
             }
             // The row is activated before it is filled. A "continue" in the kind 2 time checks
-            // below therefore leaves this row shown, and it is reused by the next stage.
+            // below hides this row again, and it is reused by the next stage.
             mWarItemAy[aCount].SetActiveRecursively(true);
             if (mWarKind == 1)
             {
@@ -524,6 +524,7 @@ public class MSecondWarUI : MBaseUI
                     int aHour = GManData.mSeverTime.DotNETDateTime.Hour;
                     if (aBonusTime.WStartH > aHour || aBonusTime.WEndH < aHour)
                     {
+                        mWarItemAy[aCount].SetActiveRecursively(false);
                         continue;
                     }
                 }
@@ -549,6 +550,7 @@ public class MSecondWarUI : MBaseUI
                     }
                     else
                     {
+                        mWarItemAy[aCount].SetActiveRecursively(false);
                         continue;
                     }
                 }
