@@ -109,10 +109,14 @@ public class MServerSelectUI : MBaseUI
     {
         if(GAssetDLoad.sSeverList.Count != 0)
         {
-            // Assumes the downloaded list has exactly one "S" (recommended) entry. That entry is
-            // left out of the arrays, so they are one shorter. With 5 entries, one "S", the arrays
-            // hold 4.
-            var aLength =  GAssetDLoad.sSeverList.Count - 1;
+            // The "S" (recommended) entry is left out of the arrays, so they hold only the other
+            // entries. With 5 entries, one "S", the arrays hold 4.
+            var aLength = 0;
+            for(var i = 0; i < GAssetDLoad.sSeverList.Count; i++)
+            {
+                if(GAssetDLoad.sSeverList[i].Num != "S")
+                    aLength++;
+            }
             int j = 0;
             mSeverIPAy = new string[aLength];
             mSeverNameAy = new string[aLength];
@@ -189,7 +193,7 @@ public class MServerSelectUI : MBaseUI
                     if(TFileSever.Self.mDataAy[i].HK == 1)
                     {
                         mSeverNameAy[aNum] = TUITextManager.Self.GetUIText(TFileSever.Self.mDataAy[i].NameID);
-                       	mSeverIPAy[aNum] = "203.0.113.9";
+                       	mSeverIPAy[aNum] = TFileSever.Self.mDataAy[i].IP;
                         aNum++;
                     }
                 }
