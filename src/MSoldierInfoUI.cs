@@ -190,12 +190,12 @@ public class MSoldierInfoUI : MBaseUI {
 		mP1_WordHp_Num = mP1_Object.GetComponent<TextMesh>("Word_HP_Num");
 		TDynamicTextManager.Self.AddFont(mP1_WordHp_Num);
 		
-		mP1_WordAtk = mP1_Object.GetComponent<TextMesh>("Word_ANA");
+		mP1_WordAtk = mP1_Object.GetComponent<TextMesh>("Word_ATK");
 		TDynamicTextManager.Self.AddFont(mP1_WordAtk);
 		mP1_WordAtk_Num = mP1_Object.GetComponent<TextMesh>("Word_ATK_Num");
 		TDynamicTextManager.Self.AddFont(mP1_WordAtk_Num);
 		
-		mP1_WordRhp = mP1_Object.GetComponent<TextMesh>("Word_ATK");
+		mP1_WordRhp = mP1_Object.GetComponent<TextMesh>("Word_ANA");
 		TDynamicTextManager.Self.AddFont(mP1_WordRhp);
 		mP1_WordRhp_Num = mP1_Object.GetComponent<TextMesh>("Word_ANA_Num");
 		TDynamicTextManager.Self.AddFont(mP1_WordRhp_Num);
