@@ -588,15 +588,16 @@ public partial class MSoldierListUI : MBaseUI
                 UpdateCheckChangeTeam(); // clear
                 UpdatePanel2Info_PVPTeamForTeam();
                 break;
-            // Unlike the other cases, this one leaves mSelectedList as it is after removing the
-            // highlights, and it refreshes the sell panel rather than the large-sell panel.
+            // Like the other cases, this one clears mSelectedList after removing the highlights,
+            // and it refreshes the large-sell panel.
             case eListMode.LargeSellToSoldierListForSell:
                 for (i = 0; i < this.mSelectedList.Count; i++)
                 {
                     this.mSoldierIconArray[this.mSelectedList[i]].SwitchDarken(false);
                     this.mSoldierIconArray[this.mSelectedList[i]].SwitchUseIcon(false);
                 }
-                UpdatePanel2Info_SellSoldier();
+                this.mSelectedList.Clear();
+                UpdatePanel2Info_LargeSellSoldier();
                 break;
             case eListMode.SoldierSoulMixToSoldierList:
                 for (i = 0; i < this.mSelectedList.Count; i++)
