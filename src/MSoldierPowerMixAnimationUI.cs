@@ -377,6 +377,12 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
         // MixAnimationToPowerMix_OnFinish.
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
+            mLight.SetActive(false);
+            mMagic1.SetActive(false);
+            mMagic2.SetActive(false);
+            mParticle.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
             mEffectObj.SetActive(false);
             mSoldierAvatar.gameObject.SetActive(false);
             mSoldierAvatar.GetComponent<MRotator>().enabled = false;
@@ -537,7 +543,13 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
 
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
-            mEffectObj.SetActive(false);
+            mLight.SetActive(false);
+            mMagic1.SetActive(false);
+            mMagic2.SetActive(false);
+            mParticle.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
+            mSuccessEffect.SetActive(false);
             mSoldierAvatar.gameObject.SetActive(false);
             mSoldierAvatar.GetComponent<MRotator>().enabled = false;
             mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
@@ -547,9 +559,9 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
                 mSoldierIconSub[i].SetActive(false);
             }
 
-            TSoldierPowerMixManager.Self.mObj.SetActive(true);
-            TSoldierPowerMixManager.Self.mObj.SendMessage("MixAnimationToPowerMix_OnFinish", SendMessageOptions.DontRequireReceiver);
-            UnShow();
+            SoldierSoulMixManager.Self.mUI.gameObject.SetActive(true);
+            SoldierSoulMixManager.Self.mUI.SendMessage("MixAnimationToSoldierSoul_OnFinish", SendMessageOptions.DontRequireReceiver);
+            gameObject.SetActive(false);
             yield break;
         }
         else
@@ -614,7 +626,13 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
 
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
-            mEffectObj.SetActive(false);
+            mLight.SetActive(false);
+            mMagic1.SetActive(false);
+            mMagic2.SetActive(false);
+            mParticle.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
+            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
+            mFailEffect.SetActive(false);
             mSoldierAvatar.gameObject.SetActive(false);
             mSoldierAvatar.GetComponent<MRotator>().enabled = false;
             mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
@@ -624,9 +642,9 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
                 mSoldierIconSub[i].SetActive(false);
             }
 
-            TSoldierPowerMixManager.Self.mObj.SetActive(true);
-            TSoldierPowerMixManager.Self.mObj.SendMessage("MixAnimationToPowerMix_OnFinish", SendMessageOptions.DontRequireReceiver);
-            UnShow();
+            SoldierSoulMixManager.Self.mUI.gameObject.SetActive(true);
+            SoldierSoulMixManager.Self.mUI.SendMessage("MixAnimationToSoldierSoul_OnFinish", SendMessageOptions.DontRequireReceiver);
+            gameObject.SetActive(false);
             yield break;
         }
         else
