@@ -588,7 +588,7 @@ public class MSoldierPowerMixProUI : MBaseUI
 
         // The request is sent only when every required slot that has an ID also has a chosen owned
         // unit.
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < 5; ++i)
         {
             if (this.mSubIndexAy[i] < 0 && dataPre.UIDAy[i] > 0)
             {
