@@ -304,8 +304,7 @@ public class MSoldierPowerMixUI : MBaseUI
         TMainUIManger.Self.mUI.mNowUI = this;
         Show(gameObject, "ShowFinish");
 
-        mAddBtnEvent.enabled = true;
-        mMixBtnEvent.enabled = true;
+        SetMixButtonsEnabled(true);
 
         TMainUIManger.Self.BackBtn("PowerMixToSoldierList", gameObject, TUITextManager.Self.GetUIText(10027));
     }
@@ -333,8 +332,7 @@ public class MSoldierPowerMixUI : MBaseUI
         TMainUIManger.Self.mUI.mNowUI = this;
         Show();
 
-        mAddBtnEvent.enabled = true;
-        mMixBtnEvent.enabled = true;
+        SetMixButtonsEnabled(true);
 
         TMainUIManger.Self.BackBtn("PowerMixToSoldierList", gameObject, TUITextManager.Self.GetUIText(10027));
     }
@@ -361,8 +359,7 @@ public class MSoldierPowerMixUI : MBaseUI
 
         // Buttons stay disabled until the animation finish, OnMsgBoxOk or a re-show enables them
         // again.
-        mAddBtnEvent.enabled = false;
-        mMixBtnEvent.enabled = false;
+        SetMixButtonsEnabled(false);
 
         if (!GManData.mPlayer.GameMark.Is((int)GameMark.PowerMix))
         {
@@ -390,8 +387,7 @@ public class MSoldierPowerMixUI : MBaseUI
         }
         if (num <= 0)
             return;
-        mAddBtnEvent.enabled = false;
-        mMixBtnEvent.enabled = false;
+        SetMixButtonsEnabled(false);
 
         GMsgPowerMix.Send_AskPowerMixCharge_Msg(1);
     }
@@ -409,8 +405,7 @@ public class MSoldierPowerMixUI : MBaseUI
         }
         if (num <= 0)
             return;
-        mAddBtnEvent.enabled = false;
-        mMixBtnEvent.enabled = false;
+        SetMixButtonsEnabled(false);
 
         GMsgPowerMix.Send_AskPowerMixCharge_Msg(2);
     }
@@ -482,8 +477,7 @@ public class MSoldierPowerMixUI : MBaseUI
         TMainUIManger.Self.mUI.mNowUI = this;
         Show();
 
-        mAddBtnEvent.enabled = true;
-        mMixBtnEvent.enabled = true;
+        SetMixButtonsEnabled(true);
 
         TMainUIManger.Self.BackBtn("PowerMixToSoldierList", gameObject, TUITextManager.Self.GetUIText(10027));
     }
@@ -1165,12 +1159,24 @@ public class MSoldierPowerMixUI : MBaseUI
     }
 
     /// <summary>
-    /// Enables only the basic Add and Mix buttons again; the other button sets were never disabled.
+    /// Enables all Add and Mix button sets again.
     /// </summary>
     public void OnMsgBoxOk()
     {
-        mAddBtnEvent.enabled = true;
-        mMixBtnEvent.enabled = true;
+        SetMixButtonsEnabled(true);
+    }
+
+    private void SetMixButtonsEnabled(bool iEnabled)
+    {
+        mAddBtnEvent.enabled = iEnabled;
+        mMixBtnEvent.enabled = iEnabled;
+        mAddBtn3Event.enabled = iEnabled;
+        mMixBtn3Event.enabled = iEnabled;
+        mVip3MixBtn3Event.enabled = iEnabled;
+        mAddBtn4Event.enabled = iEnabled;
+        mMixBtn4Event.enabled = iEnabled;
+        mVip3MixBtn4Event.enabled = iEnabled;
+        mVip5MixBtn4Event.enabled = iEnabled;
     }
 
     public void OnVip3MixComfirm()
