@@ -268,11 +268,11 @@ public class MSoulListUI : MBaseUI
 
 
 			if (mIconAy != null)
-			mDownLimit = mUpLimit + mGridPanel.cellHeight * ((MaxItemCount / mGridPanel.maxPerLine + 1) - 5);
+			mDownLimit = mUpLimit + mGridPanel.cellHeight * ((mIconAy.Length / mGridPanel.maxPerLine + 1) - 5);
               
 
-        (mGridPanel.collider as BoxCollider).center = new Vector3(225,60 - mGridPanel.cellHeight * (MaxItemCount / mGridPanel.maxPerLine + 1)/2f,0);
-        (mGridPanel.collider as BoxCollider).size = new Vector3(800,mGridPanel.cellHeight * ((MaxItemCount / mGridPanel.maxPerLine + 1)),1);
+        (mGridPanel.collider as BoxCollider).center = new Vector3(225,60 - mGridPanel.cellHeight * (mIconAy.Length / mGridPanel.maxPerLine + 1)/2f,0);
+        (mGridPanel.collider as BoxCollider).size = new Vector3(800,mGridPanel.cellHeight * ((mIconAy.Length / mGridPanel.maxPerLine + 1)),1);
 	}
 
 	public void SetInfoFrame( int aCurrent , int aTotal )
@@ -296,7 +296,7 @@ public class MSoulListUI : MBaseUI
 		mUpLimit = mDragPanel.transform.localPosition.y;
 
 		if (mIconAy != null)
-		mDownLimit = mUpLimit + mGridPanel.cellHeight * ((MaxItemCount / mGridPanel.maxPerLine + 1) - 5);
+		mDownLimit = mUpLimit + mGridPanel.cellHeight * ((mIconAy.Length / mGridPanel.maxPerLine + 1) - 5);
 
 
 		for ( int index = 0 ; index < mIconAy.Length ; index++ )
