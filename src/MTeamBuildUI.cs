@@ -242,8 +242,11 @@ public class MTeamBuildUI : MBaseUI
 		}	
 		iBox.center = new Vector3 (-2, -10, 0);
 		iBox.size = new Vector3 (110, 110, 0);
-		// A new UIButtonMessage is added on each call, even when the object already has one.
-		UIButtonMessage iBtn = iObj.AddComponent<UIButtonMessage> ();
+		// An existing UIButtonMessage is reused; one is added only when the object has none.
+		UIButtonMessage iBtn = iObj.GetComponent<UIButtonMessage> ();
+		if (iBtn == null) {
+			iBtn = iObj.AddComponent<UIButtonMessage> ();
+		}
 		iBtn.trigger = UIButtonMessage.Trigger.OnClick;
 		iBtn.target = this.gameObject;
 		iBtn.functionName = "ChoiceMonster";
