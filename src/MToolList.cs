@@ -1838,9 +1838,9 @@ public class MToolList : MBaseUI
     {
         int aTakeOffToolIdx = 0;
 
-        // Only a positive mSelectIdx is handled. The index is matched against each slot's stored
+        // Only a non-negative mSelectIdx is handled. The index is matched against each slot's stored
         // value minus 1 to find the slot to clear.
-        if (mSelectIdx > 0)
+        if (mSelectIdx >= 0)
         {
             if (mSelectIdx == GManData.mPlayer.ItemAy[mNowSoldierItemIdx].EquipAy[0] - 1)
             {
