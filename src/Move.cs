@@ -217,10 +217,12 @@ public class Move : MonoBehaviour
 		if (mIsReach) { return; }
 		else 
 		{
+			mTag = hit.transform.tag;
+			string tFloorName = (mTag == "NPC") ? FloorNameBelow(hit.point) : hit.transform.name;
 			if (MLobbyMap.sNowMapState == eMap.Guild)
 			{
 				//Plane1
-				if (hit.transform.name == "Plane" || hit.transform.tag == "NPC")
+				if (tFloorName == "Plane")
 				{
 					mEndFloor = 1;
 
@@ -233,7 +235,7 @@ public class Move : MonoBehaviour
 					MoveTo(hit.point, mEndFloor);
 				}
 				//Plane2
-				else if (hit.transform.name == "Plane2" || hit.transform.tag == "NPC")
+				else if (tFloorName == "Plane2")
 				{
 					mEndFloor = 2;
 
@@ -246,7 +248,7 @@ public class Move : MonoBehaviour
 					MoveTo(hit.point, mEndFloor);
 				}
 				//Plane3
-				else if (hit.transform.name == "Plane3" || hit.transform.tag == "NPC")
+				else if (tFloorName == "Plane3")
 				{
 					mEndFloor = 3;
 
@@ -268,6 +270,26 @@ public class Move : MonoBehaviour
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// Name of the nearest floor plane below the point; "Plane" when none is found.
+	/// </summary>
+	string FloorNameBelow(Vector3 iPoint)
+	{
+		RaycastHit[] tHits = Physics.RaycastAll(new Ray(iPoint, Vector3.down), 10000);
+		string tName = "Plane";
+		float tDist = float.MaxValue;
+		for (int i = 0; i < tHits.Length; i++)
+		{
+			string tHitName = tHits[i].transform.name;
+			if ((tHitName == "Plane" || tHitName == "Plane2" || tHitName == "Plane3") && tHits[i].distance < tDist)
+			{
+				tDist = tHits[i].distance;
+				tName = tHitName;
+			}
+		}
+		return tName;
 	}
 
 	/// <summary>
