@@ -194,6 +194,7 @@ public class OpenSoldierSoul : MBaseUI {
             aSkillData = TAwakeSkill.Self.mData.FindData(iItem.ID);
         }
         else {
+            mCanAwake = false;
             return;
         }
 
