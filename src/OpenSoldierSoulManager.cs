@@ -24,7 +24,7 @@ public class OpenSoldierSoulManager : MonoBehaviour {
     /// </summary>
     public static IEnumerator Init() {
         yield return true;
-        if (Self != null) {
+        if ((object)Self != null) {
             yield break;
         }
         Self = new OpenSoldierSoulManager();
@@ -39,7 +39,7 @@ public class OpenSoldierSoulManager : MonoBehaviour {
     /// Self so Init can load the dialog again.
     /// </summary>
     public static IEnumerator Free() {
-        if (Self == null) {
+        if ((object)Self == null) {
             yield break;
         }
         yield return true;
