@@ -321,7 +321,7 @@ public partial class Puzzle : MonoBehaviour
 			{
 				Puzzle.Self.mPvEPlayer[0].mBuff[178] -= Time.deltaTime;
 			}
-			if (Puzzle.Self.mPvEPlayer[0].mBuff[178] <= 0f)
+			if (Puzzle.Self.mPvEPlayer[0].mBuff[178] <= 0f && this.mJPBossCountdown.gameObject.activeSelf)
 			{
 				UISprite mPic = Puzzle.Self.mEleSprite[(int)Puzzle.Self.mIndexMap[(int)PuzzleEleBtn.mDragElement.mRange.mCol, (int)PuzzleEleBtn.mDragElement.mRange.mRow]].mPic;
 				mPic.color = new Color(1f, 1f, 1f, 1f);
