@@ -742,15 +742,15 @@ public partial class Puzzle : MonoBehaviour
     {
         mState = eState.WaitSelectAutoBuild;
 
-        // When sIsJapan is set, earlier avatars are destroyed before new ones are made. In that
-        // mode they are placed on the panel only after loading. They are placed before loading
+        // Earlier avatars are destroyed before new ones are made. When sIsJapan is set, they
+        // are placed on the panel only after loading. They are placed before loading
         // otherwise.
-        if (DefineCenter.sIsJapan) {
-            if (mAutoAvatar != null) {                
-                UnityEngine.Object.Destroy(mAutoAvatar);
+        {
+            if (mAutoAvatar != null) {
+                UnityEngine.Object.Destroy(mAutoAvatar.gameObject);
             }
             if (mManualAvatar != null) {
-                UnityEngine.Object.Destroy(mManualAvatar);
+                UnityEngine.Object.Destroy(mManualAvatar.gameObject);
             }
         }
 
