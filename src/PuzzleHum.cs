@@ -551,6 +551,7 @@ public class PuzzleHum : MonoBehaviour
         mNewHp = 0;
         mAtk = 0;
         mHeal = 0;
+        mDef = 0;
         mSkill = 0;
         mSkillRound = 0;
         mEachSkillRound = 0;
@@ -906,12 +907,11 @@ public class PuzzleHum : MonoBehaviour
                 aIsValidSkill = SkillHeal(iIsUse, aHeal);
                 break;
             // Unlike the others, this probe returns true only when a weapon is equipped, because
-            // the damage comes from mSubAtk. With no weapon it goes on into the real attack path
-            // even during a probe.
+            // the damage comes from mSubAtk. With no weapon the probe returns false.
             case 29:
-                if (!iIsUse && mWeapon.ID != 0)
+                if (!iIsUse)
                 {
-                    return true;
+                    return mWeapon.ID != 0;
                 }
                 // Pet buttons without a chosen target fall back to the attack tactic. If no living
                 // enemy exists, the skill fails and the cooldown stays where it was.
@@ -4130,11 +4130,15 @@ public class PuzzleHum : MonoBehaviour
     /// <returns></returns>
     public virtual IEnumerator PlaySkillHeal()
     {
-        // Enemies pick their heal target again instead of reading AtkIdx.
+        // Enemies pick their heal target again, and keep AtkIdx when nobody is wounded any more.
         int aWhoIdx = mAtkData.AtkIdx;
         if (this is PuzzleEnemy)
         {
-            aWhoIdx = Puzzle.FindHealWho(mFriend);
+            int aFoundIdx = Puzzle.FindHealWho(mFriend);
+            if (aFoundIdx != -1)
+            {
+                aWhoIdx = aFoundIdx;
+            }
         }
         int aHead = mAtkData.AtkAfter[aWhoIdx];
         Vector3 aSour = this.mPosition();
@@ -4492,7 +4496,11 @@ public class PuzzleHum : MonoBehaviour
     public virtual void SetBossNPCID(TPushFightHum iItem)
     {
         
-        SetNPCID((int)iItem.ID, (int)iItem.Lv, iItem.Mark, iItem.Mark2);
+        int[] aEquipID = new int[3];
+        aEquipID[0] = iItem.EquipAy[0].ID;
+        aEquipID[1] = iItem.EquipAy[1].ID;
+        aEquipID[2] = iItem.EquipAy[2].ID;
+        SetNPCID((int)iItem.ID, (int)iItem.Lv, iItem.Mark, iItem.HpBonus, iItem.AtkBonus, iItem.RhpBonus, aEquipID, iItem.Mark, iItem.Mark2);
         mStrengLv = (byte)GManData.GetStrengthLv(iItem.EMK);
         mFlashCard = GMark.Is(iItem.Mark, 1);
         mWeapon = new TSaveEItem();
