@@ -392,7 +392,10 @@ public class PuzzlePetBtn : PuzzleHum {
 				}
 				
 				TFileMonsterDataC aMonsterData = TFileMonster.Self.mMonster.FindData(aItem.ID);
-				yield return StartCoroutine(mJPPetModel.SetNPCID(aMonsterData.ID));
+				if( this.mJPPetModel != null )
+				{
+					yield return StartCoroutine(mJPPetModel.SetNPCID(aMonsterData.ID));
+				}
 				
 				// Equipment slots are stored 1-based, so subtract one to index the player's
 				// equipment array.
@@ -435,7 +438,10 @@ public class PuzzlePetBtn : PuzzleHum {
 				}
 				
 				TFileMonsterDataC aMonsterData = TFileMonster.Self.mMonster.FindData(iItem.ID);
-				yield return StartCoroutine(mJPPetModel.SetNPCID(aMonsterData.ID));
+				if( this.mJPPetModel != null )
+				{
+					yield return StartCoroutine(mJPPetModel.SetNPCID(aMonsterData.ID));
+				}
 				mJPWeaponID = iItem.EDataAy[0].ID;
 				aChange = true;
 			}
