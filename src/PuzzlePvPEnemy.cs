@@ -709,9 +709,9 @@ public class PuzzlePvPEnemy : PuzzleEnemy
                     break;
 
                 default:
-                    // Any skill ID not listed ends the scan at once, so skills after it in
-                    // mPVPAwakeSkill are never applied.
-                    return value;
+                    // Any skill ID not listed is skipped, and the scan goes on with the next
+                    // skill in mPVPAwakeSkill.
+                    break;
             }
         }
 
