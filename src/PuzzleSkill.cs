@@ -2219,7 +2219,7 @@ public class PuzzleSkill
           iHum.mBloodSprite.spriteName = tempStr;
           break;
         case 306:
-          // This multiplies the first player's heal back by the modulus that UpdateBuff divided
+          // This multiplies the first player's heal back by the modulus that AddBuff divided
           // by, rounding to nearest. Example: 100 / 2 → 50, then 50 × 2 → 100.
           Puzzle.Self.mPvEPlayer[0].mHeal = Mathf.FloorToInt(Puzzle.Self.mPvEPlayer[0].mHeal * iHum.mSkillBuff[BuffIdx].mModulus + 0.5f);
           break;    //恢復力回復反射技能
@@ -2347,6 +2347,10 @@ public class PuzzleSkill
         break;
     }
 
+    // The first player's heal is divided once here, when the buff is added.
+    if (iSkillData.Effect == 306)
+      Puzzle.Self.mPvEPlayer[0].mHeal = Mathf.FloorToInt(Puzzle.Self.mPvEPlayer[0].mHeal / iSkillData.Modulus + 0.5f);
+
     //更新Buff效果
     UpdateBuff(iHum);
 
@@ -2473,10 +2477,9 @@ public class PuzzleSkill
             AddAttr(eHumAttr.RandomEle, (byte)iHum.mElement, ref iHum.mBuff);
             Puzzle.Self.DoRandomEle();
             break;
-          // This divides the first player's heal by the modulus and rounds to nearest.
-          // RoundEndClearBuff multiplies it back when the buff ends. Each rebuild while the buff
-          // is live divides again.
-          case 306: Puzzle.Self.mPvEPlayer[0].mHeal = Mathf.FloorToInt(Puzzle.Self.mPvEPlayer[0].mHeal / iHum.mSkillBuff[i].mModulus + 0.5f); break;
+          // The first player's heal is divided once in AddBuff when the buff is added.
+          // RoundEndClearBuff multiplies it back when the buff ends. A rebuild leaves it alone.
+          case 306: break;
           case 309: //只能移動火屬性
             AddAttr(eHumAttr.StopFireMove, 1, ref iHum.mBuff);
             break;
