@@ -737,9 +737,9 @@ public class SangoAvatar : MonoBehaviour
             if (aWingPlaceObj != null)
             {
                 mWing = Instantiate(mWeaponAy[mWingPrefabName].mGo) as GameObject;
-                mWeaponPrefabName = iWingID.ToString();
+                mWingPrefabName = iWingID.ToString();
                 mWing.transform.parent = aWingPlaceObj.transform;
-                if (mWeaponPrefabName != string.Empty)
+                if (mWingPrefabName != string.Empty)
                 {
                     string aWingPosName = mBodyType + "_" +iWingID.ToString();
                     TWeapPosData aData;
@@ -899,7 +899,7 @@ public class SangoAvatar : MonoBehaviour
     }
 	public IEnumerator SetNPCID(TFileMonsterDataC iDate)
 	{
-		yield return StartCoroutine(SetNPCID(iDate.ID));
+		yield return MGameSys.DoStartCoroutine(SetNPCID(iDate.ID));
         yield return StartCoroutine(SetWeapon(iDate.WID));
 	}
 
