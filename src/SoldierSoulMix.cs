@@ -853,10 +853,11 @@ public class SoldierSoulMix : MBaseUI
         TPacket.PushByte(aChoiceSoldierNum);
 
 
-        // The loop takes its count from aChoiceSoldierNum and reads the slots from index 0 upward.
-        for (int i = 0; i < aChoiceSoldierNum; i++)
+        // The loop reads every slot from index 0 upward and sends only the slots counted above.
+        for (int i = 0; i < mSelectPic.Length; i++)
         {
-            
+            if (mSelectPicIndex[i] == -1 || mSelectPicIndex[i] == 0)
+                continue;
             TPacket.PushWord(System.Convert.ToUInt16(mSelectPicIndex[i]));
             TPacket.PushDWord(GManData.mPlayer.ItemAy[mSelectPicIndex[i]].NumStack);
         }
