@@ -143,6 +143,8 @@ public class TActivityGiftTime
         {
             if (!GMark.Is(mStateMark, 6))
                 ShowActivityBtn();
+
+            CheckDSPVPMsg();
         }
         else
         {
