@@ -129,12 +129,16 @@ public class TLargeSell : MBaseUI
     {
         int aIdx = iGo.GetComponent<MItem>().mIdx;
         // Every click updates the in-memory state, but it reaches the file only while checkbox 10
-        // is ticked.
+        // is ticked; unticking checkbox 10 writes every box unticked, so later loads start clear.
         mSaveCheck[aIdx].mCheck = mCheckbox[aIdx].isChecked;
 
         if (mCheckbox[10].isChecked == true)
         {
             SaveSetting();
+        }
+        else if (aIdx == 10)
+        {
+            XmlSaveLoad<sSaveCheck[]>.SaveXML("LargeSellCheck.xml", new sSaveCheck[13]);
         }
     }
 
@@ -239,9 +243,8 @@ public class TLargeSell : MBaseUI
     public void CheckSelectShowIcon(int iIndex, ref bool[] iCheck)
     {
         // 判断星级
-        TSaveItem aSave = GManData.mPlayer.ItemAy[iIndex];
-        // Star and type come from the item at the icon's mIndex, while the weapon field is read
-        // from ItemAy[iIndex]; these differ if mIndex != iIndex.
+        TSaveItem aSave = GManData.mPlayer.ItemAy[TSoldierListManager.Self.mUI.mSoldierIconArray[iIndex].mIndex];
+        // Star, type and the weapon field all come from the item at the icon's mIndex.
         TFileMonsterDataC aData = TFileMonster.Self.mMonster.FindData(GManData.mPlayer.ItemAy[TSoldierListManager.Self.mUI.mSoldierIconArray[iIndex].mIndex].ID);
         if (iCheck[0] == false && mCheckbox[0].isChecked == true && aData.STAR == 1)
         {
