@@ -134,7 +134,7 @@ public class TLoginManager
 
 		/// 加到場景
 		Extension.AddChild(MGameSys.Self.Anchor2D, mIndexServerUI.gameObject);
-		Extension.LocalScale(mUI, Vector3.one);
+		Extension.LocalScale(mIndexServerUI, Vector3.one);
         // Local position under the 2D anchor; OnLoadFinish later moves the panel to a different
         // spot.
         Extension.LocalPostion(mIndexServerUI, new Vector3(0.0f,-87.0f,-272.0f));
