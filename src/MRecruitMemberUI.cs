@@ -192,9 +192,9 @@ public class MRecruitMemberUI : MBaseUI
                 this.mNameAy[aCount].text = GManData.GuildData.ApplyName[i];
                 this.mLevelAy[aCount].text = TUITextManager.Self.GetUIText(200162) + ":" + GManData.GuildData.ApplyLevel[i].ToString();
                 System.TimeSpan tTime = GManData.mSeverTime.DotNETDateTime.Subtract(GManData.GuildData.ApplyDateTime[i].DotNETDateTime);
-                // Days, Hours and Minutes are components, not totals. Days are shown only from two
-                // days up: 1 day 6 h shows as 6 hours, and 1 day 0 h 20 min shows as 20 minutes.
-                if (tTime.Days > 1)
+                // Days, Hours and Minutes are components, not totals. Days are shown from one day
+                // up: 1 day 6 h shows as 1 day.
+                if (tTime.Days >= 1)
                     this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + tTime.Days.ToString() + TUITextManager.Self.GetUIText(10070)).ToHtmlColor("#66ffff");
                 else if (tTime.Hours < 1)
                     this.mLastTimeAy[aCount].text = (TUITextManager.Self.GetUIText(200268) + ":" + tTime.Minutes.ToString() + TUITextManager.Self.GetUIText(200269)).ToHtmlColor("#66ffff");
