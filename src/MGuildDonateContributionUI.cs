@@ -58,7 +58,12 @@ public class MGuildDonateContributionUI : MBaseUI {
         mInput.label = vLabel;
         mCursorBlinkTime = 0;
 
-        // If the player is not found among the members, mMyData stays at its default value.
+        RefreshMyData();
+    }
+
+    // If the player is not found among the members, mMyData keeps its current value.
+    private void RefreshMyData()
+    {
         for (int i = 0; i < GManData.GuildData.Member.Length; i++)
         {
             if (GManData.GuildData.Member[i].mManID == GManData.mPlayer.ManID)
@@ -140,6 +145,7 @@ public class MGuildDonateContributionUI : MBaseUI {
         }
         
         //不足就告警
+        RefreshMyData();
         if (mMyData.mContribution < mInput.text.ToInt())
         {
             MInfoBox.Self.ShowMessage(TUITextManager.Self.GetUIText(101235), TUITextManager.Self.GetUIText(200088));
