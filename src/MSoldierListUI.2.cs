@@ -212,7 +212,7 @@ public partial class MSoldierListUI : MBaseUI
                     CheckSoldierLockPic();
                     UpdateBoxNum();
 
-                    if (OpenSoldierSoulManager.Self != null)
+                    if ((object)OpenSoldierSoulManager.Self != null)
                     {
                         OpenSoldierSoulManager.Self.mUI.Clear();
                     }
