@@ -2665,8 +2665,8 @@ public class PuzzlePetBtn : PuzzleHum {
 	{	
 		int aAtk					= iAtk;
 		// Each matching case multiplies the original iAtk, not the running result. If several
-		// skills match, the last one wins instead of stacking. The first ID outside 920–929 stops
-		// the scan and returns. For example, 500 with Value 0.2 gives (int)600.0 = 600. The cast
+		// skills match, the last one wins instead of stacking. An ID outside 920–929 is skipped and
+		// the scan goes on. For example, 500 with Value 0.2 gives (int)600.0 = 600. The cast
 		// truncates toward zero.
 		for( int i = 0 ; i < mPVPAwakeSkill.Length ; i++ )
 		{
@@ -2774,7 +2774,7 @@ public class PuzzlePetBtn : PuzzleHum {
 					break;
 				
 				default:
-					return aAtk;
+					break;
 			}
 		}
 		return aAtk;
