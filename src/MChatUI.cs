@@ -112,6 +112,7 @@ public class MChatUI : MonoBehaviour
 
 	private bool bWaitDeleteGroupPlayer = false;
 	private bool bWorldMsgRunning = false;						//世界頻道訊息繪製中
+	private bool bGuildMsgRunning = false;						//公會頻道訊息繪製中
 
 	public void Init()
 	{
@@ -1189,6 +1190,8 @@ public class MChatUI : MonoBehaviour
 
 	private IEnumerator SetGuildMsg()													//公會
 	{
+		if(bGuildMsgRunning) yield break;
+		bGuildMsgRunning = true;
 		for(int i = mPreGuildMsgCount; i < mGuildDataList.Count; i++)
 		{
 			// Guild channel ring buffer, identical in rule to the world one with 100 slots.
@@ -1241,6 +1244,9 @@ public class MChatUI : MonoBehaviour
 			if(MGameSys.Self.mMemoryLevel == 1 && TFileMonster.Self != null && TFileMonster.Self.mMonster != null && TFileMonster.Self.mMonster.IsHave(mGuildDataList[i].HeadPicID) && TSoldierPicManager.Self != null)
 			{
 				Extension.FindChild(mGuildMsgAy[mGuildMsgEnd].HandleFriendEvent, "Background").gameObject.SetActive(false);
+				Transform lOldHeadObj = mGuildMsgAy[mGuildMsgEnd].HandleFriendEvent.transform.Find("Soldier");
+				if(lOldHeadObj != null)
+					Destroy(lOldHeadObj.gameObject);
 				GameObject mPlayerHeadObj = new GameObject("Soldier");
 				mPlayerHeadObj.transform.parent = mGuildMsgAy[mGuildMsgEnd].HandleFriendEvent.transform;
 				mPlayerHeadObj.LocalScale(new Vector3(0.65f , 0.65f , 0.65f ));
@@ -1251,6 +1257,7 @@ public class MChatUI : MonoBehaviour
 			mGuildMsgAy[mGuildMsgEnd].HandleFriendEvent.gameObject.SetActive(true);
 		}
 		mPreGuildMsgCount = mGuildDataList.Count;				//紀錄最後個數
+		bGuildMsgRunning = false;
 		SetGuildMsgPos();										//顯示對話物件
 	}
 	private void SetGuildMsgPos()														//設置公會頻道對話物件位置
