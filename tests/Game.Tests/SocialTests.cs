@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using GameServer;
@@ -57,13 +58,16 @@ public class SocialTests
 		using (GameRun aRun = new GameRun())
 		using (Bot aBob = new Bot(aRun, "Bob"))
 		{
-			// Bob speaks once Ann has the chat open (her status icon), and again once she has blocked him and spoken.
+			// Bob speaks once Ann has the chat open (her status icon), and again once she has blocked him and spoken;
+			// then he leaves.
 			Task aSay = Task.Run(() =>
 			{
 				for (int i = 0; i < 6000 && !Status(aRun, "Ann", StatusIcon.Chat); i++) Thread.Sleep(50);
 				aBob.Say("hello from bob");
 				for (int i = 0; i < 6000 && !aBob.Heard().Contains("Ann: hi bob"); i++) Thread.Sleep(50);
 				aBob.Say("still here");
+				Thread.Sleep(1000);
+				aBob.Dispose();
 			});
 			string aScreen = aRun.Play(Steps("Ann",
 				"wait 3",
@@ -88,7 +92,13 @@ public class SocialTests
 				"click " + cChat + "/Up/EnterBtn",
 				"wait 3",
 				"dump " + cChat + "/Frame",
-				"dump " + cMain + "/MainUi_System"));
+				"dump " + cMain + "/MainUi_System",
+				// A private line to Bob, gone by now, from his row.
+				"click " + cChat + "/Frame/0",
+				"type " + cChat + "/Up/InputWord are you there",
+				"click " + cChat + "/Up/EnterBtn",
+				"wait 2",
+				"dump UIRoot/Camera/Anchor/Connect"));
 			Assert.DoesNotContain("Exception", aRun.mErr);
 			Assert.True(aSay.IsCompleted);
 			// The lobby ticker and the chat's world list show Bob's line, then Ann's own line back from the server.
@@ -101,6 +111,24 @@ public class SocialTests
 			Assert.DoesNotContain("still here", aScreen);
 			// Bob got Ann's line; the one of spaces was never sent.
 			Assert.Equal(new[] { "Ann: hi bob" }, aBob.Heard().Where(x => x.StartsWith("Ann:")).ToArray());
+			// The server answers that Bob is not online, and the connecting overlay opened by the send is gone.
+			Assert.Contains("無此玩家", aRun.mErr);
+			Assert.Contains("no active object at UIRoot/Camera/Anchor/Connect", aScreen);
+		}
+	}
+
+	// A world line said before the chat screen is first opened is listed once when it opens.
+	[Fact]
+	public void Chat_ALineFromBeforeTheChatOpens_IsListedOnce()
+	{
+		using (GameRun aRun = new GameRun())
+		using (Bot aBob = new Bot(aRun, "Bob"))
+		{
+			Task aSay = WhenInLobby(aRun, "Ann", p => aBob.Say("early line"));
+			string aScreen = aRun.Play(Steps("Ann", "wait 5", "click " + cMain + "/MainUi_System", "wait 5", "dump " + cChat + "/Frame"));
+			Assert.DoesNotContain("Exception", aRun.mErr);
+			Assert.True(aSay.IsCompleted);
+			Assert.Single(Regex.Matches(aScreen, "text=\"<color=#ffffff>early line<"));
 		}
 	}
 
