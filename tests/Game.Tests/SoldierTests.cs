@@ -68,6 +68,9 @@ public class SoldierTests
 			Assert.Contains(aGrid + "0002_253_4294967293_253_Soldier/Soldier sprite=Soldier_5", aScreen);
 			Assert.Contains(aGrid + "0001_255_4294967294_255_Soldier/USE label=\"In use\"", aScreen);
 			Assert.Contains(Anchor + "SoldierInfo/Page_1/Word_SoldierName text=", aScreen);
+			// Each caption sits on its own label: attack beside the attack number, heal beside the heal number.
+			Assert.Contains(Anchor + "SoldierInfo/Page_1/Word_ATK text=\"Attack\"", aScreen);
+			Assert.Contains(Anchor + "SoldierInfo/Page_1/Word_ANA text=\"Heal\"", aScreen);
 			Assert.Contains(Anchor + "SoldierInfo/Page_1/LockBtn/Word text=\"Unlock\"", aScreen);
 			Assert.Contains(aGrid + "0002_253_4294967293_253_Soldier/Lock", aScreen);
 			lock (aRun.mServer.mState) Assert.True(GMark.Is(aPlayer.mBase.ItemAy[1].Mark, 0));
@@ -448,8 +451,8 @@ public class SoldierTests
 	// C8: the forge trial, second in the hero history list, is won and gives its boss, the forge spirit. Tools won in play
 	// (placed as a stage reward leaves them) beside the leader's prize weapon (worn, so marked in use in the list) are worn
 	// by Liu Bei (his HP goes up by the armour's) and taken off; the prize weapon's upgrade short of crystals is
-	// refused, breaking a sword down gives the crystals, then the upgrade eats the forge spirit, the crystals and money;
-	// the last sword goes by mass decompose.
+	// refused, breaking a sword down gives the crystals, then the upgrade eats the forge spirit, the crystals and money,
+	// and the prize weapon (the list's first tool) is taken off from its info screen; the last sword goes by mass decompose.
 	[Fact]
 	public void Tools_PrizeWeaponUpgradeEatsTheForgeSpiritWonOnTheForgeTrial()
 	{
@@ -481,7 +484,8 @@ public class SoldierTests
 					aTool + "2", "wait 5", "click " + Anchor + "SoldierInfo/Page_3/ToolBtn", "wait 8", "click " + Anchor + "ToolDecompose/DecomposeBtn", "wait 2",
 					"click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5", "dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 5",
 					aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/UpBtn", "wait 8", "click " + Anchor + "ToolUpgrade/MixBtn", "wait 5",
-					"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5", cBack, "wait 5",
+					"dump " + Anchor + "InfoBox", "click " + Anchor + "InfoBox/SystemFrame/Button_2", "wait 2", cBack, "wait 5",
+					aTool + "0", "wait 5", "click " + Anchor + "SoldierInfo/Page_1/DetailBtn", "wait 5", cBack, "wait 5",
 					"click " + Anchor + "SoldierMenu/Frame/7_MassDecompose", "wait 8", aTool + "3", "wait 2", "click " + Anchor + "ToolList/ToolListPanel/OkBtn", "wait 3",
 					"dump " + Anchor + "ToolDecomposeComfirm", "click " + Anchor + "ToolDecomposeComfirm/OkBtn", "wait 5", "dump " + Anchor + "InfoBox");
 				Assert.DoesNotContain("Exception", aLive.Err);
@@ -497,6 +501,8 @@ public class SoldierTests
 				lock (aRun.mServer.mState)
 				{
 					Assert.True(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 1));
+					Assert.False(GMark.Is(aPlayer.mBase.EItemAy[0].Mark, 0));
+					Assert.Equal(0, aPlayer.mBase.ItemAy[0].EquipAy[0]);
 					Assert.Equal(new[] { 2215, 2001, 0, 0, 70, 100000, 0 }, new[] { aPlayer.mBase.EItemAy[0].ID, aPlayer.mBase.EItemAy[1].ID, aPlayer.mBase.EItemAy[2].ID,
 						aPlayer.mBase.EItemAy[3].ID, aPlayer.mBase.MtarialAy[0], aMoney - aPlayer.mBase.Money, aPlayer.mBase.ItemAy[2].ID });
 				}
