@@ -228,7 +228,8 @@ public class GuildTests
 	}
 
 	// G7: the leader starts a dismissal and calls it off, each with its text; the posts and recruit lists read a member
-	// and an applicant online now as just online, though the leader's clock came with a login two minutes back.
+	// and an applicant online now as just online, though the leader's clock came with a login two minutes back, and a
+	// member last online 30 hours back as a day ago.
 	[Fact]
 	public void DismissesAndCallsOff_ListsShowOnlinePlayersJustOnline()
 	{
@@ -244,6 +245,9 @@ public class GuildTests
 				Enter(aGuild, s.mPlayers.Single(x => x.mName == "MembD"));
 				aGuild.mApplicants[0] = s.mPlayers.Single(x => x.mName == "ApplD");
 				aGuild.mApplicants[0].mBase.Gang.ApplyID = aGuild.mID;
+				GameServer.State.Player aAway = s.CreatePlayer(s.GetAccount("awayD", "awayD"), new TCreateRole { Name = "AwayD", PlayerKind = 1 });
+				Enter(aGuild, aAway);
+				s.mLastOnline[aAway.mBase.ManID] = s.Now.AddHours(-30);
 			});
 			using (LiveHost aLeader = new LiveHost(aRun))
 			{
@@ -261,6 +265,7 @@ public class GuildTests
 				Assert.Contains("Word_PlayerName text=\"MembD\"", aLists);
 				Assert.Contains("Word_PlayerName text=\"ApplD\"", aLists);
 				Assert.Equal(2, Regex.Matches(aLists, "Word_Rank text=\"<color=#66ffff>Last online:0 min<").Count);
+				Assert.Contains(InRow(aLists, "AwayD", "Word_Rank") + " text=\"<color=#66ffff>Last online:1 days<", aLists);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The guild will be dismissed.", aStart);
 				Assert.Contains("Main_Word text=\"<color=#FFFFFF>The dismissal was called off", aCallOff);
 				Assert.Equal(GameServer.State.GuildDismissDays, aDays);
@@ -271,7 +276,8 @@ public class GuildTests
 
 	// G8: the armoury's three investments make the 1000 experience its level 1 row asks and give as much granary, of
 	// which some is given (more than is left is refused); the diamonds given show in the guild info at once, and the
-	// granary lifts the guild to level 2, so the armoury rises to level 2.
+	// granary lifts the guild to level 2, so the armoury rises to level 2. The contribution and granary screens were
+	// first opened before the investments, when the player had none of either.
 	[Fact]
 	public void DonatesEachKind_GranaryFromInvesting_TheGuildAndABuildingRise()
 	{
@@ -291,6 +297,9 @@ public class GuildTests
 			string aInvest = "click " + A + "BuildingDetail/BuildBtn";
 			string aScreen = aRun.Play(Join(GameRun.ToLobby("guildlead8", "Lead8"), new[] {
 				"click " + cGroupBtn, "wait 8", "click " + A + "MainGroup_1/BuildBtn", "wait 5",
+				// The contribution and granary screens, opened and left with nothing to give.
+				"click " + A + "BuildingCreate/Frame/Frame_1", "wait 5", aDonate + "#2", "wait 4", "click " + cBack, "wait 2", aDonate + "#3", "wait 4",
+				"click " + cBack, "wait 2", "click " + cBack, "wait 2",
 				// The three investments: 10000, 20000 and 60000 money, 0, 10 and 90 diamonds, for 100 + 210 + 690 experience.
 				aArmoury, "wait 5", aInvest, "wait 4", aInvest, "wait 4", aInvest, "wait 4", "click " + cBack, "wait 2", "click " + A + "BuildingCreate/Frame/Frame_1", "wait 5",
 				// Diamonds: 100 given (they become contribution), then more than the 1800 left.
@@ -306,6 +315,9 @@ public class GuildTests
 				"click " + A + "GroupInfo/BackBtn", "wait 1", "click " + A + "MainGroup_1/BuildBtn", "wait 5", aArmoury, "wait 5",
 				"click " + A + "BuildingDetail/UpgradeBtn", "wait 4", "dump " + cBox, "click " + cOk, "wait 1", "dump " + A + "BuildingDetail/Word_LV" }));
 			Assert.DoesNotContain("Exception", aRun.mErr);
+			// Only the amounts over what is left are refused.
+			Assert.Single(Regex.Matches(aScreen, "You don't have that much con"));
+			Assert.Single(Regex.Matches(aScreen, "You don't have that much gra"));
 			Assert.Equal(3, Regex.Matches(aScreen, "Thank you for your").Count);
 			Assert.Contains("You don't have that many di", aScreen);
 			Assert.Contains("You don't have that much con", aScreen);
