@@ -12,7 +12,7 @@ public struct TBundleDataType
 	/// <summary>
 	/// Starts with one user, the loader that asked for the bundle. iSourceObj is GAssetDLoad's
 	/// holder object: the atlases a bundle brings are kept under it by name, where the screens
-	/// look them up (SourceBoss/SharingAllPic, Puzzle.2.cs).
+	/// look them up (SourceBoss/SharingAllPic, Puzzle.InitPuzzle.cs).
 	/// </summary>
 	public TBundleDataType(GameObject iSourceObj, Object[] iBundleAy)
 	{
