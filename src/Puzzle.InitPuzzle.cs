@@ -90,7 +90,7 @@ public partial class Puzzle : MonoBehaviour
 			break;
 		}
 
-        mFontAtlas = ((Transform)(Resources.Load(aPath + "/GameUiLanguage", typeof(GameObject)) as GameObject).transform).GetComponent<UIAtlas>();
+        mFontAtlas = (Resources.Load(aPath + "/GameUiLanguage", typeof(GameObject)) as GameObject).transform.GetComponent<UIAtlas>();
         mGameOver_1 = Resources.Load(aPath + "/GamerOverWord1") as Material;
         mGameOver_2 = Resources.Load(aPath + "/GamerOverWord2") as Material;
         mStage = new GameObject().AddComponent<PuzzleStage>();

@@ -124,7 +124,7 @@ public partial class Puzzle : MonoBehaviour
 		{
 			return;
 		}
-		if (MMapChanSys.Self.mMode != (sbyte)0)
+		if (MMapChanSys.Self.mMode != 0)
 		{
 			return;
 		}
@@ -159,7 +159,7 @@ public partial class Puzzle : MonoBehaviour
 				this.mIsPvEAutoPlay = true;
 				Puzzle.Self.DoAutoAtk(null);
 			}
-			if ((int)this.mStage.mRound != this.mStage.mStageLen - 1)
+			if (this.mStage.mRound != this.mStage.mStageLen - 1)
 			{
 				this.mIsPvEAutoPlay = true;
 				Puzzle.Self.DoAutoAtk(null);
@@ -216,7 +216,7 @@ public partial class Puzzle : MonoBehaviour
 				}
 			}
 			this.mState = Puzzle.eState.WaitDrag;
-			this.mFlickerTime = (float)PuzzleConst.GetEleFlickerTime();
+			this.mFlickerTime = PuzzleConst.GetEleFlickerTime();
 			break;
 		case Puzzle.eState.AutoSkill:
 		{
@@ -309,7 +309,7 @@ public partial class Puzzle : MonoBehaviour
 				}
 				if (this.mFlickerTime <= 0f)
 				{
-					this.mFlickerTime = (float)PuzzleConst.GetEleFlickerTime();
+					this.mFlickerTime = PuzzleConst.GetEleFlickerTime();
 					base.StartCoroutine(this.FlickerEle());
 				}
 			}
@@ -323,7 +323,7 @@ public partial class Puzzle : MonoBehaviour
 			}
 			if (Puzzle.Self.mPvEPlayer[0].mBuff[178] <= 0f && this.mJPBossCountdown.gameObject.activeSelf)
 			{
-				UISprite mPic = Puzzle.Self.mEleSprite[(int)Puzzle.Self.mIndexMap[(int)PuzzleEleBtn.mDragElement.mRange.mCol, (int)PuzzleEleBtn.mDragElement.mRange.mRow]].mPic;
+				UISprite mPic = Puzzle.Self.mEleSprite[Puzzle.Self.mIndexMap[PuzzleEleBtn.mDragElement.mRange.mCol, PuzzleEleBtn.mDragElement.mRange.mRow]].mPic;
 				mPic.color = new Color(1f, 1f, 1f, 1f);
 				PuzzleEleBtn.mDragElement = null;
 				PuzzleCursor.Clear();
@@ -526,7 +526,7 @@ public partial class Puzzle : MonoBehaviour
 		{
 			return;
 		}
-		if (MMapChanSys.Self.mMode != (sbyte)0)
+		if (MMapChanSys.Self.mMode != 0)
 		{
 			return;
 		}
@@ -542,7 +542,7 @@ public partial class Puzzle : MonoBehaviour
 
 	public void JPSetAllPetAnim(eSangoAnim iAnim)
 	{
-		if (MMapChanSys.Self.mMode != (sbyte)0)
+		if (MMapChanSys.Self.mMode != 0)
 		{
 			return;
 		}
@@ -561,7 +561,7 @@ public partial class Puzzle : MonoBehaviour
 
 	public void JPSetAllParticleAnim(eJPParticleAnim iAnim)
 	{
-		if (MMapChanSys.Self.mMode != (sbyte)0)
+		if (MMapChanSys.Self.mMode != 0)
 		{
 			return;
 		}
@@ -636,9 +636,9 @@ public partial class Puzzle : MonoBehaviour
 				if (buffIdx > -1f)
 				{
 					found = true;
-					if (maxRound < (int)this.mPetBtn[j].mSkillBuff[(int)buffIdx].mRound)
+					if (maxRound < this.mPetBtn[j].mSkillBuff[(int)buffIdx].mRound)
 					{
-						maxRound = (int)this.mPetBtn[j].mSkillBuff[(int)buffIdx].mRound;
+						maxRound = this.mPetBtn[j].mSkillBuff[(int)buffIdx].mRound;
 					}
 					// The id is taken from the last unit that has the effect, not from the one
 					// with the most rounds.
@@ -665,9 +665,9 @@ public partial class Puzzle : MonoBehaviour
 				if (enemyBuffIdx > -1f)
 				{
 					enemyFound = true;
-					if (enemyMaxRound < (int)this.mEnemy[l].mSkillBuff[(int)enemyBuffIdx].mRound)
+					if (enemyMaxRound < this.mEnemy[l].mSkillBuff[(int)enemyBuffIdx].mRound)
 					{
-						enemyMaxRound = (int)this.mEnemy[l].mSkillBuff[(int)enemyBuffIdx].mRound;
+						enemyMaxRound = this.mEnemy[l].mSkillBuff[(int)enemyBuffIdx].mRound;
 					}
 					enemyBuffID = this.mEnemy[l].mSkillBuff[(int)enemyBuffIdx].mID;
 				}
@@ -713,18 +713,18 @@ public partial class Puzzle : MonoBehaviour
 		MItem component = iGO.GetComponent<MItem>();
 		// The icon index maps directly to the list position, so clicks on a stale icon past the
 		// list end are ignored.
-		if ((int)component.mIdx >= this.mGlobalBuff.Count)
+		if (component.mIdx >= this.mGlobalBuff.Count)
 		{
 			return;
 		}
-		TFileSkillDataC skillData = TFileSkill.Self.mSkill.FindData(this.mGlobalBuff[(int)component.mIdx].mID);
+		TFileSkillDataC skillData = TFileSkill.Self.mSkill.FindData(this.mGlobalBuff[component.mIdx].mID);
 		if (CSystem.cLanguage == "EN" || CSystem.cLanguage == "KR")
 		{
-			MInfoBox.Self.ShowBox(new TInfoBoxData(eBoxType.NoBtn, string.Empty, string.Empty, string.Empty, TUITextManager.Self.GetUIText(skillData.NameID) + ":\n" + TUITextManager.Self.GetUIText(skillData.DPTID).ToNewline(36) + "\n" + TUITextManager.Self.GetUIText(87) + this.mGlobalBuff[(int)component.mIdx].mRound.ToString() + TUITextManager.Self.GetUIText(88), null, null, false, false, false, string.Empty, null));
+			MInfoBox.Self.ShowBox(new TInfoBoxData(eBoxType.NoBtn, string.Empty, string.Empty, string.Empty, TUITextManager.Self.GetUIText(skillData.NameID) + ":\n" + TUITextManager.Self.GetUIText(skillData.DPTID).ToNewline(36) + "\n" + TUITextManager.Self.GetUIText(87) + this.mGlobalBuff[component.mIdx].mRound.ToString() + TUITextManager.Self.GetUIText(88), null, null, false, false, false, string.Empty, null));
 		}
 		else
 		{
-			MInfoBox.Self.ShowBox(new TInfoBoxData(eBoxType.NoBtn, string.Empty, string.Empty, string.Empty, TUITextManager.Self.GetUIText(skillData.NameID) + ":\n" + TUITextManager.Self.GetUIText(skillData.DPTID).ToNewline(36) + "\n" + TUITextManager.Self.GetUIText(87) + this.mGlobalBuff[(int)component.mIdx].mRound.ToString() + TUITextManager.Self.GetUIText(88), null, null, false, false, false, string.Empty, null));
+			MInfoBox.Self.ShowBox(new TInfoBoxData(eBoxType.NoBtn, string.Empty, string.Empty, string.Empty, TUITextManager.Self.GetUIText(skillData.NameID) + ":\n" + TUITextManager.Self.GetUIText(skillData.DPTID).ToNewline(36) + "\n" + TUITextManager.Self.GetUIText(87) + this.mGlobalBuff[component.mIdx].mRound.ToString() + TUITextManager.Self.GetUIText(88), null, null, false, false, false, string.Empty, null));
 		}
 	}
 
@@ -757,7 +757,7 @@ public partial class Puzzle : MonoBehaviour
 		for (int i = 0; i < 6; i++)
 		{
 			MGameSys.Self.Anchor2D.AddChild(this.mBuffIconsObj[i]);
-			this.mBuffIconsObj[i].transform.localPosition = new Vector3(295f, 350f - 50f * (float)i, 0f);
+			this.mBuffIconsObj[i].transform.localPosition = new Vector3(295f, 350f - 50f * i, 0f);
 			MItem mItem = this.mBuffIcons[i].AddComponent<MItem>();
 			mItem.mIdx = (byte)i;
 			BoxCollider boxCollider = this.mBuffIcons[i].AddComponent<BoxCollider>();
@@ -770,7 +770,7 @@ public partial class Puzzle : MonoBehaviour
 		// Slots 3 to 5 go to the opposite side, giving two columns of three.
 		for (int i = 3; i < 6; i++)
 		{
-			this.mBuffIconsObj[i].transform.localPosition = new Vector3(-295f, 350f - 50f * (float)(i - 3), 0f);
+			this.mBuffIconsObj[i].transform.localPosition = new Vector3(-295f, 350f - 50f * (i - 3), 0f);
 		}
 		yield break;
 	}

@@ -919,7 +919,7 @@ public partial class Puzzle : MonoBehaviour
     public void JPChangeElePic()
     {
         // Mode value 0 is the war mode. The element-change mode leaves the pictures as they are.
-        if ((int)MMapChanSys.Self.mMode != 0) // war
+        if (MMapChanSys.Self.mMode != 0) // war
             return;
         if (PuzzleConst.IsEleChange)
         {

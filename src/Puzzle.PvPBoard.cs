@@ -717,7 +717,7 @@ public partial class Puzzle : MonoBehaviour
 			{
 				aNodupHelper[ (byte)mElement[ i, j ] ]++;
 				if( aNodupHelper[ (byte)mElement[ i, j ] ] == 1 )
-					mComboResult[ i, j ] = (byte)0x80;
+					mComboResult[ i, j ] = 0x80;
 				else
 					mComboResult[ i, j ] = (byte)mElement[ i, j ];
 			}

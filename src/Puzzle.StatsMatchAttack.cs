@@ -16,7 +16,7 @@ public partial class Puzzle : MonoBehaviour
 		// Stat growth follows a power curve from aBase at level 1 to aMax at aMaxLV, with aExp/10
 		// as the exponent. For example, base 100, max 200, exp 10, level 6 of 11 gives 100*0.5 =
 		// 50, so the stat is 150.
-		float aGrow = (float)(aMax - aBase) * Mathf.Pow((float)(aCurrentLV - 1) / (float)(aMaxLV - 1), (float)aExp / 10f);
+		float aGrow = (aMax - aBase) * Mathf.Pow((aCurrentLV - 1) / (float)(aMaxLV - 1), aExp / 10f);
 		// Adding 0.5 before the floor rounds half up.
 		int aTmp = Mathf.FloorToInt(aGrow + 0.5f);
 		aResult = aTmp + aBase;
@@ -24,18 +24,18 @@ public partial class Puzzle : MonoBehaviour
 		switch (aBonusType)
 		{
 		case 0:
-			aResult += (int)(aBonus * 5);
+			aResult += aBonus * 5;
 			break;
 		case 1:
-			aResult += (int)(aBonus * 2);
+			aResult += aBonus * 2;
 			break;
 		case 2:
-			aResult += (int)(aBonus * 1);
+			aResult += aBonus * 1;
 			break;
 		}
 		if (GMark.Is(aMark, 1))
 		{
-			aResult = Mathf.FloorToInt((float)aResult * PuzzleConst.FlashCardTimes + 0.5f);
+			aResult = Mathf.FloorToInt(aResult * PuzzleConst.FlashCardTimes + 0.5f);
 		}
 		return aResult;
 	}
@@ -55,7 +55,7 @@ public partial class Puzzle : MonoBehaviour
 		}
 		// The cost is 100 per eater level plus the rank's rate for each bonus. For example, level
 		// 10 with 3 bonuses at rate 50 costs 1000 + 150 = 1150.
-		float result = (float)(iEaterLV * 100) + (float)iBonusCount * (float)aCostRank;
+		float result = iEaterLV * 100 + iBonusCount * (float)aCostRank;
 		int result2 = Mathf.FloorToInt(result);
 		return result2;
 	}
@@ -70,7 +70,7 @@ public partial class Puzzle : MonoBehaviour
 	public static int CalcExperience(int iTotalExperience, int iCurrentLv)
 	{
 		// Experience grows with (level-1)*50/49 raised to 2.5. CalcCurrentLv roughly inverts this.
-		float result = (float)iTotalExperience / 100000f * Mathf.Pow((float)((iCurrentLv - 1) * 50) / 49f, 2.5f);
+		float result = iTotalExperience / 100000f * Mathf.Pow((iCurrentLv - 1) * 50 / 49f, 2.5f);
 		int result2 = Mathf.FloorToInt(result);
 		return result2;
 	}
@@ -81,11 +81,11 @@ public partial class Puzzle : MonoBehaviour
 		if (iSameElement)
 		{
 			// iSuccessLevel is used as an index into C_EatSuccessLevel with no range check.
-			result = (float)(iCurrentLV * iEatenExperience) * Puzzle.C_SameElementBonusFactor * Puzzle.C_EatSuccessLevel[iSuccessLevel];
+			result = iCurrentLV * iEatenExperience * Puzzle.C_SameElementBonusFactor * Puzzle.C_EatSuccessLevel[iSuccessLevel];
 		}
 		else
 		{
-			result = (float)(iCurrentLV * iEatenExperience) * Puzzle.C_EatSuccessLevel[iSuccessLevel];
+			result = iCurrentLV * iEatenExperience * Puzzle.C_EatSuccessLevel[iSuccessLevel];
 		}
 		int result2 = Mathf.FloorToInt(result);
 		return result2;
@@ -117,19 +117,19 @@ public partial class Puzzle : MonoBehaviour
 		// factor.
 		if (iData.Kind == 1)
 		{
-			num = iData.AValue + (int)iRefineData.TotalBonus[0];
+			num = iData.AValue + iRefineData.TotalBonus[0];
 		}
 		else if (iData.Kind == 2)
 		{
-			num = iData.AValue + (int)iRefineData.TotalBonus[1];
+			num = iData.AValue + iRefineData.TotalBonus[1];
 		}
 		else if (iData.Kind == 3)
 		{
-			num = iData.AValue + (int)iRefineData.TotalBonus[2];
+			num = iData.AValue + iRefineData.TotalBonus[2];
 		}
 		if (GMark.Is(iItem.Mark, 1))
 		{
-			num = Mathf.FloorToInt((float)num * 1.1f);
+			num = Mathf.FloorToInt(num * 1.1f);
 		}
 		return num;
 	}
@@ -504,10 +504,10 @@ public partial class Puzzle : MonoBehaviour
 					{
 						if (this.mComboResult[k, j] == i)
 						{
-							PuzzleElement aElementBtn = this.mEleSprite[(int)this.mIndexMap[k, j]];
+							PuzzleElement aElementBtn = this.mEleSprite[this.mIndexMap[k, j]];
 							// The element-to-index maps here subtract Wood, so Wood must be
 							// the first of the original colours.
-							this.mClearColorAtkRate[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)] = true;
+							this.mClearColorAtkRate[PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood] = true;
 							aCnt++;
 							// Both branches do the same thing: the combo jump starts once per
 							// combo, on its second cleared tile.
@@ -522,11 +522,11 @@ public partial class Puzzle : MonoBehaviour
 							{
 								base.StartCoroutine(this.DoJumpCombo(aElementBtn, (byte)i, aElementBtn.mElement));
 							}
-							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)].transform.position = aElementBtn.transform.position + new Vector3(0f, 0f, -1f);
-							this.mClearP[(int)(PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood)].Emit();
+							this.mClearP[PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood].transform.position = aElementBtn.transform.position + new Vector3(0f, 0f, -1f);
+							this.mClearP[PuzzleConst.ToOrigElement(aElementBtn.mElement) - ePuzzleElement.Wood].Emit();
 							if (MMapChanSys.Self.mMode == EMapSangoMode.Auto && !PuzzleConst.IsEleChange && !PuzzleConst.IsCuteEle)
 							{
-								if ((int)this.mComboResultCnt[i] >= PuzzleConst.DelNumChgBigEle)
+								if (this.mComboResultCnt[i] >= PuzzleConst.DelNumChgBigEle)
 								{
 									this.mChangeBigEle[i] = (byte)PuzzleConst.ToOrigElement(aElementBtn.mElement);
 								}
@@ -543,7 +543,7 @@ public partial class Puzzle : MonoBehaviour
 							// stacking upward, MaxRow-1 first, then MaxRow-2, so it can fall back
 							// in as a new tile.
 							this.mReserveLen[k] += 1;
-							int aRow = PuzzleConst.MaxRow - (int)this.mReserveLen[k];
+							int aRow = PuzzleConst.MaxRow - this.mReserveLen[k];
 							this.mElement[k, j] = ePuzzleElement.None;
 							aElementBtn.MoveRange(k, aRow);
 						}
@@ -598,26 +598,26 @@ public partial class Puzzle : MonoBehaviour
 		{
 			if (this.mPetBtn[i].mElement == PuzzleConst.ToOrigElement(aElement))
 			{
-				this.mPetBtn[i].AddEleNum((int)this.mComboResultCnt[(int)aCombo], (int)this.mBigComboResultCnt[(int)aCombo]);
+				this.mPetBtn[i].AddEleNum(this.mComboResultCnt[aCombo], this.mBigComboResultCnt[aCombo]);
 			}
 		}
 		for (int i = 0; i < this.mPetBtn.Length; i++)
 		{
 			if (this.mPetBtn[i].mSubElement == PuzzleConst.ToOrigElement(aElement))
 			{
-				this.mPetBtn[i].AddSubEleNum((int)this.mComboResultCnt[(int)aCombo], (int)this.mBigComboResultCnt[(int)aCombo]);
+				this.mPetBtn[i].AddSubEleNum(this.mComboResultCnt[aCombo], this.mBigComboResultCnt[aCombo]);
 			}
 		}
 		for (int i = 0; i < this.mPetBtn.Length; i++)
 		{
 			if (this.mPetBtn[i].mSubElement2nd == PuzzleConst.ToOrigElement(aElement))
 			{
-				this.mPetBtn[i].AddSubEleNum2nd((int)this.mComboResultCnt[(int)aCombo], (int)this.mBigComboResultCnt[(int)aCombo]);
+				this.mPetBtn[i].AddSubEleNum2nd(this.mComboResultCnt[aCombo], this.mBigComboResultCnt[aCombo]);
 			}
 		}
 		if (aElement == ePuzzleElement.Heart)
 		{
-			this.AddBloodEleNum((int)this.mComboResultCnt[(int)aCombo], (int)this.mBigComboResultCnt[(int)aCombo]);
+			this.AddBloodEleNum(this.mComboResultCnt[aCombo], this.mBigComboResultCnt[aCombo]);
 		}
 		Puzzle.Self.mTotalCombo.SetComboNum(aCombo);
 		yield break;
@@ -1024,7 +1024,7 @@ public partial class Puzzle : MonoBehaviour
 		else
 		{
 			MBattleStage.Self.Play(this.mStage.mRound + 1, this.mStage.mStageLen);
-			aDestPos = (PuzzleConst.WalkLastPos - this.mRoomOrigPos) / (float)(this.mStage.mStageLen - 1) * (float)(this.mStage.mRound + 1) + this.mRoomOrigPos;
+			aDestPos = (PuzzleConst.WalkLastPos - this.mRoomOrigPos) / (this.mStage.mStageLen - 1) * (this.mStage.mRound + 1) + this.mRoomOrigPos;
 		}
 		// The camera moves one interpolated step per frame over mWalkTime.
 		foreach (Vector3 aPos in FunMono.Line(this.m3DCamera.transform.position, aDestPos, this.mWalkTime))
