@@ -82,54 +82,54 @@ public partial class MSoldierListUI : MBaseUI
 	/// selects the attack stat, where health uses 0 and recovery uses 2.
 	/// </summary>
 	private int GetAtk(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)GManData.mPlayer.ItemAy[(int)iSoldier.mIndex].ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(GManData.mPlayer.ItemAy[iSoldier.mIndex].ID);
 		int _Atk = Puzzle.CalcStats(System.Convert.ToInt32(_MonsterData.ATB),System.Convert.ToInt32(_MonsterData.MAT),System.Convert.ToInt32(_MonsterData.ATM),System.Convert.ToInt32(_SaveItem.Lv),System.Convert.ToInt32(_MonsterData.MLV),_SaveItem.Mark,_SaveItem.AtkBonus,1);
 		// Equip slot 0 holds the attack item. Zero means empty, otherwise the value is a 1-based
 		// index into EItemAy, so a stored 3 reads EItemAy[2].
 		if(_SaveItem.EquipAy[0] != 0)
 		{
-			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData((int)GManData.mPlayer.EItemAy[_SaveItem.EquipAy[0]-1].ID);
+			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData(GManData.mPlayer.EItemAy[_SaveItem.EquipAy[0]-1].ID);
 			_Atk += _EquipData.AValue;
 		}
 		return _Atk;
 	}
 	private int GetHp(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)GManData.mPlayer.ItemAy[(int)iSoldier.mIndex].ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(GManData.mPlayer.ItemAy[iSoldier.mIndex].ID);
 		int _Hp = Puzzle.CalcStats(System.Convert.ToInt32(_MonsterData.HP),System.Convert.ToInt32(_MonsterData.MHP),System.Convert.ToInt32(_MonsterData.HPM),System.Convert.ToInt32(_SaveItem.Lv),System.Convert.ToInt32(_MonsterData.MLV),_SaveItem.Mark,_SaveItem.HpBonus,0);
 		// Slot 1 holds the health item, using the same zero-is-empty, 1-based rule as attack.
 		if(_SaveItem.EquipAy[1] != 0)
 		{
-			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData((int)GManData.mPlayer.EItemAy[_SaveItem.EquipAy[1]-1].ID);
+			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData(GManData.mPlayer.EItemAy[_SaveItem.EquipAy[1]-1].ID);
 			_Hp += _EquipData.AValue;
 		}
 		return _Hp;
 	}
 	private int GetRHp(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)GManData.mPlayer.ItemAy[(int)iSoldier.mIndex].ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(GManData.mPlayer.ItemAy[iSoldier.mIndex].ID);
 		int _RHp = Puzzle.CalcStats(System.Convert.ToInt32(_MonsterData.REB),System.Convert.ToInt32(_MonsterData.MRE),System.Convert.ToInt32(_MonsterData.REM),System.Convert.ToInt32(_SaveItem.Lv),System.Convert.ToInt32(_MonsterData.MLV),_SaveItem.Mark,_SaveItem.RhpBonus,2);
 		// Slot 2 holds the recovery item, using the same zero-is-empty, 1-based rule.
 		if(_SaveItem.EquipAy[2] != 0)
 		{
-			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData((int)GManData.mPlayer.EItemAy[_SaveItem.EquipAy[2]-1].ID);
+			TFileEquipDataC _EquipData = TEquip.Self.mData.FindData(GManData.mPlayer.EItemAy[_SaveItem.EquipAy[2]-1].ID);
 			_RHp += _EquipData.AValue;
 		}
 		return _RHp;
 	}
 	private int GetDominance(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)_SaveItem.ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(_SaveItem.ID);
 		return _MonsterData.GVR;
 	}
 	private int GetLv(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
 		return _SaveItem.Lv;
 	}
 	private int GetStar(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)_SaveItem.ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(_SaveItem.ID);
 		return _MonsterData.STAR;
 	}
 	/// <summary>
@@ -142,9 +142,9 @@ public partial class MSoldierListUI : MBaseUI
 		if(mSelected < 0 ) return 0;
 		// Reads the base soldier's static data so its SEM and EME can be compared with this
 		// soldier's.
-		TFileMonsterDataC _Base = TFileMonster.Self.mMonster.FindData((int)GManData.mPlayer.ItemAy[mSoldierIconArray[mSelected].mIndex].ID);
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)_SaveItem.ID);
+		TFileMonsterDataC _Base = TFileMonster.Self.mMonster.FindData(GManData.mPlayer.ItemAy[mSoldierIconArray[mSelected].mIndex].ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(_SaveItem.ID);
 		// Same Monster
 		if(_MonsterData.SEM == _Base.SEM) return 4;
 		else if(_MonsterData.GRP == 8 && _MonsterData.EME == _Base.EME ) return 3;
@@ -155,7 +155,7 @@ public partial class MSoldierListUI : MBaseUI
 		else return 0;
 	}
 	private int GetID(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
 		return _SaveItem.ID;
 	}
 	private int GetFightStrength(MSoldierIcon iSoldier){
@@ -165,8 +165,8 @@ public partial class MSoldierListUI : MBaseUI
 		return _FightStrength;
 	}
 	private int GetType(MSoldierIcon iSoldier){
-		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[(int)iSoldier.mIndex];
-		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData((int)_SaveItem.ID);
+		TSaveItem _SaveItem = GManData.mPlayer.ItemAy[iSoldier.mIndex];
+		TFileMonsterDataC _MonsterData = TFileMonster.Self.mMonster.FindData(_SaveItem.ID);
 		return ReSortType(_MonsterData);
 	}
 	// Sorting of the monster on the basis of its element in the deck screen

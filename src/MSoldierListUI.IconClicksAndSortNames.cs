@@ -394,7 +394,7 @@ public partial class MSoldierListUI : MBaseUI
 				});
 				// The sort methods also change the figure shown on each icon: level for most
 				// sorts, group for group sort, and the computed stat for HP and attack.
-				this.mSoldierIconArray[i].ShowLV((int)GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
+				this.mSoldierIconArray[i].ShowLV(GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
 			}
 		}
 		if (this.mSoldierIconEmpty != null)
@@ -475,7 +475,7 @@ public partial class MSoldierListUI : MBaseUI
 						"_Soldier"
 					});
 				}
-				this.mSoldierIconArray[i].ShowLV((int)GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
+				this.mSoldierIconArray[i].ShowLV(GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
 			}
 		}
 		if (this.mSoldierIconEmpty != null)
@@ -511,12 +511,12 @@ public partial class MSoldierListUI : MBaseUI
 						"_",
 						string.Format("{0:000}", 255 - (int)this.mSoldierIconArray[i].mSerial2),
 						"_",
-						string.Format("{0:0000000000}", 4294967295UL - (ulong)this.mSoldierIconArray[i].mSerial),
+						string.Format("{0:0000000000}", 4294967295UL - this.mSoldierIconArray[i].mSerial),
 						"_",
 						string.Format("{0:000}", 255 - (int)this.mSoldierIconArray[i].mSerial3),
 						"_Soldier"
 					});
-				this.mSoldierIconArray[i].ShowLV((int)GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
+				this.mSoldierIconArray[i].ShowLV(GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
 			}
 		}
 		if (this.mSoldierIconEmpty != null)
@@ -565,7 +565,7 @@ public partial class MSoldierListUI : MBaseUI
 					string.Format("{0:000}", this.mSoldierIconArray[i].mSerial3),
 					"_Soldier"
 				});
-				this.mSoldierIconArray[i].ShowLV((int)GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
+				this.mSoldierIconArray[i].ShowLV(GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].Lv, GManData.mPlayer.ItemAy[this.mSoldierIconArray[i].mIndex].EMK);
 			}
 		}
 		if (this.mSoldierIconEmpty != null)
@@ -648,7 +648,7 @@ public partial class MSoldierListUI : MBaseUI
 				// Slot 1 is added to HP here, and slot 0 is added to attack in SortNameByATK.
 				if (tSaveItem.EquipAy[1] != 0)
 				{
-					TFileEquipDataC data2 = TEquip.Self.mData.FindData((int)GManData.mPlayer.EItemAy[(int)(tSaveItem.EquipAy[1] - 1)].ID);
+					TFileEquipDataC data2 = TEquip.Self.mData.FindData(GManData.mPlayer.EItemAy[tSaveItem.EquipAy[1] - 1].ID);
 					num += data2.AValue;
 				}
 				this.mSoldierIconArray[i].gameObject.name = string.Concat(new string[]
@@ -703,7 +703,7 @@ public partial class MSoldierListUI : MBaseUI
 				num = Puzzle.CalcStats(Convert.ToInt32(data.ATB), Convert.ToInt32(data.MAT), Convert.ToInt32(data.ATM), Convert.ToInt32(tSaveItem.Lv), Convert.ToInt32(data.MLV), tSaveItem.Mark, tSaveItem.AtkBonus, 1);
 				if (tSaveItem.EquipAy[0] != 0)
 				{
-					TFileEquipDataC data2 = TEquip.Self.mData.FindData((int)GManData.mPlayer.EItemAy[(int)(tSaveItem.EquipAy[0] - 1)].ID);
+					TFileEquipDataC data2 = TEquip.Self.mData.FindData(GManData.mPlayer.EItemAy[tSaveItem.EquipAy[0] - 1].ID);
 					num += data2.AValue;
 				}
 				this.mSoldierIconArray[i].gameObject.name = string.Concat(new string[]

@@ -219,7 +219,7 @@ public partial class MSoldierListUI : MBaseUI  {
 				mSoldierIconArray[i].gameObject.name =targetName;
 
 				Debug.Log(mSoldierIconArray[i].gameObject.name );
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv ,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv ,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK );
 			}
 		}
@@ -320,7 +320,7 @@ public partial class MSoldierListUI : MBaseUI  {
 														"_" + string.Format("{0:0000000000}", mSoldierIconArray[i].mSerial) + 	// 0-(10-n)桁埋め
 														"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }
@@ -418,7 +418,7 @@ public partial class MSoldierListUI : MBaseUI  {
 														"_" + string.Format("{0:0000000000}", mSoldierIconArray[i].mSerial) + 	// 0-(10-n)桁埋め
 														"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
 			}
 		}
@@ -471,7 +471,7 @@ public partial class MSoldierListUI : MBaseUI  {
 														"_" + string.Format("{0:0000000000}", mSoldierIconArray[i].mSerial) + 	// 0-(10-n)桁埋め
 														"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }
@@ -526,7 +526,7 @@ public partial class MSoldierListUI : MBaseUI  {
 															"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                 }
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }
@@ -583,7 +583,7 @@ public partial class MSoldierListUI : MBaseUI  {
 															"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                 }
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }
@@ -638,7 +638,7 @@ public partial class MSoldierListUI : MBaseUI  {
 															"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                 }
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }
@@ -693,7 +693,7 @@ public partial class MSoldierListUI : MBaseUI  {
 															"_" + string.Format("{0:000}", mSoldierIconArray[i].mSerial3) + "_Soldier";  
                 }
                                   
-				mSoldierIconArray[i].ShowLV( (int)GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
+				mSoldierIconArray[i].ShowLV( GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].Lv,
 											  GManData.mPlayer.ItemAy[mSoldierIconArray[i].mIndex].EMK);
             }
         }

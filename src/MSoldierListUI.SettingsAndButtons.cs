@@ -108,7 +108,7 @@ public partial class MSoldierListUI : MBaseUI
                     ResetIconState();
                     // This assumes TTeamBuildManager.Self is loaded. mNowShowTeamIdx must index
                     // into mTempTeamDataAy.
-                    CheckTeamMemberForOneTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[(int)TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
+                    CheckTeamMemberForOneTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
                 }
                 break;
             case eListMode.TeamBuildToSoldierListForLeader:
@@ -117,7 +117,7 @@ public partial class MSoldierListUI : MBaseUI
                     SwitchExtend(false);
                     ClearSelection();
                     ResetIconState();
-                    CheckTeamMemberForOneTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[(int)TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
+                    CheckTeamMemberForOneTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
                 }
                 break;
             case eListMode.TeamBuildToSoldierListForTeam:
@@ -128,7 +128,7 @@ public partial class MSoldierListUI : MBaseUI
                     ResetIconState();
                     CheckSingleSelected();
                     CheckMultiSelectedMarkOnly();
-                    CheckTeamMemberForChangeTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[(int)TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
+                    CheckTeamMemberForChangeTeam(TTeamBuildManager.Self.mUI.mTempTeamDataAy[TTeamBuildManager.Self.mUI.mNowShowTeamIdx]);
                     UpdatePanel2Info_TeamBuild();
                 }
                 break;
@@ -142,7 +142,7 @@ public partial class MSoldierListUI : MBaseUI
                     // While a PvP team is being edited, the temporary team under edit is checked.
                     // Otherwise the player's saved battle team is used.
                     if (TPVPTeamBuildManager.Self.mUI.mState == TPVPTeamBuildUIState.OpenTeamUI_Edit)
-                        CheckPVPTeamMemberForOneTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[(int)TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
+                        CheckPVPTeamMemberForOneTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
                     else
                         CheckPVPTeamMemberForOneTeam(GManData.mPlayer.DBattleTeam);
 
@@ -155,7 +155,7 @@ public partial class MSoldierListUI : MBaseUI
                     ClearSelection();
                     ResetIconState();
                     if (TPVPTeamBuildManager.Self.mUI.mState == TPVPTeamBuildUIState.OpenTeamUI_Edit)
-                        CheckPVPTeamMemberForOneTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[(int)TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
+                        CheckPVPTeamMemberForOneTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
                     else
                         CheckPVPTeamMemberForOneTeam(GManData.mPlayer.DBattleTeam);
                 }
@@ -169,7 +169,7 @@ public partial class MSoldierListUI : MBaseUI
                     CheckSingleSelected();
                     CheckMultiSelectedMarkOnly();
                     if (TPVPTeamBuildManager.Self.mUI.mState == TPVPTeamBuildUIState.OpenTeamUI_Edit)
-                        CheckTeamMemberForChangePVPTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[(int)TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
+                        CheckTeamMemberForChangePVPTeam(TPVPTeamBuildManager.Self.mUI.mTempPVPTeamAy[TPVPTeamBuildManager.Self.mUI.mNowShowTeamIdx].DataAy);
                     else
                         CheckTeamMemberForChangePVPTeam(GManData.mPlayer.DBattleTeam);
                     UpdatePanel2Info_PVPTeamForTeam();
