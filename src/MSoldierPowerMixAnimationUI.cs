@@ -373,31 +373,10 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
         mSoldierAvatar.GetComponent<MRotator>().Begin();
 
         // When mark bit 1 is not set on the player, this skips the end panel and the tap. It
-        // returns straight to the power-mix screen and runs the same steps as
-        // MixAnimationToPowerMix_OnFinish.
+        // returns straight to the power-mix screen through MixAnimationToPowerMix_OnFinish.
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
-            mLight.SetActive(false);
-            mMagic1.SetActive(false);
-            mMagic2.SetActive(false);
-            mParticle.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
-            mEffectObj.SetActive(false);
-            mSoldierAvatar.gameObject.SetActive(false);
-            mSoldierAvatar.GetComponent<MRotator>().enabled = false;
-            mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
-            mBtnEvent.functionName = string.Empty;
-            // Always hides all five frames, not just the first mSubCount, so icons left from an
-            // earlier run with more materials are cleared too.
-            for (int i = 0; i < 5; i++)
-            {
-                mSoldierIconSub[i].SetActive(false);
-            }
-
-            TSoldierPowerMixManager.Self.mObj.SetActive(true);
-            TSoldierPowerMixManager.Self.mObj.SendMessage("MixAnimationToPowerMix_OnFinish", SendMessageOptions.DontRequireReceiver);
-            UnShow();
+            MixAnimationToPowerMix_OnFinish(null);
             yield break;
         }
         else
@@ -543,25 +522,7 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
 
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
-            mLight.SetActive(false);
-            mMagic1.SetActive(false);
-            mMagic2.SetActive(false);
-            mParticle.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
-            mSuccessEffect.SetActive(false);
-            mSoldierAvatar.gameObject.SetActive(false);
-            mSoldierAvatar.GetComponent<MRotator>().enabled = false;
-            mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
-            mBtnEvent.functionName = string.Empty;
-            for (int i = 0; i < 5; i++)
-            {
-                mSoldierIconSub[i].SetActive(false);
-            }
-
-            SoldierSoulMixManager.Self.mUI.gameObject.SetActive(true);
-            SoldierSoulMixManager.Self.mUI.SendMessage("MixAnimationToSoldierSoul_OnFinish", SendMessageOptions.DontRequireReceiver);
-            gameObject.SetActive(false);
+            MixAnimationToSoldierSoul_OnFinish(null);
             yield break;
         }
         else
@@ -626,25 +587,7 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
 
         if (GMark.Is(GManData.mPlayer.GameMark, 1) == false)
         {
-            mLight.SetActive(false);
-            mMagic1.SetActive(false);
-            mMagic2.SetActive(false);
-            mParticle.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.SetActive(false);
-            TMainUIManger.Self.mUI.mBlackFrame.transform.localPosition = new Vector3(-454.7236f, 670.0883f, 0);
-            mFailEffect.SetActive(false);
-            mSoldierAvatar.gameObject.SetActive(false);
-            mSoldierAvatar.GetComponent<MRotator>().enabled = false;
-            mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
-            mBtnEvent.functionName = string.Empty;
-            for (int i = 0; i < 5; i++)
-            {
-                mSoldierIconSub[i].SetActive(false);
-            }
-
-            SoldierSoulMixManager.Self.mUI.gameObject.SetActive(true);
-            SoldierSoulMixManager.Self.mUI.SendMessage("MixAnimationToSoldierSoul_OnFinish", SendMessageOptions.DontRequireReceiver);
-            gameObject.SetActive(false);
+            MixAnimationToSoldierSoul_OnFinish(null);
             yield break;
         }
         else
@@ -676,6 +619,8 @@ public class MSoldierPowerMixAnimationUI : MBaseUI
         mSoldierAvatar.transform.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
 
         mBtnEvent.functionName = string.Empty;
+        // Always hides all five frames, not just the first mSubCount, so icons left from an
+        // earlier run with more materials are cleared too.
         for (int i = 0; i < 5; i++)
         {
             mSoldierIconSub[i].SetActive(false);
