@@ -17,12 +17,13 @@ public class MsgBox
     //訊息對話框按鈕事件傳回
     private static void DoAlertBtnClick(string iBtnText)
     {
-        // Every handler subscribed through Show runs, then the event is cleared, so each callback
-        // fires for one click only.
-        if (mOnAlertBtnClick != null)
-            mOnAlertBtnClick(iBtnText);
-
+        // The event is cleared before the handlers subscribed through Show run, so each callback
+        // fires for one click only and a box a handler opens keeps its own callback.
+        TOnString aOnClick = mOnAlertBtnClick;
         mOnAlertBtnClick = null;
+
+        if (aOnClick != null)
+            aOnClick(iBtnText);
     }
 
     //訊息對話框顯示
