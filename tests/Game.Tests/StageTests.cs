@@ -24,10 +24,10 @@ public class StageTests
 	internal static string PlayToEnd(LiveHost iLive)
 	{
 		string aReward = "";
-		for (int i = 0; i < 90; i++)
+		for (int i = 0; i < 200; i++)
 		{
 			string aScreen = iLive.Run(cSnakes[i % 2], "wait 2", "dump " + A + "ClearReward");
-			if (aScreen.Contains(A + "ClearReward")) aReward += aScreen;
+			if (aScreen.Contains(A + "ClearReward/")) aReward += aScreen;
 			else if (aReward != "" || aScreen.Contains(A + "MainMenu_1")) break;
 		}
 		return aReward;
